@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Wrapped list of annex entries. Each visible row is filled from items by the row index that
+/// UpdateItem derives from its position.
+/// </summary>
+public class AnnexItemManager : UIWrapContent
+{
+  private IdWithCount[] items = new IdWithCount[0];
+
+  /// <summary>
+  /// The callback is set before WrapContent so that the first layout pass already fills rows.
+  /// Clearing mFirstTime after that pass marks the initial layout as done.
+  /// </summary>
+  protected override void Start()
+  {
+    this.onInitializeItem = new UIWrapContent.OnInitializeItem(this.initItem);
+    this.SortBasedOnScrollMovement();
+    this.WrapContent();
+    if ((UnityEngine.Object) this.mScroll != (UnityEngine.Object) null)
+      this.mScroll.GetComponent<UIPanel>().onClipMove = new UIPanel.OnClippingMoved(this.OnMove);
+    this.mFirstTime = false;
+  }
+
+  public void SetAnnexItem(IdWithCount[] _items) => this.items = _items;
+
+  protected override void UpdateItem(Transform item, int index)
+  {
+    if (this.onInitializeItem == null)
+      return;
+    // The row index is the local position divided by itemSize, rounded. For example, x = 200 with
+    // itemSize 100 gives 2. It is used unchanged as the array index in initItem.
+    int realIndex = this.mScroll.movement == UIScrollView.Movement.Vertical ? Mathf.RoundToInt(item.localPosition.y / (float) this.itemSize) : Mathf.RoundToInt(item.localPosition.x / (float) this.itemSize);
+    this.onInitializeItem(((Component) item).gameObject, index, realIndex);
+  }
+
+  public void initItem(GameObject go, int index, int realIndex)
+  {
+    UIAnnexItem componentInChildren = go.GetComponentInChildren<UIAnnexItem>();
+    componentInChildren.UpdateItem(go, index, realIndex, this.items[realIndex]);
+  }
+}

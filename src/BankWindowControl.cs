@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class BankWindowControl : WindowControl
+{
+  /// <summary>
+  /// Sets GameCenter.WINDOW directly instead of going through RegistUIWindow.
+  /// </summary>
+  private void Start() => GameCenter.WINDOW = (WindowControl) this;
+
+  private void Update()
+  {
+  }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Needs a PathManager on the same GameObject; logs its waypoint count and path length once.
+/// </summary>
+public class GetPathLength : MonoBehaviour {
+	SWS.PathManager pm;
+	void Awake(){
+		pm = this.gameObject.GetComponent<SWS.PathManager>();
+	}
+	// Use this for initialization
+	void Start () {
+		Debug.Log("pm.size" + pm.size);
+		Vector3[] v = pm.GetPathPoints (false);
+		Debug.Log("pm.Length"+SWS.WaypointManager.GetPathLength(v));
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so attaching it has no effect.
+/// </summary>
+public class IosIntentConrol : MonoBehaviour {
+}

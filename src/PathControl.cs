@@ -1,0 +1,95 @@
+using UnityEngine;
+using SWS;
+using Zalretec;
+using System.Collections.Generic;
+
+
+
+public class PathControl : MonoBehaviour {
+
+	public PathRegisteInfo[] pathRegisteInfoes;
+
+	private Dictionary<string, PathRegisteInfo> allPath;
+	private GameDatabase GD;
+
+	void Awake(){
+		GD = Resources.Load("Database/GameDatabase") as GameDatabase;
+	}
+
+	// Use this for initialization
+	void Start () {
+		GameCenter.PATH = this;
+		getAllPath();
+	}
+
+	private void getAllPath(){
+		allPath = new Dictionary<string, PathRegisteInfo>();
+		// Each direct child is a path group keyed by its object name. Duplicate names throw.
+		Transform[] childrenTransfrom = UnityIssue.GetFirstChildren(this.transform, true);
+		for(int i = 0 ; i < childrenTransfrom.Length; i++){
+			PathRegisteInfo pathInfo = new PathRegisteInfo();
+			pathInfo.systemPathId = childrenTransfrom[i].gameObject.name;
+			pathInfo.pathList = childrenTransfrom[i].GetComponentsInChildren<PathManager>(true);
+			allPath.Add(pathInfo.systemPathId, pathInfo);
+		}
+		Debug.Log("[PATHCONTROL] Get Path Count : " + allPath.Count);
+	}
+
+	private bool hasPathRegisted(string id){
+		return allPath.ContainsKey(id);
+	}
+
+	private PathRegisteInfo getRegInfo(string id){
+		return allPath[id];
+	}
+
+	public PathManager GetPath(string id, out float delayTime, int i = 0){
+		PathManager ret = null;
+		delayTime = 0f;
+		if(hasPathRegisted(id)){
+			PathInfo info = GD.GetPathInfo(id);
+			PathRegisteInfo regInfo = getRegInfo(id);
+			// The index picks an entry in the database assignment list, which then maps to a path
+			// in the group. An out-of-range index returns null with a delay of 0.
+			if(i >= info.assignList.Length){
+				Debug.LogWarning("[Path Control] Path ingroup index over range!  Path Id:" + id +" Path Index:" + i);
+			}else{
+				ret = regInfo.pathList[info.assignList[i].index];
+				delayTime = info.assignList[i].delay;
+			}
+		}else{
+			Debug.LogWarning("[Path Control] Path has wrong id!  Path Id:" + id);
+		}
+
+		return ret;
+	}
+
+	public float[] GetPathLengthList(string id){
+		// An unknown id or an empty group gives an empty array, never null.
+		float[] lengthList = new float[0];
+		if(hasPathRegisted(id)){
+			PathRegisteInfo regInfo = getRegInfo(id);
+			if(regInfo.pathList.Length > 0){
+				lengthList = new float[regInfo.pathList.Length];
+				int i = 0;
+				foreach (var item in regInfo.pathList) {
+					Vector3[] temp = item.GetPathPoints(false);
+					lengthList[i] = WaypointManager.GetPathLength(temp);
+					i++;
+				}
+			}
+		}
+		return lengthList;
+	}
+
+	public void ReverseAllPath(){
+		foreach (var item in allPath) {
+
+			PathRegisteInfo pathInfo = item.Value;
+			foreach (var path in pathInfo.pathList) {
+				// Negates the X rotation. Running it twice restores the paths.
+				path.transform.localEulerAngles = new Vector3(-path.transform.localEulerAngles.x, path.transform.localEulerAngles.y, path.transform.localEulerAngles.z);
+			}
+		}
+	}
+}

@@ -1,0 +1,69 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Scans QR codes and forwards ones that carry the expected prefix to the lobby.
+/// </summary>
+public class QRCodeScan : MonoBehaviour
+{
+  public QRCodeDecodeController e_qrController;
+  public Text UiText;
+  public GameObject resetBtn;
+  public GameObject scanLineObj;
+  public GameObject holder;
+
+  private void Start()
+  {
+    if (!((UnityEngine.Object) this.e_qrController != (UnityEngine.Object) null))
+      return;
+    // Subscribes once; without a controller, scan results never arrive.
+    this.e_qrController.onQRScanFinished += new QRCodeDecodeController.QRScanFinished(this.qrScanFinished);
+  }
+
+  private void Update()
+  {
+  }
+
+  public void OpenQRCode()
+  {
+    this.holder.gameObject.SetActive(true);
+    // Reset on each open, so the previous result and button state are cleared.
+    this.Reset();
+  }
+
+  public void CloseQRCode() => this.holder.gameObject.SetActive(false);
+
+  public void OpenUrl() => Application.OpenURL("http://www.rules.example/sm3drule/pace.html");
+
+  private void qrScanFinished(string dataText)
+  {
+    if (dataText.StartsWith("EVROTIX:"))
+    {
+      // 9 is the length of the prefix checked above, so only the payload after it is passed on.
+      string data = dataText.Substring(9);
+      GameCenter.UILOBBY.QRcodeFinishResult(data);
+    }
+    else
+    {
+      if (!((UnityEngine.Object) this.e_qrController != (UnityEngine.Object) null))
+        return;
+      // Codes without the prefix restart the scanner instead of being reported.
+      this.e_qrController.Reset();
+    }
+  }
+
+  public void Reset()
+  {
+    // Each part is null-checked, so the holder may lack any of them.
+    if ((UnityEngine.Object) this.e_qrController != (UnityEngine.Object) null)
+      this.e_qrController.Reset();
+    if ((UnityEngine.Object) this.UiText != (UnityEngine.Object) null)
+      this.UiText.text = string.Empty;
+    if ((UnityEngine.Object) this.resetBtn != (UnityEngine.Object) null)
+      this.resetBtn.SetActive(false);
+    if (!((UnityEngine.Object) this.scanLineObj != (UnityEngine.Object) null))
+      return;
+    this.scanLineObj.SetActive(true);
+  }
+}

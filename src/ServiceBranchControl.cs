@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Xml.Serialization;
+
+public class ServiceBranchControl : MonoBehaviour
+{
+
+    public UILabel webSiteLabel;
+    public UILabel phone400Label;
+    public UILabel qqLabel;
+    public UILabel copyrightLabel;
+    public UILabel companyLabel;
+
+	// Use this for initialization
+	void Start ()
+	{
+        // All five labels come from the active branch setting. They are filled once at Start, so
+        // later changes to the setting are not shown.
+        CustomServiceBranchSetting ss =   GameCenter.NowBranchSetting.customServiceSetting;
+
+        webSiteLabel.text = ss.webSite;
+        phone400Label.text = ss.phone400;
+        qqLabel.text = ss.qqNumber;
+        copyrightLabel.text = ss.copyright;
+        companyLabel.text = ss.companyName;
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+}

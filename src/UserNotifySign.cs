@@ -1,0 +1,9 @@
+[System.Serializable]
+public class UserNotifySign
+{
+	public bool notifyNewMail;
+	public bool notifyHasTorpedo;
+	public bool notifyBatteryUpgrade;
+
+	public bool notifyEventIsReady;
+}

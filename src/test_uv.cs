@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Scrolls the texture of the first material.
+/// </summary>
+public class test_uv : MonoBehaviour
+{
+	public float x1speed;
+	public float y1speed;
+	Vector2 v1;
+	// Use this for initialization
+	void Start ()
+	{
+		v1 = Vector2.zero;
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		// The offset grows without wrapping, by speed times the fixed timestep on each Update.
+		v1.x += Time.fixedDeltaTime * x1speed;
+		v1.y += Time.fixedDeltaTime * y1speed;
+		// Renderer.materials returns this renderer's own instances, so other objects that share
+		// the material do not scroll.
+		GetComponent<Renderer> ().materials [0].mainTextureOffset = v1;
+	}
+}
