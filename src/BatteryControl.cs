@@ -1,8 +1,19 @@
 using UnityEngine;
 using System.Collections;
 
+/// <summary>
+/// Both return success and, as out parameters require, assign their value on every path.
+/// </summary>
 public delegate bool BatteryOnChangeGunValueDelegate(bool isPlus, out int gunValue);
 public delegate bool BatteryOnCheckLockFish(int batteryIndex, out FishControl lockFish);
+
+[System.Serializable]
+public struct BatteyWeaponSetting
+{
+    public int minGunValue;
+    public int maxGunValue;
+    public string weaponId;
+}
 
 /// <summary>
 /// One player seat around the table. registIndex fixes the seat slot on screen; indexes above 1 sit

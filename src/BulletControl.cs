@@ -2,6 +2,9 @@ using UnityEngine;
 using System.Collections;
 
 public delegate FishControl[] BulletOnCheckNetFish(Vector3 center, float netSize, FishControl hittedFish);
+/// <summary>
+/// Hits are reported by string ids for fish and bullet, not by object.
+/// </summary>
 public delegate void BulletOnReportHit(string fishId, string bulletId);
 
 public class BulletControl : MonoBehaviour {

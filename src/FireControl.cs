@@ -1,9 +1,23 @@
 using UnityEngine;
 using System.Collections;
 
+/// <summary>
+/// Bullet is the default ammo. The position delegates below share one signature yet are distinct,
+/// non-convertible types.
+/// </summary>
+public enum FireAmmoType
+{
+    Bullet,
+    Torpedo,
+}
+
+// 锁定鱼
 public delegate void FireControlOnLockDelegate(string fishid);
+// 开火委托
 public delegate void FireControlOnFireDelegate(Vector3 nowPos);
+// 发射鱼雷委托
 public delegate void FireControlOnFireTorpedoDelegate(Vector3 nowPos);
+// 定炮管委托
 public delegate void FireControlOnRatateDelegate(Vector3 nowPos);
 
 public class FireControl : MonoBehaviour

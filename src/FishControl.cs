@@ -6,6 +6,10 @@ public delegate void FishOnRemoveDelegate(string id);
 public delegate void FishOnOffScreen(string id);
 public delegate bool FishOnCheckOffScreen(Vector3 pos);
 public delegate bool FishOnCheckLocked(string id);
+/// <summary>
+/// FishOnLockDeleagate takes the user id first, then the fish id.
+/// </summary>
+public delegate void FishOnLockDeleagate(string userId, string id);
 
 public class FishControl : MonoBehaviour {
 

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Circle is 1 here but 2 in FishGroupType, so never convert between them by number.
-/// </summary>
 public enum FishFormationGroupRangeType 
 {
     SingleLine,
@@ -10,11 +7,4 @@ public enum FishFormationGroupRangeType
     Cube,
 
     Cruise,
-}
-
-public enum FishGroupType
-{
-    Line,
-    Square,
-    Circle,
 }

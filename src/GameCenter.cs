@@ -1266,7 +1266,7 @@ public class GameCenter : MonoBehaviour {
 			UnionGoodsPayType payType = UnionGoodsPayType.Alipay;
 			switch(platType){
 			case ChargePlatType.WeChat:
-				payType = IsUseHeepayForWeChat ? UnionGoodsPayType.HeepayApp : UnionGoodsPayType.WechatMoblie;
+				payType = IsUseHeepayForWeChat ? UnionGoodsPayType.HeepayWechat : UnionGoodsPayType.Wechat;
 				break;
 			case ChargePlatType.Ali:
 				payType = UnionGoodsPayType.Alipay;
@@ -2181,7 +2181,7 @@ public class GameCenter : MonoBehaviour {
 	}
 	public static void onUserNotifyAction(UserTaskAction action){
 		switch (action) {
-		case UserTaskAction.UseTorpedo:
+		case UserTaskAction.OpenBag:
 			if(NowUser.taskSign[1] == 0 && NowUser.HasTorpedo()){
 				NowUser.taskSign[1] = 1;
 				POST.MsgOut( NetMessageType.TaskSign, 2 );
@@ -2582,12 +2582,12 @@ public class GameCenter : MonoBehaviour {
 		}else{
 			onUserLockFish(null);
 		}
-		SKILL.SetLock(skillLock ? (GetSkillInfo(SkillType.Lock).useAsSwitch ? SkillStatus.Toggled : SkillStatus.Active) : SkillStatus.Enabled, true);
+		SKILL.SetLock(skillLock ? (GetSkillInfo(SkillType.Lock).useAsSwitch ? SkillStatus.OnSelected : SkillStatus.OnCooldown) : SkillStatus.Enabled, true);
 		return true;
 	}
 	public static void UserOnUseSkillAuto(bool skillAuto){
 		NowFireStatus.isAutoFire = skillAuto;
-		SKILL.SetAuto(skillAuto ? (GetSkillInfo(SkillType.Auto).useAsSwitch ? SkillStatus.Toggled : SkillStatus.Active) : SkillStatus.Enabled, true);
+		SKILL.SetAuto(skillAuto ? (GetSkillInfo(SkillType.Auto).useAsSwitch ? SkillStatus.OnSelected : SkillStatus.OnCooldown) : SkillStatus.Enabled, true);
 		if(skillAuto){
 			SkillSettingInfo info = GetSkillInfo(SkillType.Auto);
 			if(info.needSendToServer && NowUser.UseItem("TOOLSAUTO", 1)){
@@ -2620,7 +2620,7 @@ public class GameCenter : MonoBehaviour {
 			ShipUserList[roomIndex].rage = onRage;
 			if(roomIndex == ShipNowUserIndex){
 				NowFireStatus.isRageFire = onRage;
-				SKILL.SetRage(onRage ? (GetSkillInfo(SkillType.Rage).useAsSwitch ? SkillStatus.Toggled : SkillStatus.Active) : SkillStatus.Enabled, true);
+				SKILL.SetRage(onRage ? (GetSkillInfo(SkillType.Rage).useAsSwitch ? SkillStatus.OnSelected : SkillStatus.OnCooldown) : SkillStatus.Enabled, true);
 				if(onRage){
 					SkillSettingInfo info = GetSkillInfo(SkillType.Rage);
 					if(info.needSendToServer && NowUser.UseItem("TOOLSRAGE", 1)){
@@ -2926,7 +2926,7 @@ public class GameCenter : MonoBehaviour {
 		string result = RANDOMNAME.GetOneName ();
 		RobotNameRule rule = NowBranchSetting.systemSetting.applyRobotNameRule;
 		switch (rule) {
-		case RobotNameRule.Random1:
+		case RobotNameRule.RandomBuyu:
 			result = "捕鱼" + UnityEngine.Random.Range(1000000,9999999).ToString();
 			break;
 		}

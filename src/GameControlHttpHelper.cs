@@ -29,7 +29,7 @@ public class GameControlHttpHelper : MonoBehaviour
 		case LoginPlatType.SelteLorVisitor:
 			planSign = 10;
 			break;
-		case LoginPlatType.Five126Visitor:
+		case LoginPlatType.TortezaVisitor:
 			planSign = 11;
 			break;
 		case LoginPlatType.WechatCode:

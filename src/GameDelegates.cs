@@ -14,10 +14,5 @@ public delegate void SkillControlOnTriggerSkill(SkillType type);
 /// The return value lets the handler accept or refuse a torpedo launch of the given level.
 /// </summary>
 public delegate bool SkillControlOnTriggerTorpedoDelegate(TorpedoType type);
-/// <summary>
-/// Extra arguments travel untyped in the params array, so each handler must know what a given skill
-/// passes.
-/// </summary>
-public delegate void SkillOnClick(SkillType type, params object[] list);
 public delegate void StateOnStatusDelegate();
 public delegate void UpgrdeWindowUpgrade();

@@ -22,11 +22,11 @@ public class LogControl {
 		}
 	}
 
-	public void WriteLog(Hashtable msg, LogType type = LogType.Normal){
+	public void WriteLog(Hashtable msg, LogType type = LogType.System){
 		WriteLog(Zalretec.Base.HashtableToString(msg), type);
 	}
 
-	public void WriteLog(string message, LogType type  = LogType.Normal){
+	public void WriteLog(string message, LogType type  = LogType.System){
 		if(!isEnable){
 			return;
 		}

@@ -39,7 +39,7 @@ public class PVPRankItemManager : UIWrapContent
     UIGrandRankItem componentInChildren = go.GetComponentInChildren<UIGrandRankItem>();
     // Reward ids and, from rank 3 on, names are read one slot ahead of realIndex. The first three
     // names come from nameList, and scores use realIndex directly.
-    int rewardId = this.info.rewardList[realIndex + 1];
+    IdWithCount rewardId = this.info.rewardList[realIndex + 1];
     string name = realIndex >= 3 ? this.info.rewardIndexList[realIndex + 1] : this.nameList[realIndex];
     int score = this.scoreList[realIndex];
     componentInChildren.UpdateItem(go, index, realIndex, rewardId, name, score);

@@ -122,7 +122,7 @@ public class UIEventView : MonoBehaviour
             {
                 imageHolder.SetActive(true);
                 AsyncImageDownload.Instance.SetAsyncImage(pes.imgAddress, this.image);
-                if (pes.imageSize == PromoEventImageSize.LARGE)
+                if (pes.imageSize == PromoEventImageSize.FullSize)
                 {
                     imageHolder.transform.localPosition = new Vector3(0f,-60f,0f);
                     descHolder.transform.localPosition = new Vector3(0, -520, 0);
@@ -253,7 +253,7 @@ public class UIEventView : MonoBehaviour
             {
                 scrollView.enabled = true;
             }
-            else if (pes.eventType != PromoEventType.DrawReward && pes.imgAddress.StartsWith("http") && pes.imageSize == PromoEventImageSize.LARGE && pes.eventDesc != string.Empty)
+            else if (pes.eventType != PromoEventType.DrawReward && pes.imgAddress.StartsWith("http") && pes.imageSize == PromoEventImageSize.FullSize && pes.eventDesc != string.Empty)
             {
                 scrollView.enabled = true;
             }

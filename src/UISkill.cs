@@ -71,7 +71,7 @@ public class UISkill : MonoBehaviour {
         _SkillOnClick = skillonclick;
     }
 
-    public void SetState(SkillStatus s,bool needReset, params  object[] list)
+    public void SetState(SkillStatus s,bool needReset = true, params  object[] list)
     {
         switch(s)
         {

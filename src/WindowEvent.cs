@@ -36,7 +36,7 @@ public class WindowEvent : MonoBehaviour
             foreach (var pair in GameCenter.NowPromoEvents)
             {
                 PromoEventStatus status = pair.Value;
-                if (status.eventType == HDNotificationType.Announcement)
+                if (status.eventType == PromoEventType.PublicNotice)
                 {
                     noticList.Add(status);
                 }

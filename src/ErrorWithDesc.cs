@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct ErrorWithDesc
+{
+    public ErrorDefine error;
+    public string desc;
+}

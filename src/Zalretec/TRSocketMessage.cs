@@ -1,0 +1,10 @@
+namespace Zalretec
+{
+    /// <summary>
+    /// One socket event handed to TRSocketOnTriggerMessageDelegate listeners.
+    /// </summary>
+    public class TRSocketMessage
+    {
+        public TRSocketMessageType type;
+    }
+}

@@ -1,0 +1,48 @@
+// The program's start: the host loads the boot scene (or the bot scene) and runs frames while typed
+// lines on standard input act as the user's hands.
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using UnityEngine;
+
+namespace Start
+{
+    public static class Program
+    {
+        /// <summary>Arguments: [--scene Boot|DroidCenter] [--data &lt;folder for prefs and logs&gt;]</summary>
+        public static void Main(string[] args)
+        {
+            string scene = Scenes.Boot;
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                if (args[i] == "--scene")
+                {
+                    scene = args[i + 1];
+                }
+                else if (args[i] == "--data")
+                {
+                    Application.persistentDataPath = args[i + 1];
+                }
+            }
+            var lines = new BlockingCollection<string>();
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                {
+                    lines.Add(line);
+                }
+            }) { IsBackground = true }.Start();
+
+            var host = new Host(scene);
+            while (!host.Quit)
+            {
+                while (!host.Quit && lines.TryTake(out var line))
+                {
+                    host.Do(line);
+                }
+                host.Frame();
+            }
+        }
+    }
+}

@@ -1,0 +1,61 @@
+// Stand-in for the game server's data tables: read from the same Database/*.json the client ships.
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public class GameData
+    {
+        /// <summary>Where the Database/*.json files are (the client's Resources copy in the output).</summary>
+        public string Directory = Path.Combine(AppContext.BaseDirectory, "Resources", "Database");
+
+        private readonly Dictionary<string, JsonObject> cache = new Dictionary<string, JsonObject>();
+
+        /// <summary>Database/&lt;name&gt;.json as a JSON object (empty when the file is missing).</summary>
+        public JsonObject Load(string name)
+        {
+            JsonObject result;
+            if (!cache.TryGetValue(name, out result))
+            {
+                string path = Path.Combine(Directory, name + ".json");
+                result = File.Exists(path) ? (JsonObject)JsonNode.Parse(File.ReadAllText(path)) : new JsonObject();
+                cache[name] = result;
+            }
+            return result;
+        }
+
+        public JsonObject Database
+        {
+            get { return Load("GameDatabase"); }
+        }
+
+        public JsonObject Setting
+        {
+            get { return Load("GameSetting"); }
+        }
+
+        /// <summary>A list field of an asset ("[]" when absent).</summary>
+        public JsonArray List(JsonObject asset, string field)
+        {
+            return asset[field] as JsonArray ?? new JsonArray();
+        }
+
+        /// <summary>The itemInfoes entry of an item id, or null.</summary>
+        public JsonNode Item(string itemId)
+        {
+            return List(Database, "itemInfoes").LastOrDefault(i => (string)i["id"] == itemId);
+        }
+
+        /// <summary>A number field (0 when absent; numbers written as text are read too).</summary>
+        public static double Number(JsonNode node)
+        {
+            double value;
+            return node != null && double.TryParse(node.ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : 0;
+        }
+
+        public string ItemText(string itemId, string field)
+        {
+            JsonNode item = Item(itemId);
+            return item == null || item[field] == null ? string.Empty : item[field].ToString();
+        }
+    }
+}

@@ -1,0 +1,243 @@
+// Stand-in for the version/settings files, the login server and the game server's login messages.
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Xml.Linq;
+
+namespace GameServer
+{
+    public partial class State
+    {
+        /// <summary>
+        /// The version file's values, by their path under &lt;update&gt; (GameCenter.getXmlDocKey). Only the
+        /// text "true" counts as true on the client. "fork/*/" keys are written for every fork folder.
+        /// </summary>
+        public Dictionary<string, string> VersionValues = new Dictionary<string, string>
+        {
+            { "version", "1" },
+            { "sdkversion", "1" },
+            { "openmasteri", "true" },
+            { "openmasterii", "true" },
+            { "pvetriplebattery", "true" },
+            { "pvptriplebattery", "false" },
+            { "pvpgrandtriplebattery", "false" },
+            { "bank", "true" },
+            { "androidmarketexchange", "true" },
+            { "weixinlogin", "true" },
+            { "qqlogin", "true" },
+            { "fastregister", "true" },
+            { "normalregister", "true" },
+            { "fork/*/dailydialA", "true" },
+            { "fork/*/scancode", "true" },
+            { "fork/*/promoevents", "true" },
+        };
+
+        /// <summary>settings/prediamondcostcoin: coins per diamond.</summary>
+        public int PreDiamondCostCoin = 1600;
+    }
+
+    public class LoginArea : Area
+    {
+        const int TOKEN_TIME_OUT = 57;          // ErrorDefine.TOKEN_TIME_OUT
+        const int LOGIN_NAME_PASS_MISSMATCH = -3; // login status the client maps to ErrorDefine.LOGIN_NAME_PASS_MISSMATCH
+
+        static readonly string[] forkFolders = { "ori", "baidu", "qq", "huawei", "lenovo", "oppo", "qihoo", "vivo", "xiaomi" };
+
+        Server server;
+
+        public override void Register(Server server)
+        {
+            this.server = server;
+            server.Http.On("/version.xml", VersionXml);
+            server.Http.On("/settings.xml", SettingsXml);
+            server.Http.On("/login", Login);
+            server.Socket.On("TokenLogin", TokenLogin);
+            server.Socket.On("ItemList", (session, message) => session.SendItemList());
+        }
+
+        #region HTTP
+
+        string VersionXml(HttpRequest request)
+        {
+            XElement root = new XElement("update");
+            foreach (KeyValuePair<string, string> pair in server.State.VersionValues)
+            {
+                if (pair.Key.StartsWith("fork/*/", StringComparison.Ordinal))
+                {
+                    foreach (string fork in forkFolders)
+                    {
+                        element(root, "fork/" + fork + pair.Key.Substring(6)).Value = pair.Value;
+                    }
+                }
+                else
+                {
+                    element(root, pair.Key).Value = pair.Value;
+                }
+            }
+            string loginServer = "http://127.0.0.1:" + server.HttpPort + "/";
+            root.Add(new XElement("publicloginserver", loginServer));
+            // Two backups: the client reads backup [0] and [1] on its 2nd and 3rd try.
+            root.Add(new XElement("publicloginserverbackup", new XElement("loginserver", loginServer), new XElement("loginserver", loginServer)));
+            // Hosts only: the port stays the one the login answer gave.
+            root.Add(new XElement("publicgameserver", new XElement("gameserver", "127.0.0.1")));
+            return root.ToString();
+        }
+
+        static XElement element(XElement root, string path)
+        {
+            XElement node = root;
+            foreach (string name in path.Split('/'))
+            {
+                XElement child = node.Element(name);
+                if (child == null)
+                {
+                    child = new XElement(name);
+                    node.Add(child);
+                }
+                node = child;
+            }
+            return node;
+        }
+
+        string SettingsXml(HttpRequest request)
+        {
+            JsonObject database = server.Data.Database;
+            JsonObject pvp = new JsonObject
+            {
+                ["signUpInfoes"] = server.Data.List(database, "pvpSignUpInfoes").DeepClone(),
+                ["gameInfoes"] = server.Data.List(database, "pvpGameInfoes").DeepClone(),
+            };
+            JsonObject lottery = new JsonObject { ["lotteryInfoes"] = server.Data.List(database, "lotteryInfoes").DeepClone() };
+            JsonObject batteryUpgrade = new JsonObject { ["weaponUpgradeInfoList"] = server.Data.List(database, "weaponUpgradeInfoes").DeepClone() };
+            // GameDatabase.SetUserLevelInfo reads [{index, exp, prize:"id|count,id|count"}].
+            JsonArray levels = new JsonArray();
+            foreach (JsonNode level in server.Data.List(database, "levelUpgradeInfoes"))
+            {
+                JsonArray prizes = level["prize"] as JsonArray ?? new JsonArray();
+                levels.Add(new JsonObject
+                {
+                    ["index"] = level["index"]?.DeepClone(),
+                    ["exp"] = level["exp"]?.DeepClone(),
+                    ["prize"] = string.Join(",", prizes.Select(p => p["id"] + "|" + p["count"])),
+                });
+            }
+            return new XElement("settings",
+                new XElement("pvpinfoes", pvp.ToJsonString(Session.JsonOptions)),
+                new XElement("lotteryinfoes", lottery.ToJsonString(Session.JsonOptions)),
+                new XElement("batteryupgradeinfo", batteryUpgrade.ToJsonString(Session.JsonOptions)),
+                new XElement("userlevelinfo", levels.ToJsonString(Session.JsonOptions)),
+                new XElement("prediamondcostcoin", server.State.PreDiamondCostCoin)).ToString();
+        }
+
+        /// <summary>
+        /// GET login?user_name=&amp;password=&amp;mac=&amp;plat_type=&amp;nickname=&amp;mid=&amp;sid=&amp;deviceType=&amp;version=
+        /// Accounts (plat 1, and SMS 2 by the earlier account name) must exist and match their
+        /// password; every other plat type logs in by its id (device id, open id), made on first use.
+        /// </summary>
+        string Login(HttpRequest request)
+        {
+            int platType;
+            int.TryParse(request["plat_type"], out platType);
+            string userName = request["user_name"];
+            Account account;
+            if (platType == 1 || platType == 2)
+            {
+                account = server.State.FindAccount(1, userName);
+                if (account == null || account.Password != request["password"])
+                {
+                    return JsonSerializer.Serialize(new { status = LOGIN_NAME_PASS_MISSMATCH, desc = "wrong account or password" }, Session.JsonOptions);
+                }
+            }
+            else
+            {
+                if (userName.Length == 0)
+                {
+                    return JsonSerializer.Serialize(new { status = LOGIN_NAME_PASS_MISSMATCH, desc = "no user id" }, Session.JsonOptions);
+                }
+                account = server.State.FindAccount(platType, userName) ?? server.State.AddAccount(platType, userName, null, request["nickname"]);
+            }
+            return server.LoginAnswer(account);
+        }
+
+        #endregion
+
+        #region Socket
+
+        /// <summary>TokenLogin(token, deviceType): the user, then the skill settings, then the items.</summary>
+        void TokenLogin(Session session, Message message)
+        {
+            Account account;
+            if (!server.State.Tokens.TryGetValue(message.Str(0) ?? string.Empty, out account))
+            {
+                session.Send("TokenLogin", TOKEN_TIME_OUT, new { desc = "token unknown" });
+                return;
+            }
+            session.Account = account;
+            session.Send("TokenLogin", 0, new { user = account.ToUserHash() });
+            SendSkillInfo(session);
+            session.SendItemList();
+        }
+
+        /// <summary>SkillInfo: {infos:[{ts, diamond, itemId, desc}]} (ServerSkillInfoList) from GameSetting.SkillSettings.</summary>
+        void SendSkillInfo(Session session)
+        {
+            JsonArray infos = new JsonArray();
+            foreach (JsonNode skill in server.Data.List(server.Data.Setting, "SkillSettings"))
+            {
+                string itemId = (string)skill["id"];
+                infos.Add(new JsonObject
+                {
+                    ["ts"] = (int)GameData.Number(skill["duration"]),
+                    ["diamond"] = (int)GameData.Number(skill["cost"]),
+                    ["itemId"] = itemId,
+                    ["desc"] = server.Data.ItemText(itemId, "desc"),
+                });
+            }
+            session.Send("SkillInfo", 0, new { infos });
+        }
+
+        #endregion
+    }
+
+    public partial class Server
+    {
+        /// <summary>The LoginServerStatus JSON of a successful login (also for login_pc and the like).</summary>
+        public string LoginAnswer(Account account)
+        {
+            return JsonSerializer.Serialize(new
+            {
+                status = 0,
+                desc = string.Empty,
+                token = State.NewToken(account),
+                loginname = account.LoginName,
+                loginip = "127.0.0.1",
+                ipcheck = "0",
+                puid = account.Puid,
+                info = new
+                {
+                    socketIp = "127.0.0.1",
+                    socketPort = SocketPort.ToString(),
+                    webSocketPort = "0",
+                    jettyPort = "0",
+                    serverName = "local",
+                },
+            }, Session.JsonOptions);
+        }
+    }
+
+    public partial class Session
+    {
+        /// <summary>ItemList: {item_user:[{propId, propName, count}]} (ServerUserItemList).</summary>
+        public void SendItemList()
+        {
+            if (Account == null)
+            {
+                Send("ItemList", 1);
+                return;
+            }
+            Send("ItemList", 0, new
+            {
+                item_user = Account.Items.Where(i => i.Value > 0).Select(i => new { propId = i.Key, propName = Server.Data.ItemText(i.Key, "name"), count = i.Value }).ToArray(),
+            });
+        }
+    }
+}

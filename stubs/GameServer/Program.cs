@@ -1,0 +1,20 @@
+// Stand-in for the game server and the login/settings/pay HTTP server: the console entry point.
+namespace GameServer
+{
+    public static class Program
+    {
+        /// <summary>Args: &lt;httpPort&gt; &lt;socketPort&gt; (default 18080 18081). Listens on 127.0.0.1 only; stops on Enter (not on a closed input) or Ctrl+C.</summary>
+        public static void Main(string[] args)
+        {
+            int httpPort = args.Length > 0 ? int.Parse(args[0]) : 18080;
+            int socketPort = args.Length > 1 ? int.Parse(args[1]) : 18081;
+            Server server = new Server();
+            server.Start(httpPort, socketPort);
+            ManualResetEvent stop = new ManualResetEvent(false);
+            Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
+            new Thread(() => { if (Console.In.ReadLine() != null) stop.Set(); }) { IsBackground = true }.Start();
+            stop.WaitOne();
+            server.Stop();
+        }
+    }
+}

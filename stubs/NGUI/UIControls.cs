@@ -1,0 +1,117 @@
+// Replacement for NGUI's controls (UIButton, UIInput, UIToggle, UIPopupList, UIProgressBar, UIGrid):
+// our own small replacement written from the callers in src/. The host stands in for the user:
+// it sets UIInput.value / UIToggle.value / UIPopupList.value and sends "OnClick" to buttons.
+using UnityEngine;
+
+public class UIButton : MonoBehaviour
+{
+    private bool mEnabled = true;
+
+    /// <summary>
+    /// A disabled button takes no clicks: like NGUI it also switches the button's collider, if it
+    /// has one. The host checks this before sending "OnClick".
+    /// </summary>
+    public bool isEnabled
+    {
+        get { return enabled && mEnabled; }
+        set
+        {
+            mEnabled = value;
+            Collider col = GetComponent<Collider>();
+            if (col != null)
+                col.enabled = value;
+        }
+    }
+}
+
+public class UIInput : MonoBehaviour
+{
+    public int characterLimit = 0;
+
+    private string mValue = "";
+
+    /// <summary>
+    /// The typed text. As when typing, text past characterLimit (when set) is not taken.
+    /// </summary>
+    public string value
+    {
+        get { return mValue; }
+        set
+        {
+            mValue = value ?? "";
+            if (characterLimit > 0 && mValue.Length > characterLimit)
+                mValue = mValue.Substring(0, characterLimit);
+        }
+    }
+}
+
+public class UIToggle : MonoBehaviour
+{
+    // The current state; a prefab sets its starting state here.
+    [SerializeField] private bool mIsActive;
+
+    public bool value
+    {
+        get { return mIsActive; }
+        set { Set(value); }
+    }
+
+    public void Set(bool state)
+    {
+        mIsActive = state;
+    }
+}
+
+public class UIPopupList : MonoBehaviour
+{
+    public string value = "";
+}
+
+public class UIProgressBar : MonoBehaviour
+{
+    private float mValue = 1f;
+
+    public float value
+    {
+        get { return mValue; }
+        set { mValue = Mathf.Clamp01(value); }
+    }
+}
+
+/// <summary>
+/// Lays its active children out in cells, in child order, whenever it is enabled (then it disables
+/// itself, so re-enabling it lays them out again).
+/// </summary>
+public class UIGrid : MonoBehaviour
+{
+    public enum Arrangement { Horizontal, Vertical }
+
+    public Arrangement arrangement = Arrangement.Horizontal;
+    public int maxPerLine = 0;
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+
+    protected void Update()
+    {
+        Reposition();
+        enabled = false;
+    }
+
+    public void Reposition()
+    {
+        int i = 0;
+        for (int c = 0; c < transform.childCount; c++)
+        {
+            Transform t = transform.GetChild(c);
+            if (!t.gameObject.activeSelf)
+                continue;
+            int along = maxPerLine > 0 ? i % maxPerLine : i;
+            int across = maxPerLine > 0 ? i / maxPerLine : 0;
+            float z = t.localPosition.z;
+            t.localPosition = arrangement == Arrangement.Horizontal
+                ? new Vector3(along * cellWidth, -across * cellHeight, z)
+                : new Vector3(across * cellWidth, -along * cellHeight, z);
+            i++;
+        }
+    }
+}

@@ -1,0 +1,194 @@
+// Stand-in for the Unity engine's Object (identity, destroyed-is-null comparison, Instantiate, Destroy,
+// DontDestroyOnLoad, FindObjectOfType), ScriptableObject, the blank asset types and the inspector attributes.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int s_NextId;
+
+        internal int m_InstanceID = ++s_NextId;
+        internal bool m_Destroyed;
+        string m_Name = "";
+
+        public virtual string name { get { return m_Name; } set { m_Name = value; } }
+
+        public int GetInstanceID() { return m_InstanceID; }
+
+        internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.m_Destroyed; }
+
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xAlive = Alive(x), yAlive = Alive(y);
+            if (!xAlive || !yAlive) return xAlive == yAlive;
+            return ReferenceEquals(x, y);
+        }
+
+        public static bool operator !=(Object x, Object y) { return !(x == y); }
+
+        public static implicit operator bool(Object exists) { return Alive(exists); }
+
+        public override bool Equals(object other)
+        {
+            if (other != null && !(other is Object)) return false;
+            return this == (Object)other;
+        }
+
+        public override int GetHashCode() { return m_InstanceID; }
+
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+        #region Instantiate
+
+        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+
+        public static Object Instantiate(Object original)
+        {
+            return Cloner.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static Object Instantiate(Object original, Transform parent)
+        {
+            return Cloner.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Cloner.Instantiate(original, null, true, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+
+        #endregion
+
+        #region Destroy
+
+        /// <summary>Destroys at the end of the frame (OnDisable, OnDestroy, children too).</summary>
+        public static void Destroy(Object obj)
+        {
+            if (!Alive(obj)) return;
+            EngineLoop.QueueDestroy(obj);
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            if (!Alive(obj)) return;
+            EngineLoop.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject;
+            if (go == null && target is Component c) go = c.gameObject;
+            if (!Alive(go)) return;
+            if (go.transform.parent != null)
+            {
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                return;
+            }
+            go.m_DontDestroy = true;
+        }
+
+        #endregion
+
+        #region Find
+
+        /// <summary>First active loaded object (scene or DontDestroyOnLoad, never a prefab asset) of the type.</summary>
+        public static Object FindObjectOfType(Type type)
+        {
+            foreach (GameObject root in EngineLoop.Roots())
+            {
+                Object found = FindIn(root, type);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
+        static Object FindIn(GameObject go, Type type)
+        {
+            if (!go.m_ActiveSelf || go.m_Destroyed) return null;
+            if (type.IsInstanceOfType(go)) return go;
+            foreach (Component c in go.m_Components)
+            {
+                if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+            }
+            foreach (Transform child in go.transform.m_Children)
+            {
+                Object found = FindIn(child.gameObject, type);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        #endregion
+    }
+
+    public class ScriptableObject : Object
+    {
+    }
+
+    /// <summary>Blank placeholder asset.</summary>
+    public class Sprite : Object
+    {
+    }
+
+    /// <summary>Blank placeholder asset.</summary>
+    public class Texture : Object
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+    }
+
+    /// <summary>Blank placeholder asset.</summary>
+    public class Texture2D : Texture
+    {
+        public Texture2D() { }
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    /// <summary>Blank placeholder asset.</summary>
+    public class AudioClip : Object
+    {
+    }
+
+    /// <summary>Blank placeholder asset.</summary>
+    public class Material : Object
+    {
+        public int renderQueue = 2000;
+        public Vector2 mainTextureOffset;
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class TooltipAttribute : Attribute
+    {
+        public readonly string tooltip;
+        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenu : Attribute
+    {
+        public AddComponentMenu(string menuName) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteInEditMode : Attribute
+    {
+    }
+}
