@@ -15,6 +15,7 @@ namespace Start
             SceneManager.RegisterBuilder(Boot, BuildBoot);
             SceneManager.RegisterBuilder("Transfer", () => { });
             SceneManager.RegisterBuilder("Login", BuildLogin);
+            SceneManager.RegisterBuilder("Lobby", LobbyScene.Build);
         }
 
         /// <summary>The first scene: the game control with its helpers, the timer, the native bridge's receiver and the alert box.</summary>

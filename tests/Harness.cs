@@ -13,7 +13,8 @@ namespace Tests;
 /// </summary>
 public sealed class GameRun : IDisposable
 {
-    public const int HttpPort = 18080, SocketPort = 18081;
+    /// <summary>The data points the client at 127.0.0.1:18080; FISH_TEST_PORT moves a run to another pair of ports.</summary>
+    public static readonly int HttpPort = int.Parse(Environment.GetEnvironmentVariable("FISH_TEST_PORT") ?? "18080"), SocketPort = HttpPort + 1;
     public readonly GameServer.Server Server = new GameServer.Server();
     public readonly Host Host;
     public readonly string DataPath = Directory.CreateTempSubdirectory("fishgame").FullName;
@@ -32,6 +33,10 @@ public sealed class GameRun : IDisposable
         if (server)
         {
             Server.Start(HttpPort, SocketPort);
+        }
+        foreach (var package in new[] { "EvroTixAndroidPackage", "T5126PCPackage", "SelteLorIosPackage", "SollaRenPCPackage" })
+        {
+            PointAtTestPort(Resources.Load("Database/" + package), 0);
         }
         Host = new Host(scene);
     }
@@ -59,6 +64,16 @@ public sealed class GameRun : IDisposable
         }
     }
 
+    /// <summary>Boots to the login screen, logs in with a new account of that name and waits for the lobby.</summary>
+    public GameServer.Account LoginToLobby(string name = "alice", string password = "secret1")
+    {
+        var account = Server.State.AddAccount(1, name, password, name);
+        Until(() => GameCenter.UILOGIN != null, what: "login screen");
+        Do("set UILogin.accountInput " + name, "set UILogin.passwordInput " + password, "call UILogin UserLogin");
+        Until(() => GameCenter.IsState(SystemStatus.Lobby) && GameCenter.UILOBBY != null, what: "lobby");
+        return account;
+    }
+
     public void Frames(int count)
     {
         for (int i = 0; i < count; i++)
@@ -81,6 +96,47 @@ public sealed class GameRun : IDisposable
         try { Directory.Delete(DataPath, true); } catch (IOException) { }
     }
 
+    static void PointAtTestPort(object value, int depth)
+    {
+        if (value == null || depth > 6)
+        {
+            return;
+        }
+        if (value is System.Collections.IList list)
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (list[i] is string text)
+                {
+                    list[i] = text.Replace("127.0.0.1:18080", "127.0.0.1:" + HttpPort);
+                }
+                else if (list[i] != null)
+                {
+                    var item = list[i];
+                    PointAtTestPort(item, depth + 1);
+                    list[i] = item;
+                }
+            }
+            return;
+        }
+        foreach (var field in value.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+        {
+            if (field.FieldType == typeof(string))
+            {
+                field.SetValue(value, ((string)field.GetValue(value))?.Replace("127.0.0.1:18080", "127.0.0.1:" + HttpPort));
+            }
+            else if (!field.FieldType.IsPrimitive && !field.FieldType.IsEnum && !typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType))
+            {
+                var inner = field.GetValue(value);
+                PointAtTestPort(inner, depth + 1);
+                if (field.FieldType.IsValueType)
+                {
+                    field.SetValue(value, inner);
+                }
+            }
+        }
+    }
+
     /// <summary>Puts every static field of the assembly's game and library types back to its first value.</summary>
     static void ResetStatics(Assembly assembly)
     {
@@ -97,7 +153,15 @@ public sealed class GameRun : IDisposable
                     field.SetValue(null, null);
                 }
             }
-            type.TypeInitializer?.Invoke(null, null);
+            if (type.TypeInitializer != null)
+            {
+                // Reflection will not run a static constructor twice; a call from IL does.
+                var rerun = new System.Reflection.Emit.DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+                var il = rerun.GetILGenerator();
+                il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+                il.Emit(System.Reflection.Emit.OpCodes.Ret);
+                ((Action)rerun.CreateDelegate(typeof(Action)))();
+            }
         }
     }
 }

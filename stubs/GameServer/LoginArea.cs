@@ -130,8 +130,10 @@ namespace GameServer
 
         /// <summary>
         /// GET login?user_name=&amp;password=&amp;mac=&amp;plat_type=&amp;nickname=&amp;mid=&amp;sid=&amp;deviceType=&amp;version=
-        /// Accounts (plat 1, and SMS 2 by the earlier account name) must exist and match their
-        /// password; every other plat type logs in by its id (device id, open id), made on first use.
+        /// Accounts (plat 1) must exist and match their password; SMS logins (plat 2: the earlier
+        /// account name and the phone code as the password) go the same way until the phone-code
+        /// check is written. Every other plat type logs in by its id (device id, open id), made on
+        /// first use.
         /// </summary>
         string Login(HttpRequest request)
         {

@@ -64,7 +64,11 @@ namespace UnityEngine
 
         internal static object New(Type t)
         {
-            return t.IsValueType ? Activator.CreateInstance(t) : Activator.CreateInstance(t, true);
+            if (t.IsValueType) return Activator.CreateInstance(t);
+            // Like Unity's deserializer, a class without a parameterless constructor is made without running one.
+            return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         }
 
         /// <summary>Unity-like defaults: null strings become "", null arrays/lists empty, null [Serializable] classes new.</summary>
