@@ -112,7 +112,7 @@ namespace Start
             if (amount.EndsWith("s"))
             {
                 var end = DateTime.UtcNow.AddSeconds(double.Parse(amount.TrimEnd('s'), System.Globalization.CultureInfo.InvariantCulture));
-                RunUntil(() => DateTime.UtcNow >= end, double.MaxValue / 2);
+                RunUntil(() => DateTime.UtcNow >= end, double.Parse(amount.TrimEnd('s'), System.Globalization.CultureInfo.InvariantCulture) + 1);
                 return;
             }
             for (int i = int.Parse(amount); i > 0 && !Quit; i--)

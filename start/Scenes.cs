@@ -26,9 +26,11 @@ namespace Start
             gameControl.GCLOADING = control.AddComponent<GameControlOnLoading>();
             gameControl.GCLOGIN = control.AddComponent<GameControlOnLogin>();
             gameControl.GCHTTP = control.AddComponent<GameControlHttpHelper>();
+            gameControl.GCVIEWER = control.AddComponent<GameControlDataViewer>();
             gameControl.GCLOADING.GC = gameControl;
             gameControl.GCLOGIN.GC = gameControl;
             gameControl.GCHTTP.GC = gameControl;
+            gameControl.GCVIEWER.GC = gameControl;
             new GameObject("TimerControl").AddComponent<TimerControl>();
             new GameObject("IntentControl").AddComponent<IntentControl>();
             new GameObject("AlertBox").AddComponent<AlertBox>();
