@@ -60,6 +60,39 @@ public class DroidPostOffice : MonoBehaviour
             break;
         #endregion
         #region >> ==================== Bots
+        case "IntoShip":
+            onIntoShip(code, message);
+            break;
+        case "FishCreate":
+            control.AddFish((string)message["fishType"], (string)message["pathId"], toStrings(message["ids"]), toStrings(message["signs"]));
+            break;
+        case "FishDead":
+            control.KillFish((string)message["fishId"]);
+            break;
+        case "TorpedoHit":
+            foreach (string fishId in toStrings(message["fishIds"]))
+            {
+                control.KillFish(fishId);
+            }
+            break;
+        case "FormationStart":
+            control.SceneOnFormaiton = true;
+            control.FormationETA = DateTime.Now.AddSeconds(Convert.ToDouble(message["seconds"]));
+            control.FormationStart();
+            break;
+        case "FormationEnd":
+            control.SceneOnFormaiton = false;
+            control.FormationEnd();
+            break;
+        case "CoinChange":
+            if ((string)message["userId"] == userId)
+            {
+                control.myUserInfo.coin = Convert.ToInt32(message["coin"]);
+            }
+            break;
+        case "ItemList":
+            onItemList(code, message);
+            break;
         #endregion
         }
     }
@@ -79,5 +112,65 @@ public class DroidPostOffice : MonoBehaviour
     }
     #endregion
     #region >> ==================== Bots
+    /// <summary>This bot's user id in the room (its own seat in the IntoShip answer); its coin changes carry it.</summary>
+    private string userId;
+
+    /// <summary>Seated: the bot shoots unless a fish tide is on (FormationEnd starts it then).</summary>
+    void onIntoShip(ErrorDefine code, Hashtable message)
+    {
+        if (code != ErrorDefine.SUCCESS)
+        {
+            Debug.Log("[DROID] Into ship failed: " + code);
+            return;
+        }
+        foreach (Hashtable seated in (ArrayList)message["users"])
+        {
+            if (Convert.ToInt32(seated["seat"]) == Convert.ToInt32(message["seat"]))
+            {
+                userId = (string)((Hashtable)seated["user"])["user_id"];
+            }
+        }
+        control.SceneOnFormaiton = (bool)message["formation"];
+        control.FormationETA = DateTime.Now.AddSeconds(Convert.ToDouble(message["formationSeconds"]));
+        control.startShoot = !control.SceneOnFormaiton;
+        control.intoShipReady = true;
+    }
+
+    /// <summary>The torpedoes DroidCenter tallies: x the diamond torpedo (核子), y the platinum (白金), z the gold (黄金).</summary>
+    void onItemList(ErrorDefine code, Hashtable message)
+    {
+        if (code != ErrorDefine.SUCCESS)
+        {
+            return;
+        }
+        Vector4 torpedoCount = Vector4.zero;
+        foreach (Hashtable item in (ArrayList)message["item_user"])
+        {
+            switch ((string)item["propId"])
+            {
+            case "TORPEDO_5":
+                torpedoCount.x = Convert.ToInt32(item["count"]);
+                break;
+            case "TORPEDO_4":
+                torpedoCount.y = Convert.ToInt32(item["count"]);
+                break;
+            case "TORPEDO_3":
+                torpedoCount.z = Convert.ToInt32(item["count"]);
+                break;
+            }
+        }
+        control.myUserInfo.torpedoCount = torpedoCount;
+    }
+
+    static string[] toStrings(object list)
+    {
+        ArrayList items = (ArrayList)list;
+        string[] result = new string[items.Count];
+        for (int i = 0; i < items.Count; i++)
+        {
+            result[i] = (string)items[i];
+        }
+        return result;
+    }
     #endregion
 }

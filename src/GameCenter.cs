@@ -3118,6 +3118,7 @@ public class GameCenter : MonoBehaviour {
 		return false;
 	}
 	public static void GotoPvpGrand(){
+		NowPvpInfo = GD.GetPvpSignUpInfo (5);
 		if(! NowBranchSetting.systemSetting.allowPVPTripleBattery){
 			onUserChangeBattery (0);
 		}

@@ -199,12 +199,13 @@ public class ConnectionStatus
 	}
 
 	/// <summary>
-	/// Only the four phone-code request types are accepted; any other type clears the pending
+	/// Only the phone-code request types are accepted; any other type clears the pending
 	/// request flag and returns false without touching stored user info.
 	/// </summary>
 	public bool triggerEvroTixSendPhoneCode(string phoneNumber, ConnectionHTTPType requestType = ConnectionHTTPType.SendPhoneCode, string idCard = null, string email = null, string userName = null)
 	{
 		if (requestType == ConnectionHTTPType.SendPhoneCode
+            || requestType == ConnectionHTTPType.EvroTixFastRegisterSendPhoneCode
             || requestType == ConnectionHTTPType.EvroTixNormalRegisterSendPhoneCode
             || requestType == ConnectionHTTPType.EvroTixBindPhoneSendPhoneCode
             || requestType == ConnectionHTTPType.EvroTixSMSLoginSendPhoneCode)

@@ -40,8 +40,8 @@ public class QRCodeScan : MonoBehaviour
   {
     if (dataText.StartsWith("EVROTIX:"))
     {
-      // 9 is the length of the prefix checked above, so only the payload after it is passed on.
-      string data = dataText.Substring(9);
+      // 8 is the length of the prefix checked above, so only the payload after it is passed on.
+      string data = dataText.Substring(8);
       GameCenter.UILOBBY.QRcodeFinishResult(data);
     }
     else

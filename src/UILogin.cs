@@ -399,7 +399,7 @@ public class UILogin : MonoBehaviour {
 					,captchaInputRegFast.value
 					,passwordInputRegFast.value
 			);
-			CloseReg();
+			CloseRegFast();
 		}
 	}
 	

@@ -12,7 +12,7 @@ namespace Start
 {
     public class Host
     {
-        const string Help = "commands: call <Type> <Method> [args] | set <Type>.<field> <value> | send <Object> <Message> [arg] | gui <index> <text> | press <button> | wait <frames> | wait <seconds>s | quit";
+        const string Help = "commands: call <Type> <Method> [args] | set <Type>.<field> <value> | send <Object> <Message> [arg] | gui <index> <text> | press <button> | point <x> <y> | wait <frames> | wait <seconds>s | quit";
 
         public bool Quit => quitTyped || EngineLoop.QuitRequested;
         bool quitTyped;
@@ -88,6 +88,9 @@ namespace Start
                         break;
                     case "wait":
                         Wait(words[1]);
+                        break;
+                    case "point":
+                        Input.mousePosition = new Vector3(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), 0);
                         break;
                     case "quit":
                         quitTyped = true;
@@ -202,6 +205,11 @@ namespace Start
             if (type.IsEnum)
             {
                 return Enum.Parse(type, text);
+            }
+            if (type == typeof(Vector3) || type == typeof(Vector2))
+            {
+                var xyz = text.Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).Concat(new[] { 0f, 0f }).ToArray();
+                return type == typeof(Vector3) ? new Vector3(xyz[0], xyz[1], xyz[2]) : (object)new Vector2(xyz[0], xyz[1]);
             }
             return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
         }

@@ -35,6 +35,7 @@ namespace Start
             }) { IsBackground = true }.Start();
 
             var host = new Host(scene);
+            string shown = "";
             while (!host.Quit)
             {
                 while (!host.Quit && lines.TryTake(out var line))
@@ -42,6 +43,13 @@ namespace Start
                     host.Do(line);
                 }
                 host.Frame();
+                // What OnGUI drew (the bot center's form and tallies), printed when it changes.
+                string drawn = string.Join(Environment.NewLine, GUILayout.LastFrame);
+                if (drawn != shown)
+                {
+                    shown = drawn;
+                    EngineLoop.Out.WriteLine(drawn);
+                }
             }
         }
     }

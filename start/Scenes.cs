@@ -16,6 +16,9 @@ namespace Start
             SceneManager.RegisterBuilder("Transfer", () => { });
             SceneManager.RegisterBuilder("Login", BuildLogin);
             SceneManager.RegisterBuilder("Lobby", LobbyScene.Build);
+            SceneManager.RegisterBuilder("Bank", BankScene.Build);
+            SceneManager.RegisterBuilder("Game", GameScene.Build);
+            SceneManager.RegisterBuilder(DroidScene.Name, DroidScene.Build);
         }
 
         /// <summary>The first scene: the game control with its helpers, the timer, the native bridge's receiver and the alert box.</summary>
@@ -27,6 +30,7 @@ namespace Start
             gameControl.GCLOGIN = control.AddComponent<GameControlOnLogin>();
             gameControl.GCHTTP = control.AddComponent<GameControlHttpHelper>();
             gameControl.GCVIEWER = control.AddComponent<GameControlDataViewer>();
+            control.AddComponent<GameControlDebuger>();
             gameControl.GCLOADING.GC = gameControl;
             gameControl.GCLOGIN.GC = gameControl;
             gameControl.GCHTTP.GC = gameControl;
@@ -36,10 +40,29 @@ namespace Start
             new GameObject("AlertBox").AddComponent<AlertBox>();
         }
 
+        /// <summary>
+        /// The login screen; its register, fast-register and SMS panels are closed until their buttons open
+        /// them. The window holder, its windows and the loading overlay start hidden.
+        /// </summary>
         static void BuildLogin()
         {
-            new GameObject("UILogin").AddComponent<UILogin>();
-            new GameObject("WindowControl").AddComponent<WindowControl>();
+            var login = new GameObject("UILogin").AddComponent<UILogin>();
+            login.regHolder = Closed(login.transform, "regHolder");
+            login.fastRegHolder = Closed(login.transform, "fastRegHolder");
+            login.smsLoginHolder = Closed(login.transform, "smsLoginHolder");
+            var windows = new GameObject("WindowControl").AddComponent<WindowControl>();
+            windows.holder = Closed(windows.transform, "holder");
+            windows.loading = Closed(windows.transform, "loading");
+            windows.windowShop = Closed(windows.holder.transform, "windowShop").AddComponent<WindowShop>();
+            windows.windowSetting = Closed(windows.holder.transform, "windowSetting").AddComponent<WindowSetting>();
+        }
+
+        static GameObject Closed(Transform parent, string name)
+        {
+            var panel = new GameObject(name);
+            panel.transform.SetParent(parent, false);
+            panel.SetActive(false);
+            return panel;
         }
     }
 }

@@ -16,28 +16,44 @@ public sealed class GameRun : IDisposable
     /// <summary>The data points the client at 127.0.0.1:18080; FISH_TEST_PORT moves a run to another pair of ports.</summary>
     public static readonly int HttpPort = int.Parse(Environment.GetEnvironmentVariable("FISH_TEST_PORT") ?? "18080"), SocketPort = HttpPort + 1;
     public readonly GameServer.Server Server = new GameServer.Server();
-    public readonly Host Host;
+    public Host Host { get; private set; }
     public readonly string DataPath = Directory.CreateTempSubdirectory("fishgame").FullName;
     readonly StringBuilder log = new StringBuilder();
+    readonly string scene;
 
-    public GameRun(string scene = Scenes.Boot, bool server = true)
+    /// <summary>beforeBoot runs on the fresh data just before the first scene loads (e.g. to pick another branch in PackageSetting).</summary>
+    public GameRun(string scene = Scenes.Boot, bool server = true, Action beforeBoot = null)
     {
-        EngineLoop.Reset();
-        ResetStatics(typeof(GameCenter).Assembly);
-        ResetStatics(typeof(UILabel).Assembly);
+        this.scene = scene;
         var writer = TextWriter.Synchronized(new StringWriter(log));
-        EngineLoop.Out = writer;
         Server.Out = writer;
-        Application.persistentDataPath = DataPath;
         SystemInfo.deviceUniqueIdentifier = "device-" + Guid.NewGuid().ToString("N").Substring(0, 8);
         if (server)
         {
             Server.Start(HttpPort, SocketPort);
         }
+        EngineLoop.Out = writer;
+        Boot(beforeBoot);
+    }
+
+    /// <summary>Quits the program and starts it again on the same device, prefs folder and server.</summary>
+    public void Restart(Action beforeBoot = null)
+    {
+        GameCenter.POST?.StopNet();
+        Boot(beforeBoot);
+    }
+
+    void Boot(Action beforeBoot)
+    {
+        EngineLoop.Reset();
+        ResetStatics(typeof(GameCenter).Assembly);
+        ResetStatics(typeof(UILabel).Assembly);
+        Application.persistentDataPath = DataPath;
         foreach (var package in new[] { "EvroTixAndroidPackage", "T5126PCPackage", "SelteLorIosPackage", "SollaRenPCPackage" })
         {
             PointAtTestPort(Resources.Load("Database/" + package), 0);
         }
+        beforeBoot?.Invoke();
         Host = new Host(scene);
     }
 
@@ -64,10 +80,11 @@ public sealed class GameRun : IDisposable
         }
     }
 
-    /// <summary>Boots to the login screen, logs in with a new account of that name and waits for the lobby.</summary>
-    public GameServer.Account LoginToLobby(string name = "alice", string password = "secret1")
+    /// <summary>Boots to the login screen, logs in with a new account of that name (setup may change it first) and waits for the lobby.</summary>
+    public GameServer.Account LoginToLobby(string name = "alice", string password = "secret1", Action<GameServer.Account> setup = null)
     {
         var account = Server.State.AddAccount(1, name, password, name);
+        setup?.Invoke(account);
         Until(() => GameCenter.UILOGIN != null, what: "login screen");
         Do("set UILogin.accountInput " + name, "set UILogin.passwordInput " + password, "call UILogin UserLogin");
         Until(() => GameCenter.IsState(SystemStatus.Lobby) && GameCenter.UILOBBY != null, what: "lobby");

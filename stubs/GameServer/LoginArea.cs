@@ -33,12 +33,17 @@ namespace GameServer
 
         /// <summary>settings/prediamondcostcoin: coins per diamond.</summary>
         public int PreDiamondCostCoin = 1600;
+
+        /// <summary>PC client id -> the account a phone confirmed it for by scanning its code (scan_direct).</summary>
+        public Dictionary<string, Account> ScanLogins = new Dictionary<string, Account>();
     }
 
     public class LoginArea : Area
     {
         const int TOKEN_TIME_OUT = 57;          // ErrorDefine.TOKEN_TIME_OUT
         const int LOGIN_NAME_PASS_MISSMATCH = -3; // login status the client maps to ErrorDefine.LOGIN_NAME_PASS_MISSMATCH
+        const int LOGIN_NEED_SMS = -30;           // login status: confirm with a phone code (SMS login)
+        const string PLAT_APP_SCAN = "200";
 
         static readonly string[] forkFolders = { "ori", "baidu", "qq", "huawei", "lenovo", "oppo", "qihoo", "vivo", "xiaomi" };
 
@@ -50,6 +55,8 @@ namespace GameServer
             server.Http.On("/version.xml", VersionXml);
             server.Http.On("/settings.xml", SettingsXml);
             server.Http.On("/login", Login);
+            server.Http.On("/login_pc", LoginPC);
+            server.Http.On("/scan_direct", ScanDirect);
             server.Socket.On("TokenLogin", TokenLogin);
             server.Socket.On("ItemList", (session, message) => session.SendItemList());
         }
@@ -128,36 +135,116 @@ namespace GameServer
                 new XElement("prediamondcostcoin", server.State.PreDiamondCostCoin)).ToString();
         }
 
-        /// <summary>
-        /// GET login?user_name=&amp;password=&amp;mac=&amp;plat_type=&amp;nickname=&amp;mid=&amp;sid=&amp;deviceType=&amp;version=
-        /// Accounts (plat 1) must exist and match their password; SMS logins (plat 2: the earlier
-        /// account name and the phone code as the password) go the same way until the phone-code
-        /// check is written. Every other plat type logs in by its id (device id, open id), made on
-        /// first use.
-        /// </summary>
+        /// <summary>GET login?user_name=&amp;password=&amp;mac=&amp;plat_type=&amp;nickname=&amp;mid=&amp;sid=&amp;deviceType=&amp;version=</summary>
         string Login(HttpRequest request)
+        {
+            Account account;
+            string refusal = loginAccount(request, out account);
+            return refusal ?? server.LoginAnswer(account);
+        }
+
+        /// <summary>
+        /// GET login_pc?... (the same fields, from the PC's command line). Plat 200 (a scan from the
+        /// phone app): user_name is the PC's client id, which a phone logged in on that account has
+        /// confirmed through scan_direct; the confirmation is used up. Other plat types as login.
+        /// </summary>
+        string LoginPC(HttpRequest request)
+        {
+            Account account;
+            if (request["plat_type"] == PLAT_APP_SCAN)
+            {
+                if (!server.State.ScanLogins.TryGetValue(request["user_name"], out account))
+                {
+                    return refuse(LOGIN_NAME_PASS_MISSMATCH, "this PC was not confirmed by a scan");
+                }
+                server.State.ScanLogins.Remove(request["user_name"]);
+                return server.LoginAnswer(account);
+            }
+            string refusal = loginAccount(request, out account);
+            return refusal ?? server.LoginAnswer(account);
+        }
+
+        /// <summary>
+        /// The account a login names, or the refusal (a LoginServerStatus JSON). Plat 1: an
+        /// account and its password; an account that must confirm by phone is refused with -30.
+        /// Plat 2 (SMS): user_name is that account, nickname its phone, password the code last
+        /// sent to that phone. SollaRen QQ/Weibo: the open id and the access token while_openId
+        /// gave. Every other plat type logs in by its id (device id, open id), made on first use.
+        /// </summary>
+        string loginAccount(HttpRequest request, out Account account)
         {
             int platType;
             int.TryParse(request["plat_type"], out platType);
             string userName = request["user_name"];
-            Account account;
+            string password = request["password"];
+            account = null;
             if (platType == 1 || platType == 2)
             {
                 account = server.State.FindAccount(1, userName);
-                if (account == null || account.Password != request["password"])
+                if (account == null)
                 {
-                    return JsonSerializer.Serialize(new { status = LOGIN_NAME_PASS_MISSMATCH, desc = "wrong account or password" }, Session.JsonOptions);
+                    return refuse(LOGIN_NAME_PASS_MISSMATCH, "wrong account or password");
                 }
+                if (platType == 2)
+                {
+                    string phone = request["nickname"];
+                    if (account.Phone != phone || !server.State.TakePhoneCode(phone, password))
+                    {
+                        return refuse(LOGIN_NAME_PASS_MISSMATCH, "wrong phone or code");
+                    }
+                    account.NeedSmsLogin = false;
+                }
+                else if (account.Password != password)
+                {
+                    return refuse(LOGIN_NAME_PASS_MISSMATCH, "wrong account or password");
+                }
+                else if (account.NeedSmsLogin)
+                {
+                    return refuse(LOGIN_NEED_SMS, "confirm this login with a code sent to your phone");
+                }
+                return null;
             }
-            else
+            if (userName.Length == 0)
             {
-                if (userName.Length == 0)
-                {
-                    return JsonSerializer.Serialize(new { status = LOGIN_NAME_PASS_MISSMATCH, desc = "no user id" }, Session.JsonOptions);
-                }
-                account = server.State.FindAccount(platType, userName) ?? server.State.AddAccount(platType, userName, null, request["nickname"]);
+                return refuse(LOGIN_NAME_PASS_MISSMATCH, "no user id");
             }
-            return server.LoginAnswer(account);
+            string accessToken;
+            if ((platType == SollaRenArea.PLAT_QQ || platType == SollaRenArea.PLAT_WEIBO)
+                && (!server.State.YhAccessTokens.TryGetValue(userName, out accessToken) || accessToken != password))
+            {
+                return refuse(LOGIN_NAME_PASS_MISSMATCH, "sign-in expired");
+            }
+            account = server.State.FindAccount(platType, userName) ?? server.State.AddAccount(platType, userName, null, request["nickname"]);
+            return null;
+        }
+
+        static string refuse(int status, string desc)
+        {
+            return JsonSerializer.Serialize(new { status, desc }, Session.JsonOptions);
+        }
+
+        /// <summary>
+        /// POST scan_direct key=DES3("&lt;PC client id&gt;|&lt;gameid&gt;|&lt;seconds&gt;", ScanDirectKey): a phone
+        /// logged in on that game id confirms the PC's login (login_pc with plat 200). Answers "code|text".
+        /// </summary>
+        string ScanDirect(HttpRequest request)
+        {
+            string[] parts;
+            try
+            {
+                parts = Crypto.Des3Decrypt(request["key"], server.ServerSetting("ScanDirectKey")).Split('|');
+            }
+            catch (Exception)
+            {
+                return "1|Unreadable code";
+            }
+            Account account = parts.Length == 3 ? server.State.Accounts.Values.FirstOrDefault(a => a.GameId == parts[1]) : null;
+            if (account == null)
+            {
+                return "1|Unknown user";
+            }
+            server.State.ScanLogins[parts[0]] = account;
+            return "0|PC login confirmed";
         }
 
         #endregion
@@ -177,6 +264,7 @@ namespace GameServer
             session.Send("TokenLogin", 0, new { user = account.ToUserHash() });
             SendSkillInfo(session);
             session.SendItemList();
+            server.OnLoggedIn(session);
         }
 
         /// <summary>SkillInfo: {infos:[{ts, diamond, itemId, desc}]} (ServerSkillInfoList) from GameSetting.SkillSettings.</summary>

@@ -7,6 +7,16 @@ public class UIButton : MonoBehaviour
 {
     private bool mEnabled = true;
 
+    /// <summary>What a click does (the inspector's On Click list; a scene builder sets it).</summary>
+    public System.Action onClick;
+
+    /// <summary>The "OnClick" message; a disabled button takes no clicks.</summary>
+    protected void OnClick()
+    {
+        if (isEnabled && onClick != null)
+            onClick();
+    }
+
     /// <summary>
     /// A disabled button takes no clicks: like NGUI it also switches the button's collider, if it
     /// has one. The host checks this before sending "OnClick".
@@ -50,15 +60,56 @@ public class UIToggle : MonoBehaviour
     // The current state; a prefab sets its starting state here.
     [SerializeField] private bool mIsActive;
 
+    /// <summary>Toggles sharing a non-zero group are exclusive: switching one on switches the others off.</summary>
+    public int group;
+
+    /// <summary>The enabled toggles.</summary>
+    private static readonly System.Collections.Generic.List<UIToggle> list = new System.Collections.Generic.List<UIToggle>();
+
+    protected void OnEnable()
+    {
+        list.Add(this);
+    }
+
+    protected void OnDisable()
+    {
+        list.Remove(this);
+    }
+
+    /// <summary>What a change of value calls (the inspector's On Value Change list; a scene builder sets it).</summary>
+    public System.Action onChange;
+
+    /// <summary>Setting the value calls onChange when the state changes; Set does not.</summary>
     public bool value
     {
         get { return mIsActive; }
-        set { Set(value); }
+        set
+        {
+            if (mIsActive == value)
+                return;
+            Set(value);
+            if (value && group != 0)
+            {
+                foreach (UIToggle other in list.ToArray())
+                {
+                    if (other != this && other.group == group)
+                        other.value = false;
+                }
+            }
+            if (onChange != null)
+                onChange();
+        }
     }
 
     public void Set(bool state)
     {
         mIsActive = state;
+    }
+
+    /// <summary>The "OnClick" message: a click switches a grouped toggle on, or flips a lone one.</summary>
+    protected void OnClick()
+    {
+        value = group != 0 || !value;
     }
 }
 

@@ -1,0 +1,205 @@
+// Stand-in for the game server's PVP: fast matches that start when a tier's sign-ups are full and end after a
+// set time, and the grand prix with its daily standings. Sign-up fees and rules come from pvpSignUpInfoes.
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    /// <summary>A player's grand prix score of one day.</summary>
+    public class GrandScore
+    {
+        public Account Account;
+        public DateTime Day;
+        public int Score;
+    }
+
+    public partial class State
+    {
+        /// <summary>Fast PVP tier (sign-up index) -> the players waiting for the match, in sign-up order.</summary>
+        public Dictionary<int, List<Account>> PvpWaiting = new Dictionary<int, List<Account>>();
+        /// <summary>Seconds from a match's start to its end.</summary>
+        public double PvpMatchSeconds = 300;
+        /// <summary>Whether the grand prix takes sign-ups now (the stand-in does not keep the schedule).</summary>
+        public bool GrandOpen = true;
+        public List<GrandScore> GrandScores = new List<GrandScore>();
+    }
+
+    public partial class Server
+    {
+        /// <summary>The pvpSignUpInfoes entry of a sign-up index, or null.</summary>
+        public JsonNode PvpInfo(int index)
+        {
+            return Data.List(Data.Database, "pvpSignUpInfoes").LastOrDefault(i => (int)GameData.Number(i["index"]) == index);
+        }
+
+        /// <summary>
+        /// Signs a player up for a fast PVP tier (0, or an error code): the fee is charged, every waiting player
+        /// hears the count (PvpSignUpCount {count}), and a full tier starts its match (PvpReady).
+        /// </summary>
+        public int SignUpPvp(Account account, int index)
+        {
+            const int WRONG_PARAM = 2, SIGNUP_PVP_LESS_COIN = 202;
+            JsonNode info = PvpInfo(index);
+            if (info == null || (string)info["type"] == "PVPGrandPrize" || info["isActive"]?.GetValue<bool>() != true
+                || account.MaxGunValue < (int)GameData.Number(info["requireGunValue"]) || State.PvpWaiting.Values.Any(w => w.Contains(account)))
+            {
+                return WRONG_PARAM;
+            }
+            int fee = (int)GameData.Number(info["signUpFee"]?["count"]);
+            if (account.Coin < fee)
+            {
+                return SIGNUP_PVP_LESS_COIN;
+            }
+            account.Coin -= fee;
+            SessionOf(account)?.SendCoin();
+            if (!State.PvpWaiting.TryGetValue(index, out List<Account> waiting))
+            {
+                waiting = State.PvpWaiting[index] = new List<Account>();
+            }
+            waiting.Add(account);
+            SendPvpCount(waiting);
+            if (waiting.Count >= (int)GameData.Number(info["requirePlayer"]))
+            {
+                StartPvpMatch(waiting.ToArray());
+                waiting.Clear();
+            }
+            return 0;
+        }
+
+        void SendPvpCount(List<Account> waiting)
+        {
+            foreach (Account player in waiting)
+            {
+                SessionOf(player)?.Send("PvpSignUpCount", 0, new { count = waiting.Count });
+            }
+        }
+
+        /// <summary>PvpReady to every player of the match; PvpFinish to each after PvpMatchSeconds.</summary>
+        public void StartPvpMatch(Account[] players)
+        {
+            foreach (Account player in players)
+            {
+                SessionOf(player)?.Send("PvpReady", 0);
+            }
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                lock (Sync)
+                {
+                    timer.Dispose();
+                    foreach (Account player in players)
+                    {
+                        SessionOf(player)?.Send("PvpFinish", 0);
+                    }
+                }
+            }, null, (int)(State.PvpMatchSeconds * 1000), Timeout.Infinite);
+        }
+
+        /// <summary>Takes a waiting player off its tier (the fee paid back); false when it was not waiting.</summary>
+        public bool CancelPvp(Account account)
+        {
+            foreach (KeyValuePair<int, List<Account>> tier in State.PvpWaiting)
+            {
+                if (tier.Value.Remove(account))
+                {
+                    account.Coin += (int)GameData.Number(PvpInfo(tier.Key)?["signUpFee"]?["count"]);
+                    SessionOf(account)?.SendCoin();
+                    SendPvpCount(tier.Value);
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+
+    public class PvpArea : Area
+    {
+        const int WRONG_PARAM = 2, SIGNUP_GRAND_WROND_TIME = 203, SIGNUP_GRAND_LESS_COIN = 204;
+
+        Server server;
+
+        public override void Register(Server server)
+        {
+            this.server = server;
+            server.Socket.On("SignUpPvp", (session, message) => Answer(session, "SignUpPvp", session.Account == null ? WRONG_PARAM : server.SignUpPvp(session.Account, message.Int(0))));
+            server.Socket.On("SignUpCancel", (session, message) => Answer(session, "SignUpCancel", session.Account != null && server.CancelPvp(session.Account) ? 0 : WRONG_PARAM));
+            server.Socket.SessionEnded += session =>
+            {
+                if (session.Account != null && server.SessionOf(session.Account) == null)
+                {
+                    server.CancelPvp(session.Account);
+                }
+            };
+            server.Socket.On("SignUpGrand", SignUpGrand);
+            server.Socket.On("PvpGrandQuery", PvpGrandQuery);
+        }
+
+        static void Answer(Session session, string type, int code)
+        {
+            session.Send(type, code);
+        }
+
+        JsonNode GrandInfo
+        {
+            get { return server.Data.List(server.Data.Database, "pvpSignUpInfoes").LastOrDefault(i => (string)i["type"] == "PVPGrandPrize"); }
+        }
+
+        /// <summary>SignUpGrand: the grand prix fee charged, a score of 0 for today, then straight into the match (PvpReady).</summary>
+        void SignUpGrand(Session session, Message message)
+        {
+            Account account = session.Account;
+            JsonNode info = GrandInfo;
+            if (account == null || info == null || account.MaxGunValue < (int)GameData.Number(info["requireGunValue"]))
+            {
+                session.Send("SignUpGrand", WRONG_PARAM);
+                return;
+            }
+            if (!server.State.GrandOpen)
+            {
+                session.Send("SignUpGrand", SIGNUP_GRAND_WROND_TIME);
+                return;
+            }
+            int fee = (int)GameData.Number(info["signUpFee"]?["count"]);
+            if (account.Coin < fee)
+            {
+                session.Send("SignUpGrand", SIGNUP_GRAND_LESS_COIN);
+                return;
+            }
+            account.Coin -= fee;
+            session.SendCoin();
+            if (!server.State.GrandScores.Any(s => s.Account == account && s.Day == DateTime.Today))
+            {
+                server.State.GrandScores.Add(new GrandScore { Account = account, Day = DateTime.Today });
+            }
+            session.Send("SignUpGrand", 0);
+            server.StartPvpMatch(new[] { account });
+        }
+
+        /// <summary>PvpGrandQuery: PvpGrandQueryInfo: own score and rank today, today's top 3, the week's champion, the fee, open or not.</summary>
+        void PvpGrandQuery(Session session, Message message)
+        {
+            Account account = session.Account;
+            if (account == null)
+            {
+                session.Send("PvpGrandQuery", WRONG_PARAM);
+                return;
+            }
+            GrandScore[] today = server.State.GrandScores.Where(s => s.Day == DateTime.Today).OrderByDescending(s => s.Score).ToArray();
+            GrandScore champion = server.State.GrandScores.Where(s => s.Day > DateTime.Today.AddDays(-7)).OrderByDescending(s => s.Score).FirstOrDefault();
+            GrandScore own = today.FirstOrDefault(s => s.Account == account);
+            session.Send("PvpGrandQuery", 0, new
+            {
+                selfScore = own?.Score ?? 0,
+                selfIndex = own == null ? 0 : Array.IndexOf(today, own) + 1,
+                month = DateTime.Today.Month,
+                day = DateTime.Today.Day,
+                weekChampName = champion?.Account.Nickname,
+                weekChampScore = champion?.Score ?? 0,
+                signUpFee = (int)GameData.Number(GrandInfo?["signUpFee"]?["count"]),
+                // Always three rows, as the standings list shows them ("--" for an empty row).
+                dayNameList = Enumerable.Range(0, 3).Select(i => i < today.Length ? today[i].Account.Nickname : "--").ToArray(),
+                dayScoreList = Enumerable.Range(0, 3).Select(i => i < today.Length ? today[i].Score : 0).ToArray(),
+                isOpen = server.State.GrandOpen,
+            });
+        }
+    }
+}

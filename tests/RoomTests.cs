@@ -1,0 +1,530 @@
+using System.Net.Sockets;
+using System.Text.Json;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Tests;
+
+/// <summary>The fishing room: entering, fish and tides, shots and hits, gun value, skills, torpedoes, other players, robots, lottery, levels, leaving.</summary>
+public class RoomTests
+{
+    /// <summary>
+    /// Logs in, clicks the newbie room in the lobby and waits until the room is set up and its skill
+    /// buttons are shown. Fish come only from the test; robots only when asked for.
+    /// </summary>
+    static Account EnterRoom(GameRun run, Action<Account> setup = null, bool robots = false, bool middle = false)
+    {
+        run.Server.State.FishSeconds = 0;
+        run.Server.State.FormationEverySeconds = 0;
+        run.Server.State.VersionValues["applyrobotsystem"] = robots ? "true" : "false";
+        var account = run.Server.State.AddAccount(1, "alice", "secret1", "alice");
+        setup?.Invoke(account);
+        run.Until(() => GameCenter.UILOGIN != null, what: "login screen");
+        run.Do("set UILogin.accountInput alice", "set UILogin.passwordInput secret1", "call UILogin UserLogin");
+        run.Until(() => GameCenter.IsState(SystemStatus.Lobby) && GameCenter.UILOBBY != null, what: "lobby");
+        if (middle)
+        {
+            run.Do("call UIScrollView MoveRelative -1.2,0,0");
+            run.Frames(2);
+        }
+        run.Do(middle ? "send PVEMiddle OnClick" : "send PVENewbie OnClick");
+        run.Until(() => GameCenter.gameSceneReady && GameObject.Find("SkillRage") != null, what: "room");
+        run.Frames(2);
+        return account;
+    }
+
+    /// <summary>Another player on a socket of its own, as a second client would be.</summary>
+    sealed class Peer : IDisposable
+    {
+        readonly TcpClient client = new TcpClient();
+        readonly StreamWriter writer;
+        readonly List<string> lines = new List<string>();
+        public readonly Account Account;
+
+        public Peer(GameRun run, string name)
+        {
+            lock (run.Server.Sync)
+            {
+                Account = run.Server.State.AddAccount(1, name, "secret1", name);
+            }
+            client.Connect("127.0.0.1", GameRun.SocketPort);
+            writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
+            var reader = new StreamReader(client.GetStream());
+            new Thread(() =>
+            {
+                try
+                {
+                    string line;
+                    while ((line = reader.ReadLine()) != null)
+                    {
+                        lock (lines) lines.Add(line);
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            Send("TokenLogin", run.Server.State.NewToken(Account), 11);
+        }
+
+        public void Send(string type, params object[] args) => writer.WriteLine(JsonSerializer.Serialize(new { type, args }));
+
+        public bool Got(string text)
+        {
+            lock (lines) return lines.Any(l => l.Contains(text));
+        }
+
+        public void Dispose() => client.Close();
+    }
+
+    [Fact]
+    public void EnteringARoomSeatsThePlayer()
+    {
+        using var run = new GameRun();
+        var account = EnterRoom(run);
+
+        Assert.Equal(SceneDetailType.PVENewbie, GameCenter.NowSceneInfo.type);
+        Assert.Same(GameCenter.NowUser, GameCenter.ShipUserList[GameCenter.ShipNowUserIndex]);
+        var seat = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
+        Assert.True(seat.userHolder.activeSelf);
+        Assert.Equal("alice", seat.nameLabel.text);
+        Assert.Equal(account.Coin.ToString(), seat.coinLabel.text);
+        Assert.Equal("1", seat.levelControl.LevelNumLabel.text);
+        Assert.Equal(20, GameCenter.MaxLevelDefine.maxLevel);
+        Assert.True(GameCenter.BatteryAll[1].waitJoin.activeSelf);
+        lock (run.Server.Sync)
+        {
+            Assert.Same(account, run.Server.State.Rooms.Single().Seats[GameCenter.ShipNowUserIndex].Account);
+        }
+    }
+
+    [Fact]
+    public void ARoomTheServerRefusesLeadsBackToTheLobbyWithAWarning()
+    {
+        using var run = new GameRun();
+        var account = run.LoginToLobby("alice");
+        lock (run.Server.Sync)
+        {
+            account.MaxGunValue = 0;
+        }
+        run.Do("send PVENewbie OnClick");
+        run.Until(() => GameCenter.ALERT.isShowing, what: "warning");
+
+        Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.INROOM_EVROTIX_ERROR), GameCenter.ALERT.content);
+        Assert.True(GameCenter.IsState(SystemStatus.Lobby));
+        Assert.False(GameCenter.intoShipReady);
+    }
+
+    /// <summary>Runs an action on the server's only room, under the server's lock.</summary>
+    static T OnRoom<T>(GameRun run, Func<Room, T> action)
+    {
+        lock (run.Server.Sync)
+        {
+            return action(run.Server.State.Rooms.Single());
+        }
+    }
+
+    [Fact]
+    public void FishSwimAlongPathsAndATideComesAndGoes()
+    {
+        using var run = new GameRun();
+        EnterRoom(run, a => a.Items["TORPEDO_2"] = 1);
+        var fish = OnRoom(run, room => room.Spawn("F001", "S01", 2));
+        run.Until(() => GameCenter.FM.GetFish(fish[1].Id) != null, what: "fish made");
+        var first = GameCenter.FM.GetFish(fish[0].Id);
+        var start = first.transform.position;
+        run.Frames(30);
+        Assert.NotEqual(start, first.transform.position);
+        Assert.Equal("FishPool", first.transform.parent.name);
+
+        OnRoom(run, room => { room.StartFormation(); return 0; });
+        run.Until(() => GameCenter.SceneOnFormaiton, what: "tide");
+        Assert.True(GameCenter.UIGAME.fishTideTag.gameObject.activeSelf);
+        Assert.Equal("fishtide-01", GameCenter.UIGAME.fishTideTag.spriteName);
+        Assert.True(first.isSpeedUp);
+        run.Until(() => GameCenter.FM.GetFish(fish[0].Id) == null && !first.gameObject.activeSelf, 5, "sped-up fish gone at the path's end");
+        string tideFish = (int.Parse(fish[1].Id) + 1).ToString();
+        Assert.NotNull(GameCenter.FM.GetFish(tideFish));
+        run.Until(() => GameObject.Find("FormationBG") != null && GameObject.Find("NormalBG") == null, 5, "tide background");
+
+        // No torpedo during a tide.
+        run.Do("send SkillTorpedo OnClick");
+        run.Frames(2);
+        run.Do("send Torpedo1 OnClick");
+        Assert.Equal(FireAmmoType.Bullet, GameCenter.NowFireStatus.nextShoot);
+
+        OnRoom(run, room => { room.EndFormation(); return 0; });
+        run.Until(() => !GameCenter.SceneOnFormaiton, what: "tide end");
+        Assert.Null(GameCenter.FM.GetFish(tideFish));
+        Assert.False(GameCenter.UIGAME.fishTideTag.gameObject.activeSelf);
+        run.Until(() => GameObject.Find("NormalBG") != null && GameObject.Find("FormationBG") == null, 5, "normal background");
+    }
+
+    /// <summary>Points at where the fish will be when a bullet from the local seat gets there (bullets fly 60 units a second).</summary>
+    static void Aim(GameRun run, FishControl fish)
+    {
+        var before = fish.transform.position;
+        var time = Time.time;
+        run.Frames(3);
+        var velocity = (fish.transform.position - before) / Math.Max(0.001f, Time.time - time);
+        var muzzle = Camera.main.ScreenToWorldPoint(UICamera.mainCamera.WorldToScreenPoint(GameCenter.BatteryAll[GameCenter.ShipNowUserIndex].muzzle.transform.position));
+        var target = fish.transform.position;
+        for (int i = 0; i < 3; i++)
+        {
+            target = fish.transform.position + velocity * (new Vector3(target.x - muzzle.x, target.y - muzzle.y, 0).magnitude / 60f + 0.05f);
+        }
+        var screen = Camera.main.WorldToScreenPoint(target);
+        run.Do($"point {screen.x:0} {screen.y:0}");
+    }
+
+    static int Received(GameRun run, string type)
+    {
+        return run.Server.Socket.Received().Count(m => m.Type == type);
+    }
+
+    [Fact]
+    public void ABulletKillsAFishAndItsCoinsAndDiamondFlyToTheSeat()
+    {
+        using var run = new GameRun();
+        var account = EnterRoom(run);
+        run.Server.State.Draw = () => 0;
+        var fish = OnRoom(run, room => room.Spawn("F004", "S01", 1, 1))[0];
+        FishControl target = null;
+        run.Until(() => (target = GameCenter.FM.GetFish(fish.Id)) != null && target.isInScreen() && target.transform.position.x > -45, what: "fish on screen");
+        run.Until(() =>
+        {
+            Aim(run, target);
+            run.Do("call FireControl OnClick");
+            run.Frames(40);
+            return target.isDeadFish;
+        }, 20, "fish caught");
+
+        int shots = Received(run, "Shoot");
+        Assert.Equal(1, Received(run, "BulletHit"));
+        Assert.Equal(10000 - shots + 8, account.Coin);
+        var seat = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
+        run.Until(() => seat.coinLabel.text == account.Coin.ToString() && seat.diamondLabel.text == "101", what: "coin and diamond labels");
+        Assert.Equal(101, account.Diamond);
+        Assert.Contains(GameObject.Find("AnimationPool").GetComponentsInChildren<flyObject>(), coin => coin.gameObject.activeSelf && coin.name.StartsWith("Coin"));
+        Assert.Contains(GameObject.Find("AnimationPool").GetComponentsInChildren<flyObject>(), coin => coin.gameObject.activeSelf && coin.name.StartsWith("Diamond"));
+        run.Until(() => GameCenter.FM.GetFish(fish.Id) == null, 5, "dead fish removed");
+    }
+
+    [Fact]
+    public void FiringWithoutEnoughCoinsOpensTheShopInstead()
+    {
+        using var run = new GameRun();
+        var account = EnterRoom(run, a => a.Coin = 1);
+        run.Do("point 640 400", "call FireControl OnClick");
+        run.Until(() => Received(run, "Shoot") == 1 && account.Coin == 0, what: "the last coin's shot");
+        Assert.False(GameCenter.WINDOW.windowShop.gameObject.activeSelf);
+        run.Until(() => GameCenter.NowUser.coin == 0, what: "coins told");
+        run.Frames(20);
+        run.Do("call FireControl OnClick");
+        run.Frames(5);
+
+        Assert.True(GameCenter.WINDOW.windowShop.gameObject.activeSelf);
+        Assert.Equal(1, Received(run, "Shoot"));
+    }
+
+    [Fact]
+    public void HoldingFiresUntilTheLiveBulletCap()
+    {
+        using var run = new GameRun();
+        GameCenter.GS.UserMaxBulletCount = 3;
+        EnterRoom(run);
+        run.Do("point 640 500", "call FireControl OnPress true");
+        run.Frames(8);
+        Assert.Equal(0, Received(run, "Shoot"));
+        run.Frames(90);
+        run.Do("call FireControl OnPress false");
+        run.Frames(30);
+
+        // No fish: the three bullets bounce about and stay alive, so the fourth is never fired.
+        Assert.Equal(3, Received(run, "Shoot"));
+        Assert.Equal(3, GameObject.Find("BulletPool").GetComponentsInChildren<BulletControl>().Count(b => b.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void LockAutoAndRageSkillsArePaidAndWork()
+    {
+        using var run = new GameRun();
+        var account = EnterRoom(run);
+        run.Server.State.Draw = () => 0;
+        var small = OnRoom(run, room => room.Spawn("F005", "M01", 1))[0];
+        var big = OnRoom(run, room => room.Spawn("F007", "M02", 1))[0];
+        run.Until(() => GameCenter.FM.GetFish(small.Id)?.isInScreen() == true && GameCenter.FM.GetFish(big.Id)?.isInScreen() == true, what: "fish on screen");
+
+        // Lock: the heavier fish is chosen, framed and hit by a homing bullet.
+        run.Do("send SkillLock OnClick");
+        run.Until(() => run.Server.Socket.Received().Any(m => m.Type == "LockFish"), what: "lock");
+        Assert.Equal(big.Id, run.Server.Socket.Received().First(m => m.Type == "LockFish").Str(0));
+        Assert.Equal(2, account.Items["TOOLSLOCK"]);
+        var locked = GameCenter.FM.GetFish(big.Id);
+        run.Until(() => locked.targetFrame.gameObject.activeSelf, what: "lock frame");
+        run.Do("point 200 600", "call FireControl OnClick");
+        run.Until(() => Received(run, "BulletHit") == 1, what: "homing hit");
+        Assert.Equal(big.Id, run.Server.Socket.Received().First(m => m.Type == "BulletHit").Str(0));
+        run.Until(() => run.Server.Socket.Received().Count(m => m.Type == "LockFish" && m.Str(0) == small.Id) > 0, what: "next lock");
+
+        // Auto fire: shots go on without a tap.
+        run.Do("send SkillAuto OnClick");
+        run.Until(() => GameCenter.NowFireStatus.isAutoFire, what: "auto fire");
+        int shots = Received(run, "Shoot");
+        run.Frames(40);
+        Assert.True(Received(run, "Shoot") > shots + 1);
+
+        // Rage: a shot costs double and the gun shows it.
+        run.Do("send SkillRage OnClick");
+        run.Until(() => GameCenter.NowFireStatus.isRageFire, what: "rage");
+        var seat = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
+        Assert.True(seat.rageEffect.activeSelf);
+        Assert.Equal(Color.red, seat.gunValueLabel.color);
+        run.Frames(30);
+        int coin;
+        lock (run.Server.Sync) coin = account.Coin;
+        run.Until(() => { lock (run.Server.Sync) return account.Coin < coin; }, what: "rage shot");
+        lock (run.Server.Sync) Assert.Equal(0, (coin - account.Coin) % 2);
+        Assert.Equal(2, account.Items["TOOLSAUTO"]);
+        Assert.Equal(2, account.Items["TOOLSRAGE"]);
+    }
+
+    [Fact]
+    public void ASkillWithoutItemOrDiamondsAsksForTheShop()
+    {
+        using var run = new GameRun();
+        EnterRoom(run, account => { account.Items.Clear(); account.Diamond = 5; });
+        run.Do("send SkillRage OnClick");
+        run.Until(() => GameCenter.ALERT.isShowing, what: "alert");
+
+        Assert.Contains(GameCenter.DD.GetErrorText(ErrorDefine.SKILL_USE_LESS_DIAMOND), GameCenter.ALERT.content);
+        Assert.False(GameCenter.NowFireStatus.isRageFire);
+        run.Do("call AlertBox OnOk");
+        run.Frames(2);
+        Assert.True(GameCenter.WINDOW.windowShop.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ATorpedoBlastsTheFishAndPaysItsWorth()
+    {
+        using var run = new GameRun();
+        var account = EnterRoom(run, a => a.Items["TORPEDO_2"] = 1);
+        var fish = OnRoom(run, room => room.Spawn("F001", "S01", 3));
+        run.Until(() => GameCenter.FM.GetFish(fish[2].Id) != null, what: "fish");
+
+        // A level without torpedoes cannot be chosen: the next tap stays a bullet.
+        run.Do("send SkillTorpedo OnClick");
+        run.Frames(2);
+        run.Do("send Torpedo2 OnClick");
+        Assert.Equal(FireAmmoType.Bullet, GameCenter.NowFireStatus.nextShoot);
+
+        run.Do("send Torpedo1 OnClick");
+        Assert.Equal(FireAmmoType.Torpedo, GameCenter.NowFireStatus.nextShoot);
+        Assert.Equal(TorpedoType.Level1, GameCenter.NowFireStatus.torpedoType);
+        run.Do("point 640 400", "call FireControl OnClick");
+        run.Until(() => Received(run, "TorpedoHit") == 1, what: "torpedo hit");
+        run.Until(() => GameCenter.FM.GetFish(fish[0].Id)?.isDeadFish != false, what: "blasted fish");
+
+        Assert.Equal(0, Received(run, "Shoot"));
+        Assert.Equal(0, account.Items["TORPEDO_2"]);
+        Assert.Equal(10000 + 50000, account.Coin);
+        Assert.Equal("50000", GameCenter.ANI.award.awardLabel.text);
+        run.Until(() => GameCenter.NowUser.GetOneTorpedoCount(TorpedoType.Level1) == 0, what: "torpedo count");
+        Assert.Equal(FireAmmoType.Bullet, GameCenter.NowFireStatus.nextShoot);
+    }
+
+    [Fact]
+    public void OtherPlayersJoinShootRageTorpedoChatAndLeave()
+    {
+        using var run = new GameRun();
+        EnterRoom(run);
+        using var bob = new Peer(run, "bob");
+        lock (run.Server.Sync) bob.Account.Items["TORPEDO_1"] = 1;
+        bob.Send("IntoShip", 1);
+        var seat = GameCenter.BatteryAll[1];
+        run.Until(() => seat.nameLabel.text == "bob" && seat.userHolder.activeSelf, what: "bob seated");
+
+        bob.Send("Shoot", 1, "640,360", "b1");
+        run.Until(() => seat.coinLabel.text == (10000 - 1).ToString(), what: "bob's coins");
+        Assert.Contains(GameObject.Find("BulletPool").GetComponentsInChildren<BulletControl>(), b => b.gameObject.activeSelf);
+
+        bob.Send("SkillUse", 3);
+        run.Until(() => seat.rageEffect.activeSelf, what: "bob's rage");
+
+        var fish = OnRoom(run, room => room.Spawn("F005", "M01", 1))[0];
+        run.Until(() => GameCenter.FM.GetFish(fish.Id)?.isInScreen() == true, what: "fish");
+        bob.Send("LockFish", fish.Id);
+        run.Until(() => seat.lockBarControl.gameObject.activeSelf, what: "bob's lock bar");
+        Assert.Same(GameCenter.FM.GetFish(fish.Id), GameCenter.FM.GetUserLockFish(bob.Account.UserId));
+
+        bob.Send("ShootTorpedo", "t1", 0, "640,360");
+        run.Until(() => GameObject.Find("ParticlePool")?.GetComponentsInChildren<aboveUIParticle>().Any(p => p.gameObject.activeSelf) == true, what: "bob's torpedo");
+        run.Frames(5);
+        Assert.Equal(0, Received(run, "TorpedoHit"));
+
+        run.Do("call GameWindowControl openWindowChat", "set WindowChat.chatInputLabel hello", "call WindowChat onUserChat");
+        run.Until(() => bob.Got("\"content\":\"hello\""), what: "chat to bob");
+        run.Until(() => GameCenter.BatteryAll[GameCenter.ShipNowUserIndex].chatLabel.text == "hello", what: "own bubble");
+        bob.Send("Chat", "hi alice");
+        run.Until(() => seat.chatLabel.text == "hi alice" && seat.chatHolder.activeSelf, what: "bob's bubble");
+
+        bob.Send("LeftShip");
+        run.Until(() => seat.waitJoin.activeSelf && !seat.userHolder.activeSelf, what: "bob gone");
+        Assert.Null(GameCenter.ShipUserList[1]);
+    }
+
+    [Fact]
+    public void RobotsTakeEmptySeatsShootAndGiveWayToPlayers()
+    {
+        using var run = new GameRun();
+        // Robots aim at the big fish; this one dies at its first hit, decided on the client alone.
+        var dead = GameCenter.GD.fishDeadInfoes.FindIndex(d => d.fishId == "F008");
+        var info = GameCenter.GD.fishDeadInfoes[dead];
+        info.deadRate = 1;
+        GameCenter.GD.fishDeadInfoes[dead] = info;
+        EnterRoom(run, robots: true);
+        Assert.NotNull(GameCenter.ShipUserList[3]);
+        Assert.True(GameCenter.BatteryAll[3].userHolder.activeSelf);
+        Assert.Equal(GameCenter.ShipUserList[3].userNickname, GameCenter.BatteryAll[3].nameLabel.text);
+
+        var fish = OnRoom(run, room => room.Spawn("F008", "L01", 1))[0];
+        run.Until(() => GameCenter.FM.GetFish(fish.Id)?.isDeadFish == true, 20, "robot's catch");
+        int winner = Array.FindIndex(GameCenter.BatteryAll, seat => seat.bingo.holder.activeSelf);
+        Assert.True(winner > 1);
+        Assert.Equal((100 * 30).ToString(), GameCenter.BatteryAll[winner].bingo.coinLabel.text);
+        Assert.Equal(GameCenter.ShipUserList[winner].coin.ToString(), GameCenter.BatteryAll[winner].coinLabel.text);
+        Assert.Equal(0, Received(run, "Shoot"));
+        Assert.Equal(0, Received(run, "BulletHit"));
+
+        var robot = GameCenter.ShipUserList[3];
+        using var bob = new Peer(run, "bob");
+        using var carol = new Peer(run, "carol");
+        using var dave = new Peer(run, "dave");
+        foreach (var peer in new[] { bob, carol, dave })
+        {
+            peer.Send("IntoShip", 1);
+            run.Until(() => peer.Got("\"type\":\"IntoShip\""), what: "peer seated");
+        }
+        run.Until(() => GameCenter.BatteryAll[3].nameLabel.text == "dave", what: "robot gives way");
+        Assert.DoesNotContain(GameCenter.ShipUserList, user => user == robot);
+    }
+
+    /// <summary>Shoots at the fish, leading it, until it is caught.</summary>
+    static void Catch(GameRun run, string fishId)
+    {
+        FishControl target = null;
+        run.Until(() => (target = GameCenter.FM.GetFish(fishId)) != null && target.isInScreen() && Math.Abs(target.transform.position.x) < 45, what: "fish on screen");
+        run.Until(() =>
+        {
+            Aim(run, target);
+            run.Do("call FireControl OnClick");
+            run.Frames(40);
+            return target.isDeadFish;
+        }, 20, "fish caught");
+    }
+
+    [Fact]
+    public void GunValueStepsWithinTheLimitsAndTheCannonUpgradesInTheRoom()
+    {
+        using var run = new GameRun();
+        var account = EnterRoom(run);
+        var seat = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
+
+        // Below the room's lowest value nothing changes; above the player's own, the upgrade window opens.
+        run.Do("call BatteryControl MinusGunValue");
+        Assert.Equal("1", seat.gunValueLabel.text);
+        run.Do("call BatteryControl AddGunValue");
+        Assert.Equal(1, GameCenter.NowUser.nowGunValue);
+        Assert.True(GameCenter.WINDOW.windowUpgrade.gameObject.activeSelf);
+
+        run.Do("call GameWindowControl UpgradeBattery");
+        run.Until(() => GameCenter.NowUser.maxGunValue == 2, what: "upgrade");
+        Assert.Equal(2, account.MaxGunValue);
+        Assert.Equal("2", seat.gunValueLabel.text);
+        Assert.Equal(2, GameCenter.NowUser.nowGunValue);
+
+        run.Do("call BatteryControl MinusGunValue");
+        Assert.Equal("1", seat.gunValueLabel.text);
+        run.Do("call BatteryControl AddGunValue");
+        Assert.Equal("2", seat.gunValueLabel.text);
+        run.Do("point 640 500", "call FireControl OnClick");
+        run.Until(() => Received(run, "Shoot") == 1, what: "shot");
+        Assert.Equal(2, run.Server.Socket.Received().Single(m => m.Type == "Shoot").Int(0));
+    }
+
+    [Fact]
+    public void BigFishFillTheLotteryWhoseDrawPaysAndShotsBringLevels()
+    {
+        using var run = new GameRun();
+        var account = EnterRoom(run, a => { a.CoinFishHit = 4; a.CoinFishPrize = 990; a.Exp = 499; });
+        run.Server.State.Draw = () => 0;
+        Assert.True(GameCenter.UIGAME.buttonCheck.activeSelf);
+        Assert.Equal("4/5", GameCenter.UIGAME.hitProgressLabel.text);
+
+        // A shot's exp passes 500: level 2, its effect and its prize.
+        var seat = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
+        run.Do("point 640 600", "call FireControl OnClick");
+        run.Until(() => seat.levelEffect.holder.activeSelf && seat.levelEffect.lvLabel.text == "2", what: "level-up effect");
+        run.Until(() => seat.levelControl.LevelNumLabel.text == "2", what: "level bar");
+        Assert.Equal((2, 2, 10000 - 1 + 2000), (account.Level, GameCenter.NowUser.level, account.Coin));
+
+        var fish = OnRoom(run, room => room.Spawn("F008", "L01", 1))[0];
+        Catch(run, fish.Id);
+        run.Until(() => GameCenter.UIGAME.buttonOpen.gameObject.activeSelf, what: "lottery ready");
+        Assert.Equal("5/5", GameCenter.UIGAME.hitProgressLabel.text);
+        Assert.Equal("Tier 1", GameCenter.UIGAME.lotteryLabel.text);
+
+        run.Do("call GameWindowControl openWindowLuckyDraw");
+        Assert.Equal("Tier 1", GameCenter.WINDOW.gameObject.GetComponent<GameWindowControl>().windowLuckyDraw.nameLabel.text);
+        run.Do("call WindowLuckyDraw OpenLottey");
+        var result = ((GameWindowControl)GameCenter.WINDOW).windowDrawResult;
+        run.Until(() => result.items[0].canClick, what: "cards ready");
+        run.Do("send card0 OnClick");
+        run.Until(() => result.buttonSure.activeSelf, what: "prize shown");
+        var prize = run.Server.Socket.Received().Single(m => m.Type == "Lottery");
+        Assert.Equal(1, prize.Int(0));
+        Assert.Contains(result.items[0].nameLabel.text, GameCenter.GD.itemInfoes.Select(i => i.name));
+        Assert.Equal(0, account.CoinFishHit);
+        run.Until(() => GameCenter.UIGAME.buttonCheck.activeSelf && GameCenter.UIGAME.hitProgressLabel.text == "0/5", what: "lottery reset");
+
+        // With the pool spent, the draw button does nothing.
+        run.Do("call WindowDrawResult CloseLottery", "call GameWindowControl openWindowLuckyDraw", "call WindowLuckyDraw OpenLottey");
+        run.Frames(5);
+        Assert.False(result.gameObject.activeSelf);
+        Assert.Equal(1, Received(run, "Lottery"));
+    }
+
+    [Fact]
+    public void LeavingGoesBackToTheLobbyAndAGunPastTheRoomMovesOn()
+    {
+        using var run = new GameRun();
+        var account = EnterRoom(run, a => a.MaxGunValue = 1000, middle: true);
+        var seat = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
+        Assert.Equal("500", seat.gunValueLabel.text);
+
+        // Past the room's highest value the game offers the next room; cancelled, the player stays.
+        run.Do("call BatteryControl AddGunValue");
+        Assert.True(GameCenter.ALERT.isShowing);
+        Assert.Contains(GameCenter.DD.GetText("S_GunVauleOverSceneLimit"), GameCenter.ALERT.content);
+        run.Do("call AlertBox OnCancel");
+        run.Frames(5);
+        Assert.Equal(SceneDetailType.PVEMiddle, GameCenter.NowSceneInfo.type);
+
+        run.Do("call BatteryControl AddGunValue", "call AlertBox OnOk");
+        run.Until(() => GameCenter.gameSceneReady && GameCenter.NowSceneInfo.type == SceneDetailType.PVEPro, what: "next room");
+        Assert.Equal(1, Received(run, "LeftShip"));
+        lock (run.Server.Sync)
+        {
+            Assert.Equal(3, run.Server.State.Rooms.Single(r => r.Players.Any()).SceneType);
+        }
+        run.Until(() => GameObject.Find("SkillRage") != null, what: "room shown");
+
+        run.Do("call UIGameScene GotoLobby");
+        run.Until(() => GameCenter.IsState(SystemStatus.Lobby) && GameCenter.UILOBBY != null, what: "lobby");
+        Assert.Equal(2, Received(run, "LeftShip"));
+        lock (run.Server.Sync)
+        {
+            Assert.DoesNotContain(run.Server.State.Rooms, r => r.Players.Any());
+        }
+        Assert.Equal(account.Coin.ToString(), GameCenter.UILOBBY.coinLabel.text);
+    }
+}
