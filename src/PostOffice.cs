@@ -375,6 +375,14 @@ public class PostOffice : MonoBehaviour
                 onTopBoardDay(message, json);
             }
             break;
+        case "RoomCount":
+            // counts[i] is the player count of SceneDetailType i + 1, as GetRoomPlayerCount reads it.
+            ArrayList counts = (ArrayList)message["counts"];
+            for (int i = 0; i < counts.Count && i < GameCenter.RoomCountList.Length; i++)
+            {
+                GameCenter.RoomCountList[i] = Convert.ToInt32(counts[i]);
+            }
+            break;
         #endregion
         #region >> ==================== Lobby part 2
         case "SystemBroadcast":

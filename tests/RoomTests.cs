@@ -518,12 +518,17 @@ public class RoomTests
         }
         run.Until(() => GameObject.Find("SkillRage") != null, what: "room shown");
 
+        // Back in the lobby, the middle room's entry counts the other player sitting there.
+        using var bob = new Peer(run, "bob");
+        lock (run.Server.Sync) bob.Account.MaxGunValue = 100;
+        bob.Send("IntoShip", 2);
         run.Do("call UIGameScene GotoLobby");
         run.Until(() => GameCenter.IsState(SystemStatus.Lobby) && GameCenter.UILOBBY != null, what: "lobby");
+        run.Until(() => GameCenter.UILOBBY.scenes[1].peopleNumLabel.text == "1", what: "room count");
         Assert.Equal(2, Received(run, "LeftShip"));
         lock (run.Server.Sync)
         {
-            Assert.DoesNotContain(run.Server.State.Rooms, r => r.Players.Any());
+            Assert.DoesNotContain(run.Server.State.Rooms, r => r.Players.Any(p => p.Account == account));
         }
         Assert.Equal(account.Coin.ToString(), GameCenter.UILOBBY.coinLabel.text);
     }

@@ -38,6 +38,7 @@ namespace GameServer
             server.Socket.On("TorpedoHit", TorpedoHit);
             server.Socket.On("Chat", Chat);
             server.Socket.On("Lottery", Lottery);
+            server.Socket.On("RoomCount", (session, message) => session.Send("RoomCount", 0, new { counts = Enumerable.Range(1, 8).Select(type => server.State.Rooms.Where(r => r.SceneType == type).Sum(r => r.Players.Count())).ToArray() }));
         }
 
         #region Seats
