@@ -10,11 +10,9 @@ using UnityEngine;
 public class AlertBox : MonoBehaviour
 {
     public bool isShowing;
-    public bool hasCancel;
     public string title;
     public string content;
     public string okText;
-    public string cancelText;
 
     private class Box
     {
@@ -114,11 +112,9 @@ public class AlertBox : MonoBehaviour
         }
         nowBox = waitingBoxes.Dequeue();
         isShowing = true;
-        hasCancel = nowBox.hasCancel;
         title = nowBox.title;
         content = nowBox.content;
         okText = nowBox.okText;
-        cancelText = nowBox.hasCancel ? nowBox.cancelText : null;
-        Debug.Log("[ALERT] " + title + " : " + content + " [" + okText + "]" + (hasCancel ? " [" + cancelText + "]" : string.Empty));
+        Debug.Log("[ALERT] " + title + " : " + content + " [" + okText + "]" + (nowBox.hasCancel ? " [" + nowBox.cancelText + "]" : string.Empty));
     }
 }

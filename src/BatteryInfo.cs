@@ -9,7 +9,6 @@ public struct BatteryInfo
 {
     public string id;
     public int index;
-    public string name;
     public int buyValue;
     public int gunRatio;
     public BatteyWeaponSetting[] weaponSettings;

@@ -33,17 +33,12 @@ public class DroidPostOffice : MonoBehaviour
 
     public void MsgOut(NetMessageType type, params object[] args)
     {
-        connection.Send(PostOfficeConnection.MakeMessage(type, args));
+        connection.Send(type, args);
     }
 
     void Update()
     {
-        string json;
-        while ((json = connection.Receive()) != null)
-        {
-            Hashtable message = (Hashtable)MiniJSON.jsonDecode(json);
-            onMessage((string)message["type"], (ErrorDefine)Convert.ToInt32(message["code"]), message, json);
-        }
+        connection.Dispatch(onMessage);
     }
 
     /// <summary>
@@ -64,13 +59,13 @@ public class DroidPostOffice : MonoBehaviour
             onIntoShip(code, message);
             break;
         case "FishCreate":
-            control.AddFish((string)message["fishType"], (string)message["pathId"], toStrings(message["ids"]), toStrings(message["signs"]));
+            control.AddFish((string)message["fishType"], (string)message["pathId"], PostOfficeConnection.ToStrings(message["ids"]), PostOfficeConnection.ToStrings(message["signs"]));
             break;
         case "FishDead":
             control.KillFish((string)message["fishId"]);
             break;
         case "TorpedoHit":
-            foreach (string fishId in toStrings(message["fishIds"]))
+            foreach (string fishId in PostOfficeConnection.ToStrings(message["fishIds"]))
             {
                 control.KillFish(fishId);
             }
@@ -160,17 +155,6 @@ public class DroidPostOffice : MonoBehaviour
             }
         }
         control.myUserInfo.torpedoCount = torpedoCount;
-    }
-
-    static string[] toStrings(object list)
-    {
-        ArrayList items = (ArrayList)list;
-        string[] result = new string[items.Count];
-        for (int i = 0; i < items.Count; i++)
-        {
-            result[i] = (string)items[i];
-        }
-        return result;
     }
     #endregion
 }

@@ -21,11 +21,6 @@ public class MailInfo
     public string senderPuid;
     public DateTime sendDate;
 
-    public MailInfo()
-    {
-        items = new IdWithCount[0];
-    }
-
     /// <summary>
     /// From the server's record: the flags are ints (non-zero is true), items is the JSON of a
     /// ServerMailItemList, and betweenTime is the send time as a date text.

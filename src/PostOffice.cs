@@ -67,35 +67,11 @@ public class PostOfficeConnection
         }
     }
 
-    /// <summary>Sends one message; a message while not connected is dropped.</summary>
-    public void Send(Hashtable message)
-    {
-        if (!isConnected)
-        {
-            return;
-        }
-        byte[] bytes = Encoding.UTF8.GetBytes(MiniJSON.jsonEncode(message) + "\n");
-        try
-        {
-            stream.Write(bytes, 0, bytes.Length);
-        }
-        catch (Exception)
-        {
-            isConnected = false;
-        }
-    }
-
-    /// <summary>The next received line, or null when none is waiting.</summary>
-    public string Receive()
-    {
-        lock (inBox)
-        {
-            return inBox.Count == 0 ? null : inBox.Dequeue();
-        }
-    }
-
-    /// <summary>{"type":"&lt;type&gt;","args":[...]}; enums go out as their numbers.</summary>
-    public static Hashtable MakeMessage(NetMessageType type, object[] args)
+    /// <summary>
+    /// Sends {"type":"&lt;type&gt;","args":[...]} (enums go out as their numbers) and returns it; a
+    /// message while not connected is dropped.
+    /// </summary>
+    public Hashtable Send(NetMessageType type, object[] args)
     {
         ArrayList list = new ArrayList();
         if (args != null)
@@ -108,7 +84,47 @@ public class PostOfficeConnection
         Hashtable message = new Hashtable();
         message["type"] = type.ToString();
         message["args"] = list;
+        if (!isConnected)
+        {
+            return message;
+        }
+        byte[] bytes = Encoding.UTF8.GetBytes(MiniJSON.jsonEncode(message) + "\n");
+        try
+        {
+            stream.Write(bytes, 0, bytes.Length);
+        }
+        catch (Exception)
+        {
+            isConnected = false;
+        }
         return message;
+    }
+
+    /// <summary>
+    /// Hands every received message to handle (type, code, the decoded message, the line itself), on
+    /// the caller's thread.
+    /// </summary>
+    public void Dispatch(Action<string, ErrorDefine, Hashtable, string> handle)
+    {
+        while (true)
+        {
+            string json;
+            lock (inBox)
+            {
+                if (inBox.Count == 0)
+                {
+                    return;
+                }
+                json = inBox.Dequeue();
+            }
+            Hashtable message = (Hashtable)MiniJSON.jsonDecode(json);
+            handle((string)message["type"], (ErrorDefine)Convert.ToInt32(message["code"]), message, json);
+        }
+    }
+
+    public static string[] ToStrings(object list)
+    {
+        return (string[])((ArrayList)list).ToArray(typeof(string));
     }
 
     void run(TcpClient own, string host, int port)
@@ -207,20 +223,12 @@ public class PostOffice : MonoBehaviour
 
     public void MsgOut(NetMessageType type, params object[] args)
     {
-        Hashtable message = PostOfficeConnection.MakeMessage(type, args);
-        GameCenter.LOG.WriteLog(message, LogType.PostOutBox);
-        connection.Send(message);
+        GameCenter.LOG.WriteLog(connection.Send(type, args), LogType.PostOutBox);
     }
 
     void Update()
     {
-        string json;
-        while ((json = connection.Receive()) != null)
-        {
-            Hashtable message = (Hashtable)MiniJSON.jsonDecode(json);
-            GameCenter.LOG.WriteLog(message, LogType.PostInBox);
-            onMessage((string)message["type"], (ErrorDefine)Convert.ToInt32(message["code"]), message, json);
-        }
+        connection.Dispatch(onMessage);
     }
 
     /// <summary>
@@ -231,6 +239,7 @@ public class PostOffice : MonoBehaviour
     /// </summary>
     void onMessage(string type, ErrorDefine code, Hashtable message, string json)
     {
+        GameCenter.LOG.WriteLog(message, LogType.PostInBox);
         switch (type)
         {
         #region >> ==================== Login
@@ -238,10 +247,17 @@ public class PostOffice : MonoBehaviour
             onTokenLogin(code, message);
             break;
         case "ItemList":
-            onItemList(code, json);
+            if (isDoneOrShown(NetMessageType.ItemList, code, message))
+            {
+                GameCenter.NowUser.SetItemList(JsonUtility.FromJson<ServerUserItemList>(json));
+                GameCenter.userItemInited = true;
+            }
             break;
         case "SkillInfo":
-            onSkillInfo(code, json);
+            if (isDoneOrShown(NetMessageType.SkillInfo, code, message))
+            {
+                GameCenter.SetSkillInfoFromServer(JsonUtility.FromJson<ServerSkillInfoList>(json));
+            }
             break;
         #endregion
         #region >> ==================== Lobby part 1
@@ -272,37 +288,37 @@ public class PostOffice : MonoBehaviour
             }
             break;
         case "ItemSale":
-            if (isDoneOrAlerted(NetMessageType.ItemSale, code))
+            if (isDoneOrShown(NetMessageType.ItemSale, code, message))
             {
                 GameCenter.UserOnSaleItem((string)message["itemId"], Convert.ToInt32(message["count"]));
             }
             break;
         case "ItemGive":
-            if (isDoneOrAlerted(NetMessageType.ItemGive, code))
+            if (isDoneOrShown(NetMessageType.ItemGive, code, message))
             {
                 GameCenter.UserOnGiveItem((string)message["itemId"], Convert.ToInt32(message["count"]));
             }
             break;
         case "UserGiveList":
-            if (isDoneOrAlerted(NetMessageType.UserGiveList, code))
+            if (isDoneOrShown(NetMessageType.UserGiveList, code, message))
             {
                 onUserGiveList((ArrayList)message["list"]);
             }
             break;
         case "UserInfoUpdate":
-            if (isDoneOrAlerted(NetMessageType.UserInfoUpdate, code))
+            if (isDoneOrShown(NetMessageType.UserInfoUpdate, code, message))
             {
                 GameCenter.UserOnUpdateUserInfo((string)message["name"], Convert.ToInt32(message["avatar"]));
             }
             break;
         case "OpenPackage":
-            if (isDoneOrAlerted(NetMessageType.OpenPackage, code))
+            if (isDoneOrShown(NetMessageType.OpenPackage, code, message))
             {
                 GameCenter.UserOnOpenPackage();
             }
             break;
         case "MailList":
-            if (isDoneOrAlerted(NetMessageType.MailList, code))
+            if (isDoneOrShown(NetMessageType.MailList, code, message))
             {
                 // The whole mailbox (at login) replaces what an earlier login left.
                 if ((bool)message["all"])
@@ -316,61 +332,61 @@ public class PostOffice : MonoBehaviour
             }
             break;
         case "MailRead":
-            if (isDoneOrAlerted(NetMessageType.MailRead, code))
+            if (isDoneOrShown(NetMessageType.MailRead, code, message))
             {
                 GameCenter.UserOnReadMail((string)message["id"]);
             }
             break;
         case "MailGet":
-            if (isDoneOrAlerted(NetMessageType.MailGet, code))
+            if (isDoneOrShown(NetMessageType.MailGet, code, message))
             {
                 GameCenter.UserOnGetMailItem((string)message["id"]);
             }
             break;
         case "MailDelete":
-            if (isDoneOrAlerted(NetMessageType.MailDelete, code))
+            if (isDoneOrShown(NetMessageType.MailDelete, code, message))
             {
                 GameCenter.UserOnDeleteMail((string)message["id"]);
             }
             break;
         case "MailSend":
-            if (isDoneOrAlerted(NetMessageType.MailSend, code))
+            if (isDoneOrShown(NetMessageType.MailSend, code, message))
             {
                 GameCenter.UserOnSendMail();
             }
             break;
         case "UserFriendsList":
-            if (isDoneOrAlerted(NetMessageType.UserFriendsList, code))
+            if (isDoneOrShown(NetMessageType.UserFriendsList, code, message))
             {
                 GameCenter.UserOnGetFriendsList(Array.ConvertAll(JsonUtility.FromJson<ServerFriendsList>(json).friendsList, info => new FriendInfo(info)));
             }
             break;
         case "UserRequestList":
-            if (isDoneOrAlerted(NetMessageType.UserRequestList, code))
+            if (isDoneOrShown(NetMessageType.UserRequestList, code, message))
             {
                 GameCenter.UserOnGetRequestList(Array.ConvertAll(JsonUtility.FromJson<ServerRequestList>(json).requestList, info => new RequestInfo(info)));
             }
             break;
         case "UserAddFriend":
-            if (isDoneOrAlerted(NetMessageType.UserAddFriend, code))
+            if (isDoneOrShown(NetMessageType.UserAddFriend, code, message))
             {
                 GameCenter.UserOnAddFriend();
             }
             break;
         case "UserRequestDeal":
-            if (isDoneOrAlerted(NetMessageType.UserRequestDeal, code))
+            if (isDoneOrShown(NetMessageType.UserRequestDeal, code, message))
             {
                 GameCenter.UserOnDealRequest((string)message["id"], (bool)message["isConfirm"]);
             }
             break;
         case "UserRemoveFriend":
-            if (isDoneOrAlerted(NetMessageType.UserRemoveFriend, code))
+            if (isDoneOrShown(NetMessageType.UserRemoveFriend, code, message))
             {
                 GameCenter.UserOnRemoveFriend((string)message["id"]);
             }
             break;
         case "TopBoardDay":
-            if (isDoneOrAlerted(NetMessageType.TopBoardDay, code))
+            if (isDoneOrShown(NetMessageType.TopBoardDay, code, message))
             {
                 onTopBoardDay(message, json);
             }
@@ -600,7 +616,7 @@ public class PostOffice : MonoBehaviour
         case "TorpedoHit":
             if (isRoomReady((string)message["userId"]))
             {
-                GameCenter.UserOnTorpedoFishDead((string)message["userId"], toStrings(message["fishIds"]), Convert.ToInt32(message["coin"]));
+                GameCenter.UserOnTorpedoFishDead((string)message["userId"], PostOfficeConnection.ToStrings(message["fishIds"]), Convert.ToInt32(message["coin"]));
             }
             break;
         case "Chat":
@@ -610,11 +626,7 @@ public class PostOffice : MonoBehaviour
             }
             break;
         case "Lottery":
-            if (code != ErrorDefine.SUCCESS)
-            {
-                GameCenter.UserOnErrorRespones(NetMessageType.Lottery, code);
-            }
-            else
+            if (isDoneOrShown(NetMessageType.Lottery, code, message))
             {
                 GameCenter.UserOnOpenedLottery(Convert.ToInt32(message["coin"]), Convert.ToInt32(message["diamond"]), (string)message["item"]);
             }
@@ -645,6 +657,25 @@ public class PostOffice : MonoBehaviour
         }
     }
 
+    /// <summary>True on success; otherwise the server's msg (or the error's text) goes to UserOnErrorRespones and false.</summary>
+    bool isDoneOrShown(NetMessageType type, ErrorDefine code, Hashtable message)
+    {
+        if (code == ErrorDefine.SUCCESS)
+        {
+            return true;
+        }
+        string desc = message["msg"] as string;
+        if (string.IsNullOrEmpty(desc))
+        {
+            GameCenter.UserOnErrorRespones(type, code);
+        }
+        else
+        {
+            GameCenter.UserOnErrorRespones(type, desc);
+        }
+        return false;
+    }
+
     #region >> ==================== Login
     void onTokenLogin(ErrorDefine code, Hashtable message)
     {
@@ -663,40 +694,8 @@ public class PostOffice : MonoBehaviour
             GameCenter.SystemConnectionStatus.triggerTokenTimeout(code, string.IsNullOrEmpty(desc) ? GameCenter.DD.GetErrorText(code) : desc);
         }
     }
-
-    void onItemList(ErrorDefine code, string json)
-    {
-        if (code != ErrorDefine.SUCCESS)
-        {
-            GameCenter.UserOnErrorRespones(NetMessageType.ItemList, code);
-            return;
-        }
-        GameCenter.NowUser.SetItemList(JsonUtility.FromJson<ServerUserItemList>(json));
-        GameCenter.userItemInited = true;
-    }
-
-    void onSkillInfo(ErrorDefine code, string json)
-    {
-        if (code != ErrorDefine.SUCCESS)
-        {
-            GameCenter.UserOnErrorRespones(NetMessageType.SkillInfo, code);
-            return;
-        }
-        GameCenter.SetSkillInfoFromServer(JsonUtility.FromJson<ServerSkillInfoList>(json));
-    }
     #endregion
     #region >> ==================== Lobby part 1
-    /// <summary>True on success; otherwise the error goes to UserOnErrorRespones (its alert) and false.</summary>
-    bool isDoneOrAlerted(NetMessageType type, ErrorDefine code)
-    {
-        if (code == ErrorDefine.SUCCESS)
-        {
-            return true;
-        }
-        GameCenter.UserOnErrorRespones(type, code);
-        return false;
-    }
-
     /// <summary>The gift records: [{userName, isGiveOut, sendDate, itemId, itemCount}].</summary>
     void onUserGiveList(ArrayList rows)
     {
@@ -722,25 +721,6 @@ public class PostOffice : MonoBehaviour
     }
     #endregion
     #region >> ==================== Lobby part 2
-    /// <summary>True on success; otherwise the server's msg (or the error's text) goes to UserOnErrorRespones and false.</summary>
-    bool isDoneOrShown(NetMessageType type, ErrorDefine code, Hashtable message)
-    {
-        if (code == ErrorDefine.SUCCESS)
-        {
-            return true;
-        }
-        string desc = message["msg"] as string;
-        if (string.IsNullOrEmpty(desc))
-        {
-            GameCenter.UserOnErrorRespones(type, code);
-        }
-        else
-        {
-            GameCenter.UserOnErrorRespones(type, desc);
-        }
-        return false;
-    }
-
     /// <summary>{eventId, isReady, nowTarget, nowProgress}.</summary>
     static PromoEventStatusBrief promoEventBrief(Hashtable brief)
     {
@@ -814,8 +794,8 @@ public class PostOffice : MonoBehaviour
 
     void onFishCreate(Hashtable message)
     {
-        string[] ids = toStrings(message["ids"]);
-        string[] signs = toStrings(message["signs"]);
+        string[] ids = PostOfficeConnection.ToStrings(message["ids"]);
+        string[] signs = PostOfficeConnection.ToStrings(message["signs"]);
         if (GameCenter.IsState(SystemStatus.Game) && GameCenter.gameSceneReady)
         {
             GameCenter.FM.CreatFish((string)message["fishType"], (string)message["pathId"], ids, signs);
@@ -866,9 +846,8 @@ public class PostOffice : MonoBehaviour
     /// <summary>SkillUse 1 lock, 2 auto, 3 rage: the local user's skill starts (or ends); other players show only their rage.</summary>
     void onSkillUse(ErrorDefine code, Hashtable message)
     {
-        if (code != ErrorDefine.SUCCESS)
+        if (!isDoneOrShown(NetMessageType.SkillUse, code, message))
         {
-            GameCenter.UserOnErrorRespones(NetMessageType.SkillUse, code);
             return;
         }
         string userId = (string)message["userId"];
@@ -900,17 +879,6 @@ public class PostOffice : MonoBehaviour
             y = GameCenter.GS.ScreenHeight - y;
         }
         return new Vector3(x * GameCenter.screenScaleX, y * GameCenter.screenScaleY, 0);
-    }
-
-    static string[] toStrings(object list)
-    {
-        ArrayList items = (ArrayList)list;
-        string[] result = new string[items.Count];
-        for (int i = 0; i < items.Count; i++)
-        {
-            result[i] = (string)items[i];
-        }
-        return result;
     }
 
     static IdWithCount[] toItems(object list)

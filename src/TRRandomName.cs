@@ -17,10 +17,6 @@ public class TRRandomName
         "海", "鹏", "华", "龙", "云", "峰", "斌", "波", "宇", "晨",
     };
 
-    public TRRandomName()
-    {
-    }
-
     public string GetOneName()
     {
         string name = surnames[Random.Range(0, surnames.Length)] + givenNames[Random.Range(0, givenNames.Length)];

@@ -2,6 +2,7 @@
 // buttons call the counter as their On Click does; the deposit and withdraw tabs are one toggle group; the
 // password change panel, the loading overlay and the (unused) settings window start hidden.
 using UnityEngine;
+using static Start.Scenes;
 
 namespace Start
 {
@@ -22,21 +23,6 @@ namespace Start
             windows.holder = Child(windows.gameObject, "holder", false);
             windows.loading = Child(windows.gameObject, "loading", false);
             windows.windowSetting = Child(windows.holder, "windowSetting", false).AddComponent<WindowSetting>();
-        }
-
-        static UIButton Button(GameObject parent, string name, System.Action onClick)
-        {
-            var button = Child(parent, name).AddComponent<UIButton>();
-            button.onClick = onClick;
-            return button;
-        }
-
-        static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            child.SetActive(active);
-            return child;
         }
     }
 }

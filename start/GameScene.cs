@@ -4,6 +4,7 @@
 // right), 2 and 3 at the top (right, left); a top seat's gun holder is turned half round, so its gun
 // points down. The paths and the fish tide come from their prefabs; windows start hidden.
 using UnityEngine;
+using static Start.Scenes;
 
 namespace Start
 {
@@ -18,8 +19,8 @@ namespace Start
             gameCamera.AddComponent<Camera>().orthographicSize = 36;
 
             new GameObject("FishManager").AddComponent<FishManager>();
-            Object.Instantiate(Resources.Load("Prefab/Game/PathControl") as GameObject).name = "PathControl";
-            Object.Instantiate(Resources.Load("Prefab/Game/FishFormaitionManager") as GameObject).name = "FishFormaitionManager";
+            Object.Instantiate(Resources.Load("Prefab/Game/PathControl") as GameObject);
+            Object.Instantiate(Resources.Load("Prefab/Game/FishFormaitionManager") as GameObject);
             new GameObject("Background").AddComponent<BackgroundControl>();
 
             var ui = new GameObject("UI Root");
@@ -43,15 +44,15 @@ namespace Start
             skills.allTorpedo = Child(skills.gameObject, "allTorpedo");
             skills.skills = new[]
             {
-                Skill(skills.gameObject, "SkillLock", SkillType.Lock, "lock1"),
-                Skill(skills.gameObject, "SkillAuto", SkillType.Auto, "auto1"),
-                Skill(skills.gameObject, "SkillTorpedo", SkillType.Mutiple, "torpedo"),
-                Skill(skills.gameObject, "SkillRage", SkillType.Rage, "rage1"),
-                Skill(skills.allTorpedo, "Torpedo1", SkillType.Torpedo, "torpedo1", "1"),
-                Skill(skills.allTorpedo, "Torpedo2", SkillType.Torpedo, "torpedo2", "2"),
-                Skill(skills.allTorpedo, "Torpedo3", SkillType.Torpedo, "torpedo3", "3"),
-                Skill(skills.allTorpedo, "Torpedo4", SkillType.Torpedo, "torpedo4", "4"),
-                Skill(skills.allTorpedo, "Torpedo5", SkillType.Torpedo, "torpedo5", "5"),
+                Skill(skills.gameObject, "SkillLock", SkillType.Lock),
+                Skill(skills.gameObject, "SkillAuto", SkillType.Auto),
+                Skill(skills.gameObject, "SkillTorpedo", SkillType.Mutiple),
+                Skill(skills.gameObject, "SkillRage", SkillType.Rage),
+                Skill(skills.allTorpedo, "Torpedo1", SkillType.Torpedo, "1"),
+                Skill(skills.allTorpedo, "Torpedo2", SkillType.Torpedo, "2"),
+                Skill(skills.allTorpedo, "Torpedo3", SkillType.Torpedo, "3"),
+                Skill(skills.allTorpedo, "Torpedo4", SkillType.Torpedo, "4"),
+                Skill(skills.allTorpedo, "Torpedo5", SkillType.Torpedo, "5"),
             };
 
             var windows = Child(ui, "GameWindowControl").AddComponent<GameWindowControl>();
@@ -71,7 +72,7 @@ namespace Start
             windows.windowLuckyDraw = Child(windows.holder, "windowLuckyDraw", false).AddComponent<WindowLuckyDraw>();
             windows.windowLuckyDraw.windowDrawResult = windows.windowDrawResult;
             int tiers = GameCenter.GD.lotteryInfoes.Count;
-            int prizes = tiers > 0 ? GameCenter.GD.lotteryInfoes[0].prizeList.Length : 0;
+            int prizes = GameCenter.GD.lotteryInfoes[0].prizeList.Length;
             windows.windowLuckyDraw.buttons = new UIToggle[tiers];
             for (int i = 0; i < tiers; i++)
             {
@@ -121,26 +122,16 @@ namespace Start
             return battery;
         }
 
-        /// <summary>A skill button: a collider to take clicks, its sprite, and the cooldown fill for the timed skills.</summary>
-        static UISkill Skill(GameObject parent, string name, SkillType type, string sprite, params string[] parameters)
+        /// <summary>A skill button: a collider to take clicks, and the cooldown fill for the timed skills.</summary>
+        static UISkill Skill(GameObject parent, string name, SkillType type, params string[] parameters)
         {
             var button = Child(parent, name);
             button.AddComponent<BoxCollider>();
             var skill = button.AddComponent<UISkill>();
             skill.skilltype = type;
             skill.paramsList = parameters;
-            skill.skillSp = Child(button, "skillSp").AddComponent<UISprite>();
-            skill.skillSp.spriteName = sprite;
             skill.supportCooldown = type == SkillType.Lock || type == SkillType.Auto || type == SkillType.Rage;
             return skill;
-        }
-
-        static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            child.SetActive(active);
-            return child;
         }
 
         static Transform Prefab(string path)

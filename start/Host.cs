@@ -136,11 +136,7 @@ namespace Start
             {
                 values[i] = i < args.Length ? Convert(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
             }
-            var result = method.Invoke(component, values);
-            if (result is System.Collections.IEnumerator routine)
-            {
-                component.StartCoroutine(routine);
-            }
+            method.Invoke(component, values);
         }
 
         void Set(string path, string value)
@@ -206,10 +202,10 @@ namespace Start
             {
                 return Enum.Parse(type, text);
             }
-            if (type == typeof(Vector3) || type == typeof(Vector2))
+            if (type == typeof(Vector3))
             {
                 var xyz = text.Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).Concat(new[] { 0f, 0f }).ToArray();
-                return type == typeof(Vector3) ? new Vector3(xyz[0], xyz[1], xyz[2]) : (object)new Vector2(xyz[0], xyz[1]);
+                return new Vector3(xyz[0], xyz[1], xyz[2]);
             }
             return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
         }

@@ -1,6 +1,7 @@
 // The Lobby scene: the lobby screen and its window control. The three room entries sit side by side
 // in the room panel, the first one centred (at full scale, so it takes clicks).
 using UnityEngine;
+using static Start.Scenes;
 
 namespace Start
 {
@@ -22,15 +23,15 @@ namespace Start
             }
             var windows = new GameObject("LobbyWindowControl").AddComponent<LobbyWindowControl>();
             // The window holder and the loading overlay start hidden; every window is a hidden child of the holder.
-            windows.holder = Part1.Child(windows.gameObject, "holder", false);
-            windows.loading = Part1.Child(windows.gameObject, "loading", false);
+            windows.holder = Child(windows.gameObject, "holder", false);
+            windows.loading = Child(windows.gameObject, "loading", false);
             // Lobby part 1: the profile, rooms, shop, bag, mail, friend and rank specifics.
             Part1.Build(lobby, windows);
             // Lobby part 2: the world message, daily dial, reward pop-up, events, PVP, upgrade, cannon skin, mart and settings specifics.
             Part2.Build(lobby, windows);
             // Login: a fork's reset-sign-in button shows the fork's text on its label.
-            lobby.cancelForkAuth = Part1.Child(lobby.gameObject, "cancelForkAuth");
-            Part1.Child(lobby.cancelForkAuth, "label").AddComponent<UILabel>();
+            lobby.cancelForkAuth = Child(lobby.gameObject, "cancelForkAuth");
+            Child(lobby.cancelForkAuth, "label").AddComponent<UILabel>();
         }
 
         // Lobby part 2: the world message spawns its barrage lines from Prefab/UI/Danmaku; the dial has ten slots and
@@ -55,7 +56,6 @@ namespace Start
                 for (int i = 0; i < dial.dialItems.Length; i++)
                 {
                     dial.dialItems[i] = Child(dial.holder, "DialItem" + (i + 1)).AddComponent<UITurntableItem>();
-                    dial.dialItems[i].index = i;
                 }
                 dial.rewardHolder = Child(dial.holder, "rewardHolder", false);
                 lobby.buttonDailyDial = Child(lobby.gameObject, "buttonDailyDial", false).AddComponent<UIButton>();
@@ -119,7 +119,6 @@ namespace Start
                 for (int i = 0; i < upgrade.items.Length; i++)
                 {
                     upgrade.items[i] = Child(upgrade.gameObject, "UpgradeItem" + (i + 1)).AddComponent<UIUpgradeItem>();
-                    upgrade.items[i].index = i;
                 }
 
                 var battery = windows.windowBattery = Child(windows.holder, "windowBattery", false).AddComponent<WindowBattery>();
@@ -159,11 +158,6 @@ namespace Start
                 setting.windowBook = Child(setting.gameObject, "windowBook", false);
             }
 
-            static GameObject Child(GameObject parent, string name, bool active = true)
-            {
-                return Part1.Child(parent, name, active);
-            }
-
             /// <summary>A toggle on its own child (or on the parent when name is null), in a group (0: none), calling onChange.</summary>
             static UIToggle Toggle(GameObject parent, string name, int group, System.Action onChange)
             {
@@ -171,13 +165,6 @@ namespace Start
                 toggle.group = group;
                 toggle.onChange = onChange;
                 return toggle;
-            }
-
-            static UIButton Button(GameObject parent, string name, System.Action onClick)
-            {
-                var button = Child(parent, name).AddComponent<UIButton>();
-                button.onClick = onClick;
-                return button;
             }
 
             static UIItem[] Items(GameObject parent, string name, int count)
@@ -272,14 +259,6 @@ namespace Start
                 rank.selfUseItem = Child(rank.gameObject, "ItemUseSelf").AddComponent<UIRankingItem>();
                 rank.selfGiveItem = Child(rank.gameObject, "ItemGiveSelf").AddComponent<UIRankingItem>();
                 rank.selfCoinItem = Child(rank.gameObject, "CoinSelf").AddComponent<UIRankingItem>();
-            }
-
-            internal static GameObject Child(GameObject parent, string name, bool active = true)
-            {
-                var child = new GameObject(name);
-                child.transform.SetParent(parent.transform, false);
-                child.SetActive(active);
-                return child;
             }
 
             static UIShopItem[] ShopItems(GameObject shop, string name, ChargeTargetType type)

@@ -47,22 +47,31 @@ namespace Start
         static void BuildLogin()
         {
             var login = new GameObject("UILogin").AddComponent<UILogin>();
-            login.regHolder = Closed(login.transform, "regHolder");
-            login.fastRegHolder = Closed(login.transform, "fastRegHolder");
-            login.smsLoginHolder = Closed(login.transform, "smsLoginHolder");
+            login.regHolder = Child(login.gameObject, "regHolder", false);
+            login.fastRegHolder = Child(login.gameObject, "fastRegHolder", false);
+            login.smsLoginHolder = Child(login.gameObject, "smsLoginHolder", false);
             var windows = new GameObject("WindowControl").AddComponent<WindowControl>();
-            windows.holder = Closed(windows.transform, "holder");
-            windows.loading = Closed(windows.transform, "loading");
-            windows.windowShop = Closed(windows.holder.transform, "windowShop").AddComponent<WindowShop>();
-            windows.windowSetting = Closed(windows.holder.transform, "windowSetting").AddComponent<WindowSetting>();
+            windows.holder = Child(windows.gameObject, "holder", false);
+            windows.loading = Child(windows.gameObject, "loading", false);
+            windows.windowShop = Child(windows.holder, "windowShop", false).AddComponent<WindowShop>();
+            windows.windowSetting = Child(windows.holder, "windowSetting", false).AddComponent<WindowSetting>();
         }
 
-        static GameObject Closed(Transform parent, string name)
+        /// <summary>A new child of parent, shown or hidden.</summary>
+        internal static GameObject Child(GameObject parent, string name, bool active = true)
         {
-            var panel = new GameObject(name);
-            panel.transform.SetParent(parent, false);
-            panel.SetActive(false);
-            return panel;
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            child.SetActive(active);
+            return child;
+        }
+
+        /// <summary>A button on a new child of parent, calling onClick as its On Click does.</summary>
+        internal static UIButton Button(GameObject parent, string name, System.Action onClick)
+        {
+            var button = Child(parent, name).AddComponent<UIButton>();
+            button.onClick = onClick;
+            return button;
         }
     }
 }

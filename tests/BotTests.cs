@@ -58,14 +58,14 @@ public class BotTests
         }
         run.Until(() => !droid.startShoot, what: "fire held for the fish tide");
         run.Frames(5);
-        int shots = run.Server.Socket.Received().Count(m => m.Type == "Shoot");
+        int shots = run.Received("Shoot");
         run.Frames(30);
-        Assert.Equal(shots, run.Server.Socket.Received().Count(m => m.Type == "Shoot"));
+        Assert.Equal(shots, run.Received("Shoot"));
         lock (run.Server.Sync)
         {
             room.EndFormation();
         }
-        run.Until(() => run.Server.Socket.Received().Count(m => m.Type == "Shoot") > shots, what: "fire after the tide");
+        run.Until(() => run.Received("Shoot") > shots, what: "fire after the tide");
 
         run.Until(() => GUILayout.LastFrame.Contains("Label: 正常用户：" + droid.myUserInfo.coin + "  === 1 === " + (droid.myUserInfo.coin / 100000f).ToString("F2") + "%======鱼雷： 核子:1   白金:0   黄金:2  ^^60.00%"), 8, "tally");
         Assert.Contains(GUILayout.LastFrame, l => l.StartsWith("Label: 所有用户：" + droid.myUserInfo.coin + "  === 1 === "));

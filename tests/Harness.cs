@@ -85,10 +85,52 @@ public sealed class GameRun : IDisposable
     {
         var account = Server.State.AddAccount(1, name, password, name);
         setup?.Invoke(account);
+        LogIn(name, password);
+        return account;
+    }
+
+    /// <summary>Waits for the login screen, logs in with an existing account and waits for the lobby.</summary>
+    public void LogIn(string name = "alice", string password = "secret1")
+    {
         Until(() => GameCenter.UILOGIN != null, what: "login screen");
         Do("set UILogin.accountInput " + name, "set UILogin.passwordInput " + password, "call UILogin UserLogin");
         Until(() => GameCenter.IsState(SystemStatus.Lobby) && GameCenter.UILOBBY != null, what: "lobby");
+    }
+
+    /// <summary>
+    /// Logs in as alice, clicks the newbie room (or drags the room panel to the middle room and clicks that)
+    /// and waits until the room is set up and its skill buttons are shown. Fish come only from the test;
+    /// robots only when asked for.
+    /// </summary>
+    public GameServer.Account EnterRoom(Action<GameServer.Account> setup = null, bool robots = false, bool middle = false)
+    {
+        Server.State.FishSeconds = 0;
+        Server.State.FormationEverySeconds = 0;
+        Server.State.VersionValues["applyrobotsystem"] = robots ? "true" : "false";
+        var account = LoginToLobby(setup: setup);
+        if (middle)
+        {
+            Do("call UIScrollView MoveRelative -1.2,0,0");
+            Frames(2);
+        }
+        Do(middle ? "send PVEMiddle OnClick" : "send PVENewbie OnClick");
+        Until(() => GameCenter.gameSceneReady && GameObject.Find("SkillRage") != null, what: "room");
+        Frames(2);
         return account;
+    }
+
+    /// <summary>Waits for the alert box, checks its text and presses its OK button.</summary>
+    public void Ok(string content, double seconds = 15)
+    {
+        Until(() => GameCenter.ALERT.isShowing, seconds, "alert " + content);
+        Xunit.Assert.Equal(content, GameCenter.ALERT.content);
+        Do("call AlertBox OnOk");
+    }
+
+    /// <summary>How many messages of that type the server has received.</summary>
+    public int Received(string type)
+    {
+        return Server.Socket.Received().Count(m => m.Type == type);
     }
 
     public void Frames(int count)
@@ -181,4 +223,51 @@ public sealed class GameRun : IDisposable
             }
         }
     }
+}
+
+/// <summary>Another player's program, as bare socket lines: a new account logged in with a token; the lines it receives are kept.</summary>
+public sealed class Peer : IDisposable
+{
+    readonly System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient("127.0.0.1", GameRun.SocketPort);
+    readonly StreamWriter writer;
+    readonly List<string> lines = new List<string>();
+    public readonly GameServer.Account Account;
+
+    public Peer(GameRun run, string name)
+    {
+        string token;
+        lock (run.Server.Sync)
+        {
+            Account = run.Server.State.AddAccount(1, name, "secret1", name);
+            token = run.Server.State.NewToken(Account);
+        }
+        writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
+        var reader = new StreamReader(client.GetStream());
+        new Thread(() =>
+        {
+            try
+            {
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                {
+                    lock (lines) lines.Add(line);
+                }
+            }
+            catch (Exception) { }
+        }) { IsBackground = true }.Start();
+        Send("TokenLogin", token, 11);
+        if (!SpinWait.SpinUntil(() => Got("\"type\":\"ItemList\""), 5000))
+        {
+            throw new Xunit.Sdk.XunitException(name + " not logged in");
+        }
+    }
+
+    public void Send(string type, params object[] args) => writer.WriteLine(System.Text.Json.JsonSerializer.Serialize(new { type, args }));
+
+    public bool Got(string text)
+    {
+        lock (lines) return lines.Any(l => l.Contains(text));
+    }
+
+    public void Dispose() => client.Close();
 }

@@ -1,5 +1,3 @@
-using System.Net.Sockets;
-using System.Text.Json;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -9,44 +7,6 @@ namespace Tests;
 /// <summary>Lobby jobs, part 2: broadcasts, daily dial, promo events, bank, PVP, cannons, mart, room prizes, sound settings.</summary>
 public class Lobby2Tests
 {
-    /// <summary>Another player's program, as bare socket lines: logged in with a token of its account.</summary>
-    sealed class OtherPlayer : IDisposable
-    {
-        readonly TcpClient client = new TcpClient("127.0.0.1", GameRun.SocketPort) { ReceiveTimeout = 5000 };
-        readonly StreamReader reader;
-
-        public OtherPlayer(GameRun run, Account account)
-        {
-            reader = new StreamReader(client.GetStream());
-            lock (run.Server.Sync)
-            {
-                Send("TokenLogin", run.Server.State.NewToken(account), "pc");
-            }
-            Next("ItemList");
-        }
-
-        public void Send(string type, params object[] args)
-        {
-            var line = System.Text.Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new { type, args }) + "\n");
-            client.GetStream().Write(line);
-        }
-
-        /// <summary>The next line of that type (the lines before it are skipped).</summary>
-        public JsonElement Next(string type)
-        {
-            while (true)
-            {
-                var message = JsonDocument.Parse(reader.ReadLine() ?? throw new IOException("closed")).RootElement;
-                if (message.GetProperty("type").GetString() == type)
-                {
-                    return message;
-                }
-            }
-        }
-
-        public void Dispose() => client.Close();
-    }
-
     static AlertBox Alert => GameCenter.ALERT;
 
     static LobbyWindowControl Windows => (LobbyWindowControl)GameCenter.WINDOW;
@@ -57,8 +17,7 @@ public class Lobby2Tests
     {
         using var run = new GameRun();
         run.LoginToLobby();
-        var bob = run.Server.State.AddAccount(1, "bob", "secret1", "bob");
-        using var other = new OtherPlayer(run, bob);
+        using var bob = new Peer(run, "bob");
 
         lock (run.Server.Sync)
         {
@@ -67,9 +26,9 @@ public class Lobby2Tests
         run.Until(() => Windows.worldMessage.SystemHolder.activeSelf, what: "system notice");
         Assert.Equal("Maintenance at midnight", Windows.worldMessage.SystemTitleLabel.text);
 
-        other.Send("DailyDialRoll");
-        other.Next("DailyDialRoll");
-        var item = run.Server.State.DialSlots.First(s => s.Id == bob.DialSlot).ItemId;
+        bob.Send("DailyDialRoll");
+        run.Until(() => bob.Got("\"type\":\"DailyDialRoll\""), what: "bob's spin");
+        var item = run.Server.State.DialSlots.First(s => s.Id == bob.Account.DialSlot).ItemId;
         var panel = Windows.worldMessage.danmakuPanel;
         run.Until(() => panel.GetComponentInChildren<danmakuObject>() != null, what: "barrage");
         var line = panel.GetComponentInChildren<danmakuObject>().GetComponent<UILabel>().text;
@@ -100,8 +59,7 @@ public class Lobby2Tests
         Assert.Equal(count.ToString(), dial.rewardItem.countLabel.text);
 
         run.Restart();
-        run.Until(() => GameCenter.UILOGIN != null, what: "login screen");
-        run.Do("set UILogin.accountInput alice", "set UILogin.passwordInput secret1", "call UILogin UserLogin");
+        run.LogIn();
         run.Until(() => GameCenter.IsState(SystemLobbyStatus.InLobby), what: "lobby again");
         Assert.Equal(-2, GameCenter.DailyDialStatus.status);
         Assert.False(GameCenter.UILOBBY.turnTable.holder.activeSelf);
@@ -396,9 +354,7 @@ public class Lobby2Tests
         Assert.Equal((0, 1), (PlayerPrefs.GetInt("SoundMusicOn"), PlayerPrefs.GetInt("SoundBulletOn")));
 
         run.Restart();
-        run.Until(() => GameCenter.UILOGIN != null, what: "login screen");
-        run.Do("set UILogin.accountInput alice", "set UILogin.passwordInput secret1", "call UILogin UserLogin");
-        run.Until(() => GameCenter.UILOBBY != null, what: "lobby again");
+        run.LogIn();
         run.Frames(1);
         Assert.Null(SoundManager.getInstance().nowMusic);
         run.Do("call LobbyWindowControl openWindowSetting");
@@ -407,27 +363,16 @@ public class Lobby2Tests
         Assert.Equal(SoundManager.getInstance().lobbyBGM, SoundManager.getInstance().nowMusic);
     }
 
-    /// <summary>Logs in and takes a seat in the newbie room (no fish on the timers).</summary>
-    static Account EnterRoom(GameRun run, Action<Account> setup = null)
-    {
-        run.Server.State.FishSeconds = 0;
-        run.Server.State.FormationEverySeconds = 0;
-        var account = run.LoginToLobby(setup: setup);
-        run.Do("send PVENewbie OnClick");
-        run.Until(() => GameCenter.IsState(SystemGameStatus.InGame) && GameCenter.gameSceneReady, what: "room");
-        return account;
-    }
-
     /// <summary>The world speaker: a world-channel message costs diamonds and runs across every online player's screen; without the diamonds it is refused.</summary>
     [Fact]
     public void WorldSpeakerReachesEveryOnlinePlayer()
     {
         using var run = new GameRun();
-        var account = EnterRoom(run);
-        using var other = new OtherPlayer(run, run.Server.State.AddAccount(1, "bob", "secret1", "bob"));
+        var account = run.EnterRoom();
+        using var bob = new Peer(run, "bob");
         run.Do("call GameWindowControl openWindowChat", "set WindowChat.channelTog false", "call WindowChat SwitchChannelChange",
             "set WindowChat.chatInputLabel \"hello all\"", "call WindowChat CorrectInput", "call WindowChat onUserChat");
-        Assert.Equal("hello all", other.Next("SystemWorldSpeaker").GetProperty("content").GetString());
+        run.Until(() => bob.Got("\"content\":\"hello all\""), what: "speaker to bob");
         run.Until(() => Alert.isShowing && GameCenter.WINDOW.worldMessage.PlayerHolder.activeSelf, what: "message sent and shown");
         Assert.Equal((GameCenter.DD.GetText("S_WorldSpeakerFinish"), "alice : hello all"), (Alert.content, GameCenter.WINDOW.worldMessage.PlayerTitleLabel.text));
         Assert.Equal(90, account.Diamond);
@@ -448,7 +393,7 @@ public class Lobby2Tests
     {
         using var run = new GameRun();
         run.Server.State.OnlinePrizes = new() { (2, 100), (600, 500) };
-        var account = EnterRoom(run);
+        var account = run.EnterRoom();
         var prize = GameCenter.UIGAME.onlineReward;
         run.Until(() => prize.CoinLabel.text == "100", what: "countdown");
         Assert.False(prize.ButtonAward.isEnabled);
@@ -469,7 +414,7 @@ public class Lobby2Tests
     {
         using var run = new GameRun();
         run.Server.State.BriberyTarget = 2;
-        var account = EnterRoom(run);
+        var account = run.EnterRoom();
         var packet = GameCenter.UIGAME.redpacketControl;
         run.Until(() => packet.holder.activeSelf, what: "red packet shown");
         run.Do("call UIRedPacketControl RedPacketBtnOnClick");

@@ -7,18 +7,6 @@ namespace Tests;
 /// <summary>Lobby jobs, part 1: profile and rooms, shop and charge, bag and gifts, profile edits, mail, friends, ranking.</summary>
 public class LobbyTests
 {
-    /// <summary>Waits for the alert box to show the text, then presses its OK button.</summary>
-    static void Ok(GameRun run, string content)
-    {
-        run.Until(() => GameCenter.ALERT.isShowing && GameCenter.ALERT.content.Contains(content), 10, "alert \"" + content + "\"");
-        run.Do("call AlertBox OnOk");
-    }
-
-    static int Sent(GameRun run, string type)
-    {
-        return run.Server.Socket.Received().Count(m => m.Type == type);
-    }
-
     /// <summary>The lobby header, the badges, a locked room refused and an open room entered.</summary>
     [Fact]
     public void ProfileBadgesAndRooms()
@@ -41,13 +29,13 @@ public class LobbyTests
         run.Frames(2);
         run.Do("send PVEMiddle OnClick");
         run.Frames(10);
-        Assert.Equal(0, Sent(run, "IntoShip"));
+        Assert.Equal(0, run.Received("IntoShip"));
         Assert.True(GameCenter.IsState(SystemStatus.Lobby));
 
         run.Do("call UIScrollView MoveRelative 1.2,0,0");
         run.Frames(2);
         run.Do("send PVENewbie OnClick");
-        run.Until(() => Sent(run, "IntoShip") == 1, 10, "IntoShip sent");
+        run.Until(() => run.Received("IntoShip") == 1, 10, "IntoShip sent");
         Assert.Equal(1, run.Server.Socket.Received().First(m => m.Type == "IntoShip").Int(0));
     }
 
@@ -81,21 +69,21 @@ public class LobbyTests
 
         // 10 diamonds cost 16000 of the 20000 coins; a second buy lacks coins.
         run.Do("set WindowShop.toggleDiamond true", "call WindowShop ShowDiamond", "send DiamondItem1 OnClick");
-        Ok(run, "Buy diamonds?");
+        run.Ok("Buy diamonds?");
         run.Until(() => lobby.diamondLabel.text == "110" && lobby.coinLabel.text == "4000" && !windows.loading.activeSelf, 10, "diamonds bought");
         run.Do("send DiamondItem1 OnClick");
-        Ok(run, "Buy diamonds?");
-        Ok(run, "Not enough coins.");
+        run.Ok("Buy diamonds?");
+        run.Ok("Not enough coins.");
         Assert.Equal((4000, 110), (alice.Coin, alice.Diamond));
 
         // 30 RMB of coins by Alipay: the pay answers cancelled, the order stays pending and is checked again.
         run.Do("set WindowShop.toggleCoin true", "call WindowShop ShowCoin", "send CoinItem2 OnClick");
         Assert.Equal("30 RMB", shop.paymentMoneyLabel.text);
         run.Do("call WindowShop OnUserChargeMoneyByAlipay");
-        Ok(run, "Payment cancelled.");
+        run.Ok("Payment cancelled.");
         var order = run.Server.State.ChargeOrders.Values.Single();
         Assert.Equal(("2", false), (order.PayType, order.Paid));
-        run.Until(() => Sent(run, "EvroTixBuy") >= 2, 10, "pending order checked");
+        run.Until(() => run.Received("EvroTixBuy") >= 2, 10, "pending order checked");
         Assert.Contains(order.Id, PlayerPrefs.GetString("OrderCheckList"));
         Assert.Equal(4000, alice.Coin);
 
@@ -137,17 +125,17 @@ public class LobbyTests
         run.Do("send " + torpedo + " OnClick", "call UIHandleItem OpenSaleItem", "set UIHandleItem.saleNumInputLabel 99", "call UIHandleItem CorrectInput");
         Assert.Equal("3", bag.handleItem.saleNumInputLabel.value);
         run.Do("set UIHandleItem.saleNumInputLabel 2", "call UIHandleItem CorrectInput", "call UIHandleItem SaleItem");
-        Ok(run, "Sell this item?");
-        Ok(run, "Sold for 20000 coins.");
+        run.Ok("Sell this item?");
+        run.Ok("Sold for 20000 coins.");
         Assert.Equal(("30000", "1"), (bag.coinLabel.text, bag.items.Single(i => i.GetSelfIwc().id == "TORPEDO_1").countLabel.text));
         Assert.Equal((30000, 1), (alice.Coin, alice.Items["TORPEDO_1"]));
 
         run.Do("call UIHandleItem CloseSaleItem", "call UIHandleItem OpenGiveItem", "set UIHandleItem.giveNumInputLabel 1", "call UIHandleItem CorrectInput", "call UIHandleItem GiveItem");
-        Ok(run, "Giving costs 10 coins.");
-        Ok(run, "No player with this id.");
+        run.Ok("Giving costs 10 coins. Continue?");
+        run.Ok("No player with this id.");
         run.Do("set UIHandleItem.giveInputLabel " + bob.Puid, "call UIHandleItem CorrectInput", "call UIHandleItem GiveItem");
-        Ok(run, "Giving costs 10 coins.");
-        Ok(run, "Gift sent.");
+        run.Ok("Giving costs 10 coins. Continue?");
+        run.Ok("Gift sent.");
         Assert.Equal((29990, 0, 1), (alice.Coin, alice.Items["TORPEDO_1"], bob.Items["TORPEDO_1"]));
         Assert.DoesNotContain(bag.items, i => i.countLabel.gameObject.activeSelf && i.GetSelfIwc().id == "TORPEDO_1");
 
@@ -182,12 +170,12 @@ public class LobbyTests
         Assert.Equal(("Alicia", 2), (alice.Nickname, alice.AvatarIndex));
 
         run.Do("call WindowBag OpenChangeSecondPass", "set WindowBag.oldPassInput secret1", "set WindowBag.newPassInput bankpass1", "set WindowBag.newPassRepInput bankpass1", "call WindowBag ChangePass");
-        Ok(run, "The second password is changed");
+        run.Ok("The second password is changed");
         Assert.Equal(Crypto.Md5("bankpass1"), alice.SecondPasswordMd5);
         run.Do("call WindowBag OpenChangePass", "set WindowBag.oldPassInput wrongpass", "set WindowBag.newPassInput newpass1", "set WindowBag.newPassRepInput newpass1", "call WindowBag ChangePass");
-        Ok(run, "The old password is wrong");
+        run.Ok("The old password is wrong");
         run.Do("set WindowBag.oldPassInput secret1", "call WindowBag ChangePass");
-        Ok(run, "The password is changed");
+        run.Ok("The password is changed");
         run.Until(() => alice.Password == "newpass1", 10, "password stored");
         Assert.False(bag.changePassHolder.activeSelf);
 
@@ -196,17 +184,17 @@ public class LobbyTests
         run.Do("set WindowBag.bindPhoneInput 1380013800", "call WindowBag CorrectInput");
         Assert.False(bag.buttonSendCode.isEnabled);
         run.Do("set WindowBag.bindPhoneInput 13800138000", "call WindowBag CorrectInput", "call WindowBag OnEvroTixUserSendPhoneCodeForBindingPhone");
-        Ok(run, "The code has been sent to 13800138000");
+        run.Ok("The code has been sent to 13800138000");
         run.Do("set WindowBag.bindPhoneCaptchaInput " + run.Server.State.PhoneCodes["13800138000"], "call WindowBag CorrectInput", "call WindowBag OnEvroTixUserBindPhone");
-        Ok(run, "The phone is bound");
+        run.Ok("The phone is bound");
         run.Until(() => bag.isBindHolder.activeSelf, 10, "bound");
         Assert.Equal(("*******8000", "13800138000"), (bag.bindPhoneNumberLabel.text, alice.Phone));
         run.Do("call WindowBag closeBindPhone", "call LobbyWindowControl closeWindowBag");
 
         run.Do("call UILobby ShowExchangeView", "set UILobby.exchangeInput WELCOME", "call UILobby CorrectInput", "call UILobby OnUserOpenPackage");
-        Ok(run, "Wrong code.");
+        run.Ok("Wrong code.");
         run.Do("call UILobby ShowExchangeView", "set UILobby.exchangeInput WELCOME2U", "call UILobby CorrectInput", "call UILobby OnUserOpenPackage");
-        Ok(run, "Package opened.");
+        run.Ok("Package opened.");
         Assert.Equal(("15000", 1), (lobby.coinLabel.text, GameCenter.NowUser.GetItemCount("TORPEDO_1")));
         Assert.Equal((15000, 1), (alice.Coin, alice.Items["TORPEDO_1"]));
     }
@@ -279,7 +267,7 @@ public class LobbyTests
         run.Until(() => friend.numLabel.text == "2/10", 10, "friend list");
         Assert.Equal(("bob", bob.Puid, "carol"), (friend.friendItems[0].nameLabel.text, friend.friendItems[0].idLable.text, friend.friendItems[1].nameLabel.text));
         run.Do("send FriendRow2 RemoveFriend");
-        Ok(run, "Remove this friend?");
+        run.Ok("Remove this friend?");
         run.Until(() => friend.numLabel.text == "1/10" && !friend.friendItems[1].gameObject.activeSelf, 10, "carol removed");
         Assert.Equal(("bob", 0), (string.Join(",", alice.Friends.Select(f => f.Nickname)), carol.Friends.Count));
         run.Do("send FriendRow1 OnUserSendMessage", "set WindowFriend.sendMsgInputLabel \"Hi bob\"", "call WindowFriend CorrectInput", "call WindowFriend OnUserSendMessage");
@@ -298,9 +286,9 @@ public class LobbyTests
         run.Do("set WindowFriend.toggleAdd true", "call WindowFriend ShowAdd", "set WindowFriend.idInputLable \"\"", "call WindowFriend CorrectInput");
         Assert.False(friend.buttenAdd.isEnabled);
         run.Do("set WindowFriend.idInputLable " + alice.Puid, "call WindowFriend CorrectInput", "call WindowFriend AddFriend");
-        Ok(run, "No player with this id.");
+        run.Ok("No player with this id.");
         run.Do("set WindowFriend.idInputLable " + erin.Puid, "call WindowFriend CorrectInput", "call WindowFriend AddFriend");
-        Ok(run, "Friend request sent.");
+        run.Ok("Friend request sent.");
         Assert.Equal(alice, state.FriendRequests.Single(r => r.To == erin).From);
 
         run.Do("set WindowFriend.toggleMessage true", "call WindowFriend ShowMessage");

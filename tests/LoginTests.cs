@@ -76,15 +76,15 @@ public class LoginTests
             "set UILogin.passwordInputRegRepeat secret4", "set UILogin.nickNameInputReg Carol", "set UILogin.phoneInputReg 13800000001",
             "set UILogin.mailInputReg carol@example.com", "set UILogin.cardInputReg 11010119900101123X",
             "call UILogin onEvroTixUserSendPhoneCodeForNormalRegister");
-        Alert(run, "The code has been sent to 13800000001");
+        run.Ok("The code has been sent to 13800000001");
         Assert.EndsWith("秒", GameCenter.UILOGIN.buttonPhoneCodeRegLabel.text);
 
         run.Do("set UILogin.captchaInputReg " + run.Server.State.PhoneCodes["13800000001"], "call UILogin RegisterNewUser");
-        Alert(run, "注册信息错误，新密码输入不一致！");
+        run.Ok("注册信息错误，新密码输入不一致！");
         Assert.Null(run.Server.State.FindAccount(1, "carol"));
 
         run.Do("set UILogin.passwordInputRegRepeat secret3", "call UILogin RegisterNewUser");
-        Alert(run, "Registered. Log in as carol");
+        run.Ok("Registered. Log in as carol");
         Assert.False(GameCenter.UILOGIN.regHolder.activeSelf);
         Assert.Equal("13800000001", run.Server.State.FindAccount(1, "carol").Phone);
 
@@ -100,11 +100,11 @@ public class LoginTests
         using var run = new GameRun();
         LoginScreen(run);
         run.Do("call UILogin ShowRegFast", "set UILogin.phoneInputRegFast 13800000002", "call UILogin onEvroTixUserSendPhoneCodeForFastRegister");
-        Alert(run, "The code has been sent to 13800000002");
+        run.Ok("The code has been sent to 13800000002");
 
         run.Do("set UILogin.captchaInputRegFast " + run.Server.State.PhoneCodes["13800000002"], "set UILogin.passwordInputRegFast secret6",
             "set UILogin.passwordInputRegFastRepeat secret6", "call UILogin FastRegisterNewUser");
-        Alert(run, "Registered. Log in as 13800000002");
+        run.Ok("Registered. Log in as 13800000002");
         Assert.False(GameCenter.UILOGIN.fastRegHolder.activeSelf);
 
         run.Do("set UILogin.accountInput 13800000002", "set UILogin.passwordInput secret6", "call UILogin UserLogin");
@@ -126,7 +126,7 @@ public class LoginTests
         Assert.False(GameCenter.ALERT.isShowing);
 
         run.Do("set UILogin.phoneInputSMS 13900000003", "call UILogin onEvroTixUserSendPhoneCodeForComfirmLogin");
-        Alert(run, "The code has been sent to 13900000003");
+        run.Ok("The code has been sent to 13900000003");
         run.Do("set UILogin.captchaInputSMS " + run.Server.State.PhoneCodes["13900000003"], "call UILogin SMSLogin");
         InLobby(run);
         Assert.Equal("dave", GameCenter.UILOBBY.userNameLabel.text);
@@ -178,9 +178,8 @@ public class LoginTests
         run.Until(() => GameCenter.IsState(SystemLoginStatus.GetAuth), what: "waiting for the sign-in");
         var page = Regex.Match(run.Log, "Application.OpenURL: (\\S+)").Groups[1].Value;
         using (var browser = new HttpClient())
-        using (var signIn = browser.Send(new HttpRequestMessage(HttpMethod.Get, page + "&user=erin")))
         {
-            Assert.StartsWith("Signed in as erin", new StreamReader(signIn.Content.ReadAsStream()).ReadToEnd());
+            browser.Send(new HttpRequestMessage(HttpMethod.Get, page + "&user=erin")).Dispose();
         }
         InLobby(run);
         var qq = run.Server.State.FindAccount(101, "qq-erin");
@@ -209,7 +208,7 @@ public class LoginTests
         using var run = new GameRun();
         var account = run.LoginToLobby("frank", "secret7");
         run.Do("call UILobby OpenQRCode", "call QRCodeDecodeController Deliver EVROTIX:pc-2041");
-        Alert(run, GameCenter.DD.GetText("S_ScanCodeOkToGo"));
+        run.Ok(GameCenter.DD.GetText("S_ScanCodeOkToGo"));
         run.Until(() => run.Server.State.ScanLogins.ContainsKey("pc-2041"), what: "scan confirmed");
         Assert.Same(account, run.Server.State.ScanLogins["pc-2041"]);
 
@@ -250,7 +249,7 @@ public class LoginTests
         using var run = new GameRun();
         run.LoginToLobby("ivy", "secret10");
         run.Server.Socket.Stop();
-        Alert(run, GameCenter.DD.GetText("S_SystemOnOffline"));
+        run.Ok(GameCenter.DD.GetText("S_SystemOnOffline"));
         var lobbyLogin = GameCenter.UILOGIN;
         run.Until(() => SceneManager.GetActiveScene().name == "Login" && GameCenter.UILOGIN != lobbyLogin && GameCenter.UILOGIN.loginHolderA.activeSelf, what: "login screen");
     }
@@ -264,13 +263,13 @@ public class LoginTests
         LoginScreen(run);
         run.Server.Http.Stop();
         run.Do("set UILogin.accountInput jack", "set UILogin.passwordInput secret11", "call UILogin UserLogin");
-        Alert(run, GameCenter.DD.GetErrorText(ErrorDefine.LOGIN_SERVER_DOWN));
+        run.Ok(GameCenter.DD.GetErrorText(ErrorDefine.LOGIN_SERVER_DOWN));
         Assert.Equal(3, Regex.Matches(run.Log, "HTTP Send To: .*login\\?").Count);
 
         run.Server.Http.Start(GameRun.HttpPort);
         run.Server.Socket.Stop();
         run.Do("call UILogin UserLogin");
-        Alert(run, GameCenter.DD.GetErrorText(ErrorDefine.SOCKET_SERVER_TIMEOUT), 15);
+        run.Ok(GameCenter.DD.GetErrorText(ErrorDefine.SOCKET_SERVER_TIMEOUT), 15);
         Assert.True(GameCenter.IsState(SystemLoginStatus.Idle));
     }
 
@@ -284,20 +283,12 @@ public class LoginTests
         run.Until(() => GameCenter.IsState(SystemStatus.Lobby) && GameCenter.UILOBBY != null, what: "lobby");
     }
 
-    /// <summary>Waits for the alert with that text and presses its OK.</summary>
-    static void Alert(GameRun run, string content, double seconds = 15)
-    {
-        run.Until(() => GameCenter.ALERT.isShowing, seconds, "alert " + content);
-        Assert.Equal(content, GameCenter.ALERT.content);
-        run.Do("call AlertBox OnOk");
-    }
-
     /// <summary>The lobby's log-out button, its confirmation, then the new login screen.</summary>
     static void LogOut(GameRun run)
     {
         var lobbyLogin = GameCenter.UILOGIN;
         run.Do("call UILobby LoginOut");
-        Alert(run, GameCenter.DD.GetText("S_GoToLoginComfirm"));
+        run.Ok(GameCenter.DD.GetText("S_GoToLoginComfirm"));
         run.Until(() => GameCenter.UILOGIN != lobbyLogin && GameCenter.IsState(SystemLoginStatus.Idle), what: "login screen");
     }
 

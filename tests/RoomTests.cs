@@ -1,5 +1,3 @@
-using System.Net.Sockets;
-using System.Text.Json;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -9,78 +7,11 @@ namespace Tests;
 /// <summary>The fishing room: entering, fish and tides, shots and hits, gun value, skills, torpedoes, other players, robots, lottery, levels, leaving.</summary>
 public class RoomTests
 {
-    /// <summary>
-    /// Logs in, clicks the newbie room in the lobby and waits until the room is set up and its skill
-    /// buttons are shown. Fish come only from the test; robots only when asked for.
-    /// </summary>
-    static Account EnterRoom(GameRun run, Action<Account> setup = null, bool robots = false, bool middle = false)
-    {
-        run.Server.State.FishSeconds = 0;
-        run.Server.State.FormationEverySeconds = 0;
-        run.Server.State.VersionValues["applyrobotsystem"] = robots ? "true" : "false";
-        var account = run.Server.State.AddAccount(1, "alice", "secret1", "alice");
-        setup?.Invoke(account);
-        run.Until(() => GameCenter.UILOGIN != null, what: "login screen");
-        run.Do("set UILogin.accountInput alice", "set UILogin.passwordInput secret1", "call UILogin UserLogin");
-        run.Until(() => GameCenter.IsState(SystemStatus.Lobby) && GameCenter.UILOBBY != null, what: "lobby");
-        if (middle)
-        {
-            run.Do("call UIScrollView MoveRelative -1.2,0,0");
-            run.Frames(2);
-        }
-        run.Do(middle ? "send PVEMiddle OnClick" : "send PVENewbie OnClick");
-        run.Until(() => GameCenter.gameSceneReady && GameObject.Find("SkillRage") != null, what: "room");
-        run.Frames(2);
-        return account;
-    }
-
-    /// <summary>Another player on a socket of its own, as a second client would be.</summary>
-    sealed class Peer : IDisposable
-    {
-        readonly TcpClient client = new TcpClient();
-        readonly StreamWriter writer;
-        readonly List<string> lines = new List<string>();
-        public readonly Account Account;
-
-        public Peer(GameRun run, string name)
-        {
-            lock (run.Server.Sync)
-            {
-                Account = run.Server.State.AddAccount(1, name, "secret1", name);
-            }
-            client.Connect("127.0.0.1", GameRun.SocketPort);
-            writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
-            var reader = new StreamReader(client.GetStream());
-            new Thread(() =>
-            {
-                try
-                {
-                    string line;
-                    while ((line = reader.ReadLine()) != null)
-                    {
-                        lock (lines) lines.Add(line);
-                    }
-                }
-                catch (Exception) { }
-            }) { IsBackground = true }.Start();
-            Send("TokenLogin", run.Server.State.NewToken(Account), 11);
-        }
-
-        public void Send(string type, params object[] args) => writer.WriteLine(JsonSerializer.Serialize(new { type, args }));
-
-        public bool Got(string text)
-        {
-            lock (lines) return lines.Any(l => l.Contains(text));
-        }
-
-        public void Dispose() => client.Close();
-    }
-
     [Fact]
     public void EnteringARoomSeatsThePlayer()
     {
         using var run = new GameRun();
-        var account = EnterRoom(run);
+        var account = run.EnterRoom();
 
         Assert.Equal(SceneDetailType.PVENewbie, GameCenter.NowSceneInfo.type);
         Assert.Same(GameCenter.NowUser, GameCenter.ShipUserList[GameCenter.ShipNowUserIndex]);
@@ -127,7 +58,7 @@ public class RoomTests
     public void FishSwimAlongPathsAndATideComesAndGoes()
     {
         using var run = new GameRun();
-        EnterRoom(run, a => a.Items["TORPEDO_2"] = 1);
+        run.EnterRoom(a => a.Items["TORPEDO_2"] = 1);
         var fish = OnRoom(run, room => room.Spawn("F001", "S01", 2));
         run.Until(() => GameCenter.FM.GetFish(fish[1].Id) != null, what: "fish made");
         var first = GameCenter.FM.GetFish(fish[0].Id);
@@ -176,30 +107,17 @@ public class RoomTests
         run.Do($"point {screen.x:0} {screen.y:0}");
     }
 
-    static int Received(GameRun run, string type)
-    {
-        return run.Server.Socket.Received().Count(m => m.Type == type);
-    }
-
     [Fact]
     public void ABulletKillsAFishAndItsCoinsAndDiamondFlyToTheSeat()
     {
         using var run = new GameRun();
-        var account = EnterRoom(run);
+        var account = run.EnterRoom();
         run.Server.State.Draw = () => 0;
         var fish = OnRoom(run, room => room.Spawn("F004", "S01", 1, 1))[0];
-        FishControl target = null;
-        run.Until(() => (target = GameCenter.FM.GetFish(fish.Id)) != null && target.isInScreen() && target.transform.position.x > -45, what: "fish on screen");
-        run.Until(() =>
-        {
-            Aim(run, target);
-            run.Do("call FireControl OnClick");
-            run.Frames(40);
-            return target.isDeadFish;
-        }, 20, "fish caught");
+        Catch(run, fish.Id);
 
-        int shots = Received(run, "Shoot");
-        Assert.Equal(1, Received(run, "BulletHit"));
+        int shots = run.Received("Shoot");
+        Assert.Equal(1, run.Received("BulletHit"));
         Assert.Equal(10000 - shots + 8, account.Coin);
         var seat = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
         run.Until(() => seat.coinLabel.text == account.Coin.ToString() && seat.diamondLabel.text == "101", what: "coin and diamond labels");
@@ -213,9 +131,9 @@ public class RoomTests
     public void FiringWithoutEnoughCoinsOpensTheShopInstead()
     {
         using var run = new GameRun();
-        var account = EnterRoom(run, a => a.Coin = 1);
+        var account = run.EnterRoom(a => a.Coin = 1);
         run.Do("point 640 400", "call FireControl OnClick");
-        run.Until(() => Received(run, "Shoot") == 1 && account.Coin == 0, what: "the last coin's shot");
+        run.Until(() => run.Received("Shoot") == 1 && account.Coin == 0, what: "the last coin's shot");
         Assert.False(GameCenter.WINDOW.windowShop.gameObject.activeSelf);
         run.Until(() => GameCenter.NowUser.coin == 0, what: "coins told");
         run.Frames(20);
@@ -223,7 +141,7 @@ public class RoomTests
         run.Frames(5);
 
         Assert.True(GameCenter.WINDOW.windowShop.gameObject.activeSelf);
-        Assert.Equal(1, Received(run, "Shoot"));
+        Assert.Equal(1, run.Received("Shoot"));
     }
 
     [Fact]
@@ -231,16 +149,16 @@ public class RoomTests
     {
         using var run = new GameRun();
         GameCenter.GS.UserMaxBulletCount = 3;
-        EnterRoom(run);
+        run.EnterRoom();
         run.Do("point 640 500", "call FireControl OnPress true");
         run.Frames(8);
-        Assert.Equal(0, Received(run, "Shoot"));
+        Assert.Equal(0, run.Received("Shoot"));
         run.Frames(90);
         run.Do("call FireControl OnPress false");
         run.Frames(30);
 
         // No fish: the three bullets bounce about and stay alive, so the fourth is never fired.
-        Assert.Equal(3, Received(run, "Shoot"));
+        Assert.Equal(3, run.Received("Shoot"));
         Assert.Equal(3, GameObject.Find("BulletPool").GetComponentsInChildren<BulletControl>().Count(b => b.gameObject.activeSelf));
     }
 
@@ -248,7 +166,7 @@ public class RoomTests
     public void LockAutoAndRageSkillsArePaidAndWork()
     {
         using var run = new GameRun();
-        var account = EnterRoom(run);
+        var account = run.EnterRoom();
         run.Server.State.Draw = () => 0;
         var small = OnRoom(run, room => room.Spawn("F005", "M01", 1))[0];
         var big = OnRoom(run, room => room.Spawn("F007", "M02", 1))[0];
@@ -262,16 +180,16 @@ public class RoomTests
         var locked = GameCenter.FM.GetFish(big.Id);
         run.Until(() => locked.targetFrame.gameObject.activeSelf, what: "lock frame");
         run.Do("point 200 600", "call FireControl OnClick");
-        run.Until(() => Received(run, "BulletHit") == 1, what: "homing hit");
+        run.Until(() => run.Received("BulletHit") == 1, what: "homing hit");
         Assert.Equal(big.Id, run.Server.Socket.Received().First(m => m.Type == "BulletHit").Str(0));
         run.Until(() => run.Server.Socket.Received().Count(m => m.Type == "LockFish" && m.Str(0) == small.Id) > 0, what: "next lock");
 
         // Auto fire: shots go on without a tap.
         run.Do("send SkillAuto OnClick");
         run.Until(() => GameCenter.NowFireStatus.isAutoFire, what: "auto fire");
-        int shots = Received(run, "Shoot");
+        int shots = run.Received("Shoot");
         run.Frames(40);
-        Assert.True(Received(run, "Shoot") > shots + 1);
+        Assert.True(run.Received("Shoot") > shots + 1);
 
         // Rage: a shot costs double and the gun shows it.
         run.Do("send SkillRage OnClick");
@@ -292,7 +210,7 @@ public class RoomTests
     public void ASkillWithoutItemOrDiamondsAsksForTheShop()
     {
         using var run = new GameRun();
-        EnterRoom(run, account => { account.Items.Clear(); account.Diamond = 5; });
+        run.EnterRoom(account => { account.Items.Clear(); account.Diamond = 5; });
         run.Do("send SkillRage OnClick");
         run.Until(() => GameCenter.ALERT.isShowing, what: "alert");
 
@@ -307,7 +225,7 @@ public class RoomTests
     public void ATorpedoBlastsTheFishAndPaysItsWorth()
     {
         using var run = new GameRun();
-        var account = EnterRoom(run, a => a.Items["TORPEDO_2"] = 1);
+        var account = run.EnterRoom(a => a.Items["TORPEDO_2"] = 1);
         var fish = OnRoom(run, room => room.Spawn("F001", "S01", 3));
         run.Until(() => GameCenter.FM.GetFish(fish[2].Id) != null, what: "fish");
 
@@ -321,10 +239,10 @@ public class RoomTests
         Assert.Equal(FireAmmoType.Torpedo, GameCenter.NowFireStatus.nextShoot);
         Assert.Equal(TorpedoType.Level1, GameCenter.NowFireStatus.torpedoType);
         run.Do("point 640 400", "call FireControl OnClick");
-        run.Until(() => Received(run, "TorpedoHit") == 1, what: "torpedo hit");
+        run.Until(() => run.Received("TorpedoHit") == 1, what: "torpedo hit");
         run.Until(() => GameCenter.FM.GetFish(fish[0].Id)?.isDeadFish != false, what: "blasted fish");
 
-        Assert.Equal(0, Received(run, "Shoot"));
+        Assert.Equal(0, run.Received("Shoot"));
         Assert.Equal(0, account.Items["TORPEDO_2"]);
         Assert.Equal(10000 + 50000, account.Coin);
         Assert.Equal("50000", GameCenter.ANI.award.awardLabel.text);
@@ -336,7 +254,7 @@ public class RoomTests
     public void OtherPlayersJoinShootRageTorpedoChatAndLeave()
     {
         using var run = new GameRun();
-        EnterRoom(run);
+        run.EnterRoom();
         using var bob = new Peer(run, "bob");
         lock (run.Server.Sync) bob.Account.Items["TORPEDO_1"] = 1;
         bob.Send("IntoShip", 1);
@@ -359,7 +277,7 @@ public class RoomTests
         bob.Send("ShootTorpedo", "t1", 0, "640,360");
         run.Until(() => GameObject.Find("ParticlePool")?.GetComponentsInChildren<aboveUIParticle>().Any(p => p.gameObject.activeSelf) == true, what: "bob's torpedo");
         run.Frames(5);
-        Assert.Equal(0, Received(run, "TorpedoHit"));
+        Assert.Equal(0, run.Received("TorpedoHit"));
 
         run.Do("call GameWindowControl openWindowChat", "set WindowChat.chatInputLabel hello", "call WindowChat onUserChat");
         run.Until(() => bob.Got("\"content\":\"hello\""), what: "chat to bob");
@@ -381,7 +299,7 @@ public class RoomTests
         var info = GameCenter.GD.fishDeadInfoes[dead];
         info.deadRate = 1;
         GameCenter.GD.fishDeadInfoes[dead] = info;
-        EnterRoom(run, robots: true);
+        run.EnterRoom(robots: true);
         Assert.NotNull(GameCenter.ShipUserList[3]);
         Assert.True(GameCenter.BatteryAll[3].userHolder.activeSelf);
         Assert.Equal(GameCenter.ShipUserList[3].userNickname, GameCenter.BatteryAll[3].nameLabel.text);
@@ -392,8 +310,8 @@ public class RoomTests
         Assert.True(winner > 1);
         Assert.Equal((100 * 30).ToString(), GameCenter.BatteryAll[winner].bingo.coinLabel.text);
         Assert.Equal(GameCenter.ShipUserList[winner].coin.ToString(), GameCenter.BatteryAll[winner].coinLabel.text);
-        Assert.Equal(0, Received(run, "Shoot"));
-        Assert.Equal(0, Received(run, "BulletHit"));
+        Assert.Equal(0, run.Received("Shoot"));
+        Assert.Equal(0, run.Received("BulletHit"));
 
         var robot = GameCenter.ShipUserList[3];
         using var bob = new Peer(run, "bob");
@@ -426,7 +344,7 @@ public class RoomTests
     public void GunValueStepsWithinTheLimitsAndTheCannonUpgradesInTheRoom()
     {
         using var run = new GameRun();
-        var account = EnterRoom(run);
+        var account = run.EnterRoom();
         var seat = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
 
         // Below the room's lowest value nothing changes; above the player's own, the upgrade window opens.
@@ -447,7 +365,7 @@ public class RoomTests
         run.Do("call BatteryControl AddGunValue");
         Assert.Equal("2", seat.gunValueLabel.text);
         run.Do("point 640 500", "call FireControl OnClick");
-        run.Until(() => Received(run, "Shoot") == 1, what: "shot");
+        run.Until(() => run.Received("Shoot") == 1, what: "shot");
         Assert.Equal(2, run.Server.Socket.Received().Single(m => m.Type == "Shoot").Int(0));
     }
 
@@ -455,7 +373,7 @@ public class RoomTests
     public void BigFishFillTheLotteryWhoseDrawPaysAndShotsBringLevels()
     {
         using var run = new GameRun();
-        var account = EnterRoom(run, a => { a.CoinFishHit = 4; a.CoinFishPrize = 990; a.Exp = 499; });
+        var account = run.EnterRoom(a => { a.CoinFishHit = 4; a.CoinFishPrize = 990; a.Exp = 499; });
         run.Server.State.Draw = () => 0;
         Assert.True(GameCenter.UIGAME.buttonCheck.activeSelf);
         Assert.Equal("4/5", GameCenter.UIGAME.hitProgressLabel.text);
@@ -490,14 +408,14 @@ public class RoomTests
         run.Do("call WindowDrawResult CloseLottery", "call GameWindowControl openWindowLuckyDraw", "call WindowLuckyDraw OpenLottey");
         run.Frames(5);
         Assert.False(result.gameObject.activeSelf);
-        Assert.Equal(1, Received(run, "Lottery"));
+        Assert.Equal(1, run.Received("Lottery"));
     }
 
     [Fact]
     public void LeavingGoesBackToTheLobbyAndAGunPastTheRoomMovesOn()
     {
         using var run = new GameRun();
-        var account = EnterRoom(run, a => a.MaxGunValue = 1000, middle: true);
+        var account = run.EnterRoom(a => a.MaxGunValue = 1000, middle: true);
         var seat = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
         Assert.Equal("500", seat.gunValueLabel.text);
 
@@ -511,7 +429,7 @@ public class RoomTests
 
         run.Do("call BatteryControl AddGunValue", "call AlertBox OnOk");
         run.Until(() => GameCenter.gameSceneReady && GameCenter.NowSceneInfo.type == SceneDetailType.PVEPro, what: "next room");
-        Assert.Equal(1, Received(run, "LeftShip"));
+        Assert.Equal(1, run.Received("LeftShip"));
         lock (run.Server.Sync)
         {
             Assert.Equal(3, run.Server.State.Rooms.Single(r => r.Players.Any()).SceneType);
@@ -525,7 +443,7 @@ public class RoomTests
         run.Do("call UIGameScene GotoLobby");
         run.Until(() => GameCenter.IsState(SystemStatus.Lobby) && GameCenter.UILOBBY != null, what: "lobby");
         run.Until(() => GameCenter.UILOBBY.scenes[1].peopleNumLabel.text == "1", what: "room count");
-        Assert.Equal(2, Received(run, "LeftShip"));
+        Assert.Equal(2, run.Received("LeftShip"));
         lock (run.Server.Sync)
         {
             Assert.DoesNotContain(run.Server.State.Rooms, r => r.Players.Any(p => p.Account == account));

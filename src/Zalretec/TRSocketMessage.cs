@@ -5,6 +5,5 @@ namespace Zalretec
     /// </summary>
     public class TRSocketMessage
     {
-        public TRSocketMessageType type;
     }
 }

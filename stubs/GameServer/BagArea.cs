@@ -34,18 +34,14 @@ namespace GameServer
 
     public class BagArea : Area
     {
-        const int WRONG_PARAM = 2;             // ErrorDefine.WRONG_PARAM
         const int ITEM_SALE_LESS_ITEM = 221;   // ErrorDefine.ITEM_SALE_LESS_ITEM
         const int ITEM_GIVE_WRONG_PUID = 222;  // ErrorDefine.ITEM_GIVE_WRONG_PUID
         const int ITEM_GIVE_LESS_ITEM = 223;   // ErrorDefine.ITEM_GIVE_LESS_ITEM
         const int ITEM_GIVE_LESS_COIN = 224;   // ErrorDefine.ITEM_GIVE_LESS_COIN
         public const int BOARD_ITEM_USE_SALE = 2, BOARD_ITEM_GIVE = 3;
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Socket.On("ItemSale", ItemSale);
             server.Socket.On("ItemGive", ItemGive);
             server.Socket.On("UserGiveList", UserGiveList);
@@ -62,7 +58,7 @@ namespace GameServer
             Account account = session.Account;
             string itemId = message.Str(0) ?? string.Empty;
             int count = message.Int(1);
-            if (account == null || count <= 0 || account.Items.GetValueOrDefault(itemId) < count)
+            if (count <= 0 || account.Items.GetValueOrDefault(itemId) < count)
             {
                 session.Send("ItemSale", ITEM_SALE_LESS_ITEM);
                 return;
@@ -73,9 +69,8 @@ namespace GameServer
                 return;
             }
             account.Items[itemId] -= count;
-            account.Coin += saleValue(itemId) * count;
             account.CountToday(BOARD_ITEM_USE_SALE, count);
-            session.SendCoin();
+            session.Give("COIN", saleValue(itemId) * count);
             session.Send("ItemSale", 0, new { itemId, count });
         }
 
@@ -89,8 +84,7 @@ namespace GameServer
             string itemId = message.Str(0) ?? string.Empty;
             Account to = server.State.FindByPuid(message.Str(1) ?? string.Empty);
             int count = message.Int(2);
-            int cost = saleValue(itemId) * count / 1000;
-            if (account == null || to == null || to == account)
+            if (to == null || to == account)
             {
                 session.Send("ItemGive", ITEM_GIVE_WRONG_PUID);
                 return;
@@ -100,23 +94,17 @@ namespace GameServer
                 session.Send("ItemGive", ITEM_GIVE_LESS_ITEM);
                 return;
             }
-            if (account.Coin < cost)
+            if (!session.Pay("COIN", saleValue(itemId) * count / 1000))
             {
                 session.Send("ItemGive", ITEM_GIVE_LESS_COIN);
                 return;
             }
             account.Items[itemId] -= count;
-            account.Coin -= cost;
             to.Items[itemId] = to.Items.GetValueOrDefault(itemId) + count;
             account.CountToday(BOARD_ITEM_GIVE, count);
             server.State.Gifts.Add(new Gift { From = account, To = to, ItemId = itemId, Count = count });
-            session.SendCoin();
             session.Send("ItemGive", 0, new { itemId, count });
-            Session toSession = server.SessionOf(to);
-            if (toSession != null)
-            {
-                toSession.SendItemList();
-            }
+            server.SessionOf(to)?.SendItemList();
         }
 
         /// <summary>UserGiveList: {list:[{userName, isGiveOut, sendDate, itemId, itemCount}]}, the newest first.</summary>

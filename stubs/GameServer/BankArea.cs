@@ -11,13 +11,10 @@ namespace GameServer
 
     public class BankArea : Area
     {
-        const int WRONG_PARAM = 2, LESS_COIN = 3, PAY_MONEY_LESS_COIN = 164;
+        const int PAY_MONEY_LESS_COIN = 164;
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Socket.On("BankJoin", (session, message) => { });
             server.Socket.On("BankCheckPassStatus", BankCheckPassStatus);
             server.Socket.On("BankQuickModifyPass", BankQuickModifyPass);
@@ -35,11 +32,6 @@ namespace GameServer
         /// <summary>BankCheckPassStatus: {msg, data}: data 1 when the second password must be changed first (ServerBankPassStatus).</summary>
         void BankCheckPassStatus(Session session, Message message)
         {
-            if (session.Account == null)
-            {
-                session.Send("BankCheckPassStatus", WRONG_PARAM, new { msg = "not logged in" });
-                return;
-            }
             session.Send("BankCheckPassStatus", 0, new { msg = string.Empty, data = SameAsLogin(session.Account) ? 1 : 0 });
         }
 
@@ -48,7 +40,7 @@ namespace GameServer
         {
             Account account = session.Account;
             string password = message.Str(0) ?? string.Empty;
-            if (account == null || password.Length < 6 || password == account.Password)
+            if (password.Length < 6 || password == account.Password)
             {
                 session.Send("BankQuickModifyPass", WRONG_PARAM, new { msg = "The bank password must have 6 characters or more and differ from the login password." });
                 return;
@@ -61,11 +53,6 @@ namespace GameServer
         void BankQuery(Session session, Message message)
         {
             Account account = session.Account;
-            if (account == null)
-            {
-                session.Send("BankQuery", WRONG_PARAM, new { msg = "not logged in" });
-                return;
-            }
             session.Send("BankQuery", 0, new { msg = string.Empty, data = new { score = account.Coin, insurescore = account.BankCoin, gamescore = account.Coin } });
         }
 
@@ -76,7 +63,7 @@ namespace GameServer
         void Move(Session session, string type, int toBank, string password)
         {
             Account account = session.Account;
-            if (account == null || toBank == 0)
+            if (toBank == 0)
             {
                 session.Send(type, WRONG_PARAM, new { msg = "Enter an amount." });
                 return;
@@ -104,11 +91,6 @@ namespace GameServer
         /// <summary>BankLeave: {coin}, the wallet as it is now.</summary>
         void BankLeave(Session session, Message message)
         {
-            if (session.Account == null)
-            {
-                session.Send("BankLeave", WRONG_PARAM);
-                return;
-            }
             session.Send("BankLeave", 0, new { coin = session.Account.Coin });
         }
     }

@@ -6,13 +6,10 @@ namespace GameServer
 {
     public class BatteryArea : Area
     {
-        const int WRONG_PARAM = 2, BATTERY_UPGRADE_LESS_DIAMOND = 231, BATTERY_BUY_LESS_DIAMOND = 232;
+        const int BATTERY_UPGRADE_LESS_DIAMOND = 231, BATTERY_BUY_LESS_DIAMOND = 232;
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Socket.On("BatteryUpgrade", BatteryUpgrade);
             server.Socket.On("BatteryBuy", BatteryBuy);
             server.Socket.On("BatteryExchange", BatteryExchange);
@@ -23,33 +20,23 @@ namespace GameServer
             return account.Armory.Split(',').Contains(index.ToString());
         }
 
-        JsonNode Battery(int index)
-        {
-            return server.Data.List(server.Data.Database, "batteryInfoes").LastOrDefault(b => (int)GameData.Number(b["index"]) == index);
-        }
-
         /// <summary>BatteryUpgrade(gunValue): the next row from the present gun value, its diamonds charged and its coin prize paid; {gunValue}.</summary>
         void BatteryUpgrade(Session session, Message message)
         {
             Account account = session.Account;
-            JsonNode row = account == null ? null : server.Data.List(server.Data.Database, "weaponUpgradeInfoes")
-                .LastOrDefault(r => (int)GameData.Number(r["needGunValue"]) == account.MaxGunValue);
+            JsonNode row = server.Data.Row("weaponUpgradeInfoes", "needGunValue", account.MaxGunValue);
             if (row == null || (int)GameData.Number(row["resultGunValue"]) != message.Int(0))
             {
                 session.Send("BatteryUpgrade", WRONG_PARAM);
                 return;
             }
-            int cost = (int)GameData.Number(row["needDiamond"]);
-            if (account.Diamond < cost)
+            if (!session.Pay("DIAMOND", (int)GameData.Number(row["needDiamond"])))
             {
                 session.Send("BatteryUpgrade", BATTERY_UPGRADE_LESS_DIAMOND);
                 return;
             }
-            account.Diamond -= cost;
-            account.Coin += (int)GameData.Number(row["coinPrize"]);
+            session.Give("COIN", (int)GameData.Number(row["coinPrize"]));
             account.MaxGunValue = message.Int(0);
-            session.SendDiamond();
-            session.SendCoin();
             session.Send("BatteryUpgrade", 0, new { gunValue = account.MaxGunValue });
         }
 
@@ -58,21 +45,18 @@ namespace GameServer
         {
             Account account = session.Account;
             int index = message.Int(0);
-            JsonNode battery = Battery(index);
-            if (account == null || battery == null || Owns(account, index))
+            JsonNode battery = server.Data.Row("batteryInfoes", "index", index);
+            if (battery == null || Owns(account, index))
             {
                 session.Send("BatteryBuy", WRONG_PARAM);
                 return;
             }
-            int cost = (int)GameData.Number(battery["buyValue"]);
-            if (account.Diamond < cost)
+            if (!session.Pay("DIAMOND", (int)GameData.Number(battery["buyValue"])))
             {
                 session.Send("BatteryBuy", BATTERY_BUY_LESS_DIAMOND);
                 return;
             }
-            account.Diamond -= cost;
             account.Armory += "," + index;
-            session.SendDiamond();
             session.Send("BatteryBuy", 0, new { index });
         }
 
@@ -81,7 +65,7 @@ namespace GameServer
         {
             Account account = session.Account;
             int index = message.Int(0);
-            if (account == null || !Owns(account, index))
+            if (!Owns(account, index))
             {
                 session.Send("BatteryExchange", WRONG_PARAM);
                 return;

@@ -4,28 +4,25 @@ namespace GameServer
 {
     public partial class Server
     {
-        /// <summary>The open sessions of logged-in players.</summary>
-        public Session[] Online()
+        /// <summary>Sends to the open session of every logged-in player.</summary>
+        public void SendAll(string type, object fields)
         {
-            return Socket.Sessions().Where(s => s.Account != null && !s.Closed).ToArray();
+            foreach (Session session in Socket.Sessions().Where(s => s.Account != null && !s.Closed))
+            {
+                session.Send(type, 0, fields);
+            }
         }
 
         /// <summary>SystemBroadcast: {userName, content}, an operator's notice to every online player.</summary>
         public void Broadcast(string content)
         {
-            foreach (Session session in Online())
-            {
-                session.Send("SystemBroadcast", 0, new { userName = string.Empty, content });
-            }
+            SendAll("SystemBroadcast", new { userName = string.Empty, content });
         }
 
         /// <summary>SystemScreenBarrage: {userName, barrageType: 1, itemId, count}, a player's prize shown to every online player.</summary>
         public void ScreenBarrage(Account winner, string itemId, int count)
         {
-            foreach (Session session in Online())
-            {
-                session.Send("SystemScreenBarrage", 0, new { userName = winner.Nickname, barrageType = 1, itemId, count });
-            }
+            SendAll("SystemScreenBarrage", new { userName = winner.Nickname, barrageType = 1, itemId, count });
         }
     }
 
@@ -33,36 +30,21 @@ namespace GameServer
     {
         const int WORLD_SPEAKER_LESS_DIAMOND = 261;
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Socket.On("WorldSpeaker", WorldSpeaker);
         }
 
-        /// <summary>The diamonds a world speaker message costs: the branch settings' MainBranchSetting.systemSetting.worldSpeakerCost.</summary>
-        int Cost
-        {
-            get { return (int)GameData.Number(server.Data.Load("EvroTixAndroidPackage")["MainBranchSetting"]?["systemSetting"]?["worldSpeakerCost"]); }
-        }
-
-        /// <summary>WorldSpeaker(content): charged in diamonds, then SystemWorldSpeaker {userName, content} to every online player.</summary>
+        /// <summary>WorldSpeaker(content): charged in diamonds (the branch settings' systemSetting.worldSpeakerCost), then SystemWorldSpeaker {userName, content} to every online player.</summary>
         void WorldSpeaker(Session session, Message message)
         {
-            Account account = session.Account;
-            if (account == null || account.Diamond < Cost)
+            if (!session.Pay("DIAMOND", (int)GameData.Number(server.Data.Branch["systemSetting"]?["worldSpeakerCost"])))
             {
                 session.Send("WorldSpeaker", WORLD_SPEAKER_LESS_DIAMOND);
                 return;
             }
-            account.Diamond -= Cost;
-            session.SendDiamond();
             session.Send("WorldSpeaker", 0);
-            foreach (Session other in server.Online())
-            {
-                other.Send("SystemWorldSpeaker", 0, new { userName = account.Nickname, content = message.Str(0) ?? string.Empty });
-            }
+            server.SendAll("SystemWorldSpeaker", new { userName = session.Account.Nickname, content = message.Str(0) ?? string.Empty });
         }
     }
 }

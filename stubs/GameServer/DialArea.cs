@@ -6,43 +6,6 @@ namespace GameServer
         /// <summary>The day of the last spin and the slot it stopped on.</summary>
         public DateTime DialDay = DateTime.MinValue;
         public string DialSlot;
-
-        /// <summary>Credits a prize: COIN and DIAMOND to the balances, any other id to the items.</summary>
-        public void AddPrize(string itemId, int count)
-        {
-            if (itemId == "COIN")
-            {
-                Coin += count;
-            }
-            else if (itemId == "DIAMOND")
-            {
-                Diamond += count;
-            }
-            else
-            {
-                Items[itemId] = (Items.TryGetValue(itemId, out int owned) ? owned : 0) + count;
-            }
-        }
-    }
-
-    public partial class Session
-    {
-        /// <summary>Sends what a prize changed: the coins, the diamonds or the item list.</summary>
-        public void SendPrize(string itemId)
-        {
-            if (itemId == "COIN")
-            {
-                SendCoin();
-            }
-            else if (itemId == "DIAMOND")
-            {
-                SendDiamond();
-            }
-            else
-            {
-                SendItemList();
-            }
-        }
     }
 
     public partial class State
@@ -57,13 +20,8 @@ namespace GameServer
 
     public class DialArea : Area
     {
-        const int WRONG_PARAM = 2;
-
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Socket.On("DailyDialStatus", DailyDialStatus);
             server.Socket.On("DailyDialRoll", DailyDialRoll);
         }
@@ -77,11 +35,6 @@ namespace GameServer
         /// <summary>DailyDialStatus: {status, errorText, prizeList: [{id, itemId, count}]} (DailyDialInfo).</summary>
         void DailyDialStatus(Session session, Message message)
         {
-            if (session.Account == null)
-            {
-                session.Send("DailyDialStatus", WRONG_PARAM);
-                return;
-            }
             int status = Status(session.Account);
             session.Send("DailyDialStatus", 0, new
             {
@@ -95,7 +48,7 @@ namespace GameServer
         void DailyDialRoll(Session session, Message message)
         {
             Account account = session.Account;
-            if (account == null || Status(account) != 0)
+            if (Status(account) != 0)
             {
                 session.Send("DailyDialRoll", WRONG_PARAM);
                 return;
@@ -103,8 +56,7 @@ namespace GameServer
             var slot = server.State.DialSlots[Random.Shared.Next(server.State.DialSlots.Count)];
             account.DialDay = DateTime.Today;
             account.DialSlot = slot.Id;
-            account.AddPrize(slot.ItemId, slot.Count);
-            session.SendPrize(slot.ItemId);
+            session.Give(slot.ItemId, slot.Count);
             session.Send("DailyDialRoll", 0, new { id = slot.Id });
             server.ScreenBarrage(account, slot.ItemId, slot.Count);
         }

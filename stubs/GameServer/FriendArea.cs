@@ -30,16 +30,12 @@ namespace GameServer
 
     public class FriendArea : Area
     {
-        const int WRONG_PARAM = 2;                  // ErrorDefine.WRONG_PARAM
         const int ADD_FRIEND_WRONG_PUID = 212;      // ErrorDefine.ADD_FRIEND_WRONG_PUID
         const int ADD_FRIEND_ALREADY_FRIEND = 213;  // ErrorDefine.ADD_FRIEND_ALREADY_FRIEND
         const int ADD_FRIEND_ALREADY_INVITED = 214; // ErrorDefine.ADD_FRIEND_ALREADY_INVITED
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Socket.On("UserFriendsList", UserFriendsList);
             server.Socket.On("UserAddFriend", UserAddFriend);
             server.Socket.On("UserRequestList", UserRequestList);

@@ -33,23 +33,35 @@ namespace GameServer
             get { return Load("GameSetting"); }
         }
 
+        /// <summary>The branch settings the client ships (EvroTixAndroidPackage's MainBranchSetting).</summary>
+        public JsonObject Branch
+        {
+            get { return Load("EvroTixAndroidPackage")["MainBranchSetting"].AsObject(); }
+        }
+
         /// <summary>A list field of an asset ("[]" when absent).</summary>
         public JsonArray List(JsonObject asset, string field)
         {
             return asset[field] as JsonArray ?? new JsonArray();
         }
 
+        /// <summary>The last row of a GameDatabase list whose field reads as value (an id, a type name, an index), or null.</summary>
+        public JsonNode Row(string list, string field, object value)
+        {
+            return List(Database, list).LastOrDefault(r => r[field]?.ToString() == Convert.ToString(value));
+        }
+
         /// <summary>The itemInfoes entry of an item id, or null.</summary>
         public JsonNode Item(string itemId)
         {
-            return List(Database, "itemInfoes").LastOrDefault(i => (string)i["id"] == itemId);
+            return Row("itemInfoes", "id", itemId);
         }
 
-        /// <summary>A number field (0 when absent; numbers written as text are read too).</summary>
-        public static double Number(JsonNode node)
+        /// <summary>A number field or text (0 when absent; numbers written as text are read too).</summary>
+        public static double Number(object value)
         {
-            double value;
-            return node != null && double.TryParse(node.ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : 0;
+            double number;
+            return double.TryParse(value?.ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number) ? number : 0;
         }
 
         public string ItemText(string itemId, string field)

@@ -1,5 +1,4 @@
 // Stand-in for the version/settings files, the login server and the game server's login messages.
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Xml.Linq;
 
@@ -47,11 +46,8 @@ namespace GameServer
 
         static readonly string[] forkFolders = { "ori", "baidu", "qq", "huawei", "lenovo", "oppo", "qihoo", "vivo", "xiaomi" };
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Http.On("/version.xml", VersionXml);
             server.Http.On("/settings.xml", SettingsXml);
             server.Http.On("/login", Login);
@@ -128,10 +124,10 @@ namespace GameServer
                 });
             }
             return new XElement("settings",
-                new XElement("pvpinfoes", pvp.ToJsonString(Session.JsonOptions)),
-                new XElement("lotteryinfoes", lottery.ToJsonString(Session.JsonOptions)),
-                new XElement("batteryupgradeinfo", batteryUpgrade.ToJsonString(Session.JsonOptions)),
-                new XElement("userlevelinfo", levels.ToJsonString(Session.JsonOptions)),
+                new XElement("pvpinfoes", Session.Json(pvp)),
+                new XElement("lotteryinfoes", Session.Json(lottery)),
+                new XElement("batteryupgradeinfo", Session.Json(batteryUpgrade)),
+                new XElement("userlevelinfo", Session.Json(levels)),
                 new XElement("prediamondcostcoin", server.State.PreDiamondCostCoin)).ToString();
         }
 
@@ -160,8 +156,7 @@ namespace GameServer
                 server.State.ScanLogins.Remove(request["user_name"]);
                 return server.LoginAnswer(account);
             }
-            string refusal = loginAccount(request, out account);
-            return refusal ?? server.LoginAnswer(account);
+            return Login(request);
         }
 
         /// <summary>
@@ -220,7 +215,7 @@ namespace GameServer
 
         static string refuse(int status, string desc)
         {
-            return JsonSerializer.Serialize(new { status, desc }, Session.JsonOptions);
+            return Session.Json(new { status, desc });
         }
 
         /// <summary>
@@ -264,7 +259,7 @@ namespace GameServer
             session.Send("TokenLogin", 0, new { user = account.ToUserHash() });
             SendSkillInfo(session);
             session.SendItemList();
-            server.OnLoggedIn(session);
+            server.LoggedIn?.Invoke(session);
         }
 
         /// <summary>SkillInfo: {infos:[{ts, diamond, itemId, desc}]} (ServerSkillInfoList) from GameSetting.SkillSettings.</summary>
@@ -293,7 +288,7 @@ namespace GameServer
         /// <summary>The LoginServerStatus JSON of a successful login (also for login_pc and the like).</summary>
         public string LoginAnswer(Account account)
         {
-            return JsonSerializer.Serialize(new
+            return Session.Json(new
             {
                 status = 0,
                 desc = string.Empty,
@@ -310,7 +305,7 @@ namespace GameServer
                     jettyPort = "0",
                     serverName = "local",
                 },
-            }, Session.JsonOptions);
+            });
         }
     }
 

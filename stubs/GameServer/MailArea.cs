@@ -1,5 +1,4 @@
 // Stand-in for the game server's mail: system mail with attachments and the private messages friends send.
-using System.Text.Json;
 
 namespace GameServer
 {
@@ -28,57 +27,35 @@ namespace GameServer
 
     public partial class State
     {
-        /// <summary>The system mail every new mailbox starts with.</summary>
-        public string WelcomeTitle = "Welcome";
-        public string WelcomeContent = "Welcome aboard! Here is a small gift to start with.";
-        public int WelcomeCoin = 2000;
-        public Dictionary<string, int> WelcomeItems = new Dictionary<string, int> { { "TORPEDO_1", 1 } };
-
         private int mailCount;
 
+        /// <summary>The account's mailbox; a new one starts with the welcome mail.</summary>
         public List<Mail> MailsOf(Account account)
         {
             if (account.Mails == null)
             {
                 account.Mails = new List<Mail>();
-                AddMail(account, new Mail { Title = WelcomeTitle, Content = WelcomeContent, Coin = WelcomeCoin, Items = new Dictionary<string, int>(WelcomeItems) });
+                AddMail(account, new Mail { Title = "Welcome", Content = "Welcome aboard! Here is a small gift to start with.", Coin = 2000, Items = { { "TORPEDO_1", 1 } } });
             }
             return account.Mails;
         }
 
-        /// <summary>Puts a mail in the account's box (giving it an id) and returns it.</summary>
-        public Mail AddMail(Account account, Mail mail)
+        /// <summary>Puts a mail in the account's box, giving it an id.</summary>
+        public void AddMail(Account account, Mail mail)
         {
             mailCount++;
             mail.Id = "M" + mailCount;
             MailsOf(account).Add(mail);
-            return mail;
         }
     }
 
     public partial class Server
     {
-        /// <summary>Raised (under Sync) when a session has logged in (after TokenLogin's answers).</summary>
-        public event Action<Session> LoggedIn;
-
-        public void OnLoggedIn(Session session)
-        {
-            if (LoggedIn != null)
-            {
-                LoggedIn(session);
-            }
-        }
-
         /// <summary>Mails a system or friend message to an account, pushing it when the account is online.</summary>
-        public Mail SendMail(Account to, Mail mail)
+        public void SendMail(Account to, Mail mail)
         {
             State.AddMail(to, mail);
-            Session session = SessionOf(to);
-            if (session != null)
-            {
-                session.SendMailList(new[] { mail });
-            }
-            return mail;
+            SessionOf(to)?.SendMailList(new[] { mail });
         }
     }
 
@@ -104,7 +81,7 @@ namespace GameServer
                     betweenTime = m.Time.ToString("yyyy-MM-dd HH:mm:ss"),
                     isRead = m.IsRead ? 1 : 0,
                     isGet = m.IsGet ? 1 : 0,
-                    items = JsonSerializer.Serialize(new { items = m.Items.Select(i => new { id = i.Key, count = i.Value }) }),
+                    items = Session.Json(new { items = m.Items.Select(i => new { id = i.Key, count = i.Value }) }),
                     coin = m.Coin,
                     diamond = m.Diamond,
                     emailTitle = m.Title,
@@ -117,14 +94,10 @@ namespace GameServer
 
     public class MailArea : Area
     {
-        const int WRONG_PARAM = 2;            // ErrorDefine.WRONG_PARAM
         const int MAIL_SEND_WRONG_PUID = 241; // ErrorDefine.MAIL_SEND_WRONG_PUID
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.LoggedIn += session => session.SendMailList(server.State.MailsOf(session.Account), true);
             server.Socket.On("MailRead", MailRead);
             server.Socket.On("MailGet", MailGet);
@@ -134,7 +107,7 @@ namespace GameServer
 
         Mail find(Session session, Message message)
         {
-            return session.Account == null ? null : server.State.MailsOf(session.Account).FirstOrDefault(m => m.Id == message.Str(0));
+            return server.State.MailsOf(session.Account).FirstOrDefault(m => m.Id == message.Str(0));
         }
 
         /// <summary>MailRead(id): {id}.</summary>
@@ -168,13 +141,11 @@ namespace GameServer
             }
             if (mail.Coin > 0)
             {
-                account.Coin += mail.Coin;
-                session.SendCoin();
+                session.Give("COIN", mail.Coin);
             }
             if (mail.Diamond > 0)
             {
-                account.Diamond += mail.Diamond;
-                session.SendDiamond();
+                session.Give("DIAMOND", mail.Diamond);
             }
             session.Send("MailGet", 0, new { id = mail.Id });
         }
@@ -196,7 +167,7 @@ namespace GameServer
         void MailSend(Session session, Message message)
         {
             Account to = server.State.FindByPuid(message.Str(0) ?? string.Empty);
-            if (session.Account == null || to == null)
+            if (to == null)
             {
                 session.Send("MailSend", MAIL_SEND_WRONG_PUID);
                 return;

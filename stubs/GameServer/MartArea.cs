@@ -19,13 +19,10 @@ namespace GameServer
 
     public class MartArea : Area
     {
-        const int WRONG_PARAM = 2, MARKET_EXCHANGE_LESS_ITEM = 292;
+        const int MARKET_EXCHANGE_LESS_ITEM = 292;
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Socket.On("MarketExchange", MarketExchange);
         }
 
@@ -34,8 +31,8 @@ namespace GameServer
         {
             Account account = session.Account;
             int index = message.Int(4);
-            JsonNode item = server.Data.List(server.Data.Database, "martItemInfoes").LastOrDefault(i => (int)GameData.Number(i["index"]) == index);
-            if (account == null || item == null)
+            JsonNode item = server.Data.Row("martItemInfoes", "index", index);
+            if (item == null)
             {
                 session.Send("MarketExchange", WRONG_PARAM);
                 return;

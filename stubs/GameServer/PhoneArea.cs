@@ -41,14 +41,7 @@ namespace GameServer
         /// <summary>A value of the client's serverSettingList (keys, Mid, Sid) from the branch data the client ships.</summary>
         public string ServerSetting(string id)
         {
-            foreach (System.Text.Json.Nodes.JsonNode setting in Data.List(Data.Load("EvroTixAndroidPackage")["MainBranchSetting"].AsObject(), "serverSettingList"))
-            {
-                if ((string)setting["id"] == id)
-                {
-                    return (string)setting["desc"];
-                }
-            }
-            return string.Empty;
+            return (string)Data.List(Data.Branch, "serverSettingList").FirstOrDefault(s => (string)s["id"] == id)?["desc"] ?? string.Empty;
         }
     }
 
@@ -90,11 +83,8 @@ namespace GameServer
     /// </summary>
     public class PhoneArea : Area
     {
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Http.On("/mobile_register", MobileRegister);
             server.Http.On("/mobile_login", MobileLogin);
         }

@@ -22,34 +22,13 @@ namespace GameServer
         public int BriberyCoin = 2000;
     }
 
-    public partial class Server
-    {
-        /// <summary>The room area calls this after a player took a seat (IntoShip answered).</summary>
-        public void OnRoomEntered(Session session)
-        {
-            RoomEntered?.Invoke(session);
-        }
-
-        /// <summary>The room area calls this after a player's paid shot.</summary>
-        public void OnShotFired(Session session)
-        {
-            ShotFired?.Invoke(session);
-        }
-
-        public event Action<Session> RoomEntered;
-        public event Action<Session> ShotFired;
-    }
-
     public class PrizeArea : Area
     {
-        const int WRONG_PARAM = 2, BRIBERY_PRIZE_ALREADY_GOT = 301, BRIBERY_PRIZE_NOT_READY = 302;
+        const int BRIBERY_PRIZE_ALREADY_GOT = 301, BRIBERY_PRIZE_NOT_READY = 302;
         const int Cooldown = 1, Ready = 2, Finish = 3; // OnlinePrizeStatus
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.RoomEntered += session =>
             {
                 StartOnlinePrize(session);
@@ -98,15 +77,14 @@ namespace GameServer
         void GetOnlinePrize(Session session, Message message)
         {
             Account account = session.Account;
-            if (account == null || account.OnlinePrizeStep >= server.State.OnlinePrizes.Count
+            if (account.OnlinePrizeStep >= server.State.OnlinePrizes.Count
                 || message.Str(0) != PrizeId(account.OnlinePrizeStep) || DateTime.UtcNow < account.OnlinePrizeReadyAt)
             {
                 session.Send("GetOnlinePrize", WRONG_PARAM);
                 return;
             }
-            account.Coin += server.State.OnlinePrizes[account.OnlinePrizeStep].Coin;
+            session.Give("COIN", server.State.OnlinePrizes[account.OnlinePrizeStep].Coin);
             account.OnlinePrizeStep++;
-            session.SendCoin();
             session.Send("GetOnlinePrize", 0);
             StartOnlinePrize(session);
         }
@@ -142,11 +120,6 @@ namespace GameServer
         void GetBriberyPrize(Session session, Message message)
         {
             Account account = session.Account;
-            if (account == null)
-            {
-                session.Send("GetBriberyPrize", WRONG_PARAM);
-                return;
-            }
             if (account.BriberyTakenDay == DateTime.Today)
             {
                 session.Send("GetBriberyPrize", BRIBERY_PRIZE_ALREADY_GOT);
@@ -159,8 +132,7 @@ namespace GameServer
             }
             account.BriberyTakenDay = DateTime.Today;
             account.BriberyShots = 0;
-            account.Coin += server.State.BriberyCoin;
-            session.SendCoin();
+            session.Give("COIN", server.State.BriberyCoin);
             session.Send("GetBriberyPrize", 0);
         }
 

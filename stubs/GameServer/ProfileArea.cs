@@ -1,6 +1,5 @@
-// Stand-in for the game server's profile side (balance pushes, nickname and avatar, task signs, gift codes)
+// Stand-in for the game server's profile side (balance pushes, credits and charges, nickname and avatar, task signs, gift codes)
 // and the login server's account pages (login and second password, phone binding).
-using System.Text.Json;
 
 namespace GameServer
 {
@@ -41,16 +40,59 @@ namespace GameServer
 
     public partial class Session
     {
-        /// <summary>CoinChange: {userId, coin}, the account's coin total.</summary>
+        /// <summary>CoinChange: {userId, coin}, the account's coin total, to the player (to its whole room when seated).</summary>
         public void SendCoin()
         {
-            Send("CoinChange", 0, new { userId = Account.UserId, coin = Account.Coin });
+            tell("CoinChange", new { userId = Account.UserId, coin = Account.Coin });
         }
 
-        /// <summary>DiamondChange: {userId, diamond}, the account's diamond total.</summary>
+        /// <summary>DiamondChange: {userId, diamond}, the account's diamond total, to the player (to its whole room when seated).</summary>
         public void SendDiamond()
         {
-            Send("DiamondChange", 0, new { userId = Account.UserId, diamond = Account.Diamond });
+            tell("DiamondChange", new { userId = Account.UserId, diamond = Account.Diamond });
+        }
+
+        void tell(string type, object fields)
+        {
+            if (Room != null)
+            {
+                Room.Send(type, fields);
+            }
+            else
+            {
+                Send(type, 0, fields);
+            }
+        }
+
+        /// <summary>Credits a prize (COIN and DIAMOND to the totals, any other id to the items) and pushes what it changed.</summary>
+        public void Give(string itemId, int count)
+        {
+            if (itemId == "COIN")
+            {
+                Account.Coin += count;
+                SendCoin();
+            }
+            else if (itemId == "DIAMOND")
+            {
+                Account.Diamond += count;
+                SendDiamond();
+            }
+            else
+            {
+                Account.Items[itemId] = Account.Items.GetValueOrDefault(itemId) + count;
+                SendItemList();
+            }
+        }
+
+        /// <summary>Takes cost coins ("COIN") or diamonds ("DIAMOND") and pushes the total; false, taking nothing, when they are short.</summary>
+        public bool Pay(string itemId, int cost)
+        {
+            if ((itemId == "COIN" ? Account.Coin : Account.Diamond) < cost)
+            {
+                return false;
+            }
+            Give(itemId, -cost);
+            return true;
         }
 
         /// <summary>VipChange: {charge, vip}, the total charged and the VIP level.</summary>
@@ -62,15 +104,11 @@ namespace GameServer
 
     public class ProfileArea : Area
     {
-        const int WRONG_PARAM = 2;               // ErrorDefine.WRONG_PARAM
         const int OPEN_PACKAGE_WRONG_CODE = 271; // ErrorDefine.OPEN_PACKAGE_WRONG_CODE
         const int OPEN_PACKAGE_SAME_BATCH = 275; // ErrorDefine.OPEN_PACKAGE_SAME_BATCH
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Socket.On("UserInfoUpdate", UserInfoUpdate);
             server.Socket.On("TaskSign", TaskSign);
             server.Socket.On("OpenPackage", OpenPackage);
@@ -126,22 +164,8 @@ namespace GameServer
             account.OpenedBatches.Add(batch.Name);
             foreach (KeyValuePair<string, int> item in batch.Items)
             {
-                if (item.Key == "COIN")
-                {
-                    account.Coin += item.Value;
-                    session.SendCoin();
-                }
-                else if (item.Key == "DIAMOND")
-                {
-                    account.Diamond += item.Value;
-                    session.SendDiamond();
-                }
-                else
-                {
-                    account.Items[item.Key] = account.Items.GetValueOrDefault(item.Key) + item.Value;
-                }
+                session.Give(item.Key, item.Value);
             }
-            session.SendItemList();
             session.Send("OpenPackage");
         }
 
@@ -192,9 +216,9 @@ namespace GameServer
             Account account = server.State.FindByPuid(request["userid"]);
             if (account == null || Crypto.Md5(request["userid"], server.ServerSetting("MobileLoginKey")) != request["m"])
             {
-                return JsonSerializer.Serialize(new { bind = 0, phonenum = string.Empty });
+                return Session.Json(new { bind = 0, phonenum = string.Empty });
             }
-            return JsonSerializer.Serialize(new { bind = account.Phone == null ? 0 : 1, phonenum = account.Phone ?? string.Empty });
+            return Session.Json(new { bind = account.Phone == null ? 0 : 1, phonenum = account.Phone ?? string.Empty });
         }
 
         /// <summary>
@@ -207,14 +231,14 @@ namespace GameServer
             string phone = request["phonenum"];
             if (account == null || Crypto.Md5(request["userID"], request["pwd"], server.ServerSetting("MobileLoginKey")) != request["m"])
             {
-                return JsonSerializer.Serialize(new { result = false, content = "Unknown account" });
+                return Session.Json(new { result = false, content = "Unknown account" });
             }
             if (!server.State.TakePhoneCode(phone, request["code"]))
             {
-                return JsonSerializer.Serialize(new { result = false, content = "Wrong phone code" });
+                return Session.Json(new { result = false, content = "Wrong phone code" });
             }
             account.Phone = phone;
-            return JsonSerializer.Serialize(new { result = true, content = "The phone is bound" });
+            return Session.Json(new { result = true, content = "The phone is bound" });
         }
 
         #endregion

@@ -62,13 +62,10 @@ namespace GameServer
 
     public class PromoArea : Area
     {
-        const int WRONG_PARAM = 2, PROMO_EVENT_DRAW_AFTER_END = 331;
+        const int PROMO_EVENT_DRAW_AFTER_END = 331;
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Socket.On("PromoEventsInit", PromoEventsInit);
             server.Socket.On("PromoEventUpdate", PromoEventUpdate);
             server.Socket.On("PromoEventAction", PromoEventAction);
@@ -87,7 +84,7 @@ namespace GameServer
             {
                 return (0, 0, false);
             }
-            int drawn = account.PromoDrawn.TryGetValue(promo.Id, out int count) ? count : 0;
+            int drawn = account.PromoDrawn.GetValueOrDefault(promo.Id);
             int target = drawn < promo.Targets.Length ? promo.Targets[drawn] : -1;
             int progress = promo.Progress(account);
             return (target, progress, target != -1 && progress >= target);
@@ -103,11 +100,6 @@ namespace GameServer
         void PromoEventsInit(Session session, Message message)
         {
             Account account = session.Account;
-            if (account == null)
-            {
-                session.Send("PromoEventsInit", WRONG_PARAM);
-                return;
-            }
             JsonArray events = new JsonArray();
             foreach (PromoEvent promo in server.State.PromoEvents)
             {
@@ -138,17 +130,12 @@ namespace GameServer
                 }
                 events.Add(item);
             }
-            session.Send("PromoEventsInit", 0, new { events = events.ToJsonString(Session.JsonOptions) });
+            session.Send("PromoEventsInit", 0, new { events = Session.Json(events) });
         }
 
         /// <summary>PromoEventUpdate: {briefs: [{eventId, isReady, nowTarget, nowProgress}]} of the reward events.</summary>
         void PromoEventUpdate(Session session, Message message)
         {
-            if (session.Account == null)
-            {
-                session.Send("PromoEventUpdate", WRONG_PARAM);
-                return;
-            }
             session.Send("PromoEventUpdate", 0, new { briefs = server.State.PromoEvents.Where(e => e.Type == 3).Select(e => Brief(e, session.Account)).ToArray() });
         }
 
@@ -156,7 +143,7 @@ namespace GameServer
         void PromoEventAction(Session session, Message message)
         {
             PromoEvent promo = Find(message.Str(0));
-            if (session.Account != null && promo != null)
+            if (promo != null)
             {
                 session.Account.PromoActions.Add(promo.Id);
             }
@@ -167,7 +154,7 @@ namespace GameServer
         {
             Account account = session.Account;
             PromoEvent promo = Find(message.Str(0));
-            if (account == null || promo == null || !StatusOf(promo, account).Ready)
+            if (promo == null || !StatusOf(promo, account).Ready)
             {
                 session.Send("PromoEventDraw", WRONG_PARAM);
                 return;
@@ -177,16 +164,12 @@ namespace GameServer
                 session.Send("PromoEventDraw", PROMO_EVENT_DRAW_AFTER_END);
                 return;
             }
-            int drawn = account.PromoDrawn.TryGetValue(promo.Id, out int count) ? count : 0;
+            int drawn = account.PromoDrawn.GetValueOrDefault(promo.Id);
             var prizes = promo.Prizes[drawn];
             account.PromoDrawn[promo.Id] = drawn + 1;
-            foreach (var (itemId, number) in prizes)
+            foreach (var (itemId, count) in prizes)
             {
-                account.AddPrize(itemId, number);
-            }
-            foreach (string itemId in prizes.Select(p => p.ItemId).Distinct())
-            {
-                session.SendPrize(itemId);
+                session.Give(itemId, count);
             }
             var (target, progress, ready) = StatusOf(promo, account);
             session.Send("PromoEventDraw", 0, new

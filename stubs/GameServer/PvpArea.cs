@@ -25,24 +25,18 @@ namespace GameServer
 
     public partial class Server
     {
-        /// <summary>The pvpSignUpInfoes entry of a sign-up index, or null.</summary>
-        public JsonNode PvpInfo(int index)
-        {
-            return Data.List(Data.Database, "pvpSignUpInfoes").LastOrDefault(i => (int)GameData.Number(i["index"]) == index);
-        }
-
         /// <summary>
         /// Signs a player up for a fast PVP tier (0, or an error code): the fee is charged, every waiting player
         /// hears the count (PvpSignUpCount {count}), and a full tier starts its match (PvpReady).
         /// </summary>
         public int SignUpPvp(Account account, int index)
         {
-            const int WRONG_PARAM = 2, SIGNUP_PVP_LESS_COIN = 202;
-            JsonNode info = PvpInfo(index);
+            const int SIGNUP_PVP_LESS_COIN = 202;
+            JsonNode info = Data.Row("pvpSignUpInfoes", "index", index);
             if (info == null || (string)info["type"] == "PVPGrandPrize" || info["isActive"]?.GetValue<bool>() != true
                 || account.MaxGunValue < (int)GameData.Number(info["requireGunValue"]) || State.PvpWaiting.Values.Any(w => w.Contains(account)))
             {
-                return WRONG_PARAM;
+                return Area.WRONG_PARAM;
             }
             int fee = (int)GameData.Number(info["signUpFee"]?["count"]);
             if (account.Coin < fee)
@@ -101,7 +95,7 @@ namespace GameServer
             {
                 if (tier.Value.Remove(account))
                 {
-                    account.Coin += (int)GameData.Number(PvpInfo(tier.Key)?["signUpFee"]?["count"]);
+                    account.Coin += (int)GameData.Number(Data.Row("pvpSignUpInfoes", "index", tier.Key)?["signUpFee"]?["count"]);
                     SessionOf(account)?.SendCoin();
                     SendPvpCount(tier.Value);
                     return true;
@@ -113,15 +107,12 @@ namespace GameServer
 
     public class PvpArea : Area
     {
-        const int WRONG_PARAM = 2, SIGNUP_GRAND_WROND_TIME = 203, SIGNUP_GRAND_LESS_COIN = 204;
+        const int SIGNUP_GRAND_WROND_TIME = 203, SIGNUP_GRAND_LESS_COIN = 204;
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
-            server.Socket.On("SignUpPvp", (session, message) => Answer(session, "SignUpPvp", session.Account == null ? WRONG_PARAM : server.SignUpPvp(session.Account, message.Int(0))));
-            server.Socket.On("SignUpCancel", (session, message) => Answer(session, "SignUpCancel", session.Account != null && server.CancelPvp(session.Account) ? 0 : WRONG_PARAM));
+            server.Socket.On("SignUpPvp", (session, message) => session.Send("SignUpPvp", server.SignUpPvp(session.Account, message.Int(0))));
+            server.Socket.On("SignUpCancel", (session, message) => session.Send("SignUpCancel", server.CancelPvp(session.Account) ? 0 : WRONG_PARAM));
             server.Socket.SessionEnded += session =>
             {
                 if (session.Account != null && server.SessionOf(session.Account) == null)
@@ -133,14 +124,9 @@ namespace GameServer
             server.Socket.On("PvpGrandQuery", PvpGrandQuery);
         }
 
-        static void Answer(Session session, string type, int code)
-        {
-            session.Send(type, code);
-        }
-
         JsonNode GrandInfo
         {
-            get { return server.Data.List(server.Data.Database, "pvpSignUpInfoes").LastOrDefault(i => (string)i["type"] == "PVPGrandPrize"); }
+            get { return server.Data.Row("pvpSignUpInfoes", "type", "PVPGrandPrize"); }
         }
 
         /// <summary>SignUpGrand: the grand prix fee charged, a score of 0 for today, then straight into the match (PvpReady).</summary>
@@ -148,7 +134,7 @@ namespace GameServer
         {
             Account account = session.Account;
             JsonNode info = GrandInfo;
-            if (account == null || info == null || account.MaxGunValue < (int)GameData.Number(info["requireGunValue"]))
+            if (info == null || account.MaxGunValue < (int)GameData.Number(info["requireGunValue"]))
             {
                 session.Send("SignUpGrand", WRONG_PARAM);
                 return;
@@ -158,14 +144,11 @@ namespace GameServer
                 session.Send("SignUpGrand", SIGNUP_GRAND_WROND_TIME);
                 return;
             }
-            int fee = (int)GameData.Number(info["signUpFee"]?["count"]);
-            if (account.Coin < fee)
+            if (!session.Pay("COIN", (int)GameData.Number(info["signUpFee"]?["count"])))
             {
                 session.Send("SignUpGrand", SIGNUP_GRAND_LESS_COIN);
                 return;
             }
-            account.Coin -= fee;
-            session.SendCoin();
             if (!server.State.GrandScores.Any(s => s.Account == account && s.Day == DateTime.Today))
             {
                 server.State.GrandScores.Add(new GrandScore { Account = account, Day = DateTime.Today });
@@ -178,11 +161,6 @@ namespace GameServer
         void PvpGrandQuery(Session session, Message message)
         {
             Account account = session.Account;
-            if (account == null)
-            {
-                session.Send("PvpGrandQuery", WRONG_PARAM);
-                return;
-            }
             GrandScore[] today = server.State.GrandScores.Where(s => s.Day == DateTime.Today).OrderByDescending(s => s.Score).ToArray();
             GrandScore champion = server.State.GrandScores.Where(s => s.Day > DateTime.Today.AddDays(-7)).OrderByDescending(s => s.Score).FirstOrDefault();
             GrandScore own = today.FirstOrDefault(s => s.Account == account);

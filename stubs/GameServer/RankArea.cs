@@ -13,11 +13,8 @@ namespace GameServer
         const int BOARD_NEW_USER = 1, BOARD_MOST_COIN = 4;
         const int BOARD_SIZE = 50;
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Socket.On("TopBoardDay", TopBoardDay);
         }
 

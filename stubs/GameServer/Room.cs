@@ -65,7 +65,7 @@ namespace GameServer
         /// <summary>Sends to everybody seated, but the one left out.</summary>
         public void Send(string type, object fields, Session except = null)
         {
-            foreach (Session session in Players.ToArray())
+            foreach (Session session in Players)
             {
                 if (session != except)
                 {
@@ -162,7 +162,7 @@ namespace GameServer
             {
                 Fishes.Remove(fish.Id);
             }
-            foreach (Session session in Players.ToArray())
+            foreach (Session session in Players)
             {
                 if (session.RageEnds != DateTime.MinValue && session.RageEnds <= now)
                 {

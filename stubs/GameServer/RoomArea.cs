@@ -18,15 +18,13 @@ namespace GameServer
 
     public class RoomArea : Area
     {
-        const int SYSTEM = 1, WRONG_PARAM = 2, LESS_ITEM = 5, SKILL_USE_LESS_DIAMOND = 251, INROOM_ERROR = 502;
+        const int LESS_ITEM = 5, SKILL_USE_LESS_DIAMOND = 251, INROOM_ERROR = 502;
         static readonly string[] skillItems = { "", "TOOLSLOCK", "TOOLSAUTO", "TOOLSRAGE" };
 
-        Server server;
         Timer timer;
 
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Socket.On("IntoShip", IntoShip);
             server.Socket.On("LeftShip", (session, message) => Leave(session));
             server.Socket.SessionEnded += Leave;
@@ -49,10 +47,10 @@ namespace GameServer
             Account account = session.Account;
             int type = message.Int(0);
             string name = type > 0 && type < Room.SceneNames.Length ? Room.SceneNames[type] : null;
-            JsonNode scene = server.Data.List(server.Data.Database, "sceneInfoes").LastOrDefault(s => (string)s["type"] == name);
-            if (account == null || scene == null)
+            JsonNode scene = server.Data.Row("sceneInfoes", "type", name);
+            if (scene == null)
             {
-                session.Send("IntoShip", account == null ? SYSTEM : WRONG_PARAM);
+                session.Send("IntoShip", WRONG_PARAM);
                 return;
             }
             if (account.MaxGunValue < (int)GameData.Number(scene["minGunValue"]))
@@ -83,7 +81,7 @@ namespace GameServer
                 formationSeconds = Math.Max(0, (room.FormationEnds - DateTime.UtcNow).TotalSeconds),
                 maxLevel = new { maxLevel = MaxLevel(), isOpenBones = true, bounsMaxExp = (long)GameData.Number(Level(MaxLevel())?["exp"]) },
             });
-            server.OnRoomEntered(session);
+            server.RoomEntered?.Invoke(session);
             room.Send("ShipUserJoin", new { seat = session.Seat, user = account.ToUserHash() }, session);
             if (timer == null)
             {
@@ -153,7 +151,7 @@ namespace GameServer
                 return;
             }
             int rage = session.RageEnds > DateTime.UtcNow ? 2 : 1;
-            JsonNode battery = server.Data.List(server.Data.Database, "batteryInfoes").LastOrDefault(b => (int)GameData.Number(b["index"]) == account.BatteryIndex);
+            JsonNode battery = server.Data.Row("batteryInfoes", "index", account.BatteryIndex);
             int cost = gun * room.GunRatio * Math.Max(1, (int)GameData.Number(battery?["gunRatio"])) * rage;
             if (account.Coin < cost)
             {
@@ -170,8 +168,8 @@ namespace GameServer
                 }
             }
             room.Send("Shoot", new { userId = account.UserId, gunValue = gun, fireTo = message.Str(1), bulletId }, session);
-            room.Send("CoinChange", new { userId = account.UserId, coin = account.Coin });
-            server.OnShotFired(session);
+            session.SendCoin();
+            server.ShotFired?.Invoke(session);
             AddExp(session, gun);
         }
 
@@ -190,7 +188,7 @@ namespace GameServer
             {
                 return;
             }
-            JsonNode dead = server.Data.List(server.Data.Database, "fishDeadInfoes").LastOrDefault(d => (string)d["fishId"] == fish.Type);
+            JsonNode dead = server.Data.Row("fishDeadInfoes", "fishId", fish.Type);
             if (dead == null || server.State.Draw() >= GameData.Number(dead["deadRate"]))
             {
                 return;
@@ -201,19 +199,17 @@ namespace GameServer
             int coin = bullet.Gun * room.GunRatio * bullet.Rage * ratio;
             int diamond = fish.Sign == 1 ? (int)GameData.Number(dead["diamondCount"]) : 0;
             string item = fish.Sign >= 2 && fish.Sign <= 4 ? skillItems[fish.Sign - 1] : null;
-            account.Coin += coin;
-            account.Diamond += diamond;
             if (item != null)
             {
                 account.Items[item] = account.Items.GetValueOrDefault(item) + 1;
             }
             room.Send("FishDead", new { userId = account.UserId, fishId = fish.Id, coin, diamond, items = item == null ? new object[0] : new object[] { new { id = item, count = 1 } } });
-            room.Send("CoinChange", new { userId = account.UserId, coin = account.Coin });
+            session.Give("COIN", coin);
             if (diamond > 0)
             {
-                room.Send("DiamondChange", new { userId = account.UserId, diamond = account.Diamond });
+                session.Give("DIAMOND", diamond);
             }
-            JsonNode info = server.Data.List(server.Data.Database, "fishInfoes").LastOrDefault(f => (string)f["id"] == fish.Type);
+            JsonNode info = server.Data.Row("fishInfoes", "id", fish.Type);
             if (info != null && (string)info["size"] == "Large")
             {
                 // A large fish is a bonus fish: it counts toward the fish lottery, and its coins fill the prize pool.
@@ -242,12 +238,7 @@ namespace GameServer
             {
                 account.Items[skillItems[skill]]--;
             }
-            else if (account.Diamond >= cost)
-            {
-                account.Diamond -= cost;
-                session.Room.Send("DiamondChange", new { userId = account.UserId, diamond = account.Diamond });
-            }
-            else
+            else if (!session.Pay("DIAMOND", cost))
             {
                 session.Send("SkillUse", SKILL_USE_LESS_DIAMOND);
                 return;
@@ -286,9 +277,8 @@ namespace GameServer
             }
             string[] killed = (message.Str(1) ?? string.Empty).Split(',').Where(id => room.Fishes.Remove(id)).ToArray();
             int coin = (int)GameData.Number(server.Data.Item(item)?["saleValue"]);
-            session.Account.Coin += coin;
             room.Send("TorpedoHit", new { userId = session.Account.UserId, fishIds = killed, coin });
-            room.Send("CoinChange", new { userId = session.Account.UserId, coin = session.Account.Coin });
+            session.Give("COIN", coin);
         }
 
         #endregion
@@ -307,9 +297,9 @@ namespace GameServer
         void Lottery(Session session, Message message)
         {
             Account account = session.Account;
-            JsonNode tier = server.Data.List(server.Data.Database, "lotteryInfoes").LastOrDefault(t => (int)GameData.Number(t["index"]) == message.Int(0));
+            JsonNode tier = server.Data.Row("lotteryInfoes", "index", message.Int(0));
             JsonArray prizes = tier?["prizeList"] as JsonArray;
-            if (account == null || prizes == null || prizes.Count == 0 || account.CoinFishHit < account.CoinFishHitLimit || account.CoinFishPrize < GameData.Number(tier["poolSize"]))
+            if (prizes == null || prizes.Count == 0 || account.CoinFishHit < account.CoinFishHitLimit || account.CoinFishPrize < GameData.Number(tier["poolSize"]))
             {
                 session.Send("Lottery", WRONG_PARAM);
                 return;
@@ -317,7 +307,7 @@ namespace GameServer
             JsonNode prize = prizes[Random.Shared.Next(prizes.Count)];
             string id = (string)prize["id"];
             int count = (int)GameData.Number(prize["count"]);
-            Give(session, id, count);
+            session.Give(id, count);
             account.CoinFishHit = 0;
             account.CoinFishPrize = 0;
             session.Send("Lottery", 0, new { coin = id == "COIN" ? count : 0, diamond = id == "DIAMOND" ? count : 0, item = id == "COIN" || id == "DIAMOND" ? "NULL" : id });
@@ -331,7 +321,7 @@ namespace GameServer
 
         JsonNode Level(int index)
         {
-            return server.Data.List(server.Data.Database, "levelUpgradeInfoes").LastOrDefault(l => (int)GameData.Number(l["index"]) == index);
+            return server.Data.Row("levelUpgradeInfoes", "index", index);
         }
 
         /// <summary>The highest level of levelUpgradeInfoes; its exp is the bonus bar that fills there (no level above it).</summary>
@@ -361,40 +351,7 @@ namespace GameServer
             session.Room.Send("LevelUp", new { userId = account.UserId, level = account.Level, exp = account.Exp, prize = prize.DeepClone() });
             foreach (JsonNode item in prize)
             {
-                Give(session, (string)item["id"], (int)GameData.Number(item["count"]));
-            }
-        }
-
-        /// <summary>Coins and diamonds go to the totals (the room is told), anything else to the items.</summary>
-        void Give(Session session, string id, int count)
-        {
-            Account account = session.Account;
-            if (id == "COIN")
-            {
-                account.Coin += count;
-                Tell(session, "CoinChange", new { userId = account.UserId, coin = account.Coin });
-            }
-            else if (id == "DIAMOND")
-            {
-                account.Diamond += count;
-                Tell(session, "DiamondChange", new { userId = account.UserId, diamond = account.Diamond });
-            }
-            else
-            {
-                account.Items[id] = account.Items.GetValueOrDefault(id) + count;
-                session.SendItemList();
-            }
-        }
-
-        void Tell(Session session, string type, object fields)
-        {
-            if (session.Room != null)
-            {
-                session.Room.Send(type, fields);
-            }
-            else
-            {
-                session.Send(type, 0, fields);
+                session.Give((string)item["id"], (int)GameData.Number(item["count"]));
             }
         }
 

@@ -9,7 +9,13 @@ namespace GameServer
     /// </summary>
     public abstract class Area
     {
-        public abstract void Register(Server server);
+        /// <summary>ErrorDefine codes several areas answer with.</summary>
+        public const int WRONG_PARAM = 2, LESS_COIN = 3;
+
+        /// <summary>Set before Register.</summary>
+        internal Server server;
+
+        public abstract void Register();
     }
 
     public partial class Server
@@ -21,6 +27,9 @@ namespace GameServer
         public GameData Data = new GameData();
         public HttpSide Http;
         public SocketSide Socket;
+
+        /// <summary>Hooks between areas, raised under Sync: a session logged in (after TokenLogin's answers), took a seat (IntoShip answered), fired a paid shot.</summary>
+        public Action<Session> LoggedIn, RoomEntered, ShotFired;
 
         /// <summary>One line per request and per message goes here (default: standard output).</summary>
         public TextWriter Out = Console.Out;
@@ -36,7 +45,9 @@ namespace GameServer
             {
                 if (type.IsSubclassOf(typeof(Area)) && !type.IsAbstract)
                 {
-                    ((Area)Activator.CreateInstance(type)).Register(this);
+                    Area area = (Area)Activator.CreateInstance(type);
+                    area.server = this;
+                    area.Register();
                 }
             }
         }

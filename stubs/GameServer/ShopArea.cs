@@ -1,6 +1,5 @@
 // Stand-in for the union-goods pay server and the game server's charge messages. Orders stay unpaid:
 // only the pay provider's notice (a test setting ChargeOrder.Paid) makes one paid.
-using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -27,16 +26,11 @@ namespace GameServer
 
     public class ShopArea : Area
     {
-        const int WRONG_PARAM = 2;            // ErrorDefine.WRONG_PARAM
-        const int LESS_COIN = 3;              // ErrorDefine.LESS_COIN
         const int PAY_MONEY_INPROGRESS = 154; // ErrorDefine.PAY_MONEY_INPROGRESS
         const string DIAMOND_FOR_COINS = "6"; // EvroTixOrder pay type: diamonds bought with coins
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Http.On("/union_charge", UnionCharge);
             server.Socket.On("EvroTixOrder", EvroTixOrder);
             server.Socket.On("EvroTixBuy", EvroTixBuy);
@@ -45,7 +39,7 @@ namespace GameServer
         /// <summary>The goods of the branch data the client ships (androidGoodsList or diamondGoodsList).</summary>
         JsonArray goods(string list)
         {
-            return server.Data.List(server.Data.Load("EvroTixAndroidPackage")["MainBranchSetting"].AsObject(), list);
+            return server.Data.List(server.Data.Branch, list);
         }
 
         #region HTTP
@@ -57,71 +51,68 @@ namespace GameServer
         string UnionCharge(HttpRequest request)
         {
             string key = server.ServerSetting("MobileIosRechargeKey");
-            string mjid = request["mjid"], psId = request["psId"], gameid = request["gameid"], version = request["version"];
-            switch (request["act"])
+            string act = request["act"], mjid = request["mjid"], psId = request["psId"], gameid = request["gameid"], version = request["version"];
+            string goodsid = request["goodsid"], payType = request["payType"], usrid = request["usrid"];
+            string signed = act == "status" ? Crypto.Md5(key, mjid, psId, gameid, version)
+                : act == "configs" ? Crypto.Md5(key, mjid, psId, gameid)
+                : act == "order" ? Crypto.Md5(key, mjid, psId, version, goodsid, payType, request["versdk"], gameid, usrid, request["deviceType"])
+                : null;
+            if (signed == null)
             {
-                case "status":
-                    if (Crypto.Md5(key, mjid, psId, gameid, version) != request["sign"])
-                    {
-                        return answer(1, "Bad signature", null);
-                    }
-                    return answer(0, string.Empty, server.State.UnionStoreStatus);
-                case "configs":
-                    if (Crypto.Md5(key, mjid, psId, gameid) != request["sign"])
-                    {
-                        return answer(1, "Bad signature", null);
-                    }
-                    return answer(0, string.Empty, goods("androidGoodsList").Select(g => new
-                    {
-                        goodsid = (int)GameData.Number(g["goodsId"]),
-                        iosItemid = (string)g["iosItemId"] ?? string.Empty,
-                        price = (int)GameData.Number(g["rmbValue"]),
-                        priceView = (string)g["rmbDesc"],
-                        coin = (int)GameData.Number(g["coinValue"]),
-                        coinView = (string)g["coinDesc"],
-                        freeCoin = (int)GameData.Number(g["freeCoinValue"]),
-                        freeView = (string)g["freeCoinDesc"] ?? string.Empty,
-                    }).ToArray());
-                case "order":
-                    string goodsid = request["goodsid"], payType = request["payType"], usrid = request["usrid"];
-                    if (Crypto.Md5(key, mjid, psId, version, goodsid, payType, request["versdk"], gameid, usrid, request["deviceType"]) != request["sign"])
-                    {
-                        return answer(1, "Bad signature", null);
-                    }
-                    JsonNode item = goods("androidGoodsList").FirstOrDefault(g => (string)g["goodsId"] == goodsid);
-                    Account account = server.State.FindByPuid(usrid);
-                    if (item == null || account == null)
-                    {
-                        return answer(1, "Unknown goods or user", null);
-                    }
-                    ChargeOrder order = new ChargeOrder
-                    {
-                        Id = Guid.NewGuid().ToString("N"),
-                        Account = account,
-                        Rmb = (int)GameData.Number(item["rmbValue"]),
-                        Coin = (int)(GameData.Number(item["coinValue"]) + GameData.Number(item["freeCoinValue"])),
-                        PayType = payType,
-                    };
-                    server.State.ChargeOrders[order.Id] = order;
-                    string returnUrl = "http://127.0.0.1:" + server.HttpPort + "/union_charge";
-                    return answer(0, string.Empty, new
-                    {
-                        orderid = order.Id,
-                        rmb = order.Rmb,
-                        coin = order.Coin,
-                        sign = Crypto.Md5(order.Id, order.Rmb.ToString(), key),
-                        ip = "127.0.0.1",
-                        bill_time = DateTime.Now.ToString("yyyyMMddHHmmss"),
-                        return_url = returnUrl,
-                    });
-                default:
-                    return answer(1, "Unknown act", null);
+                return answer(1, "Unknown act", null);
             }
+            if (signed != request["sign"])
+            {
+                return answer(1, "Bad signature", null);
+            }
+            if (act == "status")
+            {
+                return answer(0, string.Empty, server.State.UnionStoreStatus);
+            }
+            if (act == "configs")
+            {
+                return answer(0, string.Empty, goods("androidGoodsList").Select(g => new
+                {
+                    goodsid = (int)GameData.Number(g["goodsId"]),
+                    iosItemid = (string)g["iosItemId"] ?? string.Empty,
+                    price = (int)GameData.Number(g["rmbValue"]),
+                    priceView = (string)g["rmbDesc"],
+                    coin = (int)GameData.Number(g["coinValue"]),
+                    coinView = (string)g["coinDesc"],
+                    freeCoin = (int)GameData.Number(g["freeCoinValue"]),
+                    freeView = (string)g["freeCoinDesc"] ?? string.Empty,
+                }).ToArray());
+            }
+            JsonNode item = goods("androidGoodsList").FirstOrDefault(g => (string)g["goodsId"] == goodsid);
+            Account account = server.State.FindByPuid(usrid);
+            if (item == null || account == null)
+            {
+                return answer(1, "Unknown goods or user", null);
+            }
+            ChargeOrder order = new ChargeOrder
+            {
+                Id = Guid.NewGuid().ToString("N"),
+                Account = account,
+                Rmb = (int)GameData.Number(item["rmbValue"]),
+                Coin = (int)(GameData.Number(item["coinValue"]) + GameData.Number(item["freeCoinValue"])),
+                PayType = payType,
+            };
+            server.State.ChargeOrders[order.Id] = order;
+            return answer(0, string.Empty, new
+            {
+                orderid = order.Id,
+                rmb = order.Rmb,
+                coin = order.Coin,
+                sign = Crypto.Md5(order.Id, order.Rmb.ToString(), key),
+                ip = "127.0.0.1",
+                bill_time = DateTime.Now.ToString("yyyyMMddHHmmss"),
+                return_url = "http://127.0.0.1:" + server.HttpPort + "/union_charge",
+            });
         }
 
         static string answer(int code, string msg, object data)
         {
-            return JsonSerializer.Serialize(new { code, msg, data }, Session.JsonOptions);
+            return Session.Json(new { code, msg, data });
         }
 
         #endregion
@@ -135,38 +126,42 @@ namespace GameServer
         /// </summary>
         void EvroTixOrder(Session session, Message message)
         {
-            Account account = session.Account;
             string orderId = message.Str(2), payType = message.Str(3);
-            if (payType == DIAMOND_FOR_COINS)
+            session.Send("EvroTixOrder", payType == DIAMOND_FOR_COINS ? buyDiamonds(session, message.Int(0)) : choosePayType(session, orderId, payType), new { order = orderId, payType });
+        }
+
+        int buyDiamonds(Session session, int money)
+        {
+            JsonNode item = goods("diamondGoodsList").FirstOrDefault(g => (int)GameData.Number(g["rmbValue"]) == money);
+            if (item == null)
             {
-                JsonNode item = goods("diamondGoodsList").FirstOrDefault(g => (int)GameData.Number(g["rmbValue"]) == message.Int(0));
-                if (item == null)
-                {
-                    session.Send("EvroTixOrder", WRONG_PARAM, new { order = orderId, payType });
-                    return;
-                }
-                int diamonds = (int)GameData.Number(item["coinValue"]);
-                int cost = diamonds * server.State.PreDiamondCostCoin;
-                if (account.Coin < cost)
-                {
-                    session.Send("EvroTixOrder", LESS_COIN, new { order = orderId, payType });
-                    return;
-                }
-                account.Coin -= cost;
-                account.Diamond += diamonds;
-                session.SendCoin();
-                session.SendDiamond();
-                session.Send("EvroTixOrder", 0, new { order = orderId, payType });
-                return;
+                return WRONG_PARAM;
             }
-            ChargeOrder order;
-            if (!server.State.ChargeOrders.TryGetValue(orderId ?? string.Empty, out order) || order.Account != account)
+            int diamonds = (int)GameData.Number(item["coinValue"]);
+            if (!session.Pay("COIN", diamonds * server.State.PreDiamondCostCoin))
             {
-                session.Send("EvroTixOrder", WRONG_PARAM, new { order = orderId, payType });
-                return;
+                return LESS_COIN;
+            }
+            session.Give("DIAMOND", diamonds);
+            return 0;
+        }
+
+        int choosePayType(Session session, string orderId, string payType)
+        {
+            ChargeOrder order = orderOf(session, orderId);
+            if (order == null)
+            {
+                return WRONG_PARAM;
             }
             order.PayType = payType;
-            session.Send("EvroTixOrder", 0, new { order = orderId, payType });
+            return 0;
+        }
+
+        /// <summary>The session's own union_charge order of that id, or null.</summary>
+        ChargeOrder orderOf(Session session, string orderId)
+        {
+            ChargeOrder order = server.State.ChargeOrders.GetValueOrDefault(orderId ?? string.Empty);
+            return order != null && order.Account == session.Account ? order : null;
         }
 
         /// <summary>
@@ -177,18 +172,9 @@ namespace GameServer
         void EvroTixBuy(Session session, Message message)
         {
             string orderId = message.Str(0);
-            ChargeOrder order;
-            if (!server.State.ChargeOrders.TryGetValue(orderId ?? string.Empty, out order) || order.Account != session.Account)
-            {
-                session.Send("EvroTixBuy", WRONG_PARAM, new { order = orderId, iosOrder = message.Str(1) });
-                return;
-            }
-            if (!order.Paid)
-            {
-                session.Send("EvroTixBuy", PAY_MONEY_INPROGRESS, new { order = orderId, iosOrder = message.Str(1) });
-                return;
-            }
-            if (!order.Credited)
+            ChargeOrder order = orderOf(session, orderId);
+            int code = order == null ? WRONG_PARAM : !order.Paid ? PAY_MONEY_INPROGRESS : 0;
+            if (code == 0 && !order.Credited)
             {
                 Account account = order.Account;
                 order.Credited = true;
@@ -205,7 +191,7 @@ namespace GameServer
                 session.SendCoin();
                 session.SendVip();
             }
-            session.Send("EvroTixBuy", 0, new { order = orderId, iosOrder = message.Str(1) });
+            session.Send("EvroTixBuy", code, new { order = orderId, iosOrder = message.Str(1) });
         }
 
         #endregion

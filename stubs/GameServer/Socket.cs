@@ -14,7 +14,6 @@ namespace GameServer
         public Session Session;
         public string Type;
         public JsonElement[] Args;
-        public string Raw;
 
         /// <summary>The argument as text (numbers as their digits, null and absent as null).</summary>
         public string Str(int index)
@@ -29,9 +28,7 @@ namespace GameServer
         /// <summary>The argument as a number; some callers send numbers as strings ("12", "1").</summary>
         public int Int(int index)
         {
-            string text = Str(index);
-            double value;
-            return double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? (int)value : 0;
+            return (int)GameData.Number(Str(index));
         }
     }
 
@@ -51,6 +48,12 @@ namespace GameServer
             Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
             IncludeFields = true,
         };
+
+        /// <summary>A value (an object, a JSON node) as JSON text, written as the messages are.</summary>
+        public static string Json(object value)
+        {
+            return JsonSerializer.Serialize(value, JsonOptions);
+        }
 
         public Session(Server server, TcpClient client, int id)
         {
@@ -215,7 +218,6 @@ namespace GameServer
         {
             Message message = new Message();
             message.Session = session;
-            message.Raw = line;
             try
             {
                 using (JsonDocument document = JsonDocument.Parse(line))
@@ -266,10 +268,7 @@ namespace GameServer
             server.Print("[SOCKET " + session.Name + "] closed");
             lock (server.Sync)
             {
-                if (SessionEnded != null)
-                {
-                    SessionEnded(session);
-                }
+                SessionEnded?.Invoke(session);
             }
         }
     }

@@ -1,5 +1,4 @@
 // Stand-in for the SollaRen ("YH") sign-in service of the login server: QQ/Weibo sign-in through the browser.
-using System.Text.Json;
 
 namespace GameServer
 {
@@ -31,11 +30,8 @@ namespace GameServer
         const int WAITING = -3;
         const int AUTH_FAIL = -5;
 
-        Server server;
-
-        public override void Register(Server server)
+        public override void Register()
         {
-            this.server = server;
             server.Http.On("/get_yh_auth", GetAuth);
             server.Http.On("/yh_authorize", Authorize);
             server.Http.On("/while_openId", QueryAuth);
@@ -47,12 +43,12 @@ namespace GameServer
             int.TryParse(request["type"], out type);
             if (type != PLAT_QQ && type != PLAT_WEIBO)
             {
-                return JsonSerializer.Serialize(new { url = string.Empty, token = string.Empty, status = AUTH_FAIL }, Session.JsonOptions);
+                return Session.Json(new { url = string.Empty, token = string.Empty, status = AUTH_FAIL });
             }
             string token = Guid.NewGuid().ToString("N");
             server.State.YhAuths[token] = new YhAuth { Type = type };
             string url = "http://127.0.0.1:" + server.HttpPort + "/yh_authorize?token=" + token;
-            return JsonSerializer.Serialize(new { url, token, status = 0 }, Session.JsonOptions);
+            return Session.Json(new { url, token, status = 0 });
         }
 
         /// <summary>The provider's sign-in page, as the user's browser opens it: signs in as "user".</summary>
@@ -74,20 +70,20 @@ namespace GameServer
             YhAuth auth;
             if (!server.State.YhAuths.TryGetValue(request["token"], out auth))
             {
-                return JsonSerializer.Serialize(new { status = AUTH_FAIL }, Session.JsonOptions);
+                return Session.Json(new { status = AUTH_FAIL });
             }
             if (auth.OpenId == null)
             {
-                return JsonSerializer.Serialize(new { status = WAITING }, Session.JsonOptions);
+                return Session.Json(new { status = WAITING });
             }
             server.State.YhAuths.Remove(request["token"]);
             string accessToken = Guid.NewGuid().ToString("N");
             server.State.YhAccessTokens[auth.OpenId] = accessToken;
-            return JsonSerializer.Serialize(new
+            return Session.Json(new
             {
                 status = 0,
                 obj = new { accessToken, expiresIn = 7200, nickName = auth.Nickname, platUniqueId = auth.OpenId },
-            }, Session.JsonOptions);
+            });
         }
     }
 }

@@ -7,7 +7,6 @@ namespace GameServer
         /// <summary>The login id: the account name, or the device/open id for visitor and third-party logins.</summary>
         public string LoginName;
         public string Password;
-        public int PlatType;
 
         public string UserId;
         public string Puid;
@@ -87,7 +86,6 @@ namespace GameServer
             Account account = new Account();
             account.LoginName = loginName;
             account.Password = password;
-            account.PlatType = platType;
             account.UserId = (100000 + accountCount).ToString();
             account.Puid = (800000 + accountCount).ToString();
             account.GameId = account.UserId;
@@ -103,11 +101,6 @@ namespace GameServer
         {
             Account account;
             return Accounts.TryGetValue(Key(platType, loginName), out account) ? account : null;
-        }
-
-        public Account FindByUserId(string userId)
-        {
-            return Accounts.Values.FirstOrDefault(a => a.UserId == userId);
         }
 
         public Account FindByPuid(string puid)

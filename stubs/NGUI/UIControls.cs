@@ -130,25 +130,14 @@ public class UIProgressBar : MonoBehaviour
 }
 
 /// <summary>
-/// Lays its active children out in cells, in child order, whenever it is enabled (then it disables
-/// itself, so re-enabling it lays them out again).
+/// Lays its active children out in one row of cells, in child order, whenever it is enabled (then
+/// it disables itself, so re-enabling it lays them out again).
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine = 0;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
 
     protected void Update()
-    {
-        Reposition();
-        enabled = false;
-    }
-
-    public void Reposition()
     {
         int i = 0;
         for (int c = 0; c < transform.childCount; c++)
@@ -156,13 +145,9 @@ public class UIGrid : MonoBehaviour
             Transform t = transform.GetChild(c);
             if (!t.gameObject.activeSelf)
                 continue;
-            int along = maxPerLine > 0 ? i % maxPerLine : i;
-            int across = maxPerLine > 0 ? i / maxPerLine : 0;
-            float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(along * cellWidth, -across * cellHeight, z)
-                : new Vector3(across * cellWidth, -along * cellHeight, z);
+            t.localPosition = new Vector3(i * cellWidth, 0f, t.localPosition.z);
             i++;
         }
+        enabled = false;
     }
 }

@@ -2,7 +2,6 @@
 // our own small replacement written from the callers in src/. An enabled tweener moves its value
 // from `from` to `to` over `duration` seconds in Update (Once: then it disables itself; PingPong:
 // back and forth until disabled). Begin(go, duration, value) tweens go from its current value.
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -11,7 +10,6 @@ public abstract class UITweener : MonoBehaviour
 
     public Style style = Style.Once;
     public float duration = 1f;
-    public int tweenGroup = 0;
 
     private float mFactor = 0f;
     private bool mForward = true;
@@ -44,14 +42,6 @@ public abstract class UITweener : MonoBehaviour
     {
         mForward = forward;
         enabled = true;
-    }
-
-    /// <summary>
-    /// Plays the other way: back if it has left `from`, otherwise forward.
-    /// </summary>
-    public void Toggle()
-    {
-        Play(mFactor > 0f ? !mForward : true);
     }
 
     protected abstract void OnUpdate(float factor);
@@ -171,32 +161,13 @@ public class TweenAlpha : UITweener
 }
 
 /// <summary>
-/// Plays the tweeners of tweenTarget (its own object when unset; with includeChildren also those
-/// below it) that are in tweenGroup. A click ("OnClick") plays them the other way each time.
+/// Plays the tweeners on its own object (no scene sets a tween target, group or click).
 /// </summary>
 public class UIPlayTween : MonoBehaviour
 {
-    public GameObject tweenTarget;
-    public int tweenGroup = 0;
-    public bool includeChildren = false;
-
     public void Play(bool forward)
     {
-        foreach (UITweener tween in Tweeners())
+        foreach (UITweener tween in GetComponents<UITweener>())
             tween.Play(forward);
-    }
-
-    protected void OnClick()
-    {
-        foreach (UITweener tween in Tweeners())
-            tween.Toggle();
-    }
-
-    private List<UITweener> Tweeners()
-    {
-        GameObject go = tweenTarget != null ? tweenTarget : gameObject;
-        List<UITweener> list = new List<UITweener>(includeChildren ? go.GetComponentsInChildren<UITweener>(true) : go.GetComponents<UITweener>());
-        list.RemoveAll(t => t.tweenGroup != tweenGroup);
-        return list;
     }
 }

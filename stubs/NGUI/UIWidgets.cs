@@ -12,9 +12,6 @@ public class UIWidget : UIRect
 {
     public Color color = Color.white;
     public int width = 100;
-    public int height = 100;
-
-    private Texture mTexture;
 
     public override float alpha
     {
@@ -22,11 +19,7 @@ public class UIWidget : UIRect
         set { color.a = value; }
     }
 
-    public virtual Texture mainTexture
-    {
-        get { return mTexture; }
-        set { mTexture = value; }
-    }
+    public Texture mainTexture { get; set; }
 
     /// <summary>
     /// Sizes the widget to its content. A plain widget has no content of its own to size by.
@@ -62,8 +55,8 @@ public class UILabel : UIWidget
     public int fontSize = 20;
 
     /// <summary>
-    /// Sizes the label to its text: half the font size per ASCII character, the full font size
-    /// per other character (CJK glyphs are square).
+    /// Sizes the label's width to its text: half the font size per ASCII character, the full font
+    /// size per other character (CJK glyphs are square).
     /// </summary>
     public override void MakePixelPerfect()
     {
@@ -71,6 +64,5 @@ public class UILabel : UIWidget
         foreach (char c in text ?? "")
             w += c < 128 ? fontSize / 2 : fontSize;
         width = Mathf.Max(2, w);
-        height = fontSize;
     }
 }

@@ -18,55 +18,26 @@ namespace PathologicalGames
     {
         private readonly Dictionary<string, SpawnPool> pools = new Dictionary<string, SpawnPool>();
 
+        /// <summary>A destroyed pool (a scene unload, an engine reset) is made again.</summary>
         public SpawnPool this[string key]
         {
             get
             {
                 SpawnPool pool;
                 if (!pools.TryGetValue(key, out pool) || pool == null)
-                    pool = new GameObject(key).AddComponent<SpawnPool>();
-                Add(key, pool);
+                    pools[key] = pool = new GameObject(key).AddComponent<SpawnPool>();
                 return pool;
             }
-        }
-
-        internal void Add(string key, SpawnPool pool)
-        {
-            pools[key] = pool;
-        }
-
-        internal void Remove(string key, SpawnPool pool)
-        {
-            SpawnPool known;
-            if (pools.TryGetValue(key, out known) && known == pool)
-                pools.Remove(key);
         }
     }
 
     /// <summary>
-    /// A pool: registered under poolName (its object's name when unset) while it lives.
+    /// A pool; only the indexer above makes one.
     /// </summary>
     public class SpawnPool : MonoBehaviour
     {
-        public string poolName = "";
-
         private readonly Dictionary<Transform, List<Transform>> despawned = new Dictionary<Transform, List<Transform>>();
         private readonly Dictionary<Transform, Transform> prefabOf = new Dictionary<Transform, Transform>();
-
-        private string key
-        {
-            get { return string.IsNullOrEmpty(poolName) ? gameObject.name : poolName; }
-        }
-
-        protected void Awake()
-        {
-            PoolManager.Pools.Add(key, this);
-        }
-
-        protected void OnDestroy()
-        {
-            PoolManager.Pools.Remove(key, this);
-        }
 
         public Transform Spawn(Transform prefab)
         {
@@ -98,7 +69,7 @@ namespace PathologicalGames
             Transform prefab;
             if (!prefabOf.TryGetValue(instance, out prefab))
             {
-                Debug.LogError("SpawnPool " + key + ": " + instance.name + " was not spawned by this pool");
+                Debug.LogError("SpawnPool " + name + ": " + instance.name + " was not spawned by this pool");
                 return;
             }
             List<Transform> free;

@@ -15,14 +15,12 @@ namespace SWS
             get { return transform.childCount; }
         }
 
+        /// <summary>The waypoints' world positions (every caller asks for world points: local is false).</summary>
         public Vector3[] GetPathPoints(bool local)
         {
             Vector3[] points = new Vector3[transform.childCount];
             for (int i = 0; i < points.Length; i++)
-            {
-                Transform waypoint = transform.GetChild(i);
-                points[i] = local ? waypoint.localPosition : waypoint.position;
-            }
+                points[i] = transform.GetChild(i).position;
             return points;
         }
     }
@@ -43,7 +41,6 @@ namespace SWS
         public PathManager pathContainer;
         public float speed = 5f;
         public bool sendReachMessage = false;
-        public bool orientToPath = true;
 
         private Vector3[] points;
         private int nextPoint;
@@ -113,7 +110,7 @@ namespace SWS
             {
                 Vector3 toNext = points[nextPoint] - position;
                 float left = toNext.magnitude;
-                if (orientToPath && left > 0.0001f)
+                if (left > 0.0001f)
                     transform.rotation = Quaternion.LookRotation(toNext, Vector3.up);
                 if (distance < left)
                 {

@@ -19,15 +19,8 @@ namespace UnityEngine
         static bool s_WeChatAuthStored;
         static bool s_QQAuthStored;
 
-        readonly string m_ClassName;
-
-        public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; }
-
-        public T GetStatic<T>(string fieldName)
-        {
-            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(m_ClassName + "." + fieldName);
-            return default(T);
-        }
+        /// <summary>The one static field read is the current activity.</summary>
+        public T GetStatic<T>(string fieldName) { return (T)(object)new AndroidJavaObject(); }
 
         public void Call(string methodName, params object[] args)
         {
@@ -155,6 +148,6 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className) { }
     }
 }

@@ -22,25 +22,11 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
-
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-
-        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
+        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-
-        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-
-        public void BroadcastMessage(string methodName, object parameter) { m_GameObject.BroadcastMessage(methodName, parameter); }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
+        public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
     }
 
     public class Behaviour : Component
@@ -119,17 +105,15 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            object result;
-            if (!Messages.TryInvoke(this, methodName, value, out result) || !(result is IEnumerator))
+            IEnumerator routine = Messages.Call(this, Messages.Find(GetType(), methodName, false, null)) as IEnumerator;
+            if (routine == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            return EngineLoop.StartCoroutine(this, (IEnumerator)result, methodName);
+            return EngineLoop.StartCoroutine(this, routine, methodName);
         }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) EngineLoop.StopCoroutine(routine); }
@@ -155,18 +139,14 @@ namespace UnityEngine
         #endregion
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    /// <summary>A running coroutine; yield it to wait until it ends.</summary>
-    public sealed class Coroutine : YieldInstruction
+    /// <summary>A running coroutine: the handle StopCoroutine takes.</summary>
+    public sealed class Coroutine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Root;
@@ -180,7 +160,7 @@ namespace UnityEngine
         internal Coroutine() { }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal bool m_Done;
         public bool isDone { get { return m_Done; } }

@@ -118,7 +118,6 @@ namespace UnityEngine
             GUILayout.ResetState();
             Input.ResetState();
             Time.ResetState();
-            Camera.ResetState();
             PlayerPrefs.ResetCache();
             AndroidJavaObject.ResetState();
             QuitRequested = false;
@@ -267,10 +266,6 @@ namespace UnityEngine
                 RemoveRoot(go);
                 foreach (GameObject g in tree) g.m_Destroyed = true;
             }
-            else if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not allowed.");
-            }
             else if (obj is Component comp)
             {
                 if (comp is Behaviour b) b.SwitchOff();
@@ -361,8 +356,6 @@ namespace UnityEngine
             if (Time.frameCount <= co.m_WaitFrame) return false;
             object w = co.m_Wait;
             if (w is WaitForSeconds) return Time.s_Time >= co.m_WaitUntil;
-            if (w is Coroutine other) return other.m_Done;
-            if (w is AsyncOperation op) return op.isDone;
             if (w is WWW www) return www.isDone;
             return true;
         }
@@ -530,15 +523,6 @@ namespace UnityEngine
             if (m == null) return false;
             object result = Call(target, m, arg, arg != null);
             if (result is IEnumerator routine) EngineLoop.StartCoroutine(target, routine, name);
-            return true;
-        }
-
-        internal static bool TryInvoke(MonoBehaviour target, string name, object arg, out object result)
-        {
-            result = null;
-            MethodInfo m = Find(target.GetType(), name, arg != null, arg);
-            if (m == null) return false;
-            result = Call(target, m, arg, arg != null);
             return true;
         }
     }

@@ -103,23 +103,19 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        /// <summary>The first on this object or below it that is active along the parent chain.</summary>
+        public T GetComponentInChildren<T>() { return (T)(object)FindInChildren(this, typeof(T)); }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
+        static Component FindInChildren(GameObject go, Type type)
         {
-            return (T)(object)FindInChildren(this, typeof(T), includeInactive);
-        }
-
-        static Component FindInChildren(GameObject go, Type type, bool includeInactive)
-        {
-            if (includeInactive || go.ActiveInTree)
+            if (go.ActiveInTree)
             {
                 Component c = go.GetComponent(type);
                 if (c != null) return c;
             }
             foreach (Transform child in go.m_Transform.m_Children)
             {
-                Component c = FindInChildren(child.m_GameObject, type, includeInactive);
+                Component c = FindInChildren(child.m_GameObject, type);
                 if (c != null) return c;
             }
             return null;
@@ -142,17 +138,6 @@ namespace UnityEngine
                 if (!c.m_Destroyed && c is T t) list.Add(t);
             }
             foreach (Transform child in go.m_Transform.m_Children) CollectInChildren(child.m_GameObject, includeInactive, list);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!t.m_GameObject.activeInHierarchy) continue;
-                Component c = t.m_GameObject.GetComponent(typeof(T));
-                if (c != null) return (T)(object)c;
-            }
-            return default(T);
         }
 
         #endregion
@@ -180,65 +165,16 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            List<GameObject> all = new List<GameObject>();
-            Collect(this, all);
-            foreach (GameObject go in all) go.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-        }
-
-        static void Collect(GameObject go, List<GameObject> all)
-        {
-            all.Add(go);
-            foreach (Transform child in go.m_Transform.m_Children) Collect(child.m_GameObject, all);
-        }
-
         #endregion
 
         #region Find
 
-        /// <summary>An active loaded object by name, or by path "a/b" (a leading "/" anchors at a root).</summary>
+        /// <summary>An active loaded object by name (every caller passes a plain name, never a path).</summary>
         public static GameObject Find(string name)
         {
-            if (string.IsNullOrEmpty(name)) return null;
-            if (name.Contains("/"))
-            {
-                bool anchored = name.StartsWith("/");
-                string path = name.TrimStart('/');
-                int slash = path.IndexOf('/');
-                string first = slash < 0 ? path : path.Substring(0, slash);
-                string rest = slash < 0 ? null : path.Substring(slash + 1);
-                foreach (GameObject root in EngineLoop.Roots())
-                {
-                    GameObject found = FindPath(root, first, rest, anchored);
-                    if (found != null) return found;
-                }
-                return null;
-            }
             foreach (GameObject root in EngineLoop.Roots())
             {
                 GameObject found = FindByName(root, name);
-                if (found != null) return found;
-            }
-            return null;
-        }
-
-        static GameObject FindPath(GameObject go, string first, string rest, bool anchored)
-        {
-            if (!go.m_ActiveSelf) return null;
-            if (go.name == first)
-            {
-                Transform t = rest == null ? go.m_Transform : go.m_Transform.Find(rest);
-                if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
-            }
-            if (anchored) return null;
-            foreach (Transform child in go.m_Transform.m_Children)
-            {
-                GameObject found = FindPath(child.m_GameObject, first, rest, false);
                 if (found != null) return found;
             }
             return null;

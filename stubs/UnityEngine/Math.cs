@@ -47,13 +47,10 @@ namespace UnityEngine
         }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return LerpUnclamped(a, b, t); }
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t); }
-        public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
-        public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -81,7 +78,6 @@ namespace UnityEngine
         public static Vector4 zero { get { return new Vector4(0, 0, 0, 0); } }
 
         public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
-        public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
     }
 
     [Serializable]
@@ -96,10 +92,6 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-        // A default (all zero) quaternion acts as identity, as callers build one with new Quaternion().
-        internal Quaternion Safe { get { return (x == 0 && y == 0 && z == 0 && w == 0) ? identity : this; } }
-
-        public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
         public static Quaternion Euler(Vector3 euler)
         {
             double d = Math.PI / 360.0;
@@ -108,8 +100,6 @@ namespace UnityEngine
             Quaternion qz = new Quaternion(0, 0, (float)Math.Sin(euler.z * d), (float)Math.Cos(euler.z * d));
             return qy * qx * qz;
         }
-
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
@@ -142,18 +132,17 @@ namespace UnityEngine
         {
             get
             {
-                Quaternion q = Safe;
-                double m12 = 2 * (q.y * q.z - q.w * q.x);
+                double m12 = 2 * (y * z - w * x);
                 double sx = Math.Max(-1, Math.Min(1, -m12));
                 double ex = Math.Asin(sx), ey, ez;
                 if (Math.Abs(sx) < 0.99999)
                 {
-                    ey = Math.Atan2(2 * (q.x * q.z + q.w * q.y), 1 - 2 * (q.x * q.x + q.y * q.y));
-                    ez = Math.Atan2(2 * (q.x * q.y + q.w * q.z), 1 - 2 * (q.x * q.x + q.z * q.z));
+                    ey = Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
+                    ez = Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
                 }
                 else
                 {
-                    ey = Math.Atan2(-2 * (q.x * q.z - q.w * q.y), 1 - 2 * (q.y * q.y + q.z * q.z));
+                    ey = Math.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z));
                     ez = 0;
                 }
                 return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
@@ -172,14 +161,12 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q)
         {
-            q = q.Safe;
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
-            a = a.Safe; b = b.Safe;
             return new Quaternion(
                 a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
                 a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -189,14 +176,11 @@ namespace UnityEngine
 
         public static Vector3 operator *(Quaternion rotation, Vector3 point)
         {
-            Quaternion q = rotation.Safe;
             // v' = v + 2w(u x v) + 2u x (u x v)
-            Vector3 u = new Vector3(q.x, q.y, q.z);
+            Vector3 u = new Vector3(rotation.x, rotation.y, rotation.z);
             Vector3 t = 2f * Vector3.Cross(u, point);
-            return point + q.w * t + Vector3.Cross(u, t);
+            return point + rotation.w * t + Vector3.Cross(u, t);
         }
-
-        public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
     }
 
     [Serializable]
@@ -238,21 +222,15 @@ namespace UnityEngine
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
-        public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
-        public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
-        public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
-        public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
     }
 
+    /// <summary>Only the centre: no caller reads the extents.</summary>
     [Serializable]
     public struct Bounds
     {
         public Vector3 center;
-        public Vector3 extents;
-
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
     }
 
     public struct Ray
@@ -268,7 +246,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        internal static System.Random rng = new System.Random();
+        static readonly System.Random rng = new System.Random();
 
         /// <summary>Inclusive of both ends, as Unity's float Range.</summary>
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's Object (identity, destroyed-is-null comparison, Instantiate, Destroy,
 // DontDestroyOnLoad, FindObjectOfType), ScriptableObject, the blank asset types and the inspector attributes.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -42,26 +41,10 @@ namespace UnityEngine
 
         #region Instantiate
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+        /// <summary>Every caller clones a GameObject (a prefab or a live object).</summary>
+        public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
 
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Instantiate(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)(Object)Cloner.Instantiate(original as GameObject, parent); }
 
         #endregion
 
@@ -80,16 +63,10 @@ namespace UnityEngine
             EngineLoop.DestroyNow(obj);
         }
 
+        /// <summary>Marks the object's GameObject; only a root's mark counts when a scene is unloaded.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject;
-            if (go == null && target is Component c) go = c.gameObject;
-            if (!Alive(go)) return;
-            if (go.transform.parent != null)
-            {
-                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
-                return;
-            }
+            GameObject go = target as GameObject ?? ((Component)target).gameObject;
             go.m_DontDestroy = true;
         }
 
@@ -141,8 +118,6 @@ namespace UnityEngine
     /// <summary>Blank placeholder asset.</summary>
     public class Texture : Object
     {
-        public int width { get; set; }
-        public int height { get; set; }
     }
 
     /// <summary>Blank placeholder asset.</summary>
@@ -150,11 +125,7 @@ namespace UnityEngine
     {
         public Texture2D() { }
 
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
+        public Texture2D(int width, int height) { }
     }
 
     /// <summary>Blank placeholder asset.</summary>
@@ -177,8 +148,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class TooltipAttribute : Attribute
     {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+        public TooltipAttribute(string tooltip) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

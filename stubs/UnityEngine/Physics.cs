@@ -11,35 +11,14 @@ namespace UnityEngine
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
-        /// <summary>World-space axis-aligned box around the collider.</summary>
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        /// <summary>The world-space box around the collider (its centre only; a box is centred on its object).</summary>
+        public Bounds bounds { get { return new Bounds { center = transform.position }; } }
     }
 
+    /// <summary>A box of the given size centred on its object.</summary>
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
-
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 h = size * 0.5f;
-                Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-                Vector3 max = -min;
-                for (int i = 0; i < 8; i++)
-                {
-                    Vector3 corner = center + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z);
-                    Vector3 w = transform.TransformPoint(corner);
-                    min = Vector3.Min(min, w);
-                    max = Vector3.Max(max, w);
-                }
-                Bounds b = new Bounds();
-                b.center = (min + max) * 0.5f;
-                b.extents = (max - min) * 0.5f;
-                return b;
-            }
-        }
 
         /// <summary>Entry distance of the ray along its (unit) direction, or -1. A ray starting inside misses, as in Unity.</summary>
         internal float Intersect(Vector3 origin, Vector3 direction)
@@ -48,7 +27,7 @@ namespace UnityEngine
             if (s.x == 0 || s.y == 0 || s.z == 0 || size == Vector3.zero) return -1;
             Vector3 o = transform.InverseTransformPoint(origin);
             Vector3 d = transform.InverseTransformPoint(origin + direction) - o;
-            Vector3 min = center - size * 0.5f, max = center + size * 0.5f;
+            Vector3 max = size * 0.5f, min = -max;
             double tMin = double.NegativeInfinity, tMax = double.PositiveInfinity;
             for (int axis = 0; axis < 3; axis++)
             {
@@ -116,54 +95,39 @@ namespace UnityEngine
     /// Screen.height around the camera position, x likewise scaled by the aspect.</summary>
     public class Camera : Behaviour
     {
-        static Camera s_Default;
-
         public float orthographicSize = 1f;
         public float nearClipPlane = 0.3f;
 
         public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
 
-        /// <summary>The first enabled Camera on an active object of the loaded scenes (one tagged "MainCamera"
-        /// first); else a default one (at z -10, not part of any scene).</summary>
+        /// <summary>The first enabled Camera tagged "MainCamera" on an active object of the loaded scenes, or null.</summary>
         public static Camera main
         {
             get
             {
-                Camera first = null;
                 foreach (GameObject root in EngineLoop.Roots())
                 {
-                    Camera found = Find(root, "MainCamera");
+                    Camera found = Find(root);
                     if (found != null) return found;
-                    if (first == null) first = Find(root, null);
                 }
-                if (first != null) return first;
-                if (!Object.Alive(s_Default))
-                {
-                    GameObject go = new GameObject("Main Camera", false);
-                    go.tag = "MainCamera";
-                    go.transform.position = new Vector3(0, 0, -10);
-                    s_Default = (Camera)go.AddComponentSilently(typeof(Camera));
-                }
-                return s_Default;
+                return null;
             }
         }
 
-        static Camera Find(GameObject go, string tag)
+        static Camera Find(GameObject go)
         {
             if (!go.m_ActiveSelf) return null;
             foreach (Component c in go.m_Components)
             {
-                if (c is Camera cam && !cam.m_Destroyed && cam.enabled && (tag == null || go.tag == tag)) return cam;
+                if (c is Camera cam && !cam.m_Destroyed && cam.enabled && go.tag == "MainCamera") return cam;
             }
             foreach (Transform child in go.transform.m_Children)
             {
-                Camera found = Find(child.gameObject, tag);
+                Camera found = Find(child.gameObject);
                 if (found != null) return found;
             }
             return null;
         }
-
-        internal static void ResetState() { s_Default = null; }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {

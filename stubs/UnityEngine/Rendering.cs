@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Animator (bool parameters, Play, state info on game time), ParticleSystem
-// (play/stop with a duration) and renderers (blank materials and sprites).
-using System;
+// (play with a duration) and renderers (blank materials and sprites).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,12 +16,11 @@ namespace UnityEngine
     }
 
     /// <summary>A state machine of one layer driven by the bool parameters the fish use: "dead" enters a state
-    /// tagged "dead", else "hit" enters "beHit", else the looped "swim" state. Play(hash) enters a named state.</summary>
+    /// tagged "dead", else "hit" enters "beHit", else the looped "swim" state. Play(hash) enters an untagged state.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         string m_Tag = "swim";
-        int m_StateHash = StringToHash("Base Layer.swim");
         double m_StateStart = Time.s_Time;
         double m_Offset;
 
@@ -40,7 +38,7 @@ namespace UnityEngine
         {
             m_Bools[name] = value;
             string tag = GetBool("dead") ? "dead" : GetBool("hit") ? "beHit" : "swim";
-            if (tag != m_Tag) Enter(tag, StringToHash("Base Layer." + tag), 0f);
+            if (tag != m_Tag) Enter(tag, 0f);
         }
 
         public bool GetBool(string name)
@@ -51,10 +49,8 @@ namespace UnityEngine
 
         public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
 
-        public void Play(int stateNameHash, int layer, float normalizedTime)
-        {
-            Enter("", stateNameHash, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
-        }
+        /// <summary>Enters the state (its tag reads as none) at normalizedTime.</summary>
+        public void Play(int stateNameHash, int layer, float normalizedTime) { Enter("", normalizedTime); }
 
         /// <summary>Advances the current state by deltaTime seconds.</summary>
         public void Update(float deltaTime) { m_Offset += deltaTime; }
@@ -67,10 +63,9 @@ namespace UnityEngine
             return info;
         }
 
-        void Enter(string tag, int hash, float normalizedTime)
+        void Enter(string tag, float normalizedTime)
         {
             m_Tag = tag;
-            m_StateHash = hash;
             m_StateStart = Time.s_Time;
             m_Offset = normalizedTime;
         }
@@ -80,7 +75,7 @@ namespace UnityEngine
         {
             if (on) return;
             m_Bools.Clear();
-            Enter("swim", StringToHash("Base Layer.swim"), 0f);
+            Enter("swim", 0f);
         }
     }
 
@@ -103,11 +98,6 @@ namespace UnityEngine
                 ps.m_Start = Time.s_Time;
             }
         }
-
-        public void Stop()
-        {
-            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true)) ps.m_Playing = false;
-        }
     }
 
     public class Renderer : Component
@@ -123,7 +113,6 @@ namespace UnityEngine
                 if (!Object.Alive(m_SharedMaterial)) m_SharedMaterial = new Material { name = name };
                 return m_SharedMaterial;
             }
-            set { m_SharedMaterial = value; }
         }
 
         public Material[] materials
@@ -133,7 +122,6 @@ namespace UnityEngine
                 if (m_Materials == null) m_Materials = new[] { sharedMaterial };
                 return m_Materials;
             }
-            set { m_Materials = value; }
         }
     }
 

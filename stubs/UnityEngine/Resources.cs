@@ -50,7 +50,6 @@ namespace UnityEngine
                 return null;
             }
             ScriptableObject asset = (ScriptableObject)Serialization.New(t);
-            Serialization.InitDefaults(asset);
             asset.name = typeName;
             s_Cache[path] = asset;
             Serialization.ReadInto(asset, root, ResolveExternal);
@@ -88,15 +87,10 @@ namespace UnityEngine
             if (e.TryGetProperty("active", out v)) go.m_ActiveSelf = v.ValueKind != JsonValueKind.False;
             if (e.TryGetProperty("layer", out v))
             {
-                if (v.ValueKind == JsonValueKind.Number) go.layer = v.GetInt32();
-                else
-                {
-                    int layer = LayerMask.NameToLayer(v.GetString());
-                    if (layer < 0) Debug.LogWarning("Prefab " + name + ": unknown layer " + v.GetString());
-                    go.layer = Math.Max(layer, 0);
-                }
+                int layer = LayerMask.NameToLayer(v.GetString());
+                if (layer < 0) Debug.LogWarning("Prefab " + name + ": unknown layer " + v.GetString());
+                go.layer = Math.Max(layer, 0);
             }
-            if (e.TryGetProperty("tag", out v)) go.tag = v.GetString();
             if (e.TryGetProperty("position", out v)) go.transform.localPosition = ReadVector(v, Vector3.zero);
             if (e.TryGetProperty("eulerAngles", out v)) go.transform.localEulerAngles = ReadVector(v, Vector3.zero);
             if (e.TryGetProperty("scale", out v)) go.transform.localScale = ReadVector(v, Vector3.one);
@@ -170,35 +164,20 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>A type by full name, by UnityEngine short name, or by class name alone.</summary>
-        internal static Type FindType(string name, Type baseType)
+        /// <summary>A type by full name (namespace where it has one), or an engine type by its short name.</summary>
+        static Type FindType(string name, Type baseType)
         {
             Type found;
             string key = baseType.Name + ":" + name;
             if (s_Types.TryGetValue(key, out found)) return found;
-            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
-            foreach (string candidate in new[] { name, "UnityEngine." + name, "UnityEngine.UI." + name })
+            foreach (string candidate in new[] { name, "UnityEngine." + name })
             {
-                foreach (Assembly a in assemblies)
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
                 {
                     Type t = a.GetType(candidate);
                     if (t != null && baseType.IsAssignableFrom(t)) { found = t; break; }
                 }
                 if (found != null) break;
-            }
-            if (found == null)
-            {
-                foreach (Assembly a in assemblies)
-                {
-                    Type[] types;
-                    try { types = a.GetTypes(); }
-                    catch (ReflectionTypeLoadException ex) { types = ex.Types; }
-                    foreach (Type t in types)
-                    {
-                        if (t != null && t.Name == name && baseType.IsAssignableFrom(t)) { found = t; break; }
-                    }
-                    if (found != null) break;
-                }
             }
             if (found != null) s_Types[key] = found;
             return found;

@@ -65,22 +65,14 @@ namespace UnityEngine.SceneManagement
             }
             EngineLoop.BeginDefer();
             EngineLoop.BeginCollect();
-            List<Component> built;
-            try
+            if (build != null)
             {
-                if (build != null)
-                {
-                    try { build(); }
-                    catch (Exception e) { EngineLoop.LogException(e); }
-                }
-            }
-            finally
-            {
-                built = EngineLoop.EndCollect();
+                try { build(); }
+                catch (Exception e) { EngineLoop.LogException(e); }
             }
             try
             {
-                foreach (Component c in built) Serialization.FillPlaceholders(c);
+                foreach (Component c in EngineLoop.EndCollect()) Serialization.FillPlaceholders(c);
             }
             finally
             {

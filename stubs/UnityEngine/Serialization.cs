@@ -160,23 +160,12 @@ namespace UnityEngine
         internal static void ReadInto(object target, JsonElement obj, RefResolver resolve, int depth = 0)
         {
             if (obj.ValueKind != JsonValueKind.Object) return;
-            Type type = target.GetType();
-            FieldInfo[] fields = Fields(type);
+            FieldInfo[] fields = Fields(target.GetType());
             foreach (JsonProperty p in obj.EnumerateObject())
             {
                 FieldInfo f = Array.Find(fields, x => x.Name == p.Name);
-                if (f != null)
-                {
-                    if (p.Value.ValueKind == JsonValueKind.Null && !IsObjectReference(f.FieldType)) continue;
-                    f.SetValue(target, ReadValue(f.FieldType, p.Value, f.GetValue(target), resolve, depth));
-                    continue;
-                }
-                // Engine components keep some inspector values behind properties (enabled, text...).
-                PropertyInfo prop = type.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public);
-                if (prop != null && prop.CanWrite && prop.GetIndexParameters().Length == 0 && IsSerializable(prop.PropertyType))
-                {
-                    prop.SetValue(target, ReadValue(prop.PropertyType, p.Value, null, resolve, depth));
-                }
+                if (f == null || (p.Value.ValueKind == JsonValueKind.Null && !IsObjectReference(f.FieldType))) continue;
+                f.SetValue(target, ReadValue(f.FieldType, p.Value, f.GetValue(target), resolve, depth));
             }
         }
 
@@ -187,41 +176,13 @@ namespace UnityEngine
                 if (e.ValueKind != JsonValueKind.String || resolve == null) return null;
                 return resolve(t, e.GetString());
             }
-            if (t == typeof(string))
-            {
-                if (e.ValueKind == JsonValueKind.String) return e.GetString();
-                return e.ValueKind == JsonValueKind.Null ? "" : e.GetRawText();
-            }
-            if (t == typeof(bool))
-            {
-                if (e.ValueKind == JsonValueKind.True) return true;
-                if (e.ValueKind == JsonValueKind.False) return false;
-                if (e.ValueKind == JsonValueKind.Number) return e.GetDouble() != 0;
-                return e.ValueKind == JsonValueKind.String && bool.TryParse(e.GetString(), out bool b) && b;
-            }
-            if (t.IsEnum)
-            {
-                if (e.ValueKind == JsonValueKind.String)
-                {
-                    string s = e.GetString();
-                    long n;
-                    if (long.TryParse(s, out n)) return Enum.ToObject(t, n);
-                    return Enum.Parse(t, s, true);
-                }
-                return Enum.ToObject(t, e.GetInt64());
-            }
+            if (t == typeof(string)) return e.GetString();
+            if (t == typeof(bool)) return e.GetBoolean();
+            if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString(), true) : Enum.ToObject(t, e.GetInt64());
             if (t.IsPrimitive)
             {
-                if (t == typeof(char))
-                {
-                    string s = e.ValueKind == JsonValueKind.String ? e.GetString() : null;
-                    return !string.IsNullOrEmpty(s) ? s[0] : (object)(char)e.GetInt32();
-                }
-                double d;
-                if (e.ValueKind == JsonValueKind.String) d = double.Parse(e.GetString(), System.Globalization.CultureInfo.InvariantCulture);
-                else if (t == typeof(long) && e.TryGetInt64(out long l)) return l;
-                else if (t == typeof(ulong) && e.TryGetUInt64(out ulong ul)) return ul;
-                else d = e.GetDouble();
+                if (t == typeof(long) && e.TryGetInt64(out long l)) return l;
+                double d = e.GetDouble();
                 if (t == typeof(float) || t == typeof(double)) return Convert.ChangeType(d, t);
                 return Convert.ChangeType(Math.Round(d), t);
             }
@@ -231,7 +192,7 @@ namespace UnityEngine
                 if (e.ValueKind != JsonValueKind.Array) return Array.CreateInstance(et, 0);
                 Array a = Array.CreateInstance(et, e.GetArrayLength());
                 int i = 0;
-                foreach (JsonElement item in e.EnumerateArray()) a.SetValue(ReadElement(et, item, resolve, depth), i++);
+                foreach (JsonElement item in e.EnumerateArray()) a.SetValue(ReadValue(et, item, null, resolve, depth), i++);
                 return a;
             }
             if (IsList(t))
@@ -240,7 +201,7 @@ namespace UnityEngine
                 IList list = (IList)Activator.CreateInstance(t);
                 if (e.ValueKind == JsonValueKind.Array)
                 {
-                    foreach (JsonElement item in e.EnumerateArray()) list.Add(ReadElement(et, item, resolve, depth));
+                    foreach (JsonElement item in e.EnumerateArray()) list.Add(ReadValue(et, item, null, resolve, depth));
                 }
                 return list;
             }
@@ -248,16 +209,6 @@ namespace UnityEngine
             object o = New(t);
             ReadInto(o, e, resolve, depth + 1);
             return o;
-        }
-
-        static object ReadElement(Type t, JsonElement e, RefResolver resolve, int depth)
-        {
-            if (e.ValueKind == JsonValueKind.Null && !IsObjectReference(t))
-            {
-                if (t == typeof(string)) return "";
-                return t.IsValueType ? Activator.CreateInstance(t) : (IsSerializableStruct(t) ? New(t) : null);
-            }
-            return ReadValue(t, e, null, resolve, depth);
         }
 
         #endregion
@@ -299,9 +250,6 @@ namespace UnityEngine
             else if (t == typeof(bool)) w.WriteBooleanValue((bool)v);
             else if (t.IsEnum) w.WriteNumberValue(Convert.ToInt64(v));
             else if (t == typeof(float)) w.WriteNumberValue((float)v);
-            else if (t == typeof(double)) w.WriteNumberValue((double)v);
-            else if (t == typeof(char)) w.WriteNumberValue((char)v);
-            else if (t == typeof(ulong)) w.WriteNumberValue((ulong)v);
             else if (t.IsPrimitive) w.WriteNumberValue(Convert.ToInt64(v));
             else if (t.IsArray || IsList(t))
             {
@@ -347,9 +295,8 @@ namespace UnityEngine
                 else
                 {
                     Component added = child.AddComponent(concrete);
-                    // Blank stand-ins take no part in ray tests and are never the main camera.
+                    // Blank stand-ins take no part in ray tests.
                     if (added is BoxCollider box) box.size = Vector3.zero;
-                    if (added is Camera cam) cam.enabled = false;
                     f.SetValue(c, added);
                     FillPlaceholders(added, depth + 1);
                 }
@@ -382,50 +329,23 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Instantiate: deep clone of GameObject hierarchies, ScriptableObjects and plain assets.</summary>
+    /// <summary>Instantiate: deep clone of a GameObject hierarchy.</summary>
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        internal static GameObject Instantiate(GameObject src, Transform parent)
         {
-            if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is GameObject go) return CloneGameObject(go, parent, placed, position, rotation);
-            if (original is Component c)
-            {
-                Dictionary<Object, Object> map;
-                CloneGameObject(c.gameObject, parent, placed, position, rotation, out map);
-                return map[c];
-            }
-            Object copy = (Object)Serialization.New(original.GetType());
-            Serialization.CopyFields(original, copy, o => o);
-            copy.name = original.name + "(Clone)";
-            return copy;
-        }
-
-        static GameObject CloneGameObject(GameObject src, Transform parent, bool placed, Vector3 position, Quaternion rotation)
-        {
-            Dictionary<Object, Object> map;
-            return CloneGameObject(src, parent, placed, position, rotation, out map);
-        }
-
-        static GameObject CloneGameObject(GameObject src, Transform parent, bool placed, Vector3 position, Quaternion rotation, out Dictionary<Object, Object> map)
-        {
-            map = new Dictionary<Object, Object>();
+            if (!Object.Alive(src)) throw new ArgumentException("The Object you want to instantiate is null.");
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             EngineLoop.BeginDefer();
             try
             {
                 List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
                 GameObject clone = CloneTree(src, map, pairs);
                 clone.name = src.name + "(Clone)";
-                Dictionary<Object, Object> m = map;
-                Func<Object, Object> remap = o => { Object mapped; return o != null && m.TryGetValue(o, out mapped) ? mapped : o; };
+                Func<Object, Object> remap = o => { Object mapped; return o != null && map.TryGetValue(o, out mapped) ? mapped : o; };
                 foreach (KeyValuePair<Component, Component> pair in pairs) Serialization.CopyFields(pair.Key, pair.Value, remap);
                 if (parent != null) clone.transform.SetParent(parent, false);
                 else EngineLoop.AddRoot(clone);
-                if (placed)
-                {
-                    clone.transform.position = position;
-                    clone.transform.rotation = rotation;
-                }
                 foreach (KeyValuePair<Component, Component> pair in pairs) EngineLoop.Activate(pair.Value);
                 return clone;
             }

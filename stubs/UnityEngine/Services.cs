@@ -10,11 +10,13 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static void Log(object message) { EngineLoop.Write(message == null ? "Null" : message.ToString()); }
+        public static void Log(object message) { EngineLoop.Write(Text(message)); }
 
-        public static void LogWarning(object message) { EngineLoop.Write("Warning: " + (message == null ? "Null" : message.ToString())); }
+        public static void LogWarning(object message) { EngineLoop.Write("Warning: " + Text(message)); }
 
-        public static void LogError(object message) { EngineLoop.Write("Error: " + (message == null ? "Null" : message.ToString())); }
+        public static void LogError(object message) { EngineLoop.Write("Error: " + Text(message)); }
+
+        static string Text(object message) { return message == null ? "Null" : message.ToString(); }
     }
 
     public static class Application
@@ -56,8 +58,8 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
         public static int frameCount { get { return s_FrameCount; } }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.33333334f;
+        public static float fixedDeltaTime { get; } = 0.02f;
+        public static float maximumDeltaTime { get; } = 0.33333334f;
 
         internal static void BeginFrame()
         {
@@ -199,9 +201,8 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save()
+        static void Save()
         {
-            if (s_Values == null) return;
             Directory.CreateDirectory(Application.persistentDataPath);
             using (MemoryStream ms = new MemoryStream())
             {
@@ -227,7 +228,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         public static int GetInt(string key) { object v; return Values.TryGetValue(key, out v) && v is int i ? i : 0; }
-        public static float GetFloat(string key) { object v; return Values.TryGetValue(key, out v) && v is float f ? f : 0f; }
         public static string GetString(string key) { object v; return Values.TryGetValue(key, out v) && v is string s ? s : ""; }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
@@ -245,7 +245,7 @@ namespace UnityEngine
 
         int m_Mask;
 
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
+        public int value { get { return m_Mask; } }
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
@@ -255,10 +255,6 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(layerName)) return -1;
             return Array.IndexOf(s_Names, layerName);
         }
-    }
-
-    public sealed class GUILayoutOption
-    {
     }
 
     /// <summary>Immediate-mode GUI: what OnGUI draws is recorded per frame for the host.</summary>
@@ -284,9 +280,9 @@ namespace UnityEngine
             lock (s_Presses) s_Presses.Add(buttonText);
         }
 
-        public static void Label(string text, params GUILayoutOption[] options) { s_Current.Add("Label: " + text); }
+        public static void Label(string text) { s_Current.Add("Label: " + text); }
 
-        public static string TextField(string text, params GUILayoutOption[] options)
+        public static string TextField(string text)
         {
             int index = s_FieldIndex++;
             lock (s_FieldValues)
@@ -302,13 +298,13 @@ namespace UnityEngine
             return text;
         }
 
-        public static bool Button(string text, params GUILayoutOption[] options)
+        public static bool Button(string text)
         {
             s_Current.Add("Button: " + text);
             lock (s_Presses) return s_Presses.Remove(text);
         }
 
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
+        public static void BeginHorizontal() { }
 
         public static void EndHorizontal() { }
 

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine's Transform: parent/children hierarchy, local and world position, rotation
 // (Quaternion) and scale, Euler angles, TransformPoint/InverseTransformPoint, Translate, Rotate, Find.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
@@ -48,8 +47,6 @@ namespace UnityEngine
         public int childCount { get { return m_Children.Count; } }
 
         public Transform GetChild(int index) { return m_Children[index]; }
-
-        public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -97,8 +94,6 @@ namespace UnityEngine
             return t;
         }
 
-        public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
-
         #endregion
 
         #region Local values
@@ -108,7 +103,7 @@ namespace UnityEngine
         public Quaternion localRotation
         {
             get { return m_LocalRotation; }
-            set { m_LocalRotation = value.Safe; m_HintValid = false; }
+            set { m_LocalRotation = value; m_HintValid = false; }
         }
 
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
@@ -165,8 +160,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
         #endregion
 
         #region Movement
@@ -175,17 +168,11 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
-            position = position + (relativeTo == Space.World ? translation : TransformDirection(translation));
+            position = position + (relativeTo == Space.World ? translation : rotation * translation);
         }
 
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
-            else rotation = q * rotation;
-        }
+        /// <summary>Turns about the local axes.</summary>
+        public void Rotate(Vector3 eulers) { localRotation = m_LocalRotation * Quaternion.Euler(eulers); }
 
         #endregion
     }

@@ -65,9 +65,7 @@ namespace UnityEngine
         /// <summary>Null while running or on success; the HTTP status or network failure otherwise.</summary>
         public string error { get { lock (m_Lock) return m_Done ? m_Error : null; } }
 
-        public byte[] bytes { get { lock (m_Lock) return m_Done ? m_Bytes : new byte[0]; } }
-
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
+        public string text { get { lock (m_Lock) return m_Done ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
 
         /// <summary>As Unity: UTF-8, space as '+', reserved and non-ASCII bytes as %xx (lower-case hex).</summary>
         public static string EscapeURL(string s)

@@ -1,9 +1,9 @@
 // Replacement for iTween: our own small replacement written from the callers in src/ (its Hashtable
 // API only). Each call adds an iTween component to the target that waits "delay" seconds, then
 // takes the start value and tweens over "time" seconds with "easetype", and removes itself at the
-// end after sending "oncomplete" (with "oncompleteparams") to "oncompletetarget" (default: the
-// target). A tween that starts stops the running tween of the same kind (move/scale/rotate) on the
-// target. Positions and rotations are world values unless "islocal" is true.
+// end after sending "oncomplete" (with "oncompleteparams") to the target. A tween that starts
+// stops the running tween of the same kind (move/scale/rotate) on the target. Positions and
+// rotations are world values.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -19,7 +19,6 @@ public class iTween : MonoBehaviour
     private float time;
     private float delay;
     private EaseType easeType = EaseType.easeOutExpo;   // iTween's default
-    private bool isLocal;
     private bool running;
     private float elapsed;
     private Vector3 startVector;
@@ -103,7 +102,6 @@ public class iTween : MonoBehaviour
         tween.delay = args.Contains("delay") ? Convert.ToSingle(args["delay"]) : 0f;
         if (args.Contains("easetype"))
             tween.easeType = (EaseType)args["easetype"];
-        tween.isLocal = args.Contains("islocal") && (bool)args["islocal"];
     }
 
     private void Update()
@@ -131,7 +129,7 @@ public class iTween : MonoBehaviour
         switch (kind)
         {
             case Kind.Move:
-                startVector = isLocal ? transform.localPosition : transform.position;
+                startVector = transform.position;
                 if (args.Contains("path"))
                 {
                     path = (Vector3[])args["path"];
@@ -145,7 +143,7 @@ public class iTween : MonoBehaviour
                 endVector = args.Contains("scaleby") ? Vector3.Scale(startVector, (Vector3)args["amount"]) : (Vector3)args["scale"];
                 break;
             case Kind.Rotate:
-                startVector = isLocal ? transform.localEulerAngles : transform.eulerAngles;
+                startVector = transform.eulerAngles;
                 endVector = (Vector3)args["rotation"];
                 break;
             case Kind.Value:
@@ -160,28 +158,16 @@ public class iTween : MonoBehaviour
         switch (kind)
         {
             case Kind.Move:
-                Vector3 position = path != null ? PointOnPath(path, e) : Vector3.LerpUnclamped(startVector, endVector, e);
-                if (isLocal)
-                    transform.localPosition = position;
-                else
-                    transform.position = position;
+                transform.position = path != null ? PointOnPath(path, e) : Vector3.LerpUnclamped(startVector, endVector, e);
                 break;
             case Kind.Scale:
                 transform.localScale = Vector3.LerpUnclamped(startVector, endVector, e);
                 break;
             case Kind.Rotate:
-                Vector3 angles = new Vector3(LerpAngle(startVector.x, endVector.x, e), LerpAngle(startVector.y, endVector.y, e), LerpAngle(startVector.z, endVector.z, e));
-                if (isLocal)
-                    transform.localEulerAngles = angles;
-                else
-                    transform.eulerAngles = angles;
+                transform.eulerAngles = new Vector3(LerpAngle(startVector.x, endVector.x, e), LerpAngle(startVector.y, endVector.y, e), LerpAngle(startVector.z, endVector.z, e));
                 break;
             case Kind.Value:
-                if (args.Contains("onupdate"))
-                {
-                    GameObject updateTarget = args.Contains("onupdatetarget") ? (GameObject)args["onupdatetarget"] : gameObject;
-                    updateTarget.SendMessage((string)args["onupdate"], fromValue + (toValue - fromValue) * e, SendMessageOptions.DontRequireReceiver);
-                }
+                ((GameObject)args["onupdatetarget"]).SendMessage((string)args["onupdate"], fromValue + (toValue - fromValue) * e, SendMessageOptions.DontRequireReceiver);
                 break;
         }
     }
@@ -193,11 +179,10 @@ public class iTween : MonoBehaviour
         Destroy(this);
         if (completed && args.Contains("oncomplete"))
         {
-            GameObject completeTarget = args.Contains("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject;
             if (args.Contains("oncompleteparams"))
-                completeTarget.SendMessage((string)args["oncomplete"], args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
+                gameObject.SendMessage((string)args["oncomplete"], args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
             else
-                completeTarget.SendMessage((string)args["oncomplete"], SendMessageOptions.DontRequireReceiver);
+                gameObject.SendMessage((string)args["oncomplete"], SendMessageOptions.DontRequireReceiver);
         }
     }
 
