@@ -172,24 +172,7 @@ namespace UnityEngine
         /// <summary>An active loaded object by name (every caller passes a plain name, never a path).</summary>
         public static GameObject Find(string name)
         {
-            foreach (GameObject root in EngineLoop.Roots())
-            {
-                GameObject found = FindByName(root, name);
-                if (found != null) return found;
-            }
-            return null;
-        }
-
-        static GameObject FindByName(GameObject go, string name)
-        {
-            if (!go.m_ActiveSelf) return null;
-            if (go.name == name) return go;
-            foreach (Transform child in go.m_Transform.m_Children)
-            {
-                GameObject found = FindByName(child.m_GameObject, name);
-                if (found != null) return found;
-            }
-            return null;
+            return (GameObject)FindActive(go => go.name == name ? go : null);
         }
 
         #endregion

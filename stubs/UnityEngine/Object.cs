@@ -77,30 +77,32 @@ namespace UnityEngine
         /// <summary>First active loaded object (scene or DontDestroyOnLoad, never a prefab asset) of the type.</summary>
         public static Object FindObjectOfType(Type type)
         {
+            return FindActive(go => type.IsInstanceOfType(go) ? go : (Object)go.m_Components.Find(c => !c.m_Destroyed && type.IsInstanceOfType(c)));
+        }
+
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
+        /// <summary>Walks the active loaded objects depth first and returns the first answer of match that is not null.</summary>
+        internal static Object FindActive(Func<GameObject, Object> match)
+        {
             foreach (GameObject root in EngineLoop.Roots())
             {
-                Object found = FindIn(root, type);
+                Object found = findActive(root, match);
                 if (found != null) return found;
             }
             return null;
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
-        static Object FindIn(GameObject go, Type type)
+        static Object findActive(GameObject go, Func<GameObject, Object> match)
         {
-            if (!go.m_ActiveSelf || go.m_Destroyed) return null;
-            if (type.IsInstanceOfType(go)) return go;
-            foreach (Component c in go.m_Components)
+            if (!go.m_ActiveSelf) return null;
+            Object found = match(go);
+            foreach (Transform child in go.m_Transform.m_Children)
             {
-                if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+                if (found != null) break;
+                found = findActive(child.m_GameObject, match);
             }
-            foreach (Transform child in go.transform.m_Children)
-            {
-                Object found = FindIn(child.gameObject, type);
-                if (found != null) return found;
-            }
-            return null;
+            return found;
         }
 
         #endregion
