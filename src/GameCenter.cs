@@ -1013,6 +1013,12 @@ public class GameCenter : MonoBehaviour {
 		}
 	}
 	public static void CancelSollaRenLogin(){
+		GameControlOnLogin login = FindObjectOfType<GameControlOnLogin>();
+		login.StopAllCoroutines();
+		SystemConnectionStatus.triggerHttpRequestDone();
+		login.GC.resetState(SystemLoginStatus.GetGameServer);
+		login.GC.setState(SystemLoginStatus.Idle);
+		WINDOW.LoadingEnd();
 	}
 	public static void GotSollaRenAuthLogin(LocalAuthInfo info){
 		LocalUserAuth.AddAuthInfo(info);

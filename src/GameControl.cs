@@ -14,7 +14,7 @@ public class GameControl : MonoBehaviour
     private SceneInfo sceneInfo;
 
     private GameStateControl stateControl;
-    private bool onStatusOffline = false;
+    public bool onStatusOffline = false;
     private bool stateSignLoadingGameScene = false;
 
     private int offlineCount = 0;

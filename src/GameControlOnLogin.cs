@@ -433,6 +433,7 @@ public class GameControlOnLogin : MonoBehaviour
 	//进入场景!
 	public void onStateLoginLoginUserExit()
 	{
+		GC.onStatusOffline = false;
 		if(GameCenter.SystemConnectionStatus.isOnOffline)
 		{
 			GameCenter.SystemConnectionStatus.isOnOffline = false;

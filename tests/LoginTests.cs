@@ -112,14 +112,14 @@ public class LoginTests
         Assert.Equal(run.Server.State.FindAccount(1, "13800000002").UserId, GameCenter.NowUser.userId);
     }
 
-    /// <summary>SMS login: the server asks for it (-30), the code goes to the account's phone, the code logs in.</summary>
+    /// <summary>SMS login: a login from a new device is asked for it (-30), the code goes to the account's phone, the code logs in and makes the device known.</summary>
     [Fact]
     public void SmsLoginWhenTheServerAsksForIt()
     {
         using var run = new GameRun();
         var account = run.Server.State.AddAccount(1, "dave", "secret5", "dave");
         account.Phone = "13900000003";
-        account.NeedSmsLogin = true;
+        account.Mac = "another-device";
         LoginScreen(run);
         run.Do("set UILogin.accountInput dave", "set UILogin.passwordInput secret5", "call UILogin UserLogin");
         run.Until(() => GameCenter.UILOGIN.smsLoginHolder.activeSelf, what: "SMS login panel");
@@ -130,7 +130,7 @@ public class LoginTests
         run.Do("set UILogin.captchaInputSMS " + run.Server.State.PhoneCodes["13900000003"], "call UILogin SMSLogin");
         InLobby(run);
         Assert.Equal("dave", GameCenter.UILOBBY.userNameLabel.text);
-        Assert.False(account.NeedSmsLogin);
+        Assert.Equal(SystemInfo.deviceUniqueIdentifier, account.Mac);
     }
 
     /// <summary>WeChat, then (after logging out) QQ sign-in through the native stand-in: each makes its own account.</summary>
@@ -201,6 +201,25 @@ public class LoginTests
         Assert.Equal(run.Server.State.FindAccount(105, SystemInfo.deviceUniqueIdentifier).UserId, GameCenter.NowUser.userId);
     }
 
+    /// <summary>SollaRen branch: cancelling a browser sign-in stops its polling and ends the overlay; the visitor login then works.</summary>
+    [Fact]
+    public void CancelledSollaRenSignInFreesTheLoginScreen()
+    {
+        using var run = new GameRun(beforeBoot: () => ((PackageSetting)Resources.Load("Database/PackageSetting")).ActiveBranchSetting = BranchIdentifier.Sollaren);
+        LoginScreen(run);
+        run.Do("call UILogin YHQQLogin");
+        run.Until(() => GameCenter.IsState(SystemLoginStatus.GetAuth), what: "waiting for the sign-in");
+        run.Do("call UILogin CancelYHLogin");
+        var polled = run.Server.Http.Received().Count(r => r.Path == "/while_openId");
+        run.Do("wait 2s");
+        Assert.Equal(polled, run.Server.Http.Received().Count(r => r.Path == "/while_openId"));
+        Assert.False(GameCenter.WINDOW.IsOnLoading());
+
+        run.Do("call UILogin YHRandomLogin");
+        InLobby(run);
+        Assert.Equal(run.Server.State.FindAccount(105, SystemInfo.deviceUniqueIdentifier).UserId, GameCenter.NowUser.userId);
+    }
+
     /// <summary>QR login of a PC: the phone in the lobby scans the PC's code; the PC then starts with its command line (login type 201) as that user.</summary>
     [Fact]
     public void ScannedPcLogsInFromItsCommandLine()
@@ -242,16 +261,21 @@ public class LoginTests
         InLobby(run);
     }
 
-    /// <summary>The game server goes away: the offline alert, whose OK leads to the login screen.</summary>
+    /// <summary>The game server goes away: the offline alert, whose OK leads to the login screen; after logging in again a second loss is noticed too.</summary>
     [Fact]
     public void ServerGoneShowsTheOfflineAlert()
     {
         using var run = new GameRun();
         run.LoginToLobby("ivy", "secret10");
-        run.Server.Socket.Stop();
-        run.Ok(GameCenter.DD.GetText("S_SystemOnOffline"));
-        var lobbyLogin = GameCenter.UILOGIN;
-        run.Until(() => SceneManager.GetActiveScene().name == "Login" && GameCenter.UILOGIN != lobbyLogin && GameCenter.UILOGIN.loginHolderA.activeSelf, what: "login screen");
+        for (int loss = 0; loss < 2; loss++)
+        {
+            run.Server.Socket.Stop();
+            run.Ok(GameCenter.DD.GetText("S_SystemOnOffline"));
+            var lobbyLogin = GameCenter.UILOGIN;
+            run.Until(() => SceneManager.GetActiveScene().name == "Login" && GameCenter.UILOGIN != lobbyLogin && GameCenter.UILOGIN.loginHolderA.activeSelf, what: "login screen");
+            run.Server.Socket.Start(GameRun.SocketPort);
+            run.LogIn("ivy", "secret10");
+        }
     }
 
     /// <summary>Login server down: three tries, then its alert. Game server not answering: socket retries time out, then its alert.</summary>

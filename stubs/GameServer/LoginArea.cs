@@ -161,7 +161,8 @@ namespace GameServer
 
         /// <summary>
         /// The account a login names, or the refusal (a LoginServerStatus JSON). Plat 1: an
-        /// account and its password; an account that must confirm by phone is refused with -30.
+        /// account and its password; an account with a phone, logging in from a device other than
+        /// the one it last logged in from, is refused with -30.
         /// Plat 2 (SMS): user_name is that account, nickname its phone, password the code last
         /// sent to that phone. SollaRen QQ/Weibo: the open id and the access token while_openId
         /// gave. Every other plat type logs in by its id (device id, open id), made on first use.
@@ -187,16 +188,16 @@ namespace GameServer
                     {
                         return refuse(LOGIN_NAME_PASS_MISSMATCH, "wrong phone or code");
                     }
-                    account.NeedSmsLogin = false;
                 }
                 else if (account.Password != password)
                 {
                     return refuse(LOGIN_NAME_PASS_MISSMATCH, "wrong account or password");
                 }
-                else if (account.NeedSmsLogin)
+                else if (account.Phone != null && account.Mac != null && account.Mac != request["mac"])
                 {
-                    return refuse(LOGIN_NEED_SMS, "confirm this login with a code sent to your phone");
+                    return refuse(LOGIN_NEED_SMS, "confirm this login from a new device with a code sent to your phone");
                 }
+                account.Mac = request["mac"];
                 return null;
             }
             if (userName.Length == 0)

@@ -7,8 +7,8 @@ namespace GameServer
     public partial class Account
     {
         public string Phone;
-        /// <summary>Set by the server's operator (a test): the next account login must be confirmed with a phone code (status -30).</summary>
-        public bool NeedSmsLogin;
+        /// <summary>The device (mac) the account last logged in from: a password login from another device must be confirmed with a phone code (status -30).</summary>
+        public string Mac;
     }
 
     public partial class State
