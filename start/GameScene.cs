@@ -2,7 +2,8 @@
 // y -36..36, fish and paths at z = 0) from z = -50; the NGUI side sits far off at x = 10000 with its
 // own camera, one world unit per screen pixel (1280 x 720). Seats 0 and 1 sit at the bottom (left,
 // right), 2 and 3 at the top (right, left); a top seat's gun holder is turned half round, so its gun
-// points down. The paths and the fish tide come from their prefabs; windows start hidden.
+// points down. The paths and the fish tide come from their prefabs; windows start hidden. The world
+// message, settings and cannon windows are built as in the lobby.
 using UnityEngine;
 using static Start.Scenes;
 
@@ -59,8 +60,9 @@ namespace Start
             windows.holder = Child(windows.gameObject, "holder", false);
             windows.loading = Child(windows.gameObject, "loading", false);
             windows.windowShop = Child(windows.holder, "windowShop", false).AddComponent<WindowShop>();
-            windows.windowSetting = Child(windows.holder, "windowSetting", false).AddComponent<WindowSetting>();
-            windows.windowBattery = Child(windows.holder, "windowBattery", false).AddComponent<WindowBattery>();
+            WorldMessage(windows);
+            SettingWindow(windows);
+            BatteryWindow(windows);
             windows.windowChat = Child(windows.holder, "windowChat", false).AddComponent<WindowChat>();
             windows.windowUpgrade = Child(windows.holder, "windowUpgrade", false).AddComponent<WindowUpgrade>();
             windows.windowUpgrade.items = new UIUpgradeItem[5];

@@ -42,13 +42,12 @@ namespace Start
         // standings' three rows in a horizontal list whose clip shows all three; five upgrade rows; the two cannon
         // skins (Battery<index>) with their buy and select buttons (BatteryBuy<index>, BatterySelect<index>); four
         // mart entries (MartItem<n>) that open the contact form, whose confirm button (MartConfirm) sends the order;
-        // the three sound toggles call the settings window, and their switches slide.
+        // the settings window.
         static class Part2
         {
             internal static void Build(UILobby lobby, LobbyWindowControl windows)
             {
-                windows.worldMessage = Child(windows.gameObject, "worldMessage").AddComponent<WorldMessage>();
-                windows.worldMessage.danmakuPrefab = (Resources.Load("Prefab/UI/Danmaku") as GameObject).transform;
+                WorldMessage(windows);
 
                 var dial = lobby.turnTable = Child(lobby.gameObject, "turnTable").AddComponent<WindowTurntable>();
                 dial.holder = Child(dial.gameObject, "DialHolder", false);
@@ -121,15 +120,7 @@ namespace Start
                     upgrade.items[i] = Child(upgrade.gameObject, "UpgradeItem" + (i + 1)).AddComponent<UIUpgradeItem>();
                 }
 
-                var battery = windows.windowBattery = Child(windows.holder, "windowBattery", false).AddComponent<WindowBattery>();
-                battery.items = new UIBatteryItem[GameCenter.GD.batteryInfoes.Count];
-                for (int i = 0; i < battery.items.Length; i++)
-                {
-                    var item = battery.items[i] = Child(battery.gameObject, "Battery" + i).AddComponent<UIBatteryItem>();
-                    item.batteryIndex = GameCenter.GD.batteryInfoes[i].index;
-                    item.buttonBuy = Button(item.gameObject, "BatteryBuy" + item.batteryIndex, item.OnUserBuyBattery);
-                    item.buttonSelect = Button(item.gameObject, "BatterySelect" + item.batteryIndex, item.OnUserChangeBattery);
-                }
+                BatteryWindow(windows);
 
                 var mart = windows.windowMart = Child(windows.holder, "windowMart", false).AddComponent<WindowMart>();
                 mart.items = new UIMartItem[4];
@@ -142,29 +133,7 @@ namespace Start
                 mart.connectHolder = Child(mart.gameObject, "connectHolder", false);
                 mart.buttonConfirm = Button(mart.connectHolder, "MartConfirm", mart.ConfirmItem);
 
-                var setting = windows.windowSetting = Child(windows.holder, "windowSetting", false).AddComponent<WindowSetting>();
-                setting.musicTog = Toggle(setting.gameObject, "musicTog", 0, setting.SwitchMusicChange);
-                setting.soundEffTog = Toggle(setting.gameObject, "soundEffTog", 0, setting.SwitchSoundEffectChange);
-                setting.soundBulletTog = Toggle(setting.gameObject, "soundBulletTog", 0, setting.SwitchSoundBulletChange);
-                setting.musicSwitch = Child(setting.gameObject, "musicSwitch");
-                setting.soundEffectSwitch = Child(setting.gameObject, "soundEffectSwitch");
-                setting.soundBulletSwitch = Child(setting.gameObject, "soundBulletSwitch");
-                foreach (var knob in new[] { setting.musicSwitch, setting.soundEffectSwitch, setting.soundBulletSwitch })
-                {
-                    var slide = knob.AddComponent<TweenPosition>();
-                    slide.from = new Vector3(-60, 0, 0);
-                    slide.to = new Vector3(60, 0, 0);
-                }
-                setting.windowBook = Child(setting.gameObject, "windowBook", false);
-            }
-
-            /// <summary>A toggle on its own child (or on the parent when name is null), in a group (0: none), calling onChange.</summary>
-            static UIToggle Toggle(GameObject parent, string name, int group, System.Action onChange)
-            {
-                var toggle = (name == null ? parent : Child(parent, name)).AddComponent<UIToggle>();
-                toggle.group = group;
-                toggle.onChange = onChange;
-                return toggle;
+                SettingWindow(windows);
             }
 
             static UIItem[] Items(GameObject parent, string name, int count)

@@ -57,6 +57,64 @@ namespace Start
             windows.windowSetting = Child(windows.holder, "windowSetting", false).AddComponent<WindowSetting>();
         }
 
+        /// <summary>The world message of a scene's window control; it spawns its barrage lines from Prefab/UI/Danmaku.</summary>
+        internal static void WorldMessage(WindowControl windows)
+        {
+            windows.worldMessage = Child(windows.gameObject, "worldMessage").AddComponent<WorldMessage>();
+            windows.worldMessage.danmakuPrefab = (Resources.Load("Prefab/UI/Danmaku") as GameObject).transform;
+        }
+
+        /// <summary>The cannon window: the cannon skins (Battery&lt;index&gt;) with their buy and select buttons (BatteryBuy&lt;index&gt;, BatterySelect&lt;index&gt;).</summary>
+        internal static void BatteryWindow(WindowControl windows)
+        {
+            var battery = windows.windowBattery = Child(windows.holder, "windowBattery", false).AddComponent<WindowBattery>();
+            battery.items = new UIBatteryItem[GameCenter.GD.batteryInfoes.Count];
+            for (int i = 0; i < battery.items.Length; i++)
+            {
+                var item = battery.items[i] = Child(battery.gameObject, "Battery" + i).AddComponent<UIBatteryItem>();
+                item.batteryIndex = GameCenter.GD.batteryInfoes[i].index;
+                item.buttonBuy = Button(item.gameObject, "BatteryBuy" + item.batteryIndex, item.OnUserBuyBattery);
+                item.buttonSelect = Button(item.gameObject, "BatterySelect" + item.batteryIndex, item.OnUserChangeBattery);
+            }
+        }
+
+        /// <summary>
+        /// The settings window: the three sound toggles call it, and each slides its switch's knob; the knob's
+        /// tween runs from where WindowSetting.Start puts it (on: x = 60) to the other side.
+        /// </summary>
+        internal static void SettingWindow(WindowControl windows)
+        {
+            var setting = windows.windowSetting = Child(windows.holder, "windowSetting", false).AddComponent<WindowSetting>();
+            setting.musicTog = Toggle(setting.gameObject, "musicTog", 0, setting.SwitchMusicChange);
+            setting.soundEffTog = Toggle(setting.gameObject, "soundEffTog", 0, setting.SwitchSoundEffectChange);
+            setting.soundBulletTog = Toggle(setting.gameObject, "soundBulletTog", 0, setting.SwitchSoundBulletChange);
+            setting.musicSwitch = Knob(setting.gameObject, "musicSwitch", setting.musicTog);
+            setting.soundEffectSwitch = Knob(setting.gameObject, "soundEffectSwitch", setting.soundEffTog);
+            setting.soundBulletSwitch = Knob(setting.gameObject, "soundBulletSwitch", setting.soundBulletTog);
+            setting.windowBook = Child(setting.gameObject, "windowBook", false);
+        }
+
+        /// <summary>A switch's knob, whose tween (still until its toggle changes) plays towards the side the toggle's new value names.</summary>
+        static GameObject Knob(GameObject parent, string name, UIToggle toggle)
+        {
+            var knob = Child(parent, name);
+            var slide = knob.AddComponent<TweenPosition>();
+            slide.from = new Vector3(60, 0, 0);
+            slide.to = new Vector3(-60, 0, 0);
+            slide.enabled = false;
+            toggle.onChange += () => slide.Play(toggle.value == (slide.to.x > 0));
+            return knob;
+        }
+
+        /// <summary>A toggle on its own child (or on the parent when name is null), in a group (0: none), calling onChange.</summary>
+        internal static UIToggle Toggle(GameObject parent, string name, int group, System.Action onChange)
+        {
+            var toggle = (name == null ? parent : Child(parent, name)).AddComponent<UIToggle>();
+            toggle.group = group;
+            toggle.onChange = onChange;
+            return toggle;
+        }
+
         /// <summary>A new child of parent, shown or hidden.</summary>
         internal static GameObject Child(GameObject parent, string name, bool active = true)
         {

@@ -338,7 +338,7 @@ public class Lobby2Tests
         Assert.Single(run.Server.Socket.Received(), m => m.Type == "MarketExchange");
     }
 
-    /// <summary>Sound settings: the toggles show the switches, turning music off stops the lobby music, and both choices outlive a restart.</summary>
+    /// <summary>Sound settings: the toggles show the switches, whose knobs slide; turning music off stops the lobby music, and both choices outlive a restart.</summary>
     [Fact]
     public void SoundSettingsAreKeptAndApplied()
     {
@@ -349,7 +349,9 @@ public class Lobby2Tests
         Assert.Equal((true, true, false), (setting.musicTog.value, setting.soundEffTog.value, setting.soundBulletTog.value));
         Assert.NotNull(SoundManager.getInstance().nowMusic);
 
+        run.Frames(1);
         run.Do("set WindowSetting.musicTog false", "set WindowSetting.soundBulletTog true");
+        run.Until(() => setting.musicSwitch.transform.localPosition.x == -60 && setting.soundBulletSwitch.transform.localPosition.x == 60, what: "switches slid");
         Assert.Null(SoundManager.getInstance().nowMusic);
         Assert.Equal((0, 1), (PlayerPrefs.GetInt("SoundMusicOn"), PlayerPrefs.GetInt("SoundBulletOn")));
 
@@ -359,7 +361,9 @@ public class Lobby2Tests
         Assert.Null(SoundManager.getInstance().nowMusic);
         run.Do("call LobbyWindowControl openWindowSetting");
         Assert.Equal((false, true, true), (Windows.windowSetting.musicTog.value, Windows.windowSetting.soundEffTog.value, Windows.windowSetting.soundBulletTog.value));
+        run.Frames(1);
         run.Do("set WindowSetting.musicTog true");
+        run.Until(() => Windows.windowSetting.musicSwitch.transform.localPosition.x == 60, what: "music switch slid back on");
         Assert.Equal(SoundManager.getInstance().lobbyBGM, SoundManager.getInstance().nowMusic);
     }
 

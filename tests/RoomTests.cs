@@ -251,7 +251,7 @@ public class RoomTests
     }
 
     [Fact]
-    public void OtherPlayersJoinShootRageTorpedoChatAndLeave()
+    public void OtherPlayersJoinShootRageTorpedoChatSpinAndLeave()
     {
         using var run = new GameRun();
         run.EnterRoom();
@@ -284,6 +284,10 @@ public class RoomTests
         run.Until(() => GameCenter.BatteryAll[GameCenter.ShipNowUserIndex].chatLabel.text == "hello", what: "own bubble");
         bob.Send("Chat", "hi alice");
         run.Until(() => seat.chatLabel.text == "hi alice" && seat.chatHolder.activeSelf, what: "bob's bubble");
+
+        bob.Send("DailyDialRoll");
+        var barrage = GameCenter.WINDOW.worldMessage.danmakuPanel;
+        run.Until(() => barrage.GetComponentInChildren<danmakuObject>() != null, what: "bob's prize barrage");
 
         bob.Send("LeftShip");
         run.Until(() => seat.waitJoin.activeSelf && !seat.userHolder.activeSelf, what: "bob gone");
@@ -367,6 +371,21 @@ public class RoomTests
         run.Do("point 640 500", "call FireControl OnClick");
         run.Until(() => run.Received("Shoot") == 1, what: "shot");
         Assert.Equal(2, run.Server.Socket.Received().Single(m => m.Type == "Shoot").Int(0));
+    }
+
+    [Fact]
+    public void AnOwnedCannonSkinIsPutInUseInTheRoom()
+    {
+        using var run = new GameRun();
+        var account = run.EnterRoom(a => a.Armory = "0,1");
+        var seat = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
+        var gun = seat.gunAnimator;
+        run.Do("call GameWindowControl OpenBattery");
+        run.Frames(1);
+        run.Do("send BatterySelect1 OnClick");
+        run.Until(() => GameCenter.NowUser.batteryIndex == 1 && seat.gunAnimator != gun, what: "skin on the seat");
+        Assert.Equal(1, account.BatteryIndex);
+        Assert.True(GameCenter.WINDOW.windowBattery.items[1].selectTag.activeSelf);
     }
 
     [Fact]
