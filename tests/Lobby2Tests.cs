@@ -180,12 +180,15 @@ public class Lobby2Tests
         Assert.Equal((10000, 0), (account.Coin, account.BankCoin));
     }
 
-    /// <summary>Fast PVP: a tier chosen, signed up (fee paid), cancelled (fee back), signed up again; the full tier starts the match, which ends back in the lobby.</summary>
+    /// <summary>
+    /// Fast PVP: a tier chosen, signed up (fee paid), cancelled (fee back), signed up again; the full tier starts the
+    /// match, which ends back in the lobby; the results come by mail, the winner's with the tier's reward.
+    /// </summary>
     [Fact]
     public void PvpFastSignsUpCancelsPlaysAndFinishes()
     {
         using var run = new GameRun();
-        run.Server.State.PvpMatchSeconds = 3;
+        run.Server.State.PvpMatchSeconds = 6;
         var account = run.LoginToLobby(setup: a => a.MaxGunValue = 100);
         run.Until(() => GameCenter.IsState(SystemLobbyStatus.InLobby), what: "lobby");
         var fast = Windows.windowPVP.pvpfast;
@@ -207,25 +210,40 @@ public class Lobby2Tests
 
         run.Do("call UIPVPFast PVPStart");
         run.Until(() => fast.playerCountLabel.text == "加入人数： 1/4", what: "signed up again");
-        foreach (var name in new[] { "bob", "carol", "dave" })
+        using var bob = new Peer(run, "bob");
+        foreach (var other in new[] { bob.Account, run.Server.State.AddAccount(1, "carol", "secret1", "carol"), run.Server.State.AddAccount(1, "dave", "secret1", "dave") })
         {
-            var other = run.Server.State.AddAccount(1, name, "secret1", name);
-            other.MaxGunValue = 100;
             lock (run.Server.Sync)
             {
+                other.MaxGunValue = 100;
                 Assert.Equal(0, run.Server.SignUpPvp(other, 2));
             }
-            if (name == "bob")
+            if (other == bob.Account)
             {
                 run.Until(() => fast.playerCountLabel.text == "加入人数： 2/4", what: "second player");
             }
         }
         run.Until(() => GameCenter.IsState(SystemGameStatus.InGame) && GameCenter.gameSceneReady, what: "match room");
         Assert.Equal(SceneDetailType.PVPSpeedMiddle, GameCenter.NowSceneInfo.type);
+
+        // Bob kills a fish in the match room (50 x 8 coins): his coins are his score.
+        run.Server.State.Draw = () => 0;
+        bob.Send("IntoShip", (int)SceneDetailType.PVPSpeedMiddle);
+        run.Until(() => bob.Got("\"type\":\"IntoShip\""), what: "bob in the match room");
+        bob.Send("Shoot", 50, "640,360", "b1");
+        lock (run.Server.Sync)
+        {
+            bob.Send("BulletHit", run.Server.State.Rooms.Single(r => r.SceneType == (int)SceneDetailType.PVPSpeedMiddle).Spawn("F004", "S01", 1)[0].Id, "b1");
+        }
         run.Until(() => Alert.isShowing, what: "match end");
         Assert.Equal("PVP结束", Alert.title);
         run.Do("call AlertBox OnOk");
         run.Until(() => GameCenter.IsState(SystemLobbyStatus.InLobby) && GameCenter.UILOBBY != null, what: "back in the lobby");
+        run.Until(() => GameCenter.NowUserMailList.Values.Any(m => m.title == "PVP results"), what: "results mail");
+        Assert.Equal("Your score: 0. Your rank: 2 of 4.", GameCenter.NowUserMailList.Values.Single(m => m.title == "PVP results").content);
+        var won = bob.Account.Mails.Last();
+        Assert.Equal("Your score: 400. Your rank: 1 of 4.", won.Content);
+        Assert.Equal((25000, 2), (won.Coin, won.Items["TOOLSRAGE"]));
     }
 
     /// <summary>Fast PVP refuses a tier above the player's cannon (no sign-up sent) and a fee the wallet cannot pay (the coin shop offered).</summary>
@@ -249,7 +267,7 @@ public class Lobby2Tests
         Assert.Equal(500, account.Coin);
     }
 
-    /// <summary>The grand prix: today's standings (three rows), the week's champion, then a sign-up that charges the fee and enters the grand room.</summary>
+    /// <summary>The grand prix: today's standings (three rows), the week's champion, then a sign-up that charges the fee and enters the grand room; the match's result keeps the day's best.</summary>
     [Fact]
     public void PvpGrandShowsStandingsAndSignsUp()
     {
@@ -267,11 +285,15 @@ public class Lobby2Tests
         run.Frames(2);
         Assert.Equal(new[] { "bob 300", "carol 200", "-- --" }, grand.items.Select(row => row.nameLabel.text + " " + row.scoreLabel.text));
 
+        // Alice played earlier today; a match scoring less keeps her day's best.
+        scores.Add(new GrandScore { Account = account, Day = DateTime.Today, Score = 500 });
+        run.Server.State.PvpMatchSeconds = 2;
         run.Do("call UIPVPGrand GotoPVPGrand");
         run.Until(() => run.Server.Socket.Received().Any(m => m.Type == "IntoShip"), what: "grand room");
         Assert.Equal((int)SceneDetailType.PVPGrandPrize, run.Server.Socket.Received().Last(m => m.Type == "IntoShip").Int(0));
         Assert.Equal(30000, account.Coin);
-        Assert.Contains(scores, s => s.Account == account && s.Day == DateTime.Today);
+        run.Until(() => GameCenter.NowUserMailList.Values.Any(m => m.content == "Your score: 0. Your rank: 1 of 1."), what: "results mail");
+        Assert.Equal(500, scores.Single(s => s.Account == account).Score);
     }
 
     /// <summary>Cannons: an upgrade paid in diamonds (the window, the coin prize, the lobby's room layout), a skin bought and put in use, an upgrade the diamonds cannot pay refused.</summary>

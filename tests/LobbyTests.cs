@@ -81,6 +81,7 @@ public class LobbyTests
         Assert.Equal("30 RMB", shop.paymentMoneyLabel.text);
         run.Do("call WindowShop OnUserChargeMoneyByAlipay");
         run.Ok("Payment cancelled.");
+        Assert.Matches("Ali Pay Order : .*\"url\":\"http://127.0.0.1:" + GameRun.HttpPort + "/union_charge\"", run.Log);
         var order = run.Server.State.ChargeOrders.Values.Single();
         Assert.Equal(("2", false), (order.PayType, order.Paid));
         run.Until(() => run.Received("EvroTixBuy") >= 2, 10, "pending order checked");
@@ -201,7 +202,7 @@ public class LobbyTests
 
     /// <summary>
     /// The welcome mail from login and a notice pushed later; the notice read and deleted; the
-    /// welcome mail, whose attachment bars deleting it, claimed (coins and a torpedo credited).
+    /// welcome mail, whose attachment bars deleting it, claimed (coins and two torpedoes credited).
     /// </summary>
     [Fact]
     public void MailReadClaimDelete()
@@ -228,12 +229,17 @@ public class LobbyTests
 
         run.Do("send MailRow1 OnClick");
         Assert.Equal((false, true), (mail.buttonDelOne.gameObject.activeSelf, mail.buttonGetOne.gameObject.activeSelf));
-        Assert.Equal(("TORPEDO_1", "1", "COIN", "2000"), (mail.annexItems[0].GetSelfIwc().id, mail.annexItems[0].countLabel.text, mail.annexItems[1].GetSelfIwc().id, mail.annexItems[1].countLabel.text));
+        Assert.Equal(("TORPEDO_1 1", "TORPEDO_2 1", "COIN 2000"), (Annex(mail, 0), Annex(mail, 1), Annex(mail, 2)));
         run.Do("call WindowMail GetMailAnnex");
         run.Until(() => !mail.scrollView.gameObject.activeSelf && lobby.coinLabel.text == "12000", 10, "attachment claimed");
-        Assert.Equal(1, GameCenter.NowUser.GetItemCount("TORPEDO_1"));
-        Assert.Equal((12000, 1, true), (alice.Coin, alice.Items["TORPEDO_1"], alice.Mails.Single().IsGet));
+        Assert.Equal((1, 1), (GameCenter.NowUser.GetItemCount("TORPEDO_1"), GameCenter.NowUser.GetItemCount("TORPEDO_2")));
+        Assert.Equal((12000, 1, 1, true), (alice.Coin, alice.Items["TORPEDO_1"], alice.Items["TORPEDO_2"], alice.Mails.Single().IsGet));
         run.Until(() => !lobby.notifyNewMail.activeSelf, 10, "no unread mail");
+    }
+
+    static string Annex(WindowMail mail, int index)
+    {
+        return mail.annexItems[index].GetSelfIwc().id + " " + mail.annexItems[index].countLabel.text;
     }
 
     /// <summary>

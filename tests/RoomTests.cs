@@ -409,6 +409,8 @@ public class RoomTests
         run.Until(() => GameCenter.UIGAME.buttonOpen.gameObject.activeSelf, what: "lottery ready");
         Assert.Equal("5/5", GameCenter.UIGAME.hitProgressLabel.text);
         Assert.Equal("Tier 1", GameCenter.UIGAME.lotteryLabel.text);
+        // The client shows an item prize as one item: every tier the server lists gives item prizes singly.
+        Assert.All(GameCenter.GD.lotteryInfoes.SelectMany(t => t.prizeList).Where(p => p.id != "COIN" && p.id != "DIAMOND"), p => Assert.Equal(1, p.count));
 
         run.Do("call GameWindowControl openWindowLuckyDraw");
         Assert.Equal("Tier 1", GameCenter.WINDOW.gameObject.GetComponent<GameWindowControl>().windowLuckyDraw.nameLabel.text);

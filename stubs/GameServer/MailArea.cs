@@ -35,7 +35,7 @@ namespace GameServer
             if (account.Mails == null)
             {
                 account.Mails = new List<Mail>();
-                AddMail(account, new Mail { Title = "Welcome", Content = "Welcome aboard! Here is a small gift to start with.", Coin = 2000, Items = { { "TORPEDO_1", 1 } } });
+                AddMail(account, new Mail { Title = "Welcome", Content = "Welcome aboard! Here is a small gift to start with.", Coin = 2000, Items = { { "TORPEDO_1", 1 }, { "TORPEDO_2", 1 } } });
             }
             return account.Mails;
         }

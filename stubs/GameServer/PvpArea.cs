@@ -1,5 +1,6 @@
 // Stand-in for the game server's PVP: fast matches that start when a tier's sign-ups are full and end after a
 // set time, and the grand prix with its daily standings. Sign-up fees and rules come from pvpSignUpInfoes.
+// A match scores the coins each player wins by kills in its room; its results come by mail.
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -12,6 +13,13 @@ namespace GameServer
         public int Score;
     }
 
+    /// <summary>A running match: its sign-up row and the coins each of its players has won by kills in its room.</summary>
+    public class PvpMatch
+    {
+        public JsonNode Info;
+        public Dictionary<Account, int> Scores = new Dictionary<Account, int>();
+    }
+
     public partial class State
     {
         /// <summary>Fast PVP tier (sign-up index) -> the players waiting for the match, in sign-up order.</summary>
@@ -21,6 +29,7 @@ namespace GameServer
         /// <summary>Whether the grand prix takes sign-ups now (the stand-in does not keep the schedule).</summary>
         public bool GrandOpen = true;
         public List<GrandScore> GrandScores = new List<GrandScore>();
+        public List<PvpMatch> PvpMatches = new List<PvpMatch>();
     }
 
     public partial class Server
@@ -53,7 +62,7 @@ namespace GameServer
             SendPvpCount(waiting);
             if (waiting.Count >= (int)GameData.Number(info["requirePlayer"]))
             {
-                StartPvpMatch(waiting.ToArray());
+                StartPvpMatch(info, waiting.ToArray());
                 waiting.Clear();
             }
             return 0;
@@ -67,25 +76,80 @@ namespace GameServer
             }
         }
 
-        /// <summary>PvpReady to every player of the match; PvpFinish to each after PvpMatchSeconds.</summary>
-        public void StartPvpMatch(Account[] players)
+        /// <summary>PvpReady to every player of the match; after PvpMatchSeconds PvpFinish to each, then the results.</summary>
+        public void StartPvpMatch(JsonNode info, Account[] players)
         {
+            PvpMatch match = new PvpMatch { Info = info };
             foreach (Account player in players)
             {
+                match.Scores[player] = 0;
                 SessionOf(player)?.Send("PvpReady", 0);
             }
+            State.PvpMatches.Add(match);
             Timer timer = null;
             timer = new Timer(_ =>
             {
                 lock (Sync)
                 {
                     timer.Dispose();
+                    State.PvpMatches.Remove(match);
                     foreach (Account player in players)
                     {
                         SessionOf(player)?.Send("PvpFinish", 0);
                     }
+                    SendPvpResults(match);
                 }
             }, null, (int)(State.PvpMatchSeconds * 1000), Timeout.Infinite);
+        }
+
+        /// <summary>Coins won by a kill count toward the player's running match while it plays in that match's room.</summary>
+        public void ScorePvpKill(Session session, int coin)
+        {
+            PvpMatch match = State.PvpMatches.FirstOrDefault(m => m.Scores.ContainsKey(session.Account));
+            if (match != null && session.Room != null && (string)session.Room.Scene["type"] == (string)match.Info["type"])
+            {
+                match.Scores[session.Account] += coin;
+            }
+        }
+
+        /// <summary>
+        /// Ranks the match's players by score and mails each its score and rank. A fast match's winner gets the
+        /// tier's rewardList as the mail's attachment; a grand prix standing keeps the day's best score.
+        /// </summary>
+        void SendPvpResults(PvpMatch match)
+        {
+            Account[] ranked = match.Scores.OrderByDescending(s => s.Value).Select(s => s.Key).ToArray();
+            for (int i = 0; i < ranked.Length; i++)
+            {
+                int score = match.Scores[ranked[i]];
+                Mail mail = new Mail { Title = "PVP results", Content = "Your score: " + score + ". Your rank: " + (i + 1) + " of " + ranked.Length + "." };
+                if ((string)match.Info["type"] == "PVPGrandPrize")
+                {
+                    GrandScore standing = State.GrandScores.Last(s => s.Account == ranked[i]);
+                    standing.Score = Math.Max(standing.Score, score);
+                }
+                else if (i == 0)
+                {
+                    foreach (JsonNode reward in match.Info["rewardList"].AsArray())
+                    {
+                        string id = (string)reward["id"];
+                        int count = (int)GameData.Number(reward["count"]);
+                        if (id == "COIN")
+                        {
+                            mail.Coin += count;
+                        }
+                        else if (id == "DIAMOND")
+                        {
+                            mail.Diamond += count;
+                        }
+                        else
+                        {
+                            mail.Items[id] = mail.Items.GetValueOrDefault(id) + count;
+                        }
+                    }
+                }
+                SendMail(ranked[i], mail);
+            }
         }
 
         /// <summary>Takes a waiting player off its tier (the fee paid back); false when it was not waiting.</summary>
@@ -154,7 +218,7 @@ namespace GameServer
                 server.State.GrandScores.Add(new GrandScore { Account = account, Day = DateTime.Today });
             }
             session.Send("SignUpGrand", 0);
-            server.StartPvpMatch(new[] { account });
+            server.StartPvpMatch(info, new[] { account });
         }
 
         /// <summary>PvpGrandQuery: PvpGrandQueryInfo: own score and rank today, today's top 3, the week's champion, the fee, open or not.</summary>

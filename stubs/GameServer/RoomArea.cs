@@ -205,6 +205,7 @@ namespace GameServer
             }
             room.Send("FishDead", new { userId = account.UserId, fishId = fish.Id, coin, diamond, items = item == null ? new object[0] : new object[] { new { id = item, count = 1 } } });
             session.Give("COIN", coin);
+            server.ScorePvpKill(session, coin);
             if (diamond > 0)
             {
                 session.Give("DIAMOND", diamond);
@@ -279,6 +280,7 @@ namespace GameServer
             int coin = (int)GameData.Number(server.Data.Item(item)?["saleValue"]);
             room.Send("TorpedoHit", new { userId = session.Account.UserId, fishIds = killed, coin });
             session.Give("COIN", coin);
+            server.ScorePvpKill(session, coin);
         }
 
         #endregion

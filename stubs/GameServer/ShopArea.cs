@@ -106,7 +106,8 @@ namespace GameServer
                 sign = Crypto.Md5(order.Id, order.Rmb.ToString(), key),
                 ip = "127.0.0.1",
                 bill_time = DateTime.Now.ToString("yyyyMMddHHmmss"),
-                return_url = "http://127.0.0.1:" + server.HttpPort + "/union_charge",
+                // The client reads the pay link under this key.
+                retun_url = "http://127.0.0.1:" + server.HttpPort + "/union_charge",
             });
         }
 
