@@ -247,8 +247,8 @@ public class BatteryControl : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The weapon is picked from the stored user's gun value, while the label shows the value
-	/// passed in; both are expected to agree.
+	/// The weapon is picked from the stored user's gun value and the label shows the value passed
+	/// in, so callers store the new value on the user first.
 	/// </summary>
 	public void OnSetGunValue(int value)
 	{

@@ -2548,8 +2548,8 @@ public class GameCenter : MonoBehaviour {
 			if(gunValue > NowSceneInfo.maxGunValue){
 				onUserGoNextRoomComfirm();
 			}else{
-				UserOnSetGunValue(gunValue);
 				NowUser.nowGunValue = gunValue;
+				UserOnSetGunValue(gunValue);
 			}
 		}
 	}

@@ -9,7 +9,10 @@ namespace Start
 {
     public static class Program
     {
-        /// <summary>Arguments: [--scene Boot|DroidCenter] [--data &lt;folder for prefs and logs&gt;]</summary>
+        /// <summary>
+        /// Arguments: [--scene Boot|DroidCenter] [--data &lt;folder for prefs and logs&gt;], or --export-paths &lt;file&gt;,
+        /// the editor tool's part: the fish/path table saved as scene XML, and nothing run.
+        /// </summary>
         public static void Main(string[] args)
         {
             string scene = Scenes.Boot;
@@ -22,6 +25,11 @@ namespace Start
                 else if (args[i] == "--data")
                 {
                     Application.persistentDataPath = args[i + 1];
+                }
+                else if (args[i] == "--export-paths")
+                {
+                    ((PathConfigDatabase)Resources.Load("Database/PathConfigDatabase")).GetSceneContainer().Save(args[i + 1]);
+                    return;
                 }
             }
             var lines = new BlockingCollection<string>();

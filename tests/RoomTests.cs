@@ -374,6 +374,20 @@ public class RoomTests
     }
 
     [Fact]
+    public void AnUpgradeInTheRoomChangesTheCannonAtOnce()
+    {
+        using var run = new GameRun();
+        run.EnterRoom(a => { a.MaxGunValue = 50; a.Diamond = 100; });
+        var seat = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
+        run.Until(() => seat.gunValueLabel.text == "50", what: "gun value 50");
+        Assert.StartsWith("Gun01", seat.gunAnimator.name);
+
+        run.Do("call GameWindowControl openWindowUpgrade", "call GameWindowControl UpgradeBattery");
+        run.Until(() => seat.gunValueLabel.text == "100", what: "upgrade to 100");
+        Assert.StartsWith("Gun02", seat.gunAnimator.name);
+    }
+
+    [Fact]
     public void AnOwnedCannonSkinIsPutInUseInTheRoom()
     {
         using var run = new GameRun();

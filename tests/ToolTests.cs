@@ -55,7 +55,7 @@ public class ToolTests
         Assert.False(GameCenter.POST.GetNetStatus());
     }
 
-    /// <summary>The fish/path table becomes one XML scene entry per scene type, saved, loaded and read from text alike.</summary>
+    /// <summary>The fish/path table becomes one XML scene entry per scene type, exported by the start, loaded and read from text alike.</summary>
     [Fact]
     public void PathTableExportsOneSceneEntryPerSceneTypeAndReadsItBack()
     {
@@ -75,7 +75,7 @@ public class ToolTests
         {
             string file = Path.Combine(folder, "paths.xml");
             File.WriteAllText(file, new string(' ', 100000));
-            container.Save(file);
+            Start.Program.Main(new[] { "--export-paths", file });
             string xml = File.ReadAllText(file);
             Assert.Contains("<Scene type=\"3\">", xml);
             foreach (SceneContainer read in new[] { SceneContainer.Load(file), SceneContainer.LoadFromText(xml) })
