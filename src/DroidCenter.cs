@@ -175,16 +175,14 @@ public class DroidCenter : MonoBehaviour {
 			GUILayout.EndHorizontal ();
 
 			if (GUILayout.Button ("开始创建")) {
-				startTime = DateTime.Now;
-				isInited = true;
-
 				// float.Parse throws on empty or non-numeric input, and the exception stops this
-				// handler after isInited is already true. The form then disappears without any
-				// players being queued.
+				// handler before isInited is set, so the form stays up for correction.
 				droidCount [0].y = float.Parse (inputCount [0]);
 				droidCount [1].y = float.Parse (inputCount [1]);
 				droidCount [2].y = float.Parse (inputCount [2]);
 				droidCount [3].y = float.Parse (inputCount [3]);
+				startTime = DateTime.Now;
+				isInited = true;
 				addDroid = true;
 			}
 		} else {

@@ -127,9 +127,15 @@ public class DroidControl : MonoBehaviour {
 
 	void dealLoginResult()
 	{
-		// The cast fails if the response is not a JSON object, for example when the HTTP request
-		// errors and returns an empty body.
-		var resultTable = (Hashtable)MiniJSON.jsonDecode(loginServerResponse);
+		// A body that is not a JSON object, for example the empty body of a failed HTTP request,
+		// counts as a refusal.
+		var resultTable = MiniJSON.jsonDecode(loginServerResponse) as Hashtable;
+		if (resultTable == null)
+		{
+			isOffline = true;
+			setState(DroidStatus.Idle);
+			return;
+		}
 		loginServerDesc = (string)resultTable["desc"];
 		var resultStatus = Convert.ToInt32(resultTable["status"]);
 		if (resultStatus == 0)
@@ -197,7 +203,11 @@ public class DroidControl : MonoBehaviour {
 		if (isLoginServerResponsed)
 		{
 			dealLoginResult();
-			exitState(DroidStatus.LoginServer);
+			// A refused login stays Idle until the 30-second restart.
+			if (!isOffline)
+			{
+				exitState(DroidStatus.LoginServer);
+			}
 		}
 	}
 
@@ -243,8 +253,8 @@ public class DroidControl : MonoBehaviour {
 		if (isUserLogined)
 		{
 			myUserInfo.nowGunValue = useGunValue;
-			// Runs on every entry to this state, so each restart adds another repeating request
-			// for the item list.
+			// Runs on every entry to this state; the earlier repeating request is replaced, not added to.
+			CancelInvoke ("getUserItem");
 			InvokeRepeating ("getUserItem", 0, 10);
 			exitState(DroidStatus.GameServer);
 		}

@@ -1192,7 +1192,7 @@ public class GameCenter : MonoBehaviour {
 	}
 	public static void onEvroTixUserSendPhoneCodeForComfirmLogin(String phoneNumber){
 		if(! SystemConnectionStatus.triggerEvroTixSendPhoneCode(phoneNumber,ConnectionHTTPType.EvroTixSMSLoginSendPhoneCode)){
-			UserOnErrorRespones(ConnectionHTTPType.EvroTixNormalRegister, DD.GetErrorText(ErrorDefine.WRONG_COPY));
+			UserOnErrorRespones(ConnectionHTTPType.EvroTixSMSLoginSendPhoneCode, DD.GetErrorText(ErrorDefine.WRONG_COPY));
 		}
 	}
     public static void onEvroTixUserFastRegister(String phoneNumber, String phoneCode, String userPass){
@@ -1200,8 +1200,8 @@ public class GameCenter : MonoBehaviour {
 			UserOnErrorRespones(ConnectionHTTPType.EvroTixFastRegister, DD.GetErrorText(ErrorDefine.WRONG_COPY));
 		}
     }
-    public static void onEvroTixUserNormalRegister(String userName, String idCard, String email, String phoneNumber, String phoneCode, String userPass){
-		if(! SystemConnectionStatus.triggerEvroTixNormalRegister(userName,idCard,email,phoneNumber,phoneCode,userPass)){
+    public static void onEvroTixUserNormalRegister(String userName, String idCard, String email, String phoneNumber, String phoneCode, String userPass, String nickName){
+		if(! SystemConnectionStatus.triggerEvroTixNormalRegister(userName,idCard,email,phoneNumber,phoneCode,userPass,nickName)){
 			UserOnErrorRespones(ConnectionHTTPType.EvroTixNormalRegister, DD.GetErrorText(ErrorDefine.WRONG_COPY));
 		}
     }

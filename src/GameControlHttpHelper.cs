@@ -152,7 +152,7 @@ public class GameControlHttpHelper : MonoBehaviour
 			address.Append (GameCenter.NowBranchSetting.GetServerAddress (GC.loginRetryCount));
 			address.Append ("login?");
 			if (GameCenter.SystemConnectionStatus.storePlatType == LoginPlatType.SMS) {
-				address.Append ("user_name=").Append (GameCenter.SystemConnectionStatus.storeUserInfo.userName).Append ("&")
+				address.Append ("user_name=").Append (WWW.EscapeURL (GameCenter.SystemConnectionStatus.storeUserInfo.userName)).Append ("&")
 					.Append ("password=").Append (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneCode).Append ("&")
 						.Append ("mac=").Append (GameCenter.SystemConnectionStatus.storeUDID).Append ("&")
 						.Append ("plat_type=").Append (getLoginPlatSign (GameCenter.SystemConnectionStatus.storePlatType)).Append ("&")
@@ -162,7 +162,7 @@ public class GameControlHttpHelper : MonoBehaviour
 						.Append ("deviceType=").Append (GameCenter.SystemConnectionStatus.storeDeviceType).Append ("&")
 						.Append ("version=").Append (GameCenter.NowBranchSetting.iosNowVersion);
 			} else {
-				address.Append ("user_name=").Append (GameCenter.SystemConnectionStatus.storeUserInfo.userName).Append ("&")
+				address.Append ("user_name=").Append (WWW.EscapeURL (GameCenter.SystemConnectionStatus.storeUserInfo.userName)).Append ("&")
 					.Append ("password=").Append (GameCenter.SystemConnectionStatus.storeUserInfo.userPass).Append ("&")
 						.Append ("mac=").Append (GameCenter.SystemConnectionStatus.storeUDID).Append ("&")
 						.Append ("plat_type=").Append (getLoginPlatSign (GameCenter.SystemConnectionStatus.storePlatType)).Append ("&")
@@ -176,8 +176,8 @@ public class GameControlHttpHelper : MonoBehaviour
 		case ConnectionHTTPType.LoginPC:
 			address.Append (GameCenter.NowBranchSetting.GetServerAddress (GC.loginRetryCount));
 			address.Append ("login_pc?");
-			address.Append ("user_name=").Append (GameCenter.SystemConnectionStatus.commandLineArgs.userName).Append ("&")
-				.Append ("password=").Append (GameCenter.SystemConnectionStatus.commandLineArgs.userSign).Append ("&")
+			address.Append ("user_name=").Append (WWW.EscapeURL (GameCenter.SystemConnectionStatus.commandLineArgs.userName)).Append ("&")
+				.Append ("password=").Append (WWW.EscapeURL (GameCenter.SystemConnectionStatus.commandLineArgs.userSign)).Append ("&")
 					.Append ("mac=").Append (GameCenter.SystemConnectionStatus.storeUDID).Append ("&")
 					.Append ("plat_type=").Append (getLoginPlatSign (GameCenter.SystemConnectionStatus.commandLineArgs.logintype)).Append ("&")
 					.Append ("nickname=").Append (string.Empty).Append ("&")
@@ -190,7 +190,7 @@ public class GameControlHttpHelper : MonoBehaviour
 			md5 = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, GameCenter.NowBranchSetting.GetServerSetting ("MobileLoginKey"));
 			address.Append (GameCenter.NowBranchSetting.GetServerSetting ("MobileLoginUrl"))
 				.Append ("?type=1").Append ("&&")
-					.Append ("uid=").Append (GameCenter.SystemConnectionStatus.storeUserInfo.userName).Append ("&&")
+					.Append ("uid=").Append (WWW.EscapeURL (GameCenter.SystemConnectionStatus.storeUserInfo.userName)).Append ("&&")
 					.Append ("phone=").Append (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber).Append ("&&")
 					.Append ("md5=").Append (md5);
 			break;
@@ -300,7 +300,7 @@ public class GameControlHttpHelper : MonoBehaviour
 			isPost = true;
 
 			StringBuilder loginKeyString = new StringBuilder ();
-			loginKeyString.Append (GameCenter.SystemConnectionStatus.storeScanClientId).Append ("|").Append (GameCenter.NowUser.gameid).Append ("|").Append ((int)System.DateTime.Now.Subtract (new System.DateTime (1970, 1, 1, 0, 0, 0, 0)).TotalSeconds);
+			loginKeyString.Append (GameCenter.SystemConnectionStatus.storeScanClientId).Append ("|").Append (GameCenter.NowUser.gameid).Append ("|").Append ((int)System.DateTime.UtcNow.Subtract (new System.DateTime (1970, 1, 1, 0, 0, 0, 0)).TotalSeconds);
 			UnityEngine.Debug.Log ( loginKeyString.ToString ());
 			string loginPCKey = Zalretec.EncryptIssue.DES3Encrypt (loginKeyString.ToString (), GameCenter.NowBranchSetting.GetServerSetting ("ScanDirectKey"));
 			form.AddField ("key", loginPCKey);

@@ -81,6 +81,7 @@ public class GameControlOnLogin : MonoBehaviour
 		if(GameCenter.SystemConnectionStatus.isHaveTryHTTPRequest)
 		{
 			GC.setState(SystemLoginStatus.GetGameServer);
+			GC.loginRetryCount = 1;
 		}
 	}
 	
@@ -170,6 +171,10 @@ public class GameControlOnLogin : MonoBehaviour
 				HttpServerResponse responseFromJson = JsonUtility.FromJson<HttpServerResponse>(GC.loginServerResponse);
 				HttpResponse response = new HttpResponse(responseFromJson);
 						Debug.Log (response.type + " : " + response.responseText);
+						// A registered nickname goes out after the next login (LoginUser state).
+						if (response.success && response.type == ConnectionHTTPType.EvroTixNormalRegister) {
+							GameCenter.SystemConnectionStatus.triggerRigisterWithNickName(GameCenter.SystemConnectionStatus.storeNickName);
+						}
 				GameCenter.UserOnErrorRespones(response.type,response.responseText);
 						// In command-line test login a generic error goes to PCLoginFail and not
 						// to Idle, so that state's update can resend the request once

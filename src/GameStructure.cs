@@ -267,9 +267,10 @@ public class ConnectionStatus
 		return false;
 	}
 
-	public bool triggerEvroTixNormalRegister(string userName, string userIdCard, string userEmail, string phoneNumber, string phoneCode, string userPass)
+	public bool triggerEvroTixNormalRegister(string userName, string userIdCard, string userEmail, string phoneNumber, string phoneCode, string userPass, string nickName)
 	{
 		if (GameCenter.IsNowBranch (BranchIdentifier.EvroTix)) {
+			storeNickName = nickName;
 			storeUserInfo.userPhoneNumber = phoneNumber;
 			storeUserInfo.userPhoneCode = phoneCode;
 			storeUserInfo.userPass = userPass;
@@ -685,7 +686,7 @@ public class ConnectionStatus
     { 
             storeUserInfo.userName = openId;
             storeUserInfo.userPass = token;
-            storeUserInfo.userNickName = nickName;
+            storeUserInfo.userNickName = UnityEngine.WWW.EscapeURL(nickName);
             isHaveTryHTTPRequest = true;
             storePlatType = type;
             isHaveUserInfo = false;

@@ -279,6 +279,7 @@ public class UILogin : MonoBehaviour {
 	public void CloseReg(){
 		regHolder.SetActive(false);
 		StopAllCoroutines();
+		reSendTime = 300 ;
 		accountInputReg.value = string.Empty ;
 		passwordInputReg.value = string.Empty ;
 		passwordInputRegRepeat.value = string.Empty ;
@@ -301,6 +302,7 @@ public class UILogin : MonoBehaviour {
 	public void CloseRegFast(){
 		fastRegHolder.SetActive(false);
 		StopAllCoroutines();
+		reSendTime = 300 ;
 		phoneInputRegFast.value = string.Empty ;
 		captchaInputRegFast.value = string.Empty ;
 		passwordInputRegFast.value = string.Empty ;
@@ -321,6 +323,8 @@ public class UILogin : MonoBehaviour {
 	public void CloseSMSLogin(){
 		if(GameCenter.GS.DebugSetting.IsTestCommandLineLogin){return ;}
 		smsLoginHolder.SetActive(false);
+		StopAllCoroutines();
+		reSendTime = 300 ;
 		
 		phoneInputSMS.value = string.Empty;
 		captchaInputSMS.value = string.Empty;
@@ -373,6 +377,7 @@ public class UILogin : MonoBehaviour {
 					,phoneInputReg.value
 					,captchaInputReg.value
 					,passwordInputReg.value
+					,nickNameInputReg.value
 			);
 			
 			CloseReg();
@@ -461,7 +466,7 @@ public class UILogin : MonoBehaviour {
 		}
 		else{
 			char[] tmp = text.ToCharArray();
-			for(int i =0;i<16;i++){
+			for(int i =0;i<17;i++){
 				if((tmp[i] <= 'Z' && tmp[i] >= 'A') || (tmp[i] >= 'a' && tmp[i] <= 'z')){
 					return false ;
 				}

@@ -6,10 +6,10 @@ namespace Tests;
 public class BotTests
 {
     /// <summary>
-    /// The bot scene: the form's counts start one bot firing every 0.25 s; it logs in over HTTP as a
-    /// visitor, logs in on the socket, sits in the newbie room, shoots and reports its hits on the room's
-    /// fish; the tally shows it in game with its coins and torpedoes; after the server drops it, the
-    /// 30-second check brings it back into the room.
+    /// The bot scene: a count that is not a number leaves the form up; the form's counts start one bot
+    /// firing every 0.25 s; it logs in over HTTP as a visitor, logs in on the socket, sits in the newbie
+    /// room, shoots and reports its hits on the room's fish; the tally shows it in game with its coins
+    /// and torpedoes; after the server drops it, the 30-second check brings it back into the room.
     /// </summary>
     [Fact]
     public void BotsFromTheFormShootTheRoomsFishAndComeBackAfterFallingOut()
@@ -22,6 +22,9 @@ public class BotTests
         run.Frames(2);
         Assert.Equal(new[] { "TextField[0]: 0", "TextField[1]: 0", "TextField[2]: 0", "TextField[3]: 0", "Button: 开始创建" }, GUILayout.LastFrame.Where(l => !l.StartsWith("Label")));
 
+        run.Do("gui 3 x", "press 开始创建");
+        run.Frames(2);
+        Assert.Contains("TextField[3]: x", GUILayout.LastFrame);
         run.Do("gui 3 1", "press 开始创建");
         run.Until(() => center.droidList.Count == 1, what: "bot made");
         DroidControl droid = center.droidList[0];
@@ -76,5 +79,27 @@ public class BotTests
         Time.timeScale = 30;
         run.Until(() => room.Seats.Any(s => s?.Account == account && !s.Closed) && droid.myState == DroidStatus.InGame, what: "bot back in the room");
         Assert.Equal(2, run.Server.Socket.Received().Count(m => m.Type == "TokenLogin" && m.Session.Account == account));
+    }
+
+    /// <summary>A bot whose login fails (login server down, then refused) waits idle without connecting until the 30-second check tries again.</summary>
+    [Fact]
+    public void BotWhoseLoginFailsWaitsIdle()
+    {
+        using var run = new GameRun(Start.DroidScene.Name);
+        var center = UnityEngine.Object.FindObjectOfType<DroidCenter>();
+        center.serverSetting.loginServer = center.serverSetting.loginServer.Replace("127.0.0.1:18080", "127.0.0.1:" + GameRun.HttpPort);
+        center.serverSetting.loginPlatType = (int)LoginPlatType.EvroTix;
+        run.Server.Http.Stop();
+        run.Frames(2);
+        run.Do("gui 3 1", "press 开始创建");
+        run.Until(() => center.droidList.Count == 1 && center.droidList[0].myState == DroidStatus.Idle, what: "idle after the failed request");
+        DroidControl droid = center.droidList[0];
+
+        run.Server.Http.Start(GameRun.HttpPort);
+        Time.timeScale = 30;
+        run.Until(() => droid.loginServerDesc != null, what: "refusal of the unknown account");
+        run.Frames(5);
+        Assert.Equal(DroidStatus.Idle, droid.myState);
+        Assert.Empty(run.Server.Socket.Sessions());
     }
 }

@@ -22,6 +22,18 @@ public class LoginTests
         Assert.Equal(account.Diamond.ToString(), GameCenter.UILOBBY.diamondLabel.text);
     }
 
+    /// <summary>An account name and password with '&amp;', '+', '#' and spaces reach the login server as typed.</summary>
+    [Fact]
+    public void AccountNameWithSignsLogsIn()
+    {
+        using var run = new GameRun();
+        var account = run.Server.State.AddAccount(1, "tom & jerry+1#", "p&ss +2#", "tom");
+        LoginScreen(run);
+        run.Do("set UILogin.accountInput \"tom & jerry+1#\"", "set UILogin.passwordInput \"p&ss +2#\"", "call UILogin UserLogin");
+        InLobby(run);
+        Assert.Equal(account.UserId, GameCenter.NowUser.userId);
+    }
+
     /// <summary>A wrong password gets the refusal's alert; "save info" stores the account DES-encoded and the next start fills it in.</summary>
     [Fact]
     public void SavedAccountIsFilledInOnTheNextStart()
@@ -66,7 +78,7 @@ public class LoginTests
         Assert.False(PlayerPrefs.HasKey("IsStoreUserInfo"));
     }
 
-    /// <summary>Normal registration: code, a form with mismatched passwords refused by the form, register, then log in.</summary>
+    /// <summary>Normal registration: code, a form with mismatched passwords refused by the form, register, then log in with the nickname given.</summary>
     [Fact]
     public void NormalRegistrationThenLogin()
     {
@@ -90,7 +102,7 @@ public class LoginTests
 
         run.Do("set UILogin.accountInput carol", "set UILogin.passwordInput secret3", "call UILogin UserLogin");
         InLobby(run);
-        Assert.Equal("carol", GameCenter.UILOBBY.userNameLabel.text);
+        run.Until(() => GameCenter.UILOBBY.userNameLabel.text == "Carol", what: "the registered nickname");
     }
 
     /// <summary>Fast registration: the phone number becomes the account.</summary>
@@ -127,6 +139,10 @@ public class LoginTests
 
         run.Do("set UILogin.phoneInputSMS 13900000003", "call UILogin onEvroTixUserSendPhoneCodeForComfirmLogin");
         run.Ok("The code has been sent to 13900000003");
+        // Closed during the countdown and opened again: the next code's countdown starts afresh.
+        run.Do("call UILogin CloseSMSLogin", "call UILogin ShowSMSLogin", "set UILogin.phoneInputSMS 13900000003", "call UILogin onEvroTixUserSendPhoneCodeForComfirmLogin");
+        run.Ok("The code has been sent to 13900000003");
+        Assert.Equal("299秒", GameCenter.UILOGIN.buttonPhoneCodeSMSLabel.text);
         run.Do("set UILogin.captchaInputSMS " + run.Server.State.PhoneCodes["13900000003"], "call UILogin SMSLogin");
         InLobby(run);
         Assert.Equal("dave", GameCenter.UILOBBY.userNameLabel.text);
@@ -220,16 +236,30 @@ public class LoginTests
         Assert.Equal(run.Server.State.FindAccount(105, SystemInfo.deviceUniqueIdentifier).UserId, GameCenter.NowUser.userId);
     }
 
-    /// <summary>QR login of a PC: the phone in the lobby scans the PC's code; the PC then starts with its command line (login type 201) as that user.</summary>
+    /// <summary>QR login of a PC: the phone in the lobby (eight hours east of UTC) scans the PC's code and sends a key with the Unix time; the PC then starts with its command line (login type 201) as that user.</summary>
     [Fact]
     public void ScannedPcLogsInFromItsCommandLine()
     {
         using var run = new GameRun();
         var account = run.LoginToLobby("frank", "secret7");
-        run.Do("call UILobby OpenQRCode", "call QRCodeDecodeController Deliver EVROTIX:pc-2041");
-        run.Ok(GameCenter.DD.GetText("S_ScanCodeOkToGo"));
-        run.Until(() => run.Server.State.ScanLogins.ContainsKey("pc-2041"), what: "scan confirmed");
+        var zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Asia/Shanghai");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            run.Do("call UILobby OpenQRCode", "call QRCodeDecodeController Deliver EVROTIX:pc-2041");
+            run.Ok(GameCenter.DD.GetText("S_ScanCodeOkToGo"));
+            run.Until(() => run.Server.State.ScanLogins.ContainsKey("pc-2041"), what: "scan confirmed");
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
         Assert.Same(account, run.Server.State.ScanLogins["pc-2041"]);
+        var key = run.Server.Http.Received().Single(r => r.Path == "/scan_direct")["key"];
+        var seconds = long.Parse(GameServer.Crypto.Des3Decrypt(key, run.Server.ServerSetting("ScanDirectKey")).Split('|')[2]);
+        Assert.InRange(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - seconds, 0, 60);
 
         run.Restart(() => CommandLine("user=pc-2041", "sign=" + EncryptIssue.Base64Encrypt("scan"), "type=201"));
         InLobby(run);
