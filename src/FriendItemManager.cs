@@ -43,6 +43,10 @@ public class FriendItemManager : UIWrapContent
 
   public void InitItem(GameObject go, int index, int realIndex)
   {
+    // A row past the last friend (the list shrank while scrolled down) is hidden; the others are shown.
+    go.SetActive(Mathf.Abs(realIndex) < this.infos.Length);
+    if (!go.activeSelf)
+      return;
     UIFriendItem componentInChildren = go.GetComponentInChildren<UIFriendItem>();
     // Abs maps the negative row index to the array slot.
     FriendInfo info = this.infos[Mathf.Abs(realIndex)];

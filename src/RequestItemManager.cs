@@ -58,6 +58,9 @@ public class RequestItemManager : UIWrapContent
 	/// </summary>
 	public void InitItem(GameObject go, int index, int realIndex)
 	{
+		// A row past the last request (the list shrank while scrolled down) is hidden; the others are shown.
+		go.SetActive(Mathf.Abs(realIndex) < infos.Length);
+		if (!go.activeSelf) return;
 		UIFriendItem item = go.GetComponentInChildren<UIFriendItem>();  //设置数据和样式
 		// Abs turns the row's non-positive real index into an array index within infos.
 		RequestInfo info = infos[Mathf.Abs(realIndex)];

@@ -37,9 +37,10 @@ public class UIGetItemControl : MonoBehaviour
         {
             nowIwcs = iwcs;
             isShowing = true;
-            // Stops leftover close coroutines from an earlier pop-up so they cannot hide this one
-            // partway through.
+            // Stops leftover close coroutines and a pending delayed close from an earlier pop-up so
+            // they cannot hide this one partway through.
             StopAllCoroutines();
+            CancelInvoke("closeEffect");
             blackholder.SetActive(true);
             getItemHolder.transform.localScale = Vector3.one;
             getItemHolder.SetActive(true);
@@ -63,6 +64,7 @@ public class UIGetItemControl : MonoBehaviour
         {
             isShowing = true;
             StopAllCoroutines();
+            CancelInvoke("closeEffect");
             blackholder.SetActive(true);
             testLevel = Random.Range(1, 99);
             getItemHolder.transform.localScale = Vector3.one;
@@ -131,8 +133,8 @@ public class UIGetItemControl : MonoBehaviour
 
     public void CloseEffect(GameObject go)
     {
-        // isShowing is cleared at once, so a new ShowEffect during the 1s delay is accepted, and
-        // the delayed closeEffect then shrinks it.
+        // isShowing is cleared at once, so a new ShowEffect during the 1s delay is accepted; it
+        // cancels the delayed closeEffect.
         if (!IsInvoking("closeEffect") && isShowing)
         {
             isShowing = false;

@@ -73,6 +73,11 @@ public class UIHandleItem : MonoBehaviour
         }
         else
         {
+            // A recipient left from an earlier preset one is cleared.
+            if (!giveInputLabel.enabled)
+            {
+                giveInputLabel.value = string.Empty;
+            }
             giveInputLabel.enabled = true;
         }      
         
@@ -97,8 +102,8 @@ public class UIHandleItem : MonoBehaviour
                     giveNumInputLabel.value = nowIwc.count.ToString();
                 }
                 // A leading "0" (such as "0" or "05") keeps the button disabled, so only positive
-                // counts without a leading zero are accepted.
-                buttonGive.isEnabled = giveNumInputLabel.value.Substring(0, 1) == "0" ? false : true;
+                // counts without a leading zero are accepted, and only with a recipient.
+                buttonGive.isEnabled = giveNumInputLabel.value.Substring(0, 1) == "0" || giveInputLabel.value == string.Empty ? false : true;
             }
         }
         //出售

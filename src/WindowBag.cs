@@ -117,11 +117,12 @@ public class WindowBag : MonoBehaviour
         else
         {
             // Grows the slot pool but never shrinks it; when the list shrinks, the extra slots are
-            // emptied instead.
+            // emptied instead. Slots a short list hid are shown again.
             if (iwc.Length <= items.Count)
             {
                 for (int i = 0; i < items.Count; i++)
                 {
+                    items[i].gameObject.SetActive(true);
                     if (i < iwc.Length)
                     {
                         items[i].UpdateItem(iwc[i]);
@@ -153,6 +154,7 @@ public class WindowBag : MonoBehaviour
                     }
                     else
                     {
+                        items[i].gameObject.SetActive(true);
                         items[i].UpdateItem(iwc[i]);
                         UIEventListener.Get(items[i].gameObject).onClick = clickItem;
                     }
@@ -224,8 +226,9 @@ public class WindowBag : MonoBehaviour
 
         if (bindPhoneHolder.activeSelf)
         {
-            // Sending a code needs exactly 11 digits; binding also needs a non-empty code.
-            buttonSendCode.isEnabled = bindPhoneInput.value.Length == 11 ? true : false;
+            // Sending a code needs exactly 11 digits and no resend countdown running; binding also
+            // needs a non-empty code.
+            buttonSendCode.isEnabled = bindPhoneInput.value.Length == 11 && reSendTime == 300 ? true : false;
             buttonBindPhone.isEnabled = bindPhoneInput.value.Length == 11 && bindPhoneCaptchaInput.value.Length > 0 ? true : false;
         }
     }

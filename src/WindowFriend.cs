@@ -262,6 +262,7 @@ public class WindowFriend : MonoBehaviour
                     messageManager.RefreshAllChildren();
                     // selectIndex is stored as zero or negative, so its negation indexes infos;
                     // the value 1 means nothing is selected.
+                    if (messageManager.selectIndex != 1)
                     updateMailDetail(infos[-messageManager.selectIndex]);
                 }
                 else

@@ -72,7 +72,8 @@ public class WindowMail : MonoBehaviour
                 if (!isDel)
                 {
                     manager.RefreshAllChildren();
-                    updateMailDetail(infos[-manager.selectIndex]);
+                    if (manager.selectIndex != 1)
+                        updateMailDetail(infos[-manager.selectIndex]);
                 }
                 else
                 {

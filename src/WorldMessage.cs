@@ -90,16 +90,16 @@ public class WorldMessage : MonoBehaviour {
 	}
 
 	private void RollPlayerMessage(){
-		// Computed before the new text is set, so the width test and PlayerRollWidth still belong
-		// to the previous message. The integer division truncates: a width of 400 gives (860 +
-		// 460) / 270 = 4 seconds.
-		nowPlayerMessageDuration = PlayerTitleLabel.width>508?(PlayerRollWidth+460)/playerSpeed:playerRollDuration;
 		PlayerHolder.SetActive(true);
 		PlayerTitleLabel.text = PlayerTextArray[0];
 		PlayerTitleLabel.width = 0;
 		PlayerTextArray.RemoveAt(0);
 		PlayerTitleLabel.MakePixelPerfect();
 		PlayerRollWidth = PlayerTitleLabel.width + 460;
+		// Computed from the new text's width: the label travels PlayerRollWidth + 460 at
+		// playerSpeed. The integer division truncates: a width of 600 gives (1060 + 460) / 270 = 5
+		// seconds.
+		nowPlayerMessageDuration = PlayerTitleLabel.width>508?(PlayerRollWidth+460)/playerSpeed:playerRollDuration;
 		PlayerTitleLabel.transform.localPosition=new Vector3(460,0,0);
 		TweenPosition.Begin(PlayerTitleLabel.gameObject, nowPlayerMessageDuration, new Vector3(-PlayerRollWidth, 0, 0) );
 	}

@@ -33,6 +33,12 @@ public class Lobby2Tests
         run.Until(() => panel.GetComponentInChildren<danmakuObject>() != null, what: "barrage");
         var line = panel.GetComponentInChildren<danmakuObject>().GetComponent<UILabel>().text;
         Assert.Equal("恭喜[00fcff]bob[-]获得[ff0000]" + GameCenter.GD.GetItemInfo(item).name + "[-]", line);
+
+        // A long speaker line rolls off the screen at about 270 px a second, not at the pace of the line before it.
+        bob.Send("WorldSpeaker", new string('x', 200));
+        run.Until(() => Windows.worldMessage.PlayerHolder.activeSelf, what: "speaker line");
+        var roll = Windows.worldMessage.PlayerTitleLabel.GetComponent<TweenPosition>();
+        Assert.InRange((roll.from.x - roll.to.x) / roll.duration, 250, 300);
     }
 
     /// <summary>The daily dial opens on entering the lobby; a spin draws a slot, whose prize reaches the bag; one spin a day.</summary>

@@ -105,7 +105,7 @@ public class LobbyTests
 
     /// <summary>
     /// The bag's items; selling more torpedoes than owned is cut to the owned count, two are sold;
-    /// a gift to an empty id is refused, one to bob arrives; the gift records list both ways.
+    /// a gift to an empty id is not offered (and refused), one to bob arrives; the gift records list both ways.
     /// </summary>
     [Fact]
     public void BagSaleGiftsAndRecords()
@@ -131,7 +131,9 @@ public class LobbyTests
         Assert.Equal(("30000", "1"), (bag.coinLabel.text, bag.items.Single(i => i.GetSelfIwc().id == "TORPEDO_1").countLabel.text));
         Assert.Equal((30000, 1), (alice.Coin, alice.Items["TORPEDO_1"]));
 
-        run.Do("call UIHandleItem CloseSaleItem", "call UIHandleItem OpenGiveItem", "set UIHandleItem.giveNumInputLabel 1", "call UIHandleItem CorrectInput", "call UIHandleItem GiveItem");
+        run.Do("call UIHandleItem CloseSaleItem", "call UIHandleItem OpenGiveItem", "set UIHandleItem.giveNumInputLabel 1", "call UIHandleItem CorrectInput");
+        Assert.False(bag.handleItem.buttonGive.isEnabled);
+        run.Do("call UIHandleItem GiveItem");
         run.Ok("Giving costs 10 coins. Continue?");
         run.Ok("No player with this id.");
         run.Do("set UIHandleItem.giveInputLabel " + bob.Puid, "call UIHandleItem CorrectInput", "call UIHandleItem GiveItem");
@@ -146,6 +148,36 @@ public class LobbyTests
         Assert.Equal(("赠送礼物给<bob>", "收到来自<bob>的礼物"), (mail.recordItems[0].titleLabel.text, mail.recordItems[1].titleLabel.text));
         run.Do("send RecordRow2 OnClick");
         Assert.Equal(("bob", "TOOLSLOCK", "2"), (mail.nameLabel.text, mail.annexItems[0].GetSelfIwc().id, mail.annexItems[0].countLabel.text));
+    }
+
+    /// <summary>Thirteen kinds of items: sold down to twelve, the thirteenth slot hides; it shows again once the welcome mail brings the kind back.</summary>
+    [Fact]
+    public void BagShowsItsThirteenthSlotAgain()
+    {
+        using var run = new GameRun(beforeBoot: () => ((GameDatabase)Resources.Load("Database/GameDatabase")).itemInfoes.AddRange(
+            Enumerable.Range(1, 4).Select(i => new ItemInfo { id = "SHELL_" + i, index = 100 + i })));
+        run.LoginToLobby("alice", setup: a =>
+        {
+            foreach (var id in new[] { "TORPEDO_1", "TORPEDO_2", "TORPEDO_3", "TORPEDO_4", "TORPEDO_5", "TORPEDO_6", "SHELL_1", "SHELL_2", "SHELL_3", "SHELL_4" })
+            {
+                a.Items[id] = 1;
+            }
+        });
+        var bag = ((LobbyWindowControl)GameCenter.WINDOW).windowBag;
+        run.Do("call LobbyWindowControl openWindowBag");
+        Assert.True(bag.items[12].gameObject.activeSelf);
+        var torpedo = "BagItem" + (bag.items.FindIndex(i => i.GetSelfIwc().id == "TORPEDO_1") + 1);
+        run.Do("send " + torpedo + " OnClick", "call UIHandleItem OpenSaleItem", "set UIHandleItem.saleNumInputLabel 1", "call UIHandleItem CorrectInput", "call UIHandleItem SaleItem");
+        run.Ok("Sell this item?");
+        run.Ok("Sold for 10000 coins.");
+        Assert.False(bag.items[12].gameObject.activeSelf);
+
+        run.Do("call UIHandleItem CloseSaleItem", "call LobbyWindowControl closeWindowBag", "call LobbyWindowControl openWindowMail");
+        run.Frames(2);
+        run.Do("send MailRow1 OnClick", "call WindowMail GetMailAnnex");
+        run.Until(() => GameCenter.NowUser.GetItemCount("TORPEDO_1") == 1, 10, "attachment claimed");
+        run.Do("call LobbyWindowControl closeWindowMail", "call LobbyWindowControl openWindowBag");
+        Assert.Equal((true, "SHELL_4"), (bag.items[12].gameObject.activeSelf, bag.items[12].GetSelfIwc().id));
     }
 
     /// <summary>
@@ -186,7 +218,9 @@ public class LobbyTests
         Assert.False(bag.buttonSendCode.isEnabled);
         run.Do("set WindowBag.bindPhoneInput 13800138000", "call WindowBag CorrectInput", "call WindowBag OnEvroTixUserSendPhoneCodeForBindingPhone");
         run.Ok("The code has been sent to 13800138000");
-        run.Do("set WindowBag.bindPhoneCaptchaInput " + run.Server.State.PhoneCodes["13800138000"], "call WindowBag CorrectInput", "call WindowBag OnEvroTixUserBindPhone");
+        run.Do("set WindowBag.bindPhoneCaptchaInput " + run.Server.State.PhoneCodes["13800138000"], "call WindowBag CorrectInput");
+        Assert.False(bag.buttonSendCode.isEnabled);
+        run.Do("call WindowBag OnEvroTixUserBindPhone");
         run.Ok("The phone is bound");
         run.Until(() => bag.isBindHolder.activeSelf, 10, "bound");
         Assert.Equal(("*******8000", "13800138000"), (bag.bindPhoneNumberLabel.text, alice.Phone));
@@ -308,6 +342,76 @@ public class LobbyTests
         run.Do("call WindowFriend DelMessage");
         run.Until(() => !friend.messageItems[1].gameObject.activeSelf, 10, "message deleted");
         Assert.Equal(new[] { "Hello!" }, alice.Mails.Where(m => m.Type == 1).Select(m => m.Content));
+    }
+
+    /// <summary>
+    /// Long lists: a friend removed and a request refused while the list is scrolled to its end; a
+    /// mail's five attachments scrolled through; a message and a mail deleted while the next unread
+    /// one is opened, whose read comes back with nothing selected.
+    /// </summary>
+    [Fact]
+    public void LongListsScrollAndShrink()
+    {
+        using var run = new GameRun();
+        var state = run.Server.State;
+        var friends = new[] { "bob", "carol", "dave", "erin", "frank", "grace" }.Select(n => state.AddAccount(1, n, "pw", n)).ToArray();
+        var fans = Enumerable.Range(1, 6).Select(i => state.AddAccount(1, "fan" + i, "pw", "fan" + i)).ToArray();
+        run.LoginToLobby("alice", setup: a =>
+        {
+            a.Friends.AddRange(friends);
+            Array.ForEach(friends, f => f.Friends.Add(a));
+            Array.ForEach(fans, f => state.AddFriendRequest(f, a));
+            state.AddMail(a, new Mail { Title = "Parts", Items = { { "TORPEDO_1", 1 }, { "TORPEDO_2", 1 }, { "TORPEDO_3", 1 }, { "TORPEDO_4", 1 }, { "TORPEDO_5", 1 } } });
+            for (int i = 1; i <= 6; i++)
+            {
+                state.AddMail(a, new Mail { Title = "Notice " + i, Content = "Notice " + i });
+                state.AddMail(a, new Mail { Type = 1, Sender = friends[0], Title = "bob sent you a message", Content = "Message " + i });
+            }
+        });
+        var friend = ((LobbyWindowControl)GameCenter.WINDOW).windowFriend;
+        var mail = ((LobbyWindowControl)GameCenter.WINDOW).windowMail;
+
+        // Scrolled down by 3.5 rows, rows 1 to 4 hold friends 5, 6, 3, 4; with erin (4) gone, grace moves up and the last row empties.
+        run.Do("call LobbyWindowControl openWindowFriend");
+        run.Until(() => friend.numLabel.text == "6/10", 10, "six friends");
+        run.Frames(2);
+        friend.friendScrollView.MoveRelative(new Vector3(0, 350, 0));
+        run.Do("send FriendRow4 RemoveFriend");
+        run.Ok("Remove this friend?");
+        run.Until(() => friend.numLabel.text == "5/10", 10, "erin removed");
+        Assert.Equal(("grace", false, "frank"), (friend.friendItems[0].nameLabel.text, friend.friendItems[1].gameObject.activeSelf, friend.friendItems[3].nameLabel.text));
+
+        run.Do("set WindowFriend.toggleRequest true", "call WindowFriend ShowRequest");
+        run.Until(() => friend.requestItems[3].nameLabel.text == "fan4", 10, "six requests");
+        run.Frames(2);
+        friend.requestScrollView.MoveRelative(new Vector3(0, 350, 0));
+        run.Do("send RequestRow4 Refuse");
+        run.Until(() => state.FriendRequests.Count == 5 && friend.requestItems[3].nameLabel.text == "fan5", 10, "fan4 refused");
+        Assert.Equal(("fan6", false), (friend.requestItems[0].nameLabel.text, friend.requestItems[1].gameObject.activeSelf));
+
+        // A message deleted while the next unread one is opened: its read comes back with nothing selected.
+        run.Do("set WindowFriend.toggleMessage true", "call WindowFriend ShowMessage");
+        run.Frames(2);
+        run.Do("send MessageRow1 OnClick");
+        run.Until(() => friend.messageItems[0].icon.color == Color.black, 10, "message 1 read");
+        run.Do("call WindowFriend DelMessage", "send MessageRow2 OnClick");
+        run.Until(() => GameCenter.NowUserMailList.Values.Single(m => m.content == "Message 2").isRead, 10, "message 2 read");
+
+        run.Do("call LobbyWindowControl closeWindowFriend", "call LobbyWindowControl openWindowMail");
+        run.Frames(2);
+        run.Do("send MailRow2 OnClick");
+        run.Frames(2);
+        Assert.Equal(("TORPEDO_1 1", "TORPEDO_2 1", "TORPEDO_3 1"), (Annex(mail, 0), Annex(mail, 1), Annex(mail, 2)));
+        // Scrolled down by 4.5 rows, the three rows hold attachments 4, 5 and (wrapping no further than the last) 3.
+        mail.annexScrollView.MoveRelative(new Vector3(0, 450, 0));
+        Assert.Equal(("TORPEDO_4 1", "TORPEDO_5 1", "TORPEDO_3 1"), (Annex(mail, 0), Annex(mail, 1), Annex(mail, 2)));
+        // The same for a mail.
+        run.Do("send MailRow3 OnClick");
+        run.Until(() => mail.items[2].icon.color == Color.black, 10, "notice 1 read");
+        run.Do("call WindowMail DelMail", "send MailRow4 OnClick");
+        run.Until(() => GameCenter.NowUserMailList.Values.Single(m => m.content == "Notice 2").isRead, 10, "notice 2 read");
+        run.Frames(2);
+        Assert.DoesNotContain("IndexOutOfRangeException", run.Log);
     }
 
     /// <summary>The four daily boards with their rewards and the player's own row, unranked (no reward) where it has no value.</summary>
