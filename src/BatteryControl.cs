@@ -148,7 +148,7 @@ public class BatteryControl : MonoBehaviour {
 			shipBgr.spriteName = "Usership1";
 
 			deskTag.SetActive(true);
-			StartCoroutine(hideDeskTag());
+			StartCoroutine("hideDeskTag");
 
 			// The ratio badge only appears when the scene multiplies gun value, e.g. gunRatio 3
 			// shows "x3"; a ratio of 1 hides it.
@@ -161,7 +161,7 @@ public class BatteryControl : MonoBehaviour {
 			shipBgr.spriteName = "Usership1";
 
 			deskTag.SetActive(true);
-			StartCoroutine(hideDeskTag());
+			StartCoroutine("hideDeskTag");
 
 			ratioHolder.SetActive(GameCenter.NowSceneInfo.gunRatio > 1);
 			gunRatioLable.text = GameCenter.NowSceneInfo.gunRatio > 1 ? "x" + GameCenter.NowSceneInfo.gunRatio : string.Empty;
@@ -351,10 +351,9 @@ public class BatteryControl : MonoBehaviour {
 		chatHolder.SetActive(true);
 		chatLabel.text = desc;
 		iTween.ScaleFrom(chatHolder, iTween.Hash("scale", Vector3.one / 10, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
-		// This stops every coroutine on the seat, including fire animation and desk tag hiding,
-		// not just an earlier chat timer.
-		StopAllCoroutines();
-		StartCoroutine(hideChat());
+		// Only an earlier chat timer is stopped; fire animation and desk tag hiding run on.
+		StopCoroutine("hideChat");
+		StartCoroutine("hideChat");
 	}
 	
 	private IEnumerator hideChat()

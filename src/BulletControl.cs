@@ -120,11 +120,12 @@ public class BulletControl : MonoBehaviour {
 					FishControl fish = hits[j].collider.gameObject.GetComponent<FishControl>();
 
 					// Speeded-up fish cannot be hit; a locked bullet meeting its target then drops
-					// the lock and flies on.
+					// the lock and flies on, without hitting the fish behind it.
 					if(fish.isSpeedUp){
 						if (isLock && fish.id == lockFish.id)
 						{
 							isLock = false;
+							break;
 						}
 					}
 					else

@@ -287,6 +287,9 @@ public class FishControl : MonoBehaviour {
 			while(!animator.GetBool("dead") && animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1){
 				yield return null;
 			}
+			if(animator.GetBool("dead")){
+				yield break;
+			}
 			animator.SetBool("hit", false);
 			animator.SetBool("swim", true);
 		}
@@ -313,6 +316,9 @@ public class FishControl : MonoBehaviour {
 	}
 
 	private void hideSpecialSign(){
+		if(dropItem == null){
+			return;
+		}
 		dropItem.gameObject.SetActive(false);
 		chain.gameObject.SetActive(false);
 		similar.gameObject.SetActive(false);

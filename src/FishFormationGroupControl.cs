@@ -83,7 +83,7 @@ public class FishFormationGroupControl : MonoBehaviour {
 		if (holderList != null && holderList.Count > 0)
 		{
 			foreach (Transform item in holderList) {
-				if (item.gameObject != null) {
+				if (item != null) {
 					Destroy (item.gameObject);
 				}
 			}

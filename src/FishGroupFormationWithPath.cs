@@ -51,7 +51,7 @@ public class FishGroupFormationWithPath : MonoBehaviour
 
 		// Each pass mirrors a pair at -i and +i times the spacing, so 1 + 2*count fish are made in
 		// all, for example 9 when count is 4.
-		for (int i=0; i<count; i++) {
+		for (int i=1; i<=count; i++) {
 			GameObject fish2 = (GameObject)Instantiate (fishPrefab);
 			fish2.SetActive (true); 
 			fish2.transform.parent = groupHolder;

@@ -12,7 +12,8 @@ public class FishManager : MonoBehaviour
 	Dictionary<string,string> LockFishList = new Dictionary<string, string> ();
 	FishManagerOnLockFishRemoved _newLockFish;
 	/// <summary>
-	/// Snapshot of LockFishList values, rebuilt by lockFish; isFishLocked reads only this snapshot.
+	/// Snapshot of LockFishList values, rebuilt whenever a lock is set or removed; isFishLocked reads
+	/// only this snapshot.
 	/// </summary>
 	string[] nowLockFishIdList;
 	Dictionary<string, FishDeadInfo> fishDeadInfoes;
@@ -76,6 +77,7 @@ public class FishManager : MonoBehaviour
 				foreach(string key in removeLockKeys){
 					LockFishList.Remove(key);
 				}
+				nowLockFishIdList = getLockFishList ();
 			}
 		}
 	}
@@ -108,6 +110,7 @@ public class FishManager : MonoBehaviour
 	public void OnUserLeft(string userId){
 		if (LockFishList.ContainsKey (userId)) {
 			LockFishList.Remove(userId);
+			nowLockFishIdList = getLockFishList ();
 		}
 	}
 
@@ -277,9 +280,9 @@ public class FishManager : MonoBehaviour
 			if(items != null && items.Length>0)
 			{
 				foreach(IdWithCount itemid in items){
-					// The second position passed is the fish's dropItem, which must be set for
-					// item drops.
-					ani.ShowItem(registIndex, fish.transform.position, itemid.id,fish.dropItem.transform.position);
+					// The second position passed is the fish's dropItem, or the fish itself when it
+					// has none.
+					ani.ShowItem(registIndex, fish.transform.position, itemid.id,fish.dropItem != null ? fish.dropItem.transform.position : fish.transform.position);
 				}
 			}
 			if(fish.fishInfo.size == FishSizeType.Large)

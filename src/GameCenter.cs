@@ -2056,9 +2056,9 @@ public class GameCenter : MonoBehaviour {
 		posInUI.x = pos.x / screenScaleX;
 		posInUI.y = pos.y / screenScaleY;
 		if (ShipNowUserIndex > 1) {
-			fireTo = (GS.ScreenWidth - posInUI.x).ToString() + ","+(GS.ScreenHeight - posInUI.y).ToString();
+			fireTo = (GS.ScreenWidth - posInUI.x).ToString(System.Globalization.CultureInfo.InvariantCulture) + ","+(GS.ScreenHeight - posInUI.y).ToString(System.Globalization.CultureInfo.InvariantCulture);
 		} else {
-			fireTo = posInUI.x.ToString() + ","+posInUI.y.ToString();
+			fireTo = posInUI.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ","+posInUI.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		}
 		string bulletId = GetBulletId();
 		POST.MsgOut ( NetMessageType.Shoot, NowUser.nowGunValue, fireTo, bulletId );
@@ -2084,9 +2084,9 @@ public class GameCenter : MonoBehaviour {
 		posInUI.x = pos.x / screenScaleX;
 		posInUI.y = pos.y / screenScaleY;
 		if (ShipNowUserIndex > 1) {
-			fireTo = (GS.ScreenWidth - posInUI.x).ToString() + ","+(GS.ScreenHeight - posInUI.y).ToString();
+			fireTo = (GS.ScreenWidth - posInUI.x).ToString(System.Globalization.CultureInfo.InvariantCulture) + ","+(GS.ScreenHeight - posInUI.y).ToString(System.Globalization.CultureInfo.InvariantCulture);
 		} else {
-			fireTo = posInUI.x.ToString() + ","+posInUI.y.ToString();
+			fireTo = posInUI.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ","+posInUI.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		}
 		POST.MsgOut ( NetMessageType.ShootTorpedo, torpedoId, NowFireStatus.torpedoType, fireTo );
 		UserOnFireTorpedo(NowUser.userId, pos, NowFireStatus.torpedoType, torpedoId);
@@ -2641,6 +2641,9 @@ public class GameCenter : MonoBehaviour {
 	}
 	public static void UserOnFishDead(string userId, string fishId, int coin, int diamond, IdWithCount[] items){
 		int roomIndex = getUserIndexFromUserId(userId);
+		if(roomIndex < 0){
+			return;
+		}
 		int batteryIndex = BatteryIndexList[roomIndex];
 		if(IsUserMainUser(userId) && items.Length > 0){
 			foreach(IdWithCount item in items){
@@ -2666,6 +2669,9 @@ public class GameCenter : MonoBehaviour {
 	}
 	public static void UserOnTorpedoFishDead(string userId, string[] fishIdList, int coin){
 		int roomIndex = getUserIndexFromUserId(userId);
+		if(roomIndex < 0){
+			return;
+		}
 		int batteryIndex = BatteryIndexList[roomIndex];
 		if(fishIdList.Length > 0){
 			FM.KillTorpedoFishes(ANI, batteryIndex, fishIdList);

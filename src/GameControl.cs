@@ -444,8 +444,8 @@ public class GameControl : MonoBehaviour
                 if (GameCenter.intoShipReady)
                 {
                     // The first ready frame starts the load. On later frames the flag is already
-                    // set, so the exit runs at once, before the async load has necessarily
-                    // finished. If Game is already active, the exit runs without reloading.
+                    // set, so the exit waits until the async load has made Game the active scene.
+                    // If Game is already active, the exit runs without reloading.
                     if (stateSignLoadingGameScene == false)
                     {
                         if (SceneManager.GetActiveScene().name != "Game")
@@ -458,7 +458,7 @@ public class GameControl : MonoBehaviour
                             executeStateExit(SystemTransferStatus.Transfer);
                         }
                     }
-                    else
+                    else if (SceneManager.GetActiveScene().name == "Game")
                     {
                         executeStateExit(SystemTransferStatus.Transfer);
                     }

@@ -924,9 +924,14 @@ public class GameDatabase : ScriptableObject
                 List<IdWithCount> _userlevelprize = new List<IdWithCount>(); 
                 string[] _arr_prize;
 
-                // A prize that starts with a comma fails this check, and the whole string is then
-                // treated as a single item.
-                if (_prize.IndexOf(",") > 0)
+                // A level without a prize (an empty or missing field) gets no items. A prize that
+                // starts with a comma fails the comma check, and the whole string is then treated
+                // as a single item.
+                if (string.IsNullOrEmpty(_prize))
+                {
+                    _arr_prize = new string[0];
+                }
+                else if (_prize.IndexOf(",") > 0)
                 {
                     _arr_prize = _prize.Split(',');
                 }

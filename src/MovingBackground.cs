@@ -80,8 +80,8 @@ public class MovingBackground
 	{
 		GameObject inst = Object.Instantiate<GameObject>(images[i]);
 		// Tiles are laid side by side against the scroll direction: with offset.x 0 and width 10,
-		// tile j starts at -direction * 10j.
-		inst.transform.position = new Vector3(-direction * (offset.x + j * width), offset.y, offset.z);
+		// tile j starts at direction * 10j.
+		inst.transform.position = new Vector3(-direction * (offset.x - j * width), offset.y, offset.z);
 		inst.transform.parent = parent;
 		insts[j] = inst;
 	}

@@ -871,8 +871,8 @@ public class PostOffice : MonoBehaviour
     Vector3 fromFireTo(string fireTo)
     {
         string[] xy = fireTo.Split(',');
-        float x = float.Parse(xy[0]);
-        float y = float.Parse(xy[1]);
+        float x = float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture);
+        float y = float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture);
         if (GameCenter.ShipNowUserIndex > 1)
         {
             x = GameCenter.GS.ScreenWidth - x;

@@ -32,7 +32,10 @@ public class UIAward : MonoBehaviour
         holder.SetActive(true);
         awardLabel.text = award.ToString();
 
-        // Grows from a tenth of its size over 0.3 seconds with an overshoot.
+        // Grows from a tenth of its size over 0.3 seconds with an overshoot; a tween still running
+        // from an earlier award is stopped and the full size restored first.
+        iTween.Stop(this.gameObject);
+        transform.localScale = Vector3.one;
         iTween.ScaleFrom(this.gameObject, iTween.Hash("scale", Vector3.one / 10f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
 
         // Stopping earlier coroutines means a new award restarts the 1.3 second timer instead of

@@ -37,10 +37,10 @@ public class UILevelControl : MonoBehaviour
             doUpGradeAnimation();
         }
         tagLevelExp = exp;
-        // Step per frame is the gap divided by defFrame. With defFrame 25, a gap of 1000 gives 40,
-        // but any step below 25 becomes 1, so a gap of 600 (step 24) creeps by 1 per frame.
+        // Step per frame is the gap divided by defFrame, so any gain fills in about defFrame
+        // frames. With defFrame 25, a gap of 1000 gives 40; a gap below 25 moves by 1.
         rate = ((tagLevelExp - curLevelExp) / defFrame);
-        if (rate < defFrame)
+        if (rate < 1)
         {
             rate = 1;
         }

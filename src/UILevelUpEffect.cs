@@ -35,6 +35,7 @@ public class UILevelUpEffect : MonoBehaviour
 			nowIwcs = iwc;
 			isShowing = true;
 			StopAllCoroutines ();
+			CancelInvoke ("closeEffect");
             holder.SetActive(true);
 			lvUpEffHolder.transform.localScale = Vector3.one;
             lvUpEffHolder.SetActive (true);
@@ -63,6 +64,7 @@ public class UILevelUpEffect : MonoBehaviour
 		if (!isShowing) {
 			isShowing = true;
 			StopAllCoroutines ();
+			CancelInvoke ("closeEffect");
             holder.SetActive(true);
 			// Random.Range(1, 99) gives 1 to 98, used as an index after subtracting one.
 			testLevel = UnityEngine.Random.Range (1, 99);
@@ -126,8 +128,8 @@ public class UILevelUpEffect : MonoBehaviour
     {
         if (!IsInvoking("closeEffect") && isShowing)
         {
-            // Cleared before the 1s delay, so a new pop-up shown during that delay is closed by
-            // the pending closeEffect.
+            // Cleared before the 1s delay; a new pop-up shown during that delay cancels the
+            // pending closeEffect.
             isShowing = false;
             StopAllCoroutines();
             Invoke("closeEffect", 1);

@@ -202,9 +202,9 @@ public class UISkill : MonoBehaviour {
     private void setCoolDownEnable()
     {
         coolDown.gameObject.SetActive(false);
-        // Stops a new iterator instance rather than the running one, so a running cooldown
-        // coroutine may keep updating fill.
-        StopCoroutine(waitSkillUseOver(0));
+        // Stops the running cooldown coroutine, the only one this button starts, so it no longer
+        // updates fill.
+        StopAllCoroutines();
         coolDown.fillAmount = 1;
     }
 

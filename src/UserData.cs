@@ -75,8 +75,8 @@ public class UserData
 		userAvatorAddress = Zalretec.Base.GetHashValue(hash, "userAvatorAddress", (string)null);
 
 		batteryIndex = Zalretec.Base.GetHashValue(hash, "battery_index", 0);
-		// SetBattery reads nowGunValue, which is still 0 here because it is set to 1 only at the
-		// end of the constructor.
+		// SetBattery reads nowGunValue, so it is set first and the weapon matches gun value 1.
+		nowGunValue = 1;
 		SetBattery(batteryIndex);
 
 		level = Zalretec.Base.GetHashValue(hash, "level", 1);
@@ -109,8 +109,6 @@ public class UserData
 		itemList = new IdWithCount[0];
 		// The first task flag marks the first charge as done.
 		finishFirstCharge = (taskSign[0] == 1)? true : false;
-
-		nowGunValue = 1;
 	}
 
 

@@ -90,12 +90,14 @@ public class WindowLuckyDraw : MonoBehaviour
         for (int i = 0; i < items.Length; i++)
         {
             items[i].UpdateItem(info.prizeList[i]);
+            iTween.Stop(items[i].gameObject);
             items[i].transform.localScale = Vector3.one;
-            // Rows are reset to full size and hidden so the coroutine can show them again;
-            // StopAllCoroutines in ShowLuckDraw stops an older run from overlapping.
+            // Rows are reset to full size and hidden so the coroutine can show them again; an
+            // older run and its scale tweens are stopped so they do not overlap.
             items[i].gameObject.SetActive(false);
         }
 
+        StopCoroutine("showRewardsEffect");
         StartCoroutine("showRewardsEffect");
     }
     void buttonOnClick(GameObject go)

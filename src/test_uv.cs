@@ -17,9 +17,9 @@ public class test_uv : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// The offset grows without wrapping, by speed times the fixed timestep on each Update.
-		v1.x += Time.fixedDeltaTime * x1speed;
-		v1.y += Time.fixedDeltaTime * y1speed;
+		// The offset grows without wrapping, by speed times the frame time on each Update.
+		v1.x += Time.deltaTime * x1speed;
+		v1.y += Time.deltaTime * y1speed;
 		// Renderer.materials returns this renderer's own instances, so other objects that share
 		// the material do not scroll.
 		GetComponent<Renderer> ().materials [0].mainTextureOffset = v1;

@@ -1,5 +1,7 @@
+using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests;
@@ -11,6 +13,8 @@ public class RoomTests
     public void EnteringARoomSeatsThePlayer()
     {
         using var run = new GameRun();
+        // Scenes take a few frames to load, as on a device.
+        SceneManager.AsyncLoadFrames = 3;
         var account = run.EnterRoom();
 
         Assert.Equal(SceneDetailType.PVENewbie, GameCenter.NowSceneInfo.type);
@@ -22,6 +26,7 @@ public class RoomTests
         Assert.Equal("1", seat.levelControl.LevelNumLabel.text);
         Assert.Equal(20, GameCenter.MaxLevelDefine.maxLevel);
         Assert.True(GameCenter.BatteryAll[1].waitJoin.activeSelf);
+        Assert.Same(GameObject.Find("System").transform, GameCenter.ROBOT.transform.parent);
         lock (run.Server.Sync)
         {
             Assert.Same(account, run.Server.State.Rooms.Single().Seats[GameCenter.ShipNowUserIndex].Account);
@@ -111,6 +116,8 @@ public class RoomTests
     public void ABulletKillsAFishAndItsCoinsAndDiamondFlyToTheSeat()
     {
         using var run = new GameRun();
+        // This fish's prefab has no drop item sprite.
+        ((GameObject)Resources.Load("Prefab/Fish/F004")).GetComponent<FishControl>().dropItem = null;
         var account = run.EnterRoom();
         run.Server.State.Draw = () => 0;
         var fish = OnRoom(run, room => room.Spawn("F004", "S01", 1, 1))[0];
@@ -204,6 +211,28 @@ public class RoomTests
         lock (run.Server.Sync) Assert.Equal(0, (coin - account.Coin) % 2);
         Assert.Equal(2, account.Items["TOOLSAUTO"]);
         Assert.Equal(2, account.Items["TOOLSRAGE"]);
+    }
+
+    [Fact]
+    public void ALockedBulletPassingItsSpedUpTargetHitsNothingBehindIt()
+    {
+        using var run = new GameRun();
+        run.EnterRoom();
+        run.Server.State.Draw = () => 1;
+        // Three fish on one lane, one over the other.
+        var ids = OnRoom(run, room => Enumerable.Range(0, 3).Select(i => room.Spawn("F005", "M01", 1)[0].Id).ToArray());
+        run.Until(() => ids.All(id => GameCenter.FM.GetFish(id)?.isInScreen() == true), what: "fish on screen");
+        run.Do("send SkillLock OnClick");
+        run.Until(() => run.Server.Socket.Received().Any(m => m.Type == "LockFish"), what: "lock");
+        var target = GameCenter.FM.GetFish(run.Server.Socket.Received().First(m => m.Type == "LockFish").Str(0));
+        // The locked fish, first on the bullet's ray, speeds off as in a tide; the two behind it do not.
+        Assert.Same(GameCenter.FM.GetFish(ids[0]), target);
+        target.isSpeedUp = true;
+        run.Do("point 200 600", "call FireControl OnClick");
+        run.Frames(60);
+
+        Assert.Equal(1, run.Received("Shoot"));
+        Assert.True(run.Received("BulletHit") <= 1);
     }
 
     [Fact]
@@ -330,6 +359,36 @@ public class RoomTests
         Assert.DoesNotContain(GameCenter.ShipUserList, user => user == robot);
     }
 
+    [Fact]
+    public void ALockEndsWhenItsFishDiesOrItsHolderLeaves()
+    {
+        using var run = new GameRun();
+        run.EnterRoom();
+        run.Server.State.Draw = () => 0;
+        using var bob = new Peer(run, "bob");
+        bob.Send("IntoShip", 1);
+        run.Until(() => GameCenter.ShipUserList[1] != null, what: "bob seated");
+        var ids = OnRoom(run, room => room.Spawn("F005", "M01", 2)).Select(f => f.Id).ToArray();
+        FishControl first = null, second = null;
+        run.Until(() => (first = GameCenter.FM.GetFish(ids[0]))?.isInScreen() == true && (second = GameCenter.FM.GetFish(ids[1]))?.isInScreen() == true, what: "fish on screen");
+
+        bob.Send("LockFish", ids[0]);
+        run.Until(() => first.IsLock(), what: "bob's lock");
+        bob.Send("Shoot", 1, "640,360", "b1");
+        bob.Send("BulletHit", ids[0], "b1");
+        run.Until(() => first.isDeadFish, what: "bob's catch");
+        run.Frames(2);
+        Assert.False(first.IsLock());
+
+        bob.Send("LockFish", ids[1]);
+        run.Until(() => second.IsLock(), what: "bob's second lock");
+        bob.Send("LeftShip");
+        run.Until(() => GameCenter.ShipUserList[1] == null, what: "bob gone");
+        run.Frames(2);
+        Assert.True(second.isInScreen());
+        Assert.False(second.IsLock());
+    }
+
     /// <summary>Shoots at the fish, leading it, until it is caught.</summary>
     static void Catch(GameRun run, string fishId)
     {
@@ -374,6 +433,18 @@ public class RoomTests
     }
 
     [Fact]
+    public void AShotsExperienceFillsTheBarInAShortSweep()
+    {
+        using var run = new GameRun();
+        run.EnterRoom(a => a.MaxGunValue = 50);
+        var bar = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex].levelControl.LevelProgress;
+        run.Do("point 640 500", "call FireControl OnClick");
+        run.Until(() => bar.value > 0, what: "exp bar moves");
+        run.Frames(30);
+        Assert.Equal(50 / 500f, bar.value);
+    }
+
+    [Fact]
     public void AnUpgradeInTheRoomChangesTheCannonAtOnce()
     {
         using var run = new GameRun();
@@ -406,7 +477,10 @@ public class RoomTests
     public void BigFishFillTheLotteryWhoseDrawPaysAndShotsBringLevels()
     {
         using var run = new GameRun();
+        // The top level has no prize: the server sends it as an empty text.
+        run.Server.Data.Row("levelUpgradeInfoes", "index", 20)["prize"] = new JsonArray();
         var account = run.EnterRoom(a => { a.CoinFishHit = 4; a.CoinFishPrize = 990; a.Exp = 499; });
+        Assert.Empty(GameCenter.GD.levelUpgradeInfoes[19].prize);
         run.Server.State.Draw = () => 0;
         Assert.True(GameCenter.UIGAME.buttonCheck.activeSelf);
         Assert.Equal("4/5", GameCenter.UIGAME.hitProgressLabel.text);
@@ -484,5 +558,23 @@ public class RoomTests
             Assert.DoesNotContain(run.Server.State.Rooms, r => r.Players.Any(p => p.Account == account));
         }
         Assert.Equal(account.Coin.ToString(), GameCenter.UILOBBY.coinLabel.text);
+    }
+
+    [Fact]
+    public void AScrollingBackgroundOfTwoImagesKeepsItsTilesEdgeToEdge()
+    {
+        EngineLoop.Reset();
+        EngineLoop.Frame();
+        var info = new MovingBackgroundInfo { id = "Two", width = 10, speed = 50, direction = 1, images = new[] { new GameObject("A"), new GameObject("B") }, enable = true };
+        var layer = new MovingBackground(info);
+        layer.init(new GameObject("Holder").transform);
+        for (int i = 0; i < 15; i++)
+        {
+            layer.move();
+        }
+
+        var xs = layer.insts.Select(t => t.transform.position.x).OrderBy(x => x).ToArray();
+        Assert.All(xs.Skip(1).Zip(xs), pair => Assert.Equal(10, pair.First - pair.Second, 3));
+        EngineLoop.Reset();
     }
 }

@@ -163,6 +163,7 @@ namespace UnityEngine
     public class AsyncOperation
     {
         internal bool m_Done;
+        internal int m_FramesLeft;
         public bool isDone { get { return m_Done; } }
     }
 }

@@ -19,16 +19,19 @@ namespace UnityEngine.SceneManagement
         static readonly List<KeyValuePair<string, AsyncOperation>> s_Pending = new List<KeyValuePair<string, AsyncOperation>>();
         static string s_Active;
 
+        /// <summary>Host: frames an async load waits beyond the next one, as a heavy scene takes (0 by default).</summary>
+        public static int AsyncLoadFrames;
+
         /// <summary>Host: the code that creates a scene's root objects and components.</summary>
         public static void RegisterBuilder(string sceneName, Action build) { s_Builders[sceneName] = build; }
 
         /// <summary>Immediate load.</summary>
         public static void LoadScene(string sceneName) { Load(sceneName); }
 
-        /// <summary>The load happens at the start of the next frame; the operation is done after it.</summary>
+        /// <summary>The load happens at the start of the next frame (AsyncLoadFrames later); the operation is done after it.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            AsyncOperation op = new AsyncOperation();
+            AsyncOperation op = new AsyncOperation { m_FramesLeft = AsyncLoadFrames };
             s_Pending.Add(new KeyValuePair<string, AsyncOperation>(sceneName, op));
             return op;
         }
@@ -40,6 +43,7 @@ namespace UnityEngine.SceneManagement
             while (s_Pending.Count > 0)
             {
                 KeyValuePair<string, AsyncOperation> next = s_Pending[0];
+                if (next.Value.m_FramesLeft-- > 0) return;
                 s_Pending.RemoveAt(0);
                 Load(next.Key);
                 next.Value.m_Done = true;
@@ -50,6 +54,7 @@ namespace UnityEngine.SceneManagement
         {
             s_Pending.Clear();
             s_Active = null;
+            AsyncLoadFrames = 0;
         }
 
         static void Load(string sceneName)
