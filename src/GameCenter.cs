@@ -272,12 +272,12 @@ public class GameCenter : MonoBehaviour {
 		return true;
 	}
 	public static bool IsItemNeedGoBag(string itemId){
-		bool a = false;
-		string[] b = new string[]{"TORPEDO_1","TORPEDO_2","TORPEDO_3","TORPEDO_4","TORPEDO_5","TORPEDO_6","TOOLSLOCK","TOOLSAUTO","TOOLSRAGE"};
-		if (Base.GetArrayIndex(b,itemId) >= 0) {
-			a = true;
+		bool result = false;
+		string[] bagItemIds = new string[]{"TORPEDO_1","TORPEDO_2","TORPEDO_3","TORPEDO_4","TORPEDO_5","TORPEDO_6","TOOLSLOCK","TOOLSAUTO","TOOLSRAGE"};
+		if (Base.GetArrayIndex(bagItemIds,itemId) >= 0) {
+			result = true;
 		}
-		return a;
+		return result;
 	}
 	public static bool IsUserCanModifyLoginPassword(){
 		if (SystemConnectionStatus.isVisitorLogin) {
@@ -291,9 +291,9 @@ public class GameCenter : MonoBehaviour {
 		return true;
 	}
 	public static bool IsUserEnoughForBatteryUpgrade(){
-		int a = GD.GetNextWeaponUpgradeCost(NowUser.maxGunValue);
-		if (a > 0) {
-			return NowUser.diamond >= a;
+		int upgradeCost = GD.GetNextWeaponUpgradeCost(NowUser.maxGunValue);
+		if (upgradeCost > 0) {
+			return NowUser.diamond >= upgradeCost;
 		}
 		return false;
 	}
@@ -306,17 +306,17 @@ public class GameCenter : MonoBehaviour {
 				return false;
 			}
 		}
-		bool a = false;
-		int b = NowFireStatus.isRageFire ? 2 : 1;
-		int c = NowSceneInfo.gunRatio;
-		int d = NowUser.batteryInfo.gunRatio;
-		if (NowUser.coin >= NowUser.nowGunValue * b * c * d) {
-			a = true;
+		bool result = false;
+		int rageRatio = NowFireStatus.isRageFire ? 2 : 1;
+		int sceneGunRatio = NowSceneInfo.gunRatio;
+		int batteryGunRatio = NowUser.batteryInfo.gunRatio;
+		if (NowUser.coin >= NowUser.nowGunValue * rageRatio * sceneGunRatio * batteryGunRatio) {
+			result = true;
 		}else{
 			WINDOW.OpenShopCoin();
 			FC.StopAutoFire();
 		}
-		return a;
+		return result;
 	}
 	public static bool IsUserUnderFireMaxCount(){
 		return NowUserBulletFireCount < GS.UserMaxBulletCount;
@@ -331,53 +331,53 @@ public class GameCenter : MonoBehaviour {
 		return IsPvpGameScene() && NowSceneInfo.type == SceneDetailType.PVPGrandPrize;
 	}
 	public static bool IsUserHasUnreadMail(){
-		bool a = false;
+		bool result = false;
 		foreach (KeyValuePair<string,MailInfo> pair in NowUserMailList) {
-			MailInfo b = pair.Value;
-			if(b.mailType == MailType.SystemMail && ! b.isRead){
-				a = true;
+			MailInfo mail = pair.Value;
+			if(mail.mailType == MailType.SystemMail && ! mail.isRead){
+				result = true;
 				break;
 			}
 		}
-		return a;
+		return result;
 	}
 	public static bool IsErrorNeedBuyMoney(ErrorDefine error, out int shopType){
 		shopType = -1;
-		bool a = false;
+		bool result = false;
 		if (error == ErrorDefine.SIGNUP_PVP_LESS_COIN || error == ErrorDefine.SIGNUP_GRAND_LESS_COIN || error == ErrorDefine.ITEM_GIVE_LESS_COIN) {
-			a = true;
+			result = true;
 			shopType = 1;
 		} else if(error == ErrorDefine.SKILL_USE_LESS_DIAMOND || error == ErrorDefine.WORLD_SPEAKER_LESS_DIAMOND){
-			a = true;
+			result = true;
 			shopType = 2;
 		}else if(error == ErrorDefine.BATTERY_UPGRADE_LESS_DIAMOND || error == ErrorDefine.BATTERY_BUY_LESS_DIAMOND){
-			a = true;
+			result = true;
 			shopType = 3;
 		}
-		return a;
+		return result;
 	}
 	public static bool IsBankFinishCoolDown(){
 		return DateTime.Now.Subtract(BankCoolDownETA).TotalMinutes > 0;
 	}
 	public static bool IsIPInFilterPool(string ipaddress){
-		bool a = false;
+		bool result = false;
 		foreach (IPAddressRange range in IPAddressFilterPool) {
 			if(range.Contains(System.Net.IPAddress.Parse(ipaddress))){
-				a = true;
+				result = true;
 				break;
 			}
 		}
-		return a;
+		return result;
 	}
 	public static bool IsToShowFirstCharge(){
-		bool a = false;
+		bool result = false;
 		if (! NowUser.finishFirstCharge) {
-			DateTime b = DateTime.Now;
-			if (LastShowFirstCharge.Year == 2000 || LastShowFirstCharge.Date != b.Date) {
-				a = true;
+			DateTime now = DateTime.Now;
+			if (LastShowFirstCharge.Year == 2000 || LastShowFirstCharge.Date != now.Date) {
+				result = true;
 			}
 		}
-		return a;
+		return result;
 	}
 	#region >> ==================== 公共方法
 	/// <summary>
@@ -447,15 +447,15 @@ public class GameCenter : MonoBehaviour {
 		Debug.Log("[GAMECENTER] ReportUserActionPay " + status.amount + " @ " + a);
 	}
 	public static long GetLevelMaxExp(int level){
-		long a = 0;
+		long maxExp = 0;
 		if (level == MaxLevelDefine.maxLevel) {
 			if(MaxLevelDefine.isOpenBones){
-				a = MaxLevelDefine.bounsMaxExp;
+				maxExp = MaxLevelDefine.bounsMaxExp;
 			}
 		}else{
-			a = GD.GetLevelMaxExp(level);
+			maxExp = GD.GetLevelMaxExp(level);
 		}
-		return a;
+		return maxExp;
 	}
 	public static void SetLastShowFirstChargeTime(){
 		string key = PrefsSettingKey.LastOpenFirstCharge.ToString();
@@ -692,12 +692,12 @@ public class GameCenter : MonoBehaviour {
 	#endregion
 	#region >> ==================== 关于Bullet Id的方法
 	public static string GetBulletId(){
-		int nowBulletId_return = nowBulletId;
+		int bulletId = nowBulletId;
 		nowBulletId++;
 		if(nowBulletId >= GS.BulletIdMaxNumber){
 			nowBulletId = 0;
 		}
-		return nowBulletId_return.ToString();
+		return bulletId.ToString();
 	}
 	public static string[] GetTripleBulletId(string bulletId){
 		if (bulletId == null) {
@@ -796,26 +796,26 @@ public class GameCenter : MonoBehaviour {
 			string nowLoginServerAddress = (string)serverInfo["nowLoginServerAddress"];
 			NowBranchSetting.SetServerProvideLoginServerAddress(nowLoginServerAddress);
 
-			ArrayList temp1List = (ArrayList)serverInfo["nowLoginServerBackupAddress"];
-			List<string> tempList1 = new List<string>();
-			if(temp1List.Count > 0){
-				foreach(string adr in temp1List){
-					tempList1.Add(adr);
+			ArrayList storedBackupAddresses = (ArrayList)serverInfo["nowLoginServerBackupAddress"];
+			List<string> backupAddressList = new List<string>();
+			if(storedBackupAddresses.Count > 0){
+				foreach(string adr in storedBackupAddresses){
+					backupAddressList.Add(adr);
 				}
 			}
-			string[] nowLoginServerBackupAddress = tempList1.ToArray();
+			string[] nowLoginServerBackupAddress = backupAddressList.ToArray();
 			if(nowLoginServerBackupAddress.Length > 0){
 				NowBranchSetting.SetServerProvideLoginServerBackupAddress(nowLoginServerBackupAddress);
 			}
 
-			ArrayList temp2List = (ArrayList)serverInfo["nowGameServerAddress"];
-			List<string> tempList2 = new List<string>();
-			if(temp2List.Count > 0){
-				foreach(string adr in temp2List){
-					tempList2.Add(adr);
+			ArrayList storedGameAddresses = (ArrayList)serverInfo["nowGameServerAddress"];
+			List<string> gameAddressList = new List<string>();
+			if(storedGameAddresses.Count > 0){
+				foreach(string adr in storedGameAddresses){
+					gameAddressList.Add(adr);
 				}
 			}
-			string[] nowGameServerAddress = tempList2.ToArray();
+			string[] nowGameServerAddress = gameAddressList.ToArray();
 			if(nowGameServerAddress.Length > 0){
 				NowBranchSetting.SetGameServerAddress(nowGameServerAddress);
 			}
@@ -1975,7 +1975,7 @@ public class GameCenter : MonoBehaviour {
     /// <param name="isPlus"></param>
     public static void onUserChangeGunValue(bool isPlus)
 	{
-		List<int> list = new List<int>();
+		List<int> roomGunValueList = new List<int>();
 		int minGunValue = NowSceneInfo.minGunValue;
 		int maxGunValue = Mathf.Min(NowUser.maxGunValue,NowSceneInfo.maxGunValue);
 		if (gunValueList == null) {
@@ -1983,16 +1983,16 @@ public class GameCenter : MonoBehaviour {
 		}
 		for (int i = 0; i < gunValueList.Length; i++){
 			if(gunValueList[i] >= minGunValue && gunValueList[i] < maxGunValue ){
-				list.Add(gunValueList[i]);
+				roomGunValueList.Add(gunValueList[i]);
 			}else if(gunValueList[i] == maxGunValue){
-				list.Add(gunValueList[i]);
+				roomGunValueList.Add(gunValueList[i]);
 				break;
 			}
 		}
-		int[] gunValueList1 = list.ToArray();
-		int nowIndex = Base.GetArrayIndex(gunValueList1,NowUser.nowGunValue);
-		int preValue = nowIndex > 0 ? gunValueList1[nowIndex - 1] : gunValueList1[gunValueList1.Length - 1];
-		int nextValue = nowIndex < gunValueList1.Length - 1 ? gunValueList1[nowIndex + 1] : gunValueList1[0];
+		int[] roomGunValues = roomGunValueList.ToArray();
+		int nowIndex = Base.GetArrayIndex(roomGunValues,NowUser.nowGunValue);
+		int preValue = nowIndex > 0 ? roomGunValues[nowIndex - 1] : roomGunValues[roomGunValues.Length - 1];
+		int nextValue = nowIndex < roomGunValues.Length - 1 ? roomGunValues[nowIndex + 1] : roomGunValues[0];
 		int gunValue = isPlus ? nextValue : preValue;
 		NowUser.nowGunValue = gunValue;
 		UserOnSetGunValue(gunValue);
@@ -3211,26 +3211,26 @@ public class GameCenter : MonoBehaviour {
 		return result;
 	}
 	private static void removeOneFriend(string friendId){
-		List<FriendInfo> list1 = new List<FriendInfo>();
+		List<FriendInfo> remainingFriends = new List<FriendInfo>();
 		if (UserFriendsListStorage.Length > 0) {
 			foreach (FriendInfo info in UserFriendsListStorage) {
 				if(info.id != friendId){
-					list1.Add(info);
+					remainingFriends.Add(info);
 				}
 			}
 		}
-		UserFriendsListStorage = list1.ToArray ();
+		UserFriendsListStorage = remainingFriends.ToArray ();
 	}
 	private static void removeOneRequest(string requsetId){
-		List<RequestInfo> list1 = new List<RequestInfo>();
+		List<RequestInfo> remainingRequests = new List<RequestInfo>();
 		if (UserRequestListStorage.Length > 0) {
 			foreach (RequestInfo info in UserRequestListStorage) {
 				if(info.id != requsetId){
-					list1.Add(info);
+					remainingRequests.Add(info);
 				}
 			}
 		}
-		UserRequestListStorage = list1.ToArray ();
+		UserRequestListStorage = remainingRequests.ToArray ();
 	}
 	private static void initTopDayLocalStorage(){
 		TopDayStorage = new Dictionary<string, TopBoardLocalStorage> ();
@@ -3245,33 +3245,33 @@ public class GameCenter : MonoBehaviour {
 	private static void initIPFilterPool(){
 		List<IPAddressRange> outList = new List<IPAddressRange> ();
 		string[] inList = IPAddressFilterPoolString.Split (','); 
-		foreach (string str in inList) {
-			outList.Add(IPAddressRange.Parse(str));
+		foreach (string range in inList) {
+			outList.Add(IPAddressRange.Parse(range));
 		}
 		IPAddressFilterPool = outList.ToArray ();
 	}
 	private static string trimIpRangePoolString(string input){
-		string[] mainPart = input.Split (',');
+		string[] ranges = input.Split (',');
 		string result = string.Empty;
-		foreach (string main in mainPart) {
-			string[] part1 = main.Split(new char[1]{'-'});
-			string[] mainPart2 = new string[2];
-			int index = 0;
-			foreach (string sub in part1) {
-				string[] part2 = sub.Split(new char[1]{'.'});
-				string subPart2 = string.Empty;
-				int index1 = 0;
-				foreach (string str in part2) {
-					subPart2 += int.Parse (str);
-					if(index1 != 3){
-						subPart2 += ".";
+		foreach (string range in ranges) {
+			string[] ends = range.Split(new char[1]{'-'});
+			string[] trimmedEnds = new string[2];
+			int endIndex = 0;
+			foreach (string end in ends) {
+				string[] octets = end.Split(new char[1]{'.'});
+				string trimmedEnd = string.Empty;
+				int octetIndex = 0;
+				foreach (string octet in octets) {
+					trimmedEnd += int.Parse (octet);
+					if(octetIndex != 3){
+						trimmedEnd += ".";
 					}
-					index1++;
+					octetIndex++;
 				}
-				mainPart2 [index] = subPart2;
-				index++;
+				trimmedEnds [endIndex] = trimmedEnd;
+				endIndex++;
 			}
-			result += mainPart2[0] + "-" + mainPart2[1] + ",";
+			result += trimmedEnds[0] + "-" + trimmedEnds[1] + ",";
 		}
 		return result;
 	}
