@@ -441,13 +441,13 @@ public class GameDatabase : ScriptableObject
 
     string[] getWeaponUpgardeNeedList()
     {
-        List<string> _weaponUpgradeInfoList = new List<string>();
+        List<string> _needGunValueList = new List<string>();
         foreach(WeaponUpgradeInfo weaponUpgradeInfo in weaponUpgradeInfoes)
         {
-            _weaponUpgradeInfoList.Add(weaponUpgradeInfo.needGunValue.ToString ());
+            _needGunValueList.Add(weaponUpgradeInfo.needGunValue.ToString ());
         }
         
-        return _weaponUpgradeInfoList.ToArray();
+        return _needGunValueList.ToArray();
     }
 
     /// <summary>
@@ -456,18 +456,18 @@ public class GameDatabase : ScriptableObject
     /// </summary>
     public int[] GetWeaponGunValueList()
     {
-        List<int> _weaponUpgradeInfoList = new List<int>();
+        List<int> _gunValueList = new List<int>();
         foreach(WeaponUpgradeInfo weaponUpgradeInfo in weaponUpgradeInfoes)
         {
-            _weaponUpgradeInfoList.Add(weaponUpgradeInfo.needGunValue);
+            _gunValueList.Add(weaponUpgradeInfo.needGunValue);
         }
 
         // GameSetting is loaded on each call. The result must not be null, or reading maxGunValue
         // throws.
         GameSetting gameSetting = Resources.Load ("Database/GameSetting") as GameSetting;
-        _weaponUpgradeInfoList.Add (gameSetting.GameParams.maxGunValue);
+        _gunValueList.Add (gameSetting.GameParams.maxGunValue);
         
-        return _weaponUpgradeInfoList.ToArray();
+        return _gunValueList.ToArray();
     }
 
 
@@ -475,11 +475,11 @@ public class GameDatabase : ScriptableObject
 
     public string GetDropItemAvatar(string id)
     {
-        foreach(IdWithDesc dropItemAvatar in dropItemAvatar)
+        foreach(IdWithDesc avatar in dropItemAvatar)
         {
-            if(dropItemAvatar.id == id)
+            if(avatar.id == id)
             {
-                return dropItemAvatar.desc;
+                return avatar.desc;
             }
         }
 
@@ -586,9 +586,9 @@ public class GameDatabase : ScriptableObject
             pvpSignUpInfoes.Add(pvpSignUpInfo);
             
             // This is read, modify and write back, the same pattern as in SetItemInfoBuyValue.
-            SceneInfo _temp = GetSceneInfo(pvpSignUpInfo.type);
-            _temp.minGunValue = pvpSignUpInfo.requireGunValue;
-            SetSceneInfo(_temp);
+            SceneInfo _sceneInfo = GetSceneInfo(pvpSignUpInfo.type);
+            _sceneInfo.minGunValue = pvpSignUpInfo.requireGunValue;
+            SetSceneInfo(_sceneInfo);
         }
         
         pvpGameInfoes = new List<PvpGameInfo>();

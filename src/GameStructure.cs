@@ -43,20 +43,20 @@ public class ConnectionCommandLineArgs
     /// </summary>
     public void AddArgs(string arg)
     {
-        List<string> arrL = new List<string>();
+        List<string> argList = new List<string>();
         if(otherArgs == null)
         {
             otherArgs = new string[0];
         }
         if(otherArgs.Length > 0)
         {
-            foreach(string arr in otherArgs)
+            foreach(string otherArg in otherArgs)
             {
-                arrL.Add(arr);
+                argList.Add(otherArg);
             }
         }
-        arrL.Add(arg);
-        otherArgs = arrL.ToArray();
+        argList.Add(arg);
+        otherArgs = argList.ToArray();
     }
 }
 

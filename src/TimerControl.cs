@@ -85,12 +85,12 @@ public class TimerControl : MonoBehaviour
 
     void checkRobotNeed()
     {
-        // The value -1 only initialises the out parameter. The robot count is used only when
+        // The value -1 only initialises the out parameter. The room index is used only when
         // onCheckRobotNeed returns true.
-        int needCount = -1;
-        if(GameCenter.onCheckRobotNeed(out needCount))
+        int roomIndex = -1;
+        if(GameCenter.onCheckRobotNeed(out roomIndex))
         {
-            GameCenter.onActiveRobot(needCount);
+            GameCenter.onActiveRobot(roomIndex);
         }
     }
 

@@ -222,7 +222,7 @@ public class UserData
 	{
 		// Returns false for items not held and when the count is too low; the list is not changed
 		// then.
-		bool flag = false;
+		bool isUsed = false;
 		int index;
 		if( hasItem (id, out index) )
 		{
@@ -237,13 +237,13 @@ public class UserData
 					list.RemoveAt(index);
 					itemList = list.ToArray ();
 				}
-				flag = true;
+				isUsed = true;
 			}else{
-				flag = false;
+				isUsed = false;
 			}
 		}
 
-		return flag;
+		return isUsed;
 	}
 
 
@@ -258,12 +258,12 @@ public class UserData
 			List<ItemInfo> list = getItemInfoListArray();
 			list.Sort(sortItemListByIndex);
 
-			List<IdWithCount> l = new List<IdWithCount>();
-			foreach( ItemInfo i in list ){
-				l.Add( new IdWithCount(i.id, GetItemCount(i.id)) );
+			List<IdWithCount> sortedItems = new List<IdWithCount>();
+			foreach( ItemInfo info in list ){
+				sortedItems.Add( new IdWithCount(info.id, GetItemCount(info.id)) );
 			}
 
-			itemList = l.ToArray();
+			itemList = sortedItems.ToArray();
 		}
 	}
 	private int sortItemListByIndex(ItemInfo A, ItemInfo B)
@@ -328,16 +328,16 @@ public class UserData
 	}
 	public bool HasTorpedo()
 	{
-		bool flag = false;
+		bool hasTorpedo = false;
 		foreach( int i in System.Enum.GetValues(typeof(TorpedoType)) )
 		{
 			TorpedoType ti = (TorpedoType)i;
 			if( GetOneTorpedoCount(ti) > 0 ){
-				flag = true;
+				hasTorpedo = true;
 				break;
 			}
 		}
-		return flag;
+		return hasTorpedo;
 	}
 
 
@@ -368,12 +368,12 @@ public class UserData
 	{
 		if( itemList.Length > 0 )
 		{
-			List<string> l = new List<string>();
+			List<string> ids = new List<string>();
 
 			foreach( IdWithCount idw in itemList ){
-				l.Add( idw.id );
+				ids.Add( idw.id );
 			}
-			return l.ToArray();
+			return ids.ToArray();
 		}
 		return new string[0];
 	}
