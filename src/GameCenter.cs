@@ -578,7 +578,7 @@ public class GameCenter : MonoBehaviour {
 		switch(NowSceneType){
 		case SystemSceneType.Game:
 			if(IsPvpGameScene()){
-				ALERT.CreatAlertBox(DD.GetText("S_QuitPvp"),UserOnQuitPvpSceneComfirm, DD.GetText("T_NormalAlert"));
+				ALERT.CreatAlertBox(DD.GetText("S_QuitPvp"),UserOnQuitPvpSceneConfirm, DD.GetText("T_NormalAlert"));
 			}else{
 				ALERT.CreatAlertBox(DD.GetText("S_GoToLobbyComfirm"), GotoLobbyScene, DD.GetText("T_NormalAlert"));
 			}
@@ -594,7 +594,7 @@ public class GameCenter : MonoBehaviour {
 				case ForkOnLobbyEscape.DoNothing:
 					return;
 				case ForkOnLobbyEscape.CallSdkQuit:
-					CallAnroid("SDKQuit");
+					CallAndroid("SDKQuit");
 					return;
 				}
 			}
@@ -612,7 +612,7 @@ public class GameCenter : MonoBehaviour {
 		case SystemSceneType.Login:
 			SystemConnectionStatus.initNew();
 			if( IsNowFork( ForkIdentifier.BaiduVersion ) || IsNowFork( ForkIdentifier.LenovoVersion )){
-				CallAnroid("SDKQuit");
+				CallAndroid("SDKQuit");
 				return;
 			}
 			ALERT.CreatAlertBox(DD.GetText("S_QuitGameComfirm"),QuitGame, DD.GetText("T_NormalAlert"));
@@ -718,12 +718,12 @@ public class GameCenter : MonoBehaviour {
 			IsStoredQQAuth = LocalUserAuth.IsHaveAuth(101);
 			IsStoredWeiboAuth = LocalUserAuth.IsHaveAuth(102);
 		} else {
-			CallAnroid("GetAuthStatus");
+			CallAndroid("GetAuthStatus");
 		}
 	}
 	#endregion
 	#region >> ==================== 标记需要屏蔽的IP地址
-	public static void SetAttributeForFiltedIP(){
+	public static void SetAttributeForFilteredIP(){
 	}
 	#endregion
 	#region >> ==================== 消息阻截器
@@ -939,17 +939,17 @@ public class GameCenter : MonoBehaviour {
 	public static void onEvroTixUserGetForkAuth(){
 		IsOnBackStageAction = true;
 		SystemConnectionStatus.triggerSetTimeOut(120,SystemTimeOutIssue.ForkAuth);
-		CallAnroid("ForkGetAuth");
+		CallAndroid("ForkGetAuth");
 	}
 	public static void onEvroTixUserGetWeChatAuth(){
 		IsOnBackStageAction = true;
 		SystemConnectionStatus.triggerSetTimeOut(120,SystemTimeOutIssue.WechatAuth);
-		CallAnroid("WeChatGetAuth");
+		CallAndroid("WeChatGetAuth");
 	}
 	public static void onEvroTixUserGetQQAuth(){
 		IsOnBackStageAction = true;
 		SystemConnectionStatus.triggerSetTimeOut(120,SystemTimeOutIssue.QQAuth);
-		CallAnroid("QQGetAuth");
+		CallAndroid("QQGetAuth");
 	}
 	public static void StartWechatLogin(){
 		switch(NowBranchSetting.type){
@@ -1030,12 +1030,12 @@ public class GameCenter : MonoBehaviour {
 			GotoLoginScene();
 		}
 		if(NowForkInfo.resetAuthCallFunc){
-			CallAnroid("ForkResetAuth");
+			CallAndroid("ForkResetAuth");
 		}
 	}
 	public static void NotifyForkLoginReady(){
 		Debug.Log("[GAME CENTER] Notify Fork Login Ready!");
-		CallAnroid("ForkLoginReady");
+		CallAndroid("ForkLoginReady");
 	}
 	#endregion
     #region >> ==================== 三方平台Android相关
@@ -1161,13 +1161,13 @@ public class GameCenter : MonoBehaviour {
 			LocalUserAuth.RemoveAuthInfo(101);
 			SavePrefsSettings(PrefsSettingKey.StoreUserAuth, LocalUserAuth.GetString());
 		} else {
-			CallAnroid("QQClean");
+			CallAndroid("QQClean");
 		}
 		GetLocalAuthStatus();
 	}
 	public static void CancelWeChatAuth(){
 		Debug.Log("[GAME CENTER] Cancel WeChat Auth Status.");
-		CallAnroid("WXClean");
+		CallAndroid("WXClean");
 		GetLocalAuthStatus();
 	}
 	public static void CancelWeiboAuth(){
@@ -1328,28 +1328,28 @@ public class GameCenter : MonoBehaviour {
 	public static void onEvroTixUserChargeMoney(string json){
 		IsOnBackStageAction = true;
 		SystemConnectionStatus.triggerSetTimeOut(120,SystemTimeOutIssue.PayMoneyWechat);
-		CallAnroid("EvroTixChargeMoney", json);
+		CallAndroid("EvroTixChargeMoney", json);
 	}
 	public static void onEvroTixUserChargeMoneyWeChatHeePay(string order, string json){
 		IsOnBackStageAction = true;
 		SystemConnectionStatus.triggerSetTimeOut(120,SystemTimeOutIssue.PayMoneyWechatHeePay);
 		POST.MsgOut( NetMessageType.EvroTixOrder, SystemConnectionStatus.storePayMoney, SystemConnectionStatus.storePayBuyType, order, "5" );
 		onCheckOrderFail (order, null, SystemConnectionStatus.storePayMoney * 100, 5);
-		CallAnroid("EvroTixChargeMoneyWeChatHeePay", json);
+		CallAndroid("EvroTixChargeMoneyWeChatHeePay", json);
 	}
 	public static void onEvroTixUserChargeMoneyAli(string order, string json){
 		IsOnBackStageAction = true;
 		SystemConnectionStatus.triggerSetTimeOut(120,SystemTimeOutIssue.PayMoneyAli);
 		POST.MsgOut( NetMessageType.EvroTixOrder, SystemConnectionStatus.storePayMoney, SystemConnectionStatus.storePayBuyType,order, "2");
 		onCheckOrderFail (order, null, SystemConnectionStatus.storePayMoney * 100, 2);
-		CallAnroid("EvroTixChargeMoneyAli", json);
+		CallAndroid("EvroTixChargeMoneyAli", json);
 	}
 	public static void onEvroTixUserChargeMoneyFork(string order, string json){
 		IsOnBackStageAction = true;
 		SystemConnectionStatus.triggerSetTimeOut(120,SystemTimeOutIssue.PayMoneyFork);
 		POST.MsgOut( NetMessageType.EvroTixOrder, SystemConnectionStatus.storePayMoney, SystemConnectionStatus.storePayBuyType, order, NowForkInfo.messageEvroTixOrderType);
 		onCheckOrderFail (order, null, SystemConnectionStatus.storePayMoney * 100, int.Parse (NowForkInfo.messageEvroTixOrderType));
-		CallAnroid("EvroTixChargeMoneyFork", json);
+		CallAndroid("EvroTixChargeMoneyFork", json);
 	}
 	public static void onEvroTixUserChargeMoneyIos(string order){
 		SystemConnectionStatus.triggerSetTimeOut(120,SystemTimeOutIssue.PayMoneyIos);
@@ -1435,7 +1435,7 @@ public class GameCenter : MonoBehaviour {
 		AndroidTransWeChatAuthLocalPayInfo info = new AndroidTransWeChatAuthLocalPayInfo (order, buyRmb, buyType, null);
 		string json = JsonUtility.ToJson(info);
 
-		CallAnroid("EvroTixChargeMoneyAli", json);
+		CallAndroid("EvroTixChargeMoneyAli", json);
 	}
 	public static void UserOnPayMoneyResult(string json){
 		try{
@@ -1516,7 +1516,7 @@ public class GameCenter : MonoBehaviour {
 	}
 	public static void UserOnTencentPayMoneyRecharge(){
 		Debug.Log("[GAME CENTER] EvroTix Charge Called From Server to Recharge!");
-		CallAnroid("EvroTixChargeMoneyForkRecharge");
+		CallAndroid("EvroTixChargeMoneyForkRecharge");
 	}
 	private static void renewOrderCheckList(){
 		string key = PrefsSettingKey.OrderCheckList.ToString();
@@ -2025,7 +2025,7 @@ public class GameCenter : MonoBehaviour {
 					WINDOW.OnOnpenWindow (WindowType.UpgradeWindow);
 				}
 			}else if(gunValue > NowSceneInfo.maxGunValue){
-				ALERT.CreatAlertBox(DD.GetText("S_GunVauleOverSceneLimit"),onUserGoNextRoomComfirm, DD.GetText("T_NormalAlert"));
+				ALERT.CreatAlertBox(DD.GetText("S_GunVauleOverSceneLimit"),onUserGoNextRoomConfirm, DD.GetText("T_NormalAlert"));
 			}else{
 				result = true;
 				newGunValue = gunValue;
@@ -2163,7 +2163,7 @@ public class GameCenter : MonoBehaviour {
 	private static void onUserUpgradeBatteryConfirm(){
 		POST.MsgOut (NetMessageType.BatteryUpgrade, GD.GetNextWeaponUpgradeGunValue(NowUser.maxGunValue));
 	}
-	private static void onUserGoNextRoomComfirm(){
+	private static void onUserGoNextRoomConfirm(){
 		if(IsState(SystemStatus.Game)){
 			SceneDetailType nextType = SceneDetailType.PVEMiddle;
 			switch(NowSceneInfo.type){
@@ -2307,8 +2307,8 @@ public class GameCenter : MonoBehaviour {
 	private static void onUserRemoveFriendConfirm(){
 		POST.MsgOut( NetMessageType.UserRemoveFriend, removeFriendId );
 	}
-	public static void onUserDealRequest(string requsetId, bool isConfirm){
-		POST.MsgOut( NetMessageType.UserRequestDeal, requsetId, isConfirm ? 1 : 0 );
+	public static void onUserDealRequest(string requestId, bool isConfirm){
+		POST.MsgOut( NetMessageType.UserRequestDeal, requestId, isConfirm ? 1 : 0 );
 	}
 	public static void onUserUseWorldSpeaker(string content){
 		POST.MsgOut( NetMessageType.WorldSpeaker, content );
@@ -2546,7 +2546,7 @@ public class GameCenter : MonoBehaviour {
 			}
 		}else if(IsState(SystemStatus.Game)){
 			if(gunValue > NowSceneInfo.maxGunValue){
-				onUserGoNextRoomComfirm();
+				onUserGoNextRoomConfirm();
 			}else{
 				NowUser.nowGunValue = gunValue;
 				UserOnSetGunValue(gunValue);
@@ -2744,7 +2744,7 @@ public class GameCenter : MonoBehaviour {
 		NowBriberyPrizeState = OnlinePrizeStatus.Finish;
 		UIGAME.SetBriberyPrize(NowBriberyPrizeState, NowBriberyNowProgress, NowBriberyTarget, NowBriberyPrizeETA);
 	}
-	public static void UserOnQuitPvpSceneComfirm(){
+	public static void UserOnQuitPvpSceneConfirm(){
 		gotoScene(SystemSceneType.Lobby);
 	}
 	public static void UserOnSignedUpPvpReady(){
@@ -2752,7 +2752,7 @@ public class GameCenter : MonoBehaviour {
 		gotoScene(SystemSceneType.Game, NowPvpInfo.type);
 	}
 	public static void UserOnFinishPvpScene(){
-		ALERT.CreatWarningBox("本场PVP已经结束，赛果将通过邮件发送给您！", UserOnQuitPvpSceneComfirm, "PVP结束");
+		ALERT.CreatWarningBox("本场PVP已经结束，赛果将通过邮件发送给您！", UserOnQuitPvpSceneConfirm, "PVP结束");
 	}
 	public static void UserOnSetSkillStatus(bool needReset = true){
 		SKILL.SetAuto(SkillStatus.Enabled, needReset);
@@ -2858,8 +2858,8 @@ public class GameCenter : MonoBehaviour {
 		removeOneFriend(friendId);
 		UserOnGetFriendsList(UserFriendsListStorage, false);
 	}
-	public static void UserOnDealRequest(string requsetId, bool isConfirm){
-		removeOneRequest(requsetId);
+	public static void UserOnDealRequest(string requestId, bool isConfirm){
+		removeOneRequest(requestId);
 		UserOnGetRequestList(UserRequestListStorage, false);
 	}
 	public static void UserOnWorldSpeaker(){
@@ -3089,7 +3089,7 @@ public class GameCenter : MonoBehaviour {
 	/// </summary>
 	public static void GotoLobbyScene(){
 		if(IsPvpGameScene()){
-			ALERT.CreatAlertBox(DD.GetText("S_QuitPvp"),UserOnQuitPvpSceneComfirm, DD.GetText("T_NormalAlert"));
+			ALERT.CreatAlertBox(DD.GetText("S_QuitPvp"),UserOnQuitPvpSceneConfirm, DD.GetText("T_NormalAlert"));
 		}else{
 			gotoScene(SystemSceneType.Lobby);
 		}
@@ -3221,11 +3221,11 @@ public class GameCenter : MonoBehaviour {
 		}
 		UserFriendsListStorage = remainingFriends.ToArray ();
 	}
-	private static void removeOneRequest(string requsetId){
+	private static void removeOneRequest(string requestId){
 		List<RequestInfo> remainingRequests = new List<RequestInfo>();
 		if (UserRequestListStorage.Length > 0) {
 			foreach (RequestInfo info in UserRequestListStorage) {
-				if(info.id != requsetId){
+				if(info.id != requestId){
 					remainingRequests.Add(info);
 				}
 			}
@@ -3634,19 +3634,19 @@ public class GameCenter : MonoBehaviour {
 		}
 	}
 	#endregion
-	#region >> ==================== Android工具，调用Anroid方法
+	#region >> ==================== Android工具，调用Android方法
 	/// <summary>
 	/// 获取安卓平台调用实例
 	/// </summary>
-	/// <returns>The anroid target.</returns>
-	static AndroidJavaObject getAnroidTarget()
+	/// <returns>The android target.</returns>
+	static AndroidJavaObject getAndroidTarget()
 	{
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		return jc.GetStatic<AndroidJavaObject>("currentActivity");
 	}
-	private static void CallAnroid(string method, string param = null)
+	private static void CallAndroid(string method, string param = null)
 	{
-		AndroidJavaObject tTarget = getAnroidTarget();
+		AndroidJavaObject tTarget = getAndroidTarget();
 		if(param == null){
 			tTarget.Call(method);
 		}else{

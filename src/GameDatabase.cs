@@ -395,7 +395,7 @@ public class GameDatabase : ScriptableObject
         List<WeaponUpgradeInfo> _weaponUpgradeInfoList = new List<WeaponUpgradeInfo>();
         // The match is on needGunValue as strings. The index is the row position in
         // weaponUpgradeInfoes.
-        int index = Zalretec.Base.GetArrayIndex(getWeaponUpgardeNeedList (), nowGunValue.ToString ());
+        int index = Zalretec.Base.GetArrayIndex(getWeaponUpgradeNeedList (), nowGunValue.ToString ());
 
         // When the value is not found, the last five rows are shown and targetIndex stays
         // negative, so no row is marked.
@@ -439,7 +439,7 @@ public class GameDatabase : ScriptableObject
         return _weaponUpgradeInfoList.ToArray();
     }
 
-    string[] getWeaponUpgardeNeedList()
+    string[] getWeaponUpgradeNeedList()
     {
         List<string> _needGunValueList = new List<string>();
         foreach(WeaponUpgradeInfo weaponUpgradeInfo in weaponUpgradeInfoes)
@@ -600,9 +600,9 @@ public class GameDatabase : ScriptableObject
 
     public void SetLotteryInfo(string json)
     {
-        LotteryInfoList lotterInfoList = JsonUtility.FromJson<LotteryInfoList>(json);
+        LotteryInfoList lotteryInfoList = JsonUtility.FromJson<LotteryInfoList>(json);
         lotteryInfoes = new List<LotteryInfo>();
-        foreach(LotteryInfo lotteryInfo in lotterInfoList.lotteryInfoes)
+        foreach(LotteryInfo lotteryInfo in lotteryInfoList.lotteryInfoes)
         {
             lotteryInfoes.Add(lotteryInfo);
         }

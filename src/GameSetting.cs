@@ -108,19 +108,19 @@ public class GameSetting : ScriptableObject
     {
         key = CommandLineArgsKey.UnNamed;
         
-        bool _isVaildKey = false;
+        bool _isValidKey = false;
 
         foreach(CommandLineArgsKeyValue element in commandLineArgsKeyValueList)
         {
             if (element.value == value)
             {
                 key = element.key;
-                _isVaildKey = true;
+                _isValidKey = true;
                 break;
             }
         }
 
-        return _isVaildKey;
+        return _isValidKey;
     }
 
     /// <summary>

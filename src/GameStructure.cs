@@ -488,7 +488,7 @@ public class ConnectionStatus
         if (status.ipcheck == "1")
         {
             // 设置IP检查
-            GameCenter.SetAttributeForFiltedIP();
+            GameCenter.SetAttributeForFilteredIP();
         }
 
         if (storePlatType == LoginPlatType.Visitor || storePlatType == LoginPlatType.SelteLorVisitor || storePlatType == LoginPlatType.TortezaVisitor)
@@ -531,7 +531,7 @@ public class ConnectionStatus
         if(GameCenter.IsIPInFilterPool(storeLoginIP))
         {
             // 设置IP检查
-            GameCenter.SetAttributeForFiltedIP();
+            GameCenter.SetAttributeForFilteredIP();
         }
 
         if (storePlatType == LoginPlatType.Visitor || storePlatType == LoginPlatType.SelteLorVisitor || storePlatType == LoginPlatType.TortezaVisitor)

@@ -45,7 +45,7 @@ public class TimerControl : MonoBehaviour
 
     #region Count Down Or Sth
 
-    public void StartDoingSth(int dutaion, OnActionDelegate action)
+    public void StartDoingSth(int duration, OnActionDelegate action)
     {
 
     }

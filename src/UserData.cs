@@ -33,7 +33,7 @@ public class UserData
 
 	public bool finishFirstCharge;
 
-	private string[] filteItemList;
+	private string[] filterItemList;
 
 	public BatteryInfo batteryInfo;
 	public int batteryIndex;
@@ -155,23 +155,23 @@ public class UserData
 	public void SetFilterItem(string itemId)
 	{
 		List<string> list = new List<string>();
-		if( filteItemList == null ){
-			filteItemList = new string[0];
+		if( filterItemList == null ){
+			filterItemList = new string[0];
 		}
-		if( filteItemList.Length > 0 ){
-			foreach( string fliter in filteItemList ){
-				list.Add(fliter);
+		if( filterItemList.Length > 0 ){
+			foreach( string filter in filterItemList ){
+				list.Add(filter);
 			}
 		}
 		list.Add(itemId);
-		filteItemList = list.ToArray();
+		filterItemList = list.ToArray();
 	}
 	private bool isItemInFilterList(string itemId)
 	{
-		if( filteItemList == null || filteItemList.Length == 0 ){
+		if( filterItemList == null || filterItemList.Length == 0 ){
 			return false;
 		}
-		return ( Zalretec.Base.GetArrayIndex(filteItemList, itemId) >= 0 );
+		return ( Zalretec.Base.GetArrayIndex(filterItemList, itemId) >= 0 );
 	}
 
 
