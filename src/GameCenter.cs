@@ -703,12 +703,11 @@ public class GameCenter : MonoBehaviour {
 		if (bulletId == null) {
 			return new string[3];
 		}
-		string[] result = new string[3]{
+		return new string[3]{
 			bulletId, 
 			bulletId + GS.TripleBulletIdSuffix[0],
 			bulletId + GS.TripleBulletIdSuffix[1]
 		};
-		return result;
 	}
 	#endregion
 	#region >> ==================== 设置本地是否已经有三方平台Auth状态
@@ -1721,8 +1720,7 @@ public class GameCenter : MonoBehaviour {
 		}
 	}
 	public static string GetUDID(){
-		string tempUDID = SystemInfo.deviceUniqueIdentifier;
-		return tempUDID;
+		return SystemInfo.deviceUniqueIdentifier;
 	}
 	#endregion
 	#region >> ==================== 重置方法
@@ -2047,8 +2045,7 @@ public class GameCenter : MonoBehaviour {
 	/// 用户发射子弹调用的方法
 	/// </summary>
 	public static void onUserFire(){
-		Vector3 pos = Input.mousePosition;
-		onUserFire(pos);
+		onUserFire(Input.mousePosition);
 	}
 	private static void onUserFire(Vector3 pos){
 		string fireTo;

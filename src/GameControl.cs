@@ -80,7 +80,7 @@ public class GameControl : MonoBehaviour
             GameCenter.InitMessageProtectSystem();
 
             //set Screen Sleep
-            Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
 
         // Must run before Start's loop calls ExecuteState. GCLOADING and GCLOGIN must already be

@@ -264,8 +264,7 @@ public class GameDatabase : ScriptableObject
 
     public WeaponInfo GetWeaponInfo(string batteryId, int gunValue)
     {
-        BatteryInfo _batteryInfo = GetBatteryInfo(batteryId);
-        return GetWeaponInfo(_batteryInfo, gunValue);
+        return GetWeaponInfo(GetBatteryInfo(batteryId), gunValue);
     }
 
     /// <summary>
