@@ -380,15 +380,6 @@ public class GameCenter : MonoBehaviour {
 		return result;
 	}
 	#region >> ==================== 公共方法
-	/// <summary>
-	/// 获取数据
-	/// </summary>
-	/// <param name="key">配置关键字.</param>
-	/// <param name="puppet">配置模板，不填为原版.</param>
-	public static string GetXmlDocKey(XMLSettingKey key, PuppetIdentifier puppet = PuppetIdentifier.OriginalVersion)
-	{
-		return getXmlDocKey(key, puppet);
-	}
 	public static void ReportUserActionLogin(string account, bool isNewUser){
 	}
 	public static void ReportUserActionPay(string account, string orderId, int amount, string payType)
@@ -1662,9 +1653,6 @@ public class GameCenter : MonoBehaviour {
 			NowPromoEvents.Add(status.eventId,status);
 		}
 		sortPromoEvents ();
-	}
-	public static PromoEventStatus GetPromoEvent(string eventId){
-		return getPromoEvent (eventId);
 	}
 	public static void UpdatePromoEvent(PromoEventStatusBrief brief){
 		PromoEventStatus status = getPromoEvent (brief.eventId);
@@ -3280,7 +3268,7 @@ public class GameCenter : MonoBehaviour {
 	/// ArcadeVersion：街机
 	/// ThousandVersion：千炮
 	/// </summary>
-	private static string getXmlDocKey(XMLSettingKey key, PuppetIdentifier puppet = PuppetIdentifier.OriginalVersion)
+	public static string GetXmlDocKey(XMLSettingKey key, PuppetIdentifier puppet = PuppetIdentifier.OriginalVersion)
 	{
 		#region >> ----- 设置根目录变量
 		string rootPath = "update/";

@@ -7,7 +7,7 @@ namespace GameServer
     public partial class State
     {
         /// <summary>
-        /// The version file's values, by their path under &lt;update&gt; (GameCenter.getXmlDocKey). Only the
+        /// The version file's values, by their path under &lt;update&gt; (GameCenter.GetXmlDocKey). Only the
         /// text "true" counts as true on the client. "fork/*/" keys are written for every fork folder.
         /// </summary>
         public Dictionary<string, string> VersionValues = new Dictionary<string, string>
