@@ -260,7 +260,7 @@ public class PostOffice : MonoBehaviour
             }
             break;
         #endregion
-        #region >> ==================== Lobby part 1
+        #region >> ==================== Lobby: money, items, mail, friends, ranking
         case "CoinChange":
             GameCenter.UserOnCoinChange((string)message["userId"], Convert.ToInt32(message["coin"]));
             break;
@@ -400,7 +400,7 @@ public class PostOffice : MonoBehaviour
             }
             break;
         #endregion
-        #region >> ==================== Lobby part 2
+        #region >> ==================== Lobby: notices, events, bank, PVP, batteries, prizes
         case "SystemBroadcast":
             GameCenter.SystemOnBroadcast((string)message["userName"], (string)message["content"]);
             break;
@@ -695,7 +695,7 @@ public class PostOffice : MonoBehaviour
         }
     }
     #endregion
-    #region >> ==================== Lobby part 1
+    #region >> ==================== Lobby: money, items, mail, friends, ranking
     /// <summary>The gift records: [{userName, isGiveOut, sendDate, itemId, itemCount}].</summary>
     void onUserGiveList(ArrayList rows)
     {
@@ -720,7 +720,7 @@ public class PostOffice : MonoBehaviour
         GameCenter.UserOnGetTopDayList((TopBoardDayType)Convert.ToInt32(message["boardType"]), list, self);
     }
     #endregion
-    #region >> ==================== Lobby part 2
+    #region >> ==================== Lobby: notices, events, bank, PVP, batteries, prizes
     /// <summary>{eventId, isReady, nowTarget, nowProgress}.</summary>
     static PromoEventStatusBrief promoEventBrief(Hashtable brief)
     {
