@@ -705,8 +705,8 @@ public class GameCenter : MonoBehaviour {
 	public static void GetLocalAuthStatus(){
 		Debug.Log("[GAME CENTER] Get Local Auth Status.");
 		if(IsNowBranch(BranchIdentifier.Sollaren)){
-			IsStoredQQAuth = LocalUserAuth.IsHaveAuth(101);
-			IsStoredWeiboAuth = LocalUserAuth.IsHaveAuth(102);
+			IsStoredQQAuth = LocalUserAuth.IsHaveAuth((int)LoginPlatType.SollaRenQQ);
+			IsStoredWeiboAuth = LocalUserAuth.IsHaveAuth((int)LoginPlatType.SollaRenWeibo);
 		} else {
 			CallAndroid("GetAuthStatus");
 		}
@@ -1148,7 +1148,7 @@ public class GameCenter : MonoBehaviour {
 	public static void CancelQQAuth(){
 		Debug.Log("[GAME CENTER] Cancel QQ Auth Status.");
 		if(IsNowBranch(BranchIdentifier.Sollaren)){
-			LocalUserAuth.RemoveAuthInfo(101);
+			LocalUserAuth.RemoveAuthInfo((int)LoginPlatType.SollaRenQQ);
 			SavePrefsSettings(PrefsSettingKey.StoreUserAuth, LocalUserAuth.GetString());
 		} else {
 			CallAndroid("QQClean");
@@ -1163,7 +1163,7 @@ public class GameCenter : MonoBehaviour {
 	public static void CancelWeiboAuth(){
 		Debug.Log("[GAME CENTER] Cancel Weibo Auth Status.");
 		if(IsNowBranch(BranchIdentifier.Sollaren)){
-			LocalUserAuth.RemoveAuthInfo(102);
+			LocalUserAuth.RemoveAuthInfo((int)LoginPlatType.SollaRenWeibo);
 			SavePrefsSettings(PrefsSettingKey.StoreUserAuth, LocalUserAuth.GetString());
 		}
 		GetLocalAuthStatus();
