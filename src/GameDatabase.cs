@@ -697,44 +697,44 @@ public class GameDatabase : ScriptableObject
 
     public PvpSignUpInfo GetPvpSignUpInfo(int index)
     {
-        PvpSignUpInfo _pvpSignUpInfoInfo = new PvpSignUpInfo();
+        PvpSignUpInfo _pvpSignUpInfo = new PvpSignUpInfo();
         foreach(PvpSignUpInfo info in pvpSignUpInfoes)
         {
             if(info.index == index)
             {
-                _pvpSignUpInfoInfo = info;
+                _pvpSignUpInfo = info;
             }
         }
         
-        return _pvpSignUpInfoInfo;
+        return _pvpSignUpInfo;
     }
 
     public PvpSignUpInfo GetPvpSignUpInfo(string id)
     {
-        PvpSignUpInfo _pvpSignUpInfoInfo = new PvpSignUpInfo();
+        PvpSignUpInfo _pvpSignUpInfo = new PvpSignUpInfo();
         foreach(PvpSignUpInfo info in pvpSignUpInfoes)
         {
             if(info.id == id)
             {
-                _pvpSignUpInfoInfo = info;
+                _pvpSignUpInfo = info;
             }
         }
         
-        return _pvpSignUpInfoInfo;
+        return _pvpSignUpInfo;
     }
     
     public PvpSignUpInfo GetPvpSignUpInfo(SceneDetailType type)
     {
-        PvpSignUpInfo _pvpSignUpInfoInfo = new PvpSignUpInfo();
+        PvpSignUpInfo _pvpSignUpInfo = new PvpSignUpInfo();
         foreach(PvpSignUpInfo info in pvpSignUpInfoes)
         {
             if(info.type == type)
             {
-                _pvpSignUpInfoInfo = info;
+                _pvpSignUpInfo = info;
             }
         }
         
-        return _pvpSignUpInfoInfo;
+        return _pvpSignUpInfo;
     }
     
     /// <summary>
@@ -742,16 +742,16 @@ public class GameDatabase : ScriptableObject
     /// </summary>
     public PvpGameInfo GetPvpGameInfo(string id)
     {
-        PvpGameInfo _pvpGameInfoInfo = pvpGameInfoes[0];
+        PvpGameInfo _pvpGameInfo = pvpGameInfoes[0];
         foreach(PvpGameInfo info in pvpGameInfoes)
         {
             if(info.id == id)
             {
-                _pvpGameInfoInfo = info;
+                _pvpGameInfo = info;
             }
         }
         
-        return _pvpGameInfoInfo;
+        return _pvpGameInfo;
     }
 
     /// <summary>
