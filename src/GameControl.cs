@@ -240,9 +240,9 @@ public class GameControl : MonoBehaviour
             new StateOnStatusDelegate(GCLOGIN.onStateLoginGetGameServerUpdate),
             null));
         stateControl.AddState(getStateKey(SystemLoginStatus.ConnectToServer),
-            new GameState(new StateOnStatusDelegate(GCLOGIN.onStateLoginConnentToServerEnter),
-            new StateOnStatusDelegate(GCLOGIN.onStateLoginConnentToServerUpdate),
-            new StateOnStatusDelegate(GCLOGIN.onStateLoginConnentToServerExit)));
+            new GameState(new StateOnStatusDelegate(GCLOGIN.onStateLoginConnectToServerEnter),
+            new StateOnStatusDelegate(GCLOGIN.onStateLoginConnectToServerUpdate),
+            new StateOnStatusDelegate(GCLOGIN.onStateLoginConnectToServerExit)));
         stateControl.AddState(getStateKey(SystemLoginStatus.LoginUser),
             new GameState(new StateOnStatusDelegate(GCLOGIN.onStateLoginLoginUserEnter),
             new StateOnStatusDelegate(GCLOGIN.onStateLoginLoginUserUpdate),

@@ -110,7 +110,7 @@ public class GameControlOnLogin : MonoBehaviour
 
 				if(status.status == 0)
 				{
-					onLoginSeverLoginSuccess(status);
+					onLoginServerLoginSuccess(status);
 				}
 				else
 				{
@@ -188,11 +188,11 @@ public class GameControlOnLogin : MonoBehaviour
 					}
 				} catch (System.Exception e) {
 				Debug.Log("[GAMECONTROL] Server Response Server Down!  " + e.ToString());
-					onLoginServerResponsFail();
+					onLoginServerResponseFail();
 				}
 			} else {
 			Debug.Log ("[GAMECONTROL] Server Response Nothing!");
-				onLoginServerResponsFail();
+				onLoginServerResponseFail();
 			}
 			// Clear the response flag and reset the state before stopping the timeout, so the next
 			// GetGameServer entry starts a fresh request and a fresh 5-second timer.
@@ -245,7 +245,7 @@ public class GameControlOnLogin : MonoBehaviour
 		}
 	}
 
-	void onLoginServerResponsFail()
+	void onLoginServerResponseFail()
 	{
 		Debug.Log ("[GAMECONTROL] Login Server Fail On Count : " + GC.loginRetryCount);
 		if(GC.loginRetryCount >= GameCenter.GS.LoginMaxRetryCount)
@@ -265,7 +265,7 @@ public class GameControlOnLogin : MonoBehaviour
 		}
 	}
 
-	void onLoginSeverLoginSuccess(LoginServerStatus status)
+	void onLoginServerLoginSuccess(LoginServerStatus status)
 	{
 		Debug.Log("[GAMECONTROL] Client IP : " + status.loginip);
 		GameCenter.SystemConnectionStatus.triggerConfirmLogin(status);
@@ -344,7 +344,7 @@ public class GameControlOnLogin : MonoBehaviour
 		GC.setState(SystemLoginStatus.Idle);
 	}
 	
-	public void onStateLoginConnentToServerEnter()
+	public void onStateLoginConnectToServerEnter()
 	{
 		// A retry count above 1 means earlier attempts failed, so on EvroTix a different game
 		// server address is picked: count 2 uses index 0, count 3 uses index 1.
@@ -355,11 +355,11 @@ public class GameControlOnLogin : MonoBehaviour
 		connectionTime = 0;
 	}
 	
-	public void onStateLoginConnentToServerUpdate()
+	public void onStateLoginConnectToServerUpdate()
 	{
 		connectionTime += Time.deltaTime;
 			// This socket timeout shares loginRetryCount with the HTTP login.
-			// onLoginSeverLoginSuccess reset it to 1, so the first socket timeout makes it 2.
+			// onLoginServerLoginSuccess reset it to 1, so the first socket timeout makes it 2.
 			if (connectionTime >= connectionTimeOut) {
 				Debug.Log ("[GAMECONTROL] Game Server Socket Fail On Count : " + GC.loginRetryCount + " On Address : " + GameCenter.SystemConnectionStatus.storeServer.serverHost);
 				GC.loginRetryCount += 1;
@@ -372,14 +372,14 @@ public class GameControlOnLogin : MonoBehaviour
 				GC.resetState (SystemLoginStatus.ConnectToServer);
 			}
 		else 		if (GameCenter.POST.GetNetStatus ()) {
-			// Leaving through executeStateExit runs onStateLoginConnentToServerExit, which moves
+			// Leaving through executeStateExit runs onStateLoginConnectToServerExit, which moves
 			// the state to LoginUser.
 			GC.executeStateExit (SystemLoginStatus.ConnectToServer);//退出ConnectToServer会执行GC.setState(SystemLoginStatus.LoginUser)
 		}
 	}
 	
 	//在此检查点以退出登到方式进入退出状态逻辑
-	public void onStateLoginConnentToServerExit()
+	public void onStateLoginConnectToServerExit()
 	{
 		GC.setState (SystemLoginStatus.LoginUser);
 	}
