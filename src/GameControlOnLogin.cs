@@ -152,20 +152,20 @@ public class GameControlOnLogin : MonoBehaviour
 							GC.setState(SystemLoginStatus.GetAuth);
 							StartCoroutine("onRetryQueryAuth");
 						} else {
-							ErrorDefine luaLoginTokenError = ErrorDefine.SYSTEM;
+							ErrorDefine authLoginError = ErrorDefine.SYSTEM;
 							switch(responseStatus)
 							{
 							// -5 is the only status mapped to LOGIN_AUTH_FAIL. Every other
 							// non-zero status apart from -3 is reported as LOGIN_AUTH_TIMEOUT.
 							case -5:
-								luaLoginTokenError = ErrorDefine.LOGIN_AUTH_FAIL;
+								authLoginError = ErrorDefine.LOGIN_AUTH_FAIL;
 								break;
 							default:
-								luaLoginTokenError = ErrorDefine.LOGIN_AUTH_TIMEOUT;
+								authLoginError = ErrorDefine.LOGIN_AUTH_TIMEOUT;
 								break;
 							}
 							GC.setState(SystemLoginStatus.Idle);
-							GameCenter.UserOnErrorRespones(NetMessageType.Login,luaLoginTokenError,true);
+							GameCenter.UserOnErrorRespones(NetMessageType.Login,authLoginError,true);
 						}
 					} else {//判断是否登陆错误
 				HttpServerResponse responseFromJson = JsonUtility.FromJson<HttpServerResponse>(GC.loginServerResponse);
