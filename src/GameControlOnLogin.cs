@@ -142,7 +142,7 @@ public class GameControlOnLogin : MonoBehaviour
 							// gives 12:00, stored as a string through the current culture's
 							// ToString.
 							System.DateTime nowTime = System.DateTime.Now;
-							System.DateTime validUntil = nowTime.AddSeconds((double)gotValidDelay);
+							System.DateTime validUntil = nowTime.AddSeconds(gotValidDelay);
 							LocalAuthInfo newAuthInfo = new LocalAuthInfo((int)GameCenter.SystemConnectionStatus.storePlatType,gotUserUniqueId,gotAccessToken,validUntil.ToString(),gotUserNickName);
 							GameCenter.GotSollaRenAuthLogin(newAuthInfo);
 
@@ -387,7 +387,7 @@ public class GameControlOnLogin : MonoBehaviour
 	//Socket登录
 	public void onStateLoginLoginUserEnter()
 	{
-		GameCenter.POST.MsgOut(NetMessageType.TokenLogin,(object)GameCenter.SystemConnectionStatus.storeToken,(object)GameCenter.SystemConnectionStatus.storeDeviceType);
+		GameCenter.POST.MsgOut(NetMessageType.TokenLogin,GameCenter.SystemConnectionStatus.storeToken,GameCenter.SystemConnectionStatus.storeDeviceType);
 		connectionTime = 0;
 	}
 	
@@ -399,7 +399,7 @@ public class GameControlOnLogin : MonoBehaviour
 		{
 			if(GameCenter.SystemConnectionStatus.isToChangeNickName)
 			{
-				GameCenter.POST.MsgOut(NetMessageType.UserInfoUpdate,(object)GameCenter.SystemConnectionStatus.storeNickName,(object)GameCenter.NowUser.userAvatorId);
+				GameCenter.POST.MsgOut(NetMessageType.UserInfoUpdate,GameCenter.SystemConnectionStatus.storeNickName,GameCenter.NowUser.userAvatorId);
 				// Clearing the nickname request here stops a second UserInfoUpdate if this state
 				// is entered again.
 				GameCenter.SystemConnectionStatus.triggerRigisterWithNickName(null,true);
