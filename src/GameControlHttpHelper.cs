@@ -8,75 +8,75 @@ public class GameControlHttpHelper : MonoBehaviour
 
 	private int getLoginPlatSign (LoginPlatType type)
 	{
-		int planSign = 2;
+		int platSign = 2;
 		
 		switch (type) {
 		case LoginPlatType.EvroTix:
-			planSign = 1;
+			platSign = 1;
 			break;
 		case LoginPlatType.SMS:
-			planSign = 2;
+			platSign = 2;
 			break;
 		case LoginPlatType.Visitor:
-			planSign = 3;
+			platSign = 3;
 			break;
 		case LoginPlatType.WeChat:
-			planSign = 4;
+			platSign = 4;
 			break;
 		case LoginPlatType.QQ:
-			planSign = 5;
+			platSign = 5;
 			break;
 		case LoginPlatType.SelteLorVisitor:
-			planSign = 10;
+			platSign = 10;
 			break;
 		case LoginPlatType.TortezaVisitor:
-			planSign = 11;
+			platSign = 11;
 			break;
 		case LoginPlatType.WechatCode:
-			planSign = 6;
+			platSign = 6;
 			break;
 		case LoginPlatType.Baidu:
-			planSign = 21;
+			platSign = 21;
 			break;
 		case LoginPlatType.TencentWeChat:
-			planSign = 22;
+			platSign = 22;
 			break;
 		case LoginPlatType.TencentQQ:
-			planSign = 23;
+			platSign = 23;
 			break;
 		case LoginPlatType.Lenovo:
-			planSign = 24;
+			platSign = 24;
 			break;
 		case LoginPlatType.U360:
-			planSign = 25;
+			platSign = 25;
 			break;
 		case LoginPlatType.XiaoMi:
-			planSign = 26;
+			platSign = 26;
 			break;
 		case LoginPlatType.Oppo:
-			planSign = 27;
+			platSign = 27;
 			break;
 		case LoginPlatType.Vivo:
-			planSign = 28;
+			platSign = 28;
 			break;
 		case LoginPlatType.Huawei:
-			planSign = 29;
+			platSign = 29;
 			break;
 		case LoginPlatType.SollaRenVisitor:
-			planSign = 105;
+			platSign = 105;
 			break;
 		case LoginPlatType.SollaRenQQ:
-			planSign = 101;
+			platSign = 101;
 			break;
 		case LoginPlatType.SollaRenWeibo:
-			planSign = 104;
+			platSign = 104;
 			break;
 		case LoginPlatType.AppScan:
-			planSign = 200;
+			platSign = 200;
 			break;
 		}
 
-		return planSign;
+		return platSign;
 	}
 
 	public IEnumerator EvroTixHTTPRequest ()
@@ -196,17 +196,17 @@ public class GameControlHttpHelper : MonoBehaviour
 			break;
 		case ConnectionHTTPType.EvroTixTencentPayMoney:
 			isPost = true;
-			System.Collections.Hashtable res = (System.Collections.Hashtable)MiniJSON.jsonDecode (GameCenter.SystemConnectionStatus.storeJson);
+			System.Collections.Hashtable tencentPayParams = (System.Collections.Hashtable)MiniJSON.jsonDecode (GameCenter.SystemConnectionStatus.storeJson);
 			
-			string pftype = (string)res ["pftype"];
-			string openid = (string)res ["openid"];
-			string openkey = (string)res ["openkey"];
-			string appid = (string)res ["appid"];
-			string pf = (string)res ["pf"];
-			string pfkey = (string)res ["pfkey"];
-			string zoneid = (string)res ["zoneid"];
-			string amt = (string)res ["amt"];
-			string billno = (string)res ["billno"];
+			string pftype = (string)tencentPayParams ["pftype"];
+			string openid = (string)tencentPayParams ["openid"];
+			string openkey = (string)tencentPayParams ["openkey"];
+			string appid = (string)tencentPayParams ["appid"];
+			string pf = (string)tencentPayParams ["pf"];
+			string pfkey = (string)tencentPayParams ["pfkey"];
+			string zoneid = (string)tencentPayParams ["zoneid"];
+			string amt = (string)tencentPayParams ["amt"];
+			string billno = (string)tencentPayParams ["billno"];
 
 			form.AddField ("pftype", pftype);
 			form.AddField ("openid", openid);
@@ -468,11 +468,11 @@ public class GameControlHttpHelper : MonoBehaviour
 			string phoneNumber = (string)bindResponse ["phonenum"];
 			int bindStatus = System.Convert.ToInt32 (bindResponse ["bind"]);
 			UnityEngine.Debug.Log ("[GAMECONTROL] Bind Phone Status :: " + (bindStatus == 0 ? "False" : "True " + phoneNumber));
-			bool bindP = bindStatus == 0 ? false : true;
-			string bindedPN = (phoneNumber != null && phoneNumber.Length > 7) ? "*******" + phoneNumber.Substring (7) : string.Empty;
+			bool isBound = bindStatus == 0 ? false : true;
+			string maskedPhoneNumber = (phoneNumber != null && phoneNumber.Length > 7) ? "*******" + phoneNumber.Substring (7) : string.Empty;
 			GameCenter.WINDOW.OnRefreshSpecial (WindowType.BindPhoneWindow, new object[] {
-				bindP,
-				bindedPN
+				isBound,
+				maskedPhoneNumber
 			});
 			break;
 		case ConnectionHTTPType.EvroTixBindPhoneSendPhoneCode:
@@ -550,14 +550,14 @@ public class GameControlHttpHelper : MonoBehaviour
 				
 				string orderId = (string)responseData ["orderid"];
 				string HttpUrl = (string)responseData ["retun_url"];
-				int koiniAmout = System.Convert.ToInt32 (responseData ["coin"]);
+				int coinAmount = System.Convert.ToInt32 (responseData ["coin"]);
 				int moneyNum = System.Convert.ToInt32 (responseData ["rmb"]);
 				GameCenter.SystemConnectionStatus.storePayMoney = moneyNum;
 				GameCenter.SystemConnectionStatus.storePayBuyType = 1;
 				UnionGoodsPayType UGPayType = (UnionGoodsPayType)GameCenter.SystemConnectionStatus.storePayType;
 				switch (UGPayType) {
 				case UnionGoodsPayType.Alipay:
-					AndroidTransWeChatAuthLocalPayInfo payInfo = new AndroidTransWeChatAuthLocalPayInfo (orderId, moneyNum, koiniAmout, HttpUrl, null);
+					AndroidTransWeChatAuthLocalPayInfo payInfo = new AndroidTransWeChatAuthLocalPayInfo (orderId, moneyNum, coinAmount, HttpUrl, null);
 					string AliPayInfo = JsonUtility.ToJson (payInfo);
 					UnityEngine.Debug.Log ("[GAMECONTROL] Union Goods Ali Pay Order : " + (int)UGPayType + " :: Ali :" + AliPayInfo);
 					GameCenter.onEvroTixUserChargeMoneyAli (orderId, AliPayInfo);
@@ -574,7 +574,7 @@ public class GameControlHttpHelper : MonoBehaviour
 					GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.agent_bill_id = orderId;
 					GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.agent_bill_time = (string)responseData ["bill_time"];
 					GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.agent_id = "YOUR_HEEPAY_AGENT_ID";
-					GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.goods_name = "金币" + koiniAmout;
+					GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.goods_name = "金币" + coinAmount;
 					GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.goods_note = "游戏金币";
 					GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.goods_num = "1";
 					GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.notify_url = HttpUrl;
@@ -590,10 +590,10 @@ public class GameControlHttpHelper : MonoBehaviour
 					haoPayMetaOption = "[{\"s\":\"Android\",\"n\":\"欢乐3D捕鱼\",\"id\":\"com.example.fish3d\"},{\"s\":\"IOS\",\"n\":\"\",\"id\":\"\"}]";
 					#endif
 					UnityEngine.Debug.Log ("[GAMECONTROL] Heepay Meta Option:" + haoPayMetaOption);
-					byte[] temp = Encoding.UTF8.GetBytes (haoPayMetaOption);
-					temp = Encoding.Convert (Encoding.UTF8, Encoding.GetEncoding (936), temp);
-					string tempString = Encoding.GetEncoding (936).GetString (temp);
-					GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.meta_option = WWW.EscapeURL (Zalretec.EncryptIssue.Base64Encrypt (tempString, 936));
+					byte[] metaOptionBytes = Encoding.UTF8.GetBytes (haoPayMetaOption);
+					metaOptionBytes = Encoding.Convert (Encoding.UTF8, Encoding.GetEncoding (936), metaOptionBytes);
+					string metaOptionText = Encoding.GetEncoding (936).GetString (metaOptionBytes);
+					GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.meta_option = WWW.EscapeURL (Zalretec.EncryptIssue.Base64Encrypt (metaOptionText, 936));
 					string HeepayRechargeInfo = JsonUtility.ToJson (GameCenter.SystemConnectionStatus.storeHeepayOrderInfo);
 
 					UnityEngine.Debug.Log ("[GAMECONTROL] Union Goods Heepay Pay Order :" + HeepayRechargeInfo);
@@ -604,9 +604,9 @@ public class GameControlHttpHelper : MonoBehaviour
 					GameCenter.onEvroTixUserChargeMoneyIos (orderId);
 					break;
 				default:
-					AndroidTransWeChatAuthLocalPayInfo otherWay = new AndroidTransWeChatAuthLocalPayInfo (orderId, moneyNum, koiniAmout, HttpUrl, null);
+					AndroidTransWeChatAuthLocalPayInfo otherWay = new AndroidTransWeChatAuthLocalPayInfo (orderId, moneyNum, coinAmount, HttpUrl, null);
 					if (UGPayType == UnionGoodsPayType.Vivo) {
-						otherWay.body = koiniAmout.ToString ();
+						otherWay.body = coinAmount.ToString ();
 						otherWay.sign = (string)responseData ["sign"];
 					}
 					string Info = JsonUtility.ToJson (otherWay);
