@@ -88,8 +88,8 @@ public class UILogin : MonoBehaviour {
 	
 	//判断是不是数字
 	private bool isNumber(string text){
-		long num ;
-		if( long.TryParse(text,out num)){
+		long value ;
+		if( long.TryParse(text,out value)){
 			return true ;
 		}
 		else{
@@ -100,13 +100,13 @@ public class UILogin : MonoBehaviour {
 	//开始计时，到0的时候按钮可以执行。
 	private IEnumerator startTimer(){
 		while(reSendTime >= 0){
-			timesUpte();
+			updateTimer();
 			yield return new WaitForSeconds(1);
 		}
 	}
 	
 	//计时，验证码部分。
-	private void timesUpte(){
+	private void updateTimer(){
 		reSendTime -- ;
 		if(fastRegHolder.activeSelf){
 			if(reSendTime >= 0){
@@ -220,8 +220,8 @@ public class UILogin : MonoBehaviour {
 	
 	//打开与关闭登录信息，分情况使用。
 	public void ShowLogin(){
-		float resPos = 0f ;
-		float resScale = 1f ;
+		float logoPosY = 0f ;
+		float logoScale = 1f ;
 		logo.transform.localPosition = Vector3.zero ;
 		loginHolderA.SetActive(false);
 		loginHolderB.SetActive(false);
@@ -230,44 +230,44 @@ public class UILogin : MonoBehaviour {
 		loginHolderYH.SetActive(false);
 		switch(GameCenter.NowBranchSetting.type){
 		case BranchIdentifier.EvroTix:
-			bool resIsOriginal = true ;
+			bool isOriginal = true ;
 			if(!GameCenter.IsNowFork(ForkIdentifier.OriginalVersion)){
-				resIsOriginal = false ;
+				isOriginal = false ;
 			}
 			
-			if(resIsOriginal){	//非分支，启用账户登录。
-				LoginInterfaceSetting tempSetting = GameCenter.NowLoginInterfaceSetting ;
+			if(isOriginal){	//非分支，启用账户登录。
+				LoginInterfaceSetting interfaceSetting = GameCenter.NowLoginInterfaceSetting ;
 				loginHolderA.SetActive(true);
-				randomLoginButton.SetActive(tempSetting.isActiveGuestLogin);
-				normalRegButton.SetActive(tempSetting.isActiveNormalRegister);
-				fastRegButton.SetActive(tempSetting.isActiveFastRegister);
-				weChatLoginButton.gameObject.SetActive(tempSetting.isActiveWeixinLogin);
-				weChatLoginButton.transform.localPosition = new Vector3(tempSetting.isActiveWeixinLogin && tempSetting.isActiveQQLogin ? 300 : 0 ,-440 ,0);
-				qqLoginButton.gameObject.SetActive(tempSetting.isActiveQQLogin);
-				qqLoginButton.transform.localPosition = new Vector3(tempSetting.isActiveWeixinLogin && tempSetting.isActiveQQLogin ? -300 : 0 ,-440 ,0);
-				resPos = 290f ;
+				randomLoginButton.SetActive(interfaceSetting.isActiveGuestLogin);
+				normalRegButton.SetActive(interfaceSetting.isActiveNormalRegister);
+				fastRegButton.SetActive(interfaceSetting.isActiveFastRegister);
+				weChatLoginButton.gameObject.SetActive(interfaceSetting.isActiveWeixinLogin);
+				weChatLoginButton.transform.localPosition = new Vector3(interfaceSetting.isActiveWeixinLogin && interfaceSetting.isActiveQQLogin ? 300 : 0 ,-440 ,0);
+				qqLoginButton.gameObject.SetActive(interfaceSetting.isActiveQQLogin);
+				qqLoginButton.transform.localPosition = new Vector3(interfaceSetting.isActiveWeixinLogin && interfaceSetting.isActiveQQLogin ? -300 : 0 ,-440 ,0);
+				logoPosY = 290f ;
 			}
 			else{		//分支，使用分支登录	
-				resPos = 150f ;
+				logoPosY = 150f ;
 				loginHolderFork.SetActive(true);
 			}
-			resScale = 0.9f ;
+			logoScale = 0.9f ;
 			break;
 		case BranchIdentifier.SelteLor:
 			loginHolderB.SetActive(true);
-			resPos = 200f ;
+			logoPosY = 200f ;
 			break;
 		case BranchIdentifier.Torteza:
 			loginHolderC.SetActive(true);
-			resPos = 200f ;
+			logoPosY = 200f ;
 			break;
 		case BranchIdentifier.Sollaren:	//备留登录入口
 			loginHolderYH.SetActive(true);
 			break;
 		}
 		logo.MakePixelPerfect ();
-		TweenScale.Begin(logo.gameObject,0.3f,Vector3.one * resScale);
-		TweenPosition.Begin(logo.gameObject,0.3f,new Vector3(0,resPos,0));
+		TweenScale.Begin(logo.gameObject,0.3f,Vector3.one * logoScale);
+		TweenPosition.Begin(logo.gameObject,0.3f,new Vector3(0,logoPosY,0));
 	}
 	
 	//打开与关闭注册页面
@@ -437,8 +437,8 @@ public class UILogin : MonoBehaviour {
 	}
 	
 	//检测信息失败的计算，并提示。
-	private void registerWrongInfo(string text){
-		GameCenter.ALERT.CreatWarningBox(text,null,"提示","确定");  
+	private void registerWrongInfo(string message){
+		GameCenter.ALERT.CreatWarningBox(message,null,"提示","确定");  
 	}
 	
 	//普通发送验证码结果
@@ -460,14 +460,14 @@ public class UILogin : MonoBehaviour {
 	}
 	
 	//检测身份证
-	private bool checkCard(string text){
-		if(text.Length != 18){
+	private bool checkCard(string cardNumber){
+		if(cardNumber.Length != 18){
 			return false;
 		}
 		else{
-			char[] tmp = text.ToCharArray();
+			char[] cardChars = cardNumber.ToCharArray();
 			for(int i =0;i<17;i++){
-				if((tmp[i] <= 'Z' && tmp[i] >= 'A') || (tmp[i] >= 'a' && tmp[i] <= 'z')){
+				if((cardChars[i] <= 'Z' && cardChars[i] >= 'A') || (cardChars[i] >= 'a' && cardChars[i] <= 'z')){
 					return false ;
 				}
 			}
