@@ -61,11 +61,11 @@ public class BranchSetting
 	public string GetServerSetting(string id)
 	{
 		string desc = null;
-		foreach(IdWithDesc list in serverSettingList)
+		foreach(IdWithDesc setting in serverSettingList)
 		{
-			if(list.id == id)
+			if(setting.id == id)
 			{
-				desc = list.desc;
+				desc = setting.desc;
 			}
 		}
 		if(desc == null)
@@ -85,9 +85,9 @@ public class BranchSetting
 	{
 		int count = 0;
 		int savePoint = -1;
-		foreach(IdWithDesc list in serverSettingList)
+		foreach(IdWithDesc setting in serverSettingList)
 		{
-			if(list.id == id)
+			if(setting.id == id)
 			{
 				savePoint = count;
 				break;
@@ -160,11 +160,11 @@ public class BranchSetting
 			return nowLoginServerAddress;
 		}
 		string address = serverList[0].address;
-		foreach(ServerAddressBranchSetting list in serverList)
+		foreach(ServerAddressBranchSetting server in serverList)
 		{
-			if(list.type == activeServerType)
+			if(server.type == activeServerType)
 			{
-				address = list.address;
+				address = server.address;
 			}
 		}
 		return address;
@@ -205,11 +205,11 @@ public class BranchSetting
 	public LoginPlatType GetLoginPlatType(BranchLoginType type)
 	{
 		LoginPlatType result = LoginPlatType.System;
-		foreach(LoginPlatTypeBranchSetting list in loginTypeList)
+		foreach(LoginPlatTypeBranchSetting loginType in loginTypeList)
 		{
-			if(list.type == type)
+			if(loginType.type == type)
 			{
-				result = list.platType;
+				result = loginType.platType;
 			}
 		}
 		return result;

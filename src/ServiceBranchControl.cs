@@ -15,13 +15,13 @@ public class ServiceBranchControl : MonoBehaviour
 	{
         // All five labels come from the active branch setting. They are filled once at Start, so
         // later changes to the setting are not shown.
-        CustomServiceBranchSetting ss =   GameCenter.NowBranchSetting.customServiceSetting;
+        CustomServiceBranchSetting serviceSetting =   GameCenter.NowBranchSetting.customServiceSetting;
 
-        webSiteLabel.text = ss.webSite;
-        phone400Label.text = ss.phone400;
-        qqLabel.text = ss.qqNumber;
-        copyrightLabel.text = ss.copyright;
-        companyLabel.text = ss.companyName;
+        webSiteLabel.text = serviceSetting.webSite;
+        phone400Label.text = serviceSetting.phone400;
+        qqLabel.text = serviceSetting.qqNumber;
+        copyrightLabel.text = serviceSetting.copyright;
+        companyLabel.text = serviceSetting.companyName;
 	}
 	
 	// Update is called once per frame

@@ -96,9 +96,9 @@ public class StorageUserAuth
 			return "{\"list\":[]}";
 		}else{
 			List<LocalAuthInfo> infos = new List<LocalAuthInfo>();
-			foreach( KeyValuePair<int, LocalAuthInfo> dic in localAuthInfoList )
+			foreach( KeyValuePair<int, LocalAuthInfo> entry in localAuthInfoList )
 			{
-				infos.Add(dic.Value);
+				infos.Add(entry.Value);
 			}
 			LocalAuthInfoList list = new LocalAuthInfoList();
 			list.list = infos.ToArray();
