@@ -9,13 +9,13 @@ public class LogoBranchControl : MonoBehaviour
     // Without a login image id, the logo is hidden.
     if (GameCenter.NowBranchSetting.displaySetting.loginImageId != null)
     {
-      ((Component) this.logo).gameObject.SetActive(true);
+      this.logo.gameObject.SetActive(true);
       this.logo.mainTexture = GameCenter.PS.GetLoginLogo(GameCenter.NowBranchSetting.displaySetting.loginImageId);
       // Resizes the widget to the new texture's pixel size.
       this.logo.MakePixelPerfect();
     }
     else
-      ((Component) this.logo).gameObject.SetActive(false);
+      this.logo.gameObject.SetActive(false);
   }
 
   private void Update()

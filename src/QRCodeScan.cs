@@ -15,7 +15,7 @@ public class QRCodeScan : MonoBehaviour
 
   private void Start()
   {
-    if (!((UnityEngine.Object) this.e_qrController != (UnityEngine.Object) null))
+    if (!(this.e_qrController != null))
       return;
     // Subscribes once; without a controller, scan results never arrive.
     this.e_qrController.onQRScanFinished += new QRCodeDecodeController.QRScanFinished(this.qrScanFinished);
@@ -46,7 +46,7 @@ public class QRCodeScan : MonoBehaviour
     }
     else
     {
-      if (!((UnityEngine.Object) this.e_qrController != (UnityEngine.Object) null))
+      if (!(this.e_qrController != null))
         return;
       // Codes without the prefix restart the scanner instead of being reported.
       this.e_qrController.Reset();
@@ -56,13 +56,13 @@ public class QRCodeScan : MonoBehaviour
   public void Reset()
   {
     // Each part is null-checked, so the holder may lack any of them.
-    if ((UnityEngine.Object) this.e_qrController != (UnityEngine.Object) null)
+    if (this.e_qrController != null)
       this.e_qrController.Reset();
-    if ((UnityEngine.Object) this.UiText != (UnityEngine.Object) null)
+    if (this.UiText != null)
       this.UiText.text = string.Empty;
-    if ((UnityEngine.Object) this.resetBtn != (UnityEngine.Object) null)
+    if (this.resetBtn != null)
       this.resetBtn.SetActive(false);
-    if (!((UnityEngine.Object) this.scanLineObj != (UnityEngine.Object) null))
+    if (!(this.scanLineObj != null))
       return;
     this.scanLineObj.SetActive(true);
   }
