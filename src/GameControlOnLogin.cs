@@ -110,7 +110,7 @@ public class GameControlOnLogin : MonoBehaviour
 
 				if(status.status == 0)
 				{
-					onLoginSeverLoginSuccess(status);
+					onLoginServerLoginSuccess(status);
 				}
 				else
 				{
@@ -142,7 +142,7 @@ public class GameControlOnLogin : MonoBehaviour
 							// gives 12:00, stored as a string through the current culture's
 							// ToString.
 							System.DateTime nowTime = System.DateTime.Now;
-							System.DateTime validUntil = nowTime.AddSeconds((double)gotValidDelay);
+							System.DateTime validUntil = nowTime.AddSeconds(gotValidDelay);
 							LocalAuthInfo newAuthInfo = new LocalAuthInfo((int)GameCenter.SystemConnectionStatus.storePlatType,gotUserUniqueId,gotAccessToken,validUntil.ToString(),gotUserNickName);
 							GameCenter.GotSollaRenAuthLogin(newAuthInfo);
 
@@ -152,20 +152,20 @@ public class GameControlOnLogin : MonoBehaviour
 							GC.setState(SystemLoginStatus.GetAuth);
 							StartCoroutine("onRetryQueryAuth");
 						} else {
-							ErrorDefine luaLoginTokenError = ErrorDefine.SYSTEM;
+							ErrorDefine authLoginError = ErrorDefine.SYSTEM;
 							switch(responseStatus)
 							{
 							// -5 is the only status mapped to LOGIN_AUTH_FAIL. Every other
 							// non-zero status apart from -3 is reported as LOGIN_AUTH_TIMEOUT.
 							case -5:
-								luaLoginTokenError = ErrorDefine.LOGIN_AUTH_FAIL;
+								authLoginError = ErrorDefine.LOGIN_AUTH_FAIL;
 								break;
 							default:
-								luaLoginTokenError = ErrorDefine.LOGIN_AUTH_TIMEOUT;
+								authLoginError = ErrorDefine.LOGIN_AUTH_TIMEOUT;
 								break;
 							}
 							GC.setState(SystemLoginStatus.Idle);
-							GameCenter.UserOnErrorRespones(NetMessageType.Login,luaLoginTokenError,true);
+							GameCenter.UserOnErrorRespones(NetMessageType.Login,authLoginError,true);
 						}
 					} else {//判断是否登陆错误
 				HttpServerResponse responseFromJson = JsonUtility.FromJson<HttpServerResponse>(GC.loginServerResponse);
@@ -188,11 +188,11 @@ public class GameControlOnLogin : MonoBehaviour
 					}
 				} catch (System.Exception e) {
 				Debug.Log("[GAMECONTROL] Server Response Server Down!  " + e.ToString());
-					onLoginServerResponsFail();
+					onLoginServerResponseFail();
 				}
 			} else {
 			Debug.Log ("[GAMECONTROL] Server Response Nothing!");
-				onLoginServerResponsFail();
+				onLoginServerResponseFail();
 			}
 			// Clear the response flag and reset the state before stopping the timeout, so the next
 			// GetGameServer entry starts a fresh request and a fresh 5-second timer.
@@ -245,7 +245,7 @@ public class GameControlOnLogin : MonoBehaviour
 		}
 	}
 
-	void onLoginServerResponsFail()
+	void onLoginServerResponseFail()
 	{
 		Debug.Log ("[GAMECONTROL] Login Server Fail On Count : " + GC.loginRetryCount);
 		if(GC.loginRetryCount >= GameCenter.GS.LoginMaxRetryCount)
@@ -265,7 +265,7 @@ public class GameControlOnLogin : MonoBehaviour
 		}
 	}
 
-	void onLoginSeverLoginSuccess(LoginServerStatus status)
+	void onLoginServerLoginSuccess(LoginServerStatus status)
 	{
 		Debug.Log("[GAMECONTROL] Client IP : " + status.loginip);
 		GameCenter.SystemConnectionStatus.triggerConfirmLogin(status);
@@ -344,7 +344,7 @@ public class GameControlOnLogin : MonoBehaviour
 		GC.setState(SystemLoginStatus.Idle);
 	}
 	
-	public void onStateLoginConnentToServerEnter()
+	public void onStateLoginConnectToServerEnter()
 	{
 		// A retry count above 1 means earlier attempts failed, so on EvroTix a different game
 		// server address is picked: count 2 uses index 0, count 3 uses index 1.
@@ -355,11 +355,11 @@ public class GameControlOnLogin : MonoBehaviour
 		connectionTime = 0;
 	}
 	
-	public void onStateLoginConnentToServerUpdate()
+	public void onStateLoginConnectToServerUpdate()
 	{
 		connectionTime += Time.deltaTime;
 			// This socket timeout shares loginRetryCount with the HTTP login.
-			// onLoginSeverLoginSuccess reset it to 1, so the first socket timeout makes it 2.
+			// onLoginServerLoginSuccess reset it to 1, so the first socket timeout makes it 2.
 			if (connectionTime >= connectionTimeOut) {
 				Debug.Log ("[GAMECONTROL] Game Server Socket Fail On Count : " + GC.loginRetryCount + " On Address : " + GameCenter.SystemConnectionStatus.storeServer.serverHost);
 				GC.loginRetryCount += 1;
@@ -372,14 +372,14 @@ public class GameControlOnLogin : MonoBehaviour
 				GC.resetState (SystemLoginStatus.ConnectToServer);
 			}
 		else 		if (GameCenter.POST.GetNetStatus ()) {
-			// Leaving through executeStateExit runs onStateLoginConnentToServerExit, which moves
+			// Leaving through executeStateExit runs onStateLoginConnectToServerExit, which moves
 			// the state to LoginUser.
 			GC.executeStateExit (SystemLoginStatus.ConnectToServer);//退出ConnectToServer会执行GC.setState(SystemLoginStatus.LoginUser)
 		}
 	}
 	
 	//在此检查点以退出登到方式进入退出状态逻辑
-	public void onStateLoginConnentToServerExit()
+	public void onStateLoginConnectToServerExit()
 	{
 		GC.setState (SystemLoginStatus.LoginUser);
 	}
@@ -387,7 +387,7 @@ public class GameControlOnLogin : MonoBehaviour
 	//Socket登录
 	public void onStateLoginLoginUserEnter()
 	{
-		GameCenter.POST.MsgOut(NetMessageType.TokenLogin,(object)GameCenter.SystemConnectionStatus.storeToken,(object)GameCenter.SystemConnectionStatus.storeDeviceType);
+		GameCenter.POST.MsgOut(NetMessageType.TokenLogin,GameCenter.SystemConnectionStatus.storeToken,GameCenter.SystemConnectionStatus.storeDeviceType);
 		connectionTime = 0;
 	}
 	
@@ -399,7 +399,7 @@ public class GameControlOnLogin : MonoBehaviour
 		{
 			if(GameCenter.SystemConnectionStatus.isToChangeNickName)
 			{
-				GameCenter.POST.MsgOut(NetMessageType.UserInfoUpdate,(object)GameCenter.SystemConnectionStatus.storeNickName,(object)GameCenter.NowUser.userAvatorId);
+				GameCenter.POST.MsgOut(NetMessageType.UserInfoUpdate,GameCenter.SystemConnectionStatus.storeNickName,GameCenter.NowUser.userAvatorId);
 				// Clearing the nickname request here stops a second UserInfoUpdate if this state
 				// is entered again.
 				GameCenter.SystemConnectionStatus.triggerRigisterWithNickName(null,true);
