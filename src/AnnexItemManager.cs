@@ -46,7 +46,7 @@ public class AnnexItemManager : UIWrapContent
     go.SetActive(Mathf.Abs(realIndex) < this.items.Length);
     if (!go.activeSelf)
       return;
-    UIAnnexItem componentInChildren = go.GetComponentInChildren<UIAnnexItem>();
-    componentInChildren.UpdateItem(go, index, realIndex, this.items[Mathf.Abs(realIndex)]);
+    UIAnnexItem item = go.GetComponentInChildren<UIAnnexItem>();
+    item.UpdateItem(go, index, realIndex, this.items[Mathf.Abs(realIndex)]);
   }
 }

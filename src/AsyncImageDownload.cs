@@ -16,9 +16,9 @@ public class AsyncImageDownload : MonoBehaviour
     {
         if (Instance == null)
         {
-            GameObject obj = new GameObject("AsyncImageDownload");
-            DontDestroyOnLoad(obj);
-            Instance = obj.AddComponent<AsyncImageDownload>();
+            GameObject holder = new GameObject("AsyncImageDownload");
+            DontDestroyOnLoad(holder);
+            Instance = holder.AddComponent<AsyncImageDownload>();
         }
     }
 

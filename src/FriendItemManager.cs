@@ -47,10 +47,10 @@ public class FriendItemManager : UIWrapContent
     go.SetActive(Mathf.Abs(realIndex) < this.infos.Length);
     if (!go.activeSelf)
       return;
-    UIFriendItem componentInChildren = go.GetComponentInChildren<UIFriendItem>();
+    UIFriendItem item = go.GetComponentInChildren<UIFriendItem>();
     // Abs maps the negative row index to the array slot.
     FriendInfo info = this.infos[Mathf.Abs(realIndex)];
-    componentInChildren.UpdateItem(go, index, realIndex, info);
+    item.UpdateItem(go, index, realIndex, info);
   }
 
   public void RefreshAllChildren(bool delInEnd = false)

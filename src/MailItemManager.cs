@@ -42,12 +42,12 @@ public class MailItemManager : UIWrapContent
 
   public void InitItem(GameObject go, int index, int realIndex)
   {
-    UIMailItem componentInChildren = go.GetComponentInChildren<UIMailItem>();
+    UIMailItem item = go.GetComponentInChildren<UIMailItem>();
     // selectIndex is passed to every row unchanged.
     int selectIndex = this.selectIndex;
-    MailInfo mainInfo = this.mainInfos[Mathf.Abs(realIndex)];
+    MailInfo info = this.mainInfos[Mathf.Abs(realIndex)];
     int num = selectIndex;
-    componentInChildren.UpdateItem(go, index, realIndex, mainInfo, num);
+    item.UpdateItem(go, index, realIndex, info, num);
   }
 
   public void RefreshAllChildren(bool delInEnd = false)
@@ -59,12 +59,12 @@ public class MailItemManager : UIWrapContent
     // are just refilled.
     if (!delInEnd)
       return;
-    SpringPanel component = this.mScroll.GetComponent<SpringPanel>();
-    if ((UnityEngine.Object) component == (UnityEngine.Object) null)
-      component = this.mScroll.gameObject.AddComponent<SpringPanel>();
+    SpringPanel spring = this.mScroll.GetComponent<SpringPanel>();
+    if ((UnityEngine.Object) spring == (UnityEngine.Object) null)
+      spring = this.mScroll.gameObject.AddComponent<SpringPanel>();
     // Five mails (minIndex -4) target 48. Otherwise the target is 160 plus itemSize per mail past
     // the fourth step. For example, 8 mails with itemSize 100 give 160 + 3·100 = 460.
-    component.target = new Vector3(0.0f, (float) (this.minIndex == -4 ? 48 : 160 + (Mathf.Abs(this.minIndex) - 4) * this.itemSize), 0.0f);
-    component.enabled = true;
+    spring.target = new Vector3(0.0f, (float) (this.minIndex == -4 ? 48 : 160 + (Mathf.Abs(this.minIndex) - 4) * this.itemSize), 0.0f);
+    spring.enabled = true;
   }
 }

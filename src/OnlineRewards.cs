@@ -38,9 +38,9 @@ public class OnlineRewards : MonoBehaviour
   {
     if (this.status != OnlinePrizeStatus.Cooldown)
       return;
-    int num1 = 0;
-    int num2 = 0;
-    int num3 = 0;
+    int hours = 0;
+    int minutes = 0;
+    int seconds = 0;
     DateTime now = DateTime.Now;
     TimeSpan timeSpan = this.targetETA.Subtract(now);
     // Once the target has passed, the label shows 00:00:00 until SetData changes the status.
@@ -48,11 +48,11 @@ public class OnlineRewards : MonoBehaviour
     {
       // Hours is the 0–23 component, so whole days are not shown. For example, 1 h 2 min 3 s left
       // shows 01:02:03.
-      num1 = timeSpan.Hours;
-      num2 = timeSpan.Minutes;
-      num3 = timeSpan.Seconds;
+      hours = timeSpan.Hours;
+      minutes = timeSpan.Minutes;
+      seconds = timeSpan.Seconds;
     }
-    this.TimeLabel.text = num1.ToString("d2") + ":" + num2.ToString("d2") + ":" + num3.ToString("d2");
+    this.TimeLabel.text = hours.ToString("d2") + ":" + minutes.ToString("d2") + ":" + seconds.ToString("d2");
   }
 
   public void GetRewards()

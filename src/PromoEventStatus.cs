@@ -61,42 +61,42 @@ public class PromoEventStatus
 			nowTarget = Zalretec.Base.GetHashValue(res, "nowTarget", 0);
 			nowProgress = Zalretec.Base.GetHashValue(res, "nowProgress", 0);
 
-			string t = (string)res["targetList"];
+			string targetText = (string)res["targetList"];
 			string[] target_set;
 			// IndexOf > 0 rather than >= 0: a string starting with a comma is not split and
 			// int.Parse then throws on it.
-			if( t.IndexOf(",") > 0 ){
-				target_set = t.Split(',');
+			if( targetText.IndexOf(",") > 0 ){
+				target_set = targetText.Split(',');
 			}else{
-				target_set = new string[]{ t };
+				target_set = new string[]{ targetText };
 			}
 
-			List<int> tl = new List<int>();
+			List<int> targets = new List<int>();
 			foreach (string target in target_set)
 			{
-				tl.Add(int.Parse(target));
+				targets.Add(int.Parse(target));
 			}
-			targetList = tl.ToArray();
+			targetList = targets.ToArray();
 
 
 			// Format: prizes separated by ',', gifts inside a prize by '&', and each gift as
 			// "id|count", e.g. "A|2&B|1,C|5" gives two prizes.
-			string p = (string)res["prizeList"];
+			string prizeText = (string)res["prizeList"];
 			string[] prize_set;
-			if( p.IndexOf(",") > 0 )
+			if( prizeText.IndexOf(",") > 0 )
 			{
-				prize_set = p.Split(',');
+				prize_set = prizeText.Split(',');
 			}
 			else
 			{
-				prize_set = new string[]{ p };
+				prize_set = new string[]{ prizeText };
 			}
 
-			List<PromoTargetReward> pl = new List<PromoTargetReward>();
+			List<PromoTargetReward> prizes = new List<PromoTargetReward>();
 			foreach (string prize in prize_set)
 			{
 				string[] gifts;
-				List<IdWithCount> gl = new List<IdWithCount>();
+				List<IdWithCount> rewards = new List<IdWithCount>();
 
 				if( prize.IndexOf('&') > 0 ){
 					gifts = prize.Split('&');
@@ -109,17 +109,17 @@ public class PromoEventStatus
 					string[] each = gift.Split('|');
 					// A gift without '|' throws IndexOutOfRange; a non-numeric count throws
 					// FormatException.
-					gl.Add (new IdWithCount(each[0], int.Parse(each[1])));
+					rewards.Add (new IdWithCount(each[0], int.Parse(each[1])));
 				}
 
-				PromoTargetReward r = new PromoTargetReward();
-				r.reward = gl.ToArray ();
+				PromoTargetReward targetReward = new PromoTargetReward();
+				targetReward.reward = rewards.ToArray ();
 
-				pl.Add ( r );
+				prizes.Add ( targetReward );
 			}
 			// prizeList[i] is the reward for targetList[i]; both lists must have the same length
 			// and order.
-			prizeList = pl.ToArray();
+			prizeList = prizes.ToArray();
 		}else{
 			targetList = null;
 			prizeList = null;
@@ -185,11 +185,11 @@ public class PromoEventStatus
 	{
 		if( eventType == PromoEventType.DrawReward )
 		{
-			List<int> i = new List<int>();
+			List<int> signs = new List<int>();
 			for( int s=0; s<targetList.Length; s++ ){
-				i.Add(0);
+				signs.Add(0);
 			}
-			int[] sign = i.ToArray();
+			int[] sign = signs.ToArray();
 
 			if( nowTarget == -1 )
 			{
@@ -221,17 +221,17 @@ public class PromoEventStatus
 	/// </summary>
 	private void setEventWeight()
 	{
-		int w = 100;
+		int weight = 100;
 		if( isReady ){
-			w += 50;
+			weight += 50;
 		}
 		if( isHotEvent ){
-			w += 30;
+			weight += 30;
 		}
 		if( nowTarget == -1 ){
-			w -= 80;
+			weight -= 80;
 		}
-		sortWeight = w;
+		sortWeight = weight;
 	}
 
 

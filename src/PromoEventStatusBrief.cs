@@ -9,10 +9,10 @@ public struct PromoEventStatusBrief
 	public int nowTarget;
 	public int nowProgress;
 
-	public PromoEventStatusBrief(string id, bool flag, int target, int progress)
+	public PromoEventStatusBrief(string id, bool ready, int target, int progress)
 	{
 		eventId = id;
-		isReady = flag;
+		isReady = ready;
 		nowTarget = target;
 		nowProgress = progress;
 	}

@@ -147,7 +147,7 @@ public class UIEventView : MonoBehaviour
             switch (pes.eventType)
             {
                 case PromoEventType.DrawReward:
-                    float n = pes.nowProgress;
+                    float nowProgress = pes.nowProgress;
                     // The last target is taken as the total, so targets are expected in ascending
                     // order. An empty list gives a total of 0.
                     float total = pes.targetList.Length > 0 ? pes.targetList[pes.targetList.Length - 1] : 0f;
@@ -156,7 +156,7 @@ public class UIEventView : MonoBehaviour
                     {
                         prizeHolder.SetActive(true);
                         // With progress 150 and total 300, the bar is at 0.5.
-                        progress.value = n / total;
+                        progress.value = nowProgress / total;
 
                         int[] status = pes.GetTargetStatus();
 
@@ -233,7 +233,7 @@ public class UIEventView : MonoBehaviour
                         actionButton.isEnabled = pes.isReady;
                     }
                     // Shown as whole numbers, for example "150/300".
-                    progressLabel.text = n.ToString("f0") + "/" + total.ToString("f0");
+                    progressLabel.text = nowProgress.ToString("f0") + "/" + total.ToString("f0");
                     break;
 
                 default:

@@ -48,13 +48,13 @@ public class UIHandleItem : MonoBehaviour
     {
         nowIwc = iwc;
         nowUserId = userId;
-        ItemInfo ii = GameCenter.GD.GetItemInfo(iwc.id);
+        ItemInfo info = GameCenter.GD.GetItemInfo(iwc.id);
         item.UpdateItem(iwc);
-        nameLabel.text = ii.name;
-        saleValueLabel.text = ii.saleValue > 0 ? ii.saleValue.ToString() + " 金币/个" : "不可出售";
+        nameLabel.text = info.name;
+        saleValueLabel.text = info.saleValue > 0 ? info.saleValue.ToString() + " 金币/个" : "不可出售";
         // Items with no sale value can be neither sold nor given. needSale hides only the sell
         // button.
-        if (ii.saleValue > 0)
+        if (info.saleValue > 0)
         {
             buttonShowSale.gameObject.SetActive(needSale ? true : false);
             buttonShowGive.gameObject.SetActive(true);
@@ -64,7 +64,7 @@ public class UIHandleItem : MonoBehaviour
             buttonShowSale.gameObject.SetActive(false);
             buttonShowGive.gameObject.SetActive(false);
         }
-        descLabel.text = ii.desc;
+        descLabel.text = info.desc;
         // A preset recipient locks the name field; CloseGiveItem keeps it only in that case.
         if (userId != null)
         {

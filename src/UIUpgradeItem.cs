@@ -45,8 +45,8 @@ public class UIUpgradeItem : MonoBehaviour
             pvpHolder.SetActive(true);
             // Shows the bonus as a percent, with one decimal only when needed: 0.05 becomes "5",
             // 0.125 becomes "12.5".
-            float num = info.pvpAddition * 100;
-            pvpAddLabel.text = num.ToString(num.ToString(System.Globalization.CultureInfo.InvariantCulture).Contains(".") ? "f1" : "f0");
+            float percent = info.pvpAddition * 100;
+            pvpAddLabel.text = percent.ToString(percent.ToString(System.Globalization.CultureInfo.InvariantCulture).Contains(".") ? "f1" : "f0");
         }
         else
         {

@@ -165,12 +165,12 @@ public class WindowBag : MonoBehaviour
             // player no longer holds the item, the panel closes.
             if (handleItem.gameObject.activeSelf)
             {
-                IdWithCount nIwc = handleItem.GetNowIwc();
-                if (GameCenter.NowUser.GetItemCount(nIwc.id) > 0)
+                IdWithCount handledIwc = handleItem.GetNowIwc();
+                if (GameCenter.NowUser.GetItemCount(handledIwc.id) > 0)
                 {
                     foreach (IdWithCount item in iwc)
                     {
-                        if (nIwc.id == item.id)
+                        if (handledIwc.id == item.id)
                         {
                             handleItem.SetNowIwc(item);
                         }
@@ -255,20 +255,20 @@ public class WindowBag : MonoBehaviour
     {
         changeNameHolder.SetActive(true);
         nameInputLabel.value = GameCenter.NowUser.userNickname;
-        string str = string.Empty;
+        string unit = string.Empty;
         // Unknown cost currencies leave the unit blank.
         switch (GameCenter.ModifyNicknameCost.id)
         {
             case "COIN":
-                str = "金币";
+                unit = "金币";
                 break;
             case "DIAMOND":
-                str = "钻石";
+                unit = "钻石";
                 break;
         }
         // The notice is shown only when later renames cost something.
         changeNameNoticLabel.gameObject.SetActive(GameCenter.ModifyNicknameCost.count > 0);
-        changeNameNoticLabel.text = "第一次修改免费，此后每次" + GameCenter.ModifyNicknameCost.count.ToString() + str;
+        changeNameNoticLabel.text = "第一次修改免费，此后每次" + GameCenter.ModifyNicknameCost.count.ToString() + unit;
     }
 
 

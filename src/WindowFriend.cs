@@ -268,7 +268,7 @@ public class WindowFriend : MonoBehaviour
                 else
                 {
                     updateMailDetail(null);
-                    bool isDel2 = false;
+                    bool rowPastEnd = false;
                     // If some row sits on slot -infos.Length, the delete left that row past the
                     // new end of the list, so every row moves up one slot before the manager
                     // redraws.
@@ -276,10 +276,10 @@ public class WindowFriend : MonoBehaviour
                     {
                         if (messageItems[i].nowIndex == -infos.Length)
                         {
-                            isDel2 = true;
+                            rowPastEnd = true;
                         }
                     }
-                    if (isDel2)
+                    if (rowPastEnd)
                     {
                         for (int i = 0; i < messageItems.Length; i++)
                         {
@@ -427,33 +427,33 @@ public class WindowFriend : MonoBehaviour
             }
             for (int i = 0; i < iwc.Length; i++)
             {
-                UIItem tmp;
+                UIItem item;
                 if (i <= itemList.Count - 1)
                 {
-                    tmp = itemList[i];
+                    item = itemList[i];
                 }
                 else
                 {
-                    tmp = Instantiate(itemPrefab).GetComponent<UIItem>();
-                    tmp.transform.parent = grid.transform;
-                    tmp.transform.localEulerAngles = Vector3.zero;
-                    tmp.transform.localPosition = Vector3.zero;
-                    tmp.transform.localScale = Vector3.one;
-                    itemList.Add(tmp);
+                    item = Instantiate(itemPrefab).GetComponent<UIItem>();
+                    item.transform.parent = grid.transform;
+                    item.transform.localEulerAngles = Vector3.zero;
+                    item.transform.localPosition = Vector3.zero;
+                    item.transform.localScale = Vector3.one;
+                    itemList.Add(item);
                 }
-                tmp.UpdateItem(iwc[i]);
-                UIEventListener.Get(tmp.gameObject).onClick = clickItem;
+                item.UpdateItem(iwc[i]);
+                UIEventListener.Get(item.gameObject).onClick = clickItem;
             }
             // While the item action panel is open, it is bound to the new count of the same item,
             // or closed when none of that item is left.
             if (handleItem.gameObject.activeSelf)
             {
-                IdWithCount tmpInfo = handleItem.GetNowIwc();
-                if (GameCenter.NowUser.GetItemCount(tmpInfo.id) > 0)
+                IdWithCount handledIwc = handleItem.GetNowIwc();
+                if (GameCenter.NowUser.GetItemCount(handledIwc.id) > 0)
                 {
                     foreach (IdWithCount iwcInfo in iwc)
                     {
-                        if (tmpInfo.id == iwcInfo.id)
+                        if (handledIwc.id == iwcInfo.id)
                         {
                             handleItem.SetNowIwc(iwcInfo);
                         }

@@ -78,15 +78,15 @@ public class WindowMail : MonoBehaviour
                 else
                 {
                     updateMailDetail(null);
-                    bool isDel2 = false;
+                    bool rowPastEnd = false;
                     for (int i = 0; i < items.Length; i++)
                     {
                         if (items[i].nowIndex == -infos.Length)
                         {
-                            isDel2 = true;
+                            rowPastEnd = true;
                         }
                     }
-                    if (isDel2)
+                    if (rowPastEnd)
                     {
                         for (int i = 0; i < items.Length; i++)
                         {

@@ -90,18 +90,18 @@ public class WindowSetting : MonoBehaviour
 	}
 
 	//分割LIST里的数据
-	public static T[] StringToAnyTypeArray<T>(string str, char split)
+	public static T[] StringToAnyTypeArray<T>(string source, char split)
 	{
 		// Returns null for a null or empty string, and every part must convert to T or ChangeType
 		// throws.
-		if (string.IsNullOrEmpty(str))
+		if (string.IsNullOrEmpty(source))
 			return null;
 		
-		string[] strArray = str.Split(split);
-		T[] anyTypeArray = new T[strArray.Length];
-		for (int i=0;i < strArray.Length;i++)
+		string[] parts = source.Split(split);
+		T[] anyTypeArray = new T[parts.Length];
+		for (int i=0;i < parts.Length;i++)
 		{
-			anyTypeArray[i] = (T)System.Convert.ChangeType(strArray[i], typeof(T));
+			anyTypeArray[i] = (T)System.Convert.ChangeType(parts[i], typeof(T));
 		}
 		
 		return anyTypeArray;

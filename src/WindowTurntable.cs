@@ -75,11 +75,11 @@ public class WindowTurntable : MonoBehaviour
         // stops.
         yield return new WaitForSeconds(6f);
         var dialItemInfo = dialInfo.prizeList[turnTableResult];
-        IdWithCount riwc;
-        riwc = default(IdWithCount);
-        riwc.id = dialItemInfo.itemId;
-        riwc.count = dialItemInfo.count;
-        rewardItem.UpdateItem(riwc);
+        IdWithCount reward;
+        reward = default(IdWithCount);
+        reward.id = dialItemInfo.itemId;
+        reward.count = dialItemInfo.count;
+        rewardItem.UpdateItem(reward);
         rewardHolder.SetActive(true);
     }
     #endregion

@@ -149,8 +149,8 @@ public class WorldMessage : MonoBehaviour {
 	}
 
 	private void dealScreenBarrage(string content){
-		danmakuObject obj = GameCenter.GetFromtoPool(SystemPoolType.UIPool,danmakuPrefab).GetComponent<danmakuObject>();
-		obj.transform.parent = danmakuPanel;
-		obj.init(content);
+		danmakuObject danmaku = GameCenter.GetFromtoPool(SystemPoolType.UIPool,danmakuPrefab).GetComponent<danmakuObject>();
+		danmaku.transform.parent = danmakuPanel;
+		danmaku.init(content);
 	}
 }
