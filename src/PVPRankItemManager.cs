@@ -39,9 +39,9 @@ public class PVPRankItemManager : UIWrapContent
     UIGrandRankItem item = go.GetComponentInChildren<UIGrandRankItem>();
     // Reward ids and, from rank 3 on, names are read one slot ahead of realIndex. The first three
     // names come from nameList, and scores use realIndex directly.
-    IdWithCount rewardId = this.info.rewardList[realIndex + 1];
+    IdWithCount reward = this.info.rewardList[realIndex + 1];
     string name = realIndex >= 3 ? this.info.rewardIndexList[realIndex + 1] : this.nameList[realIndex];
     int score = this.scoreList[realIndex];
-    item.UpdateItem(go, index, realIndex, rewardId, name, score);
+    item.UpdateItem(go, index, realIndex, reward, name, score);
   }
 }

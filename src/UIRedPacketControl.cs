@@ -20,7 +20,7 @@ public class UIRedPacketControl : MonoBehaviour
     public GameObject blackBgr;
 
         //红包是否可领取
-    private bool hasGot;
+    private bool canClaim;
 
     private OnlinePrizeStatus status;
 
@@ -96,8 +96,8 @@ public class UIRedPacketControl : MonoBehaviour
                 statusHolder.SetActive(true);
                 StatusLabel.text = "可领取";
                 SetBriberyPrizeProgress(1, 1);
-                // Only Ready sets hasGot, and no branch here clears it.
-                hasGot = true;
+                // Only Ready sets canClaim, and no branch here clears it.
+                canClaim = true;
                 break;
             case OnlinePrizeStatus.Finish://已领取
                 statusHolder.SetActive(true);
@@ -126,7 +126,7 @@ public class UIRedPacketControl : MonoBehaviour
         Debug.Log("REDPACKET IS REDEAY");
         // Claims only once the status has been Ready; otherwise a tip explains it is not yet
         // available.
-        if (hasGot)
+        if (canClaim)
         {
             GameCenter.onUserGetBriberyPrize();
         }

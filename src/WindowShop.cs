@@ -194,18 +194,18 @@ public class WindowShop : MonoBehaviour {
 			VIPInfo nextVip = GameCenter.GD.GetVipInfo(data.vipLevel + 1);
 			nextVipTag.spriteName = nextVip.name;
 			
-			// Despite its name, needMoney is the amount already charged; the label shows it
+			// chargedMoney is the amount already charged; the label shows it
 			// against the next level's requirement, converted by preRmbCount. For example, 30 of
 			// 50 at a rate of 10 shows "300/500", a bar at 0.6 and 200 remaining.
-			float needMoney = data.totalCharge;
+			float chargedMoney = data.totalCharge;
 			float vipMoney = nextVip.chargeNeed;
 			
 			CurrencyBranchSetting currency = GameCenter.NowBranchSetting.currencySetting;
 
 			// 显示数值根据现在有金额的单位而不同
-			progressLabel.text = (needMoney * currency.preRmbCount).ToString("f0") + "/" + (vipMoney * currency.preRmbCount).ToString("f0");
-			progress.value = needMoney / vipMoney;
-			moneyLabel.text = ((vipMoney - needMoney) * currency.preRmbCount).ToString("f0");
+			progressLabel.text = (chargedMoney * currency.preRmbCount).ToString("f0") + "/" + (vipMoney * currency.preRmbCount).ToString("f0");
+			progress.value = chargedMoney / vipMoney;
+			moneyLabel.text = ((vipMoney - chargedMoney) * currency.preRmbCount).ToString("f0");
 
 			currentVipIndex = data.vipLevel;
 

@@ -20,7 +20,7 @@ public class WindowTurntable : MonoBehaviour
  
      int turnTableResult;
     public string[] prizeIdList = new string[10];
-     bool isRolling = true;
+     bool canRoll = true;
     public GameObject tipGo;
 
 	OnActionDelegate _roll;
@@ -116,12 +116,12 @@ public class WindowTurntable : MonoBehaviour
 		switch (GameCenter.DailyDialStatus.status)
 		{
 			case 0:
-				if (isRolling)
+				if (canRoll)
 				{
 					_roll();
-					// isRolling is never set back to true here, so the wheel can be spun only once
+					// canRoll is never set back to true here, so the wheel can be spun only once
 					// per window instance.
-					isRolling = false;
+					canRoll = false;
 					pointerSp.isEnabled = false;
 				}
 				break;
@@ -140,10 +140,10 @@ public class WindowTurntable : MonoBehaviour
 		switch (GameCenter.DailyDialStatus.status)
 		{
 			case 0:
-				if (isRolling)
+				if (canRoll)
 				{
 					_roll();
-					isRolling = false;
+					canRoll = false;
 					pointerSp.isEnabled = false;
 				}
 				break;
