@@ -2020,9 +2020,9 @@ public class GameCenter : MonoBehaviour {
 		if (isPlus) {
 			if (gunValue > NowUser.maxGunValue) {
 				if (gunValue <= NowSceneInfo.maxGunValue) {
-					WINDOW.OnOnpenWindow (WindowType.UpgradeWindow);
+					WINDOW.OnOpenWindow (WindowType.UpgradeWindow);
 				} else {
-					WINDOW.OnOnpenWindow (WindowType.UpgradeWindow);
+					WINDOW.OnOpenWindow (WindowType.UpgradeWindow);
 				}
 			}else if(gunValue > NowSceneInfo.maxGunValue){
 				ALERT.CreatAlertBox(DD.GetText("S_GunVauleOverSceneLimit"),onUserGoNextRoomComfirm, DD.GetText("T_NormalAlert"));

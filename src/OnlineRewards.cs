@@ -29,12 +29,12 @@ public class OnlineRewards : MonoBehaviour
   {
     while (true)
     {
-      this.timesUpte();
+      this.timesUpdate();
       yield return (object) new WaitForSeconds(1f);
     }
   }
 
-  private void timesUpte()
+  private void timesUpdate()
   {
     if (this.status != OnlinePrizeStatus.Cooldown)
       return;

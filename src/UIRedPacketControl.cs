@@ -44,12 +44,12 @@ public class UIRedPacketControl : MonoBehaviour
         // Ticks once a second for the object's lifetime.
         while (true)
         {
-            timesUpte();
+            timesUpdate();
             yield return new WaitForSeconds(1f);
         }
     }
 
-    void timesUpte()
+    void timesUpdate()
     {
         if (status != OnlinePrizeStatus.Idle)
         {

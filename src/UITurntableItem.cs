@@ -20,7 +20,7 @@ public class UITurntableItem : MonoBehaviour
     /// <summary>
     /// The item id must resolve in the item table, since its icon is read straight off the result.
     /// </summary>
-    public void UpDataItemInfo(DailyDialItemInfo info)
+    public void UpdateItemInfo(DailyDialItemInfo info)
     {
         lab.text = "" + info.count;
         sp.spriteName = GameCenter.GD.GetItemInfo(info.itemId).icon;

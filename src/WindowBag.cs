@@ -396,12 +396,12 @@ public class WindowBag : MonoBehaviour
     }
 
 
-    public void CheckBindingPhoneResult(bool isBindinged, string phoneNumber)
+    public void CheckBindingPhoneResult(bool isBound, string phoneNumber)
     {
         checkBindWaitingHolder.SetActive(false);
-        isBindHolder.SetActive(isBindinged);
-        notBindHolder.SetActive(!isBindinged);
-        if (isBindinged)
+        isBindHolder.SetActive(isBound);
+        notBindHolder.SetActive(!isBound);
+        if (isBound)
         {
             bindPhoneNumberLabel.text = phoneNumber;
         }
@@ -439,11 +439,11 @@ public class WindowBag : MonoBehaviour
     {
         while (reSendTime >= 0)
         {
-            timesUpte();
+            timesUpdate();
             yield return new WaitForSeconds(1);
         }
     }
-    void timesUpte()
+    void timesUpdate()
     {
         reSendTime--;
         // While the panel is closed the count keeps running but the labels are not touched; at -1

@@ -76,7 +76,7 @@ public class WindowControl : MonoBehaviour
         }
     }
 
-    public virtual void OnOnpenWindow(WindowType type, params object[] list)
+    public virtual void OnOpenWindow(WindowType type, params object[] list)
     {
         switch(type)
         {

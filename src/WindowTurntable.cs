@@ -89,7 +89,7 @@ public class WindowTurntable : MonoBehaviour
         // prizeList must not be longer than dialItems or the 10-entry prizeIdList.
         for(int i = 0; i < dialInfo.prizeList.Length; i++)
         {
-            dialItems[i].UpDataItemInfo(dialInfo.prizeList[i]);
+            dialItems[i].UpdateItemInfo(dialInfo.prizeList[i]);
             prizeIdList[i] = dialInfo.prizeList[i].id ;
         }
     }

@@ -42,7 +42,7 @@ public class WorldMessage : MonoBehaviour {
 		SystemHolder.SetActive(false);
 		PlayerHolder.SetActive(false);
 		// Drains at most one prize line per second, so bursts are spread out rather than stacked.
-		InvokeRepeating("checkScrrenBarrage",0,1f);
+		InvokeRepeating("checkScreenBarrage",0,1f);
 	}
 
 	public void SystemMessage(string text){
@@ -141,7 +141,7 @@ public class WorldMessage : MonoBehaviour {
 		}
 	}
 
-	private void checkScrrenBarrage(){
+	private void checkScreenBarrage(){
 		if(ScreenBarrageArray.Count>0){
 			dealScreenBarrage(ScreenBarrageArray[0]);
 			ScreenBarrageArray.RemoveAt(0);
