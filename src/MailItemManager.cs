@@ -43,11 +43,9 @@ public class MailItemManager : UIWrapContent
   public void InitItem(GameObject go, int index, int realIndex)
   {
     UIMailItem item = go.GetComponentInChildren<UIMailItem>();
-    // selectIndex is passed to every row unchanged.
-    int selectIndex = this.selectIndex;
     MailInfo info = this.mainInfos[Mathf.Abs(realIndex)];
-    int num = selectIndex;
-    item.UpdateItem(go, index, realIndex, info, num);
+    // selectIndex is passed to every row unchanged.
+    item.UpdateItem(go, index, realIndex, info, this.selectIndex);
   }
 
   public void RefreshAllChildren(bool delInEnd = false)

@@ -170,8 +170,7 @@ public class PromoEventStatus
 	{
 		if( eventType == PromoEventType.DrawReward && nowTarget != -1 )
 		{
-			int index = Zalretec.Base.GetArrayIndex(targetList, nowTarget);
-			return index;
+			return Zalretec.Base.GetArrayIndex(targetList, nowTarget);
 		}
 		return -1;
 	}

@@ -108,8 +108,7 @@ public class UIEventView : MonoBehaviour
             this.dateLabel.text = pes.dateDesc;
 
             //现在服务器分两行发下来了。
-            string s = pes.eventDesc.Replace("@n", "\n");
-            this.eventDescLabel.text = s;
+            this.eventDescLabel.text = pes.eventDesc.Replace("@n", "\n");
             this.descHolder.SetActive(pes.eventDesc != string.Empty);
             this.actionButtonLabel.text = pes.actionButtonText;
 

@@ -115,8 +115,7 @@ public class UIRedPacketControl : MonoBehaviour
     public void SetBriberyPrizeProgress(int bullet, int target)
     {
         // Guards against division by zero: target 0 gives empty progress; 30 of 120 gives 0.25.
-        float prog = target > 0 ? (float)bullet / (float)target : 0f;
-        Progress.value = prog;
+        Progress.value = target > 0 ? (float)bullet / (float)target : 0f;
     }
 
     #region public

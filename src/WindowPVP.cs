@@ -29,13 +29,11 @@ public class WindowPVP : MonoBehaviour {
 			pvpFastTimeLabels[i].text = fInfo.time[i];
 
 		// Rule text marks line breaks as "@n", which is turned into a real newline for the label.
-		string fRule = fInfo.rule.Replace("@n", "\n");
-		ruleFastLabel.text = fRule;
+		ruleFastLabel.text = fInfo.rule.Replace("@n", "\n");
 
 		pvpGrandTimeLabel.text = gInfo.time[0];
 
-		string gRule = gInfo.rule.Replace("@n", "\n");
-		ruleGrandLabel.text = gRule;
+		ruleGrandLabel.text = gInfo.rule.Replace("@n", "\n");
 
 	}
 

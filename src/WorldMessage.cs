@@ -135,8 +135,7 @@ public class WorldMessage : MonoBehaviour {
 	public void addGetInfo(string userName,int type,IdWithCount item,string desc){
 		switch(type){
 		case 1:
-			string screenBarrageStr = "恭喜[00fcff]"+userName+"[-]获得[ff0000]"+GameCenter.GD.GetItemInfo(item.id).name+"[-]";
-			ScreenBarrageArray.Add(screenBarrageStr);
+			ScreenBarrageArray.Add("恭喜[00fcff]"+userName+"[-]获得[ff0000]"+GameCenter.GD.GetItemInfo(item.id).name+"[-]");
 			break;
 		}
 	}
