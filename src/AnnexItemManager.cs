@@ -18,7 +18,7 @@ public class AnnexItemManager : UIWrapContent
     this.onInitializeItem = new UIWrapContent.OnInitializeItem(this.initItem);
     this.SortBasedOnScrollMovement();
     this.WrapContent();
-    if ((UnityEngine.Object) this.mScroll != (UnityEngine.Object) null)
+    if (this.mScroll != null)
       this.mScroll.GetComponent<UIPanel>().onClipMove = new UIPanel.OnClippingMoved(this.OnMove);
     this.mFirstTime = false;
   }
@@ -37,7 +37,7 @@ public class AnnexItemManager : UIWrapContent
     // The row index is the local position divided by itemSize, rounded. For example, x = 200 with
     // itemSize 100 gives 2 (and y = -200 gives -2). initItem takes its Abs as the array index.
     int realIndex = this.mScroll.movement == UIScrollView.Movement.Vertical ? Mathf.RoundToInt(item.localPosition.y / (float) this.itemSize) : Mathf.RoundToInt(item.localPosition.x / (float) this.itemSize);
-    this.onInitializeItem(((Component) item).gameObject, index, realIndex);
+    this.onInitializeItem(item.gameObject, index, realIndex);
   }
 
   public void initItem(GameObject go, int index, int realIndex)

@@ -5,7 +5,7 @@ public class BankWindowControl : WindowControl
   /// <summary>
   /// Sets GameCenter.WINDOW directly instead of going through RegistUIWindow.
   /// </summary>
-  private void Start() => GameCenter.WINDOW = (WindowControl) this;
+  private void Start() => GameCenter.WINDOW = this;
 
   private void Update()
   {

@@ -14,7 +14,7 @@ public class FriendItemManager : UIWrapContent
     this.onInitializeItem = new UIWrapContent.OnInitializeItem(this.InitItem);
     this.SortBasedOnScrollMovement();
     this.WrapContent();
-    if ((UnityEngine.Object) this.mScroll != (UnityEngine.Object) null)
+    if (this.mScroll != null)
       this.mScroll.GetComponent<UIPanel>().onClipMove = new UIPanel.OnClippingMoved(this.OnMove);
     this.mFirstTime = false;
   }
@@ -38,7 +38,7 @@ public class FriendItemManager : UIWrapContent
       return;
     // For example, y = -300 with itemSize 100 gives -3. InitItem turns that into array slot 3.
     int realIndex = this.mScroll.movement == UIScrollView.Movement.Vertical ? Mathf.RoundToInt(item.localPosition.y / (float) this.itemSize) : Mathf.RoundToInt(item.localPosition.x / (float) this.itemSize);
-    this.onInitializeItem(((Component) item).gameObject, index, realIndex);
+    this.onInitializeItem(item.gameObject, index, realIndex);
   }
 
   public void InitItem(GameObject go, int index, int realIndex)

@@ -9,7 +9,7 @@ public class GameWindowControl : WindowControl
   public WindowDrawResult windowDrawResult;
   public WindowChat windowChat;
 
-  private void Start() => GameCenter.RegistUIWindow((WindowControl) this);
+  private void Start() => GameCenter.RegistUIWindow(this);
 
   private void Update()
   {
@@ -29,7 +29,7 @@ public class GameWindowControl : WindowControl
       // A shop refresh is applied only while the shop is open, and only then is the loading
       // indicator ended.
       case WindowType.ShopWindow:
-        if (!((Component) this.windowShop).gameObject.activeSelf)
+        if (!this.windowShop.gameObject.activeSelf)
           break;
         this.windowShop.UpdateItems();
         GameCenter.WINDOW.LoadingEnd();
@@ -48,15 +48,15 @@ public class GameWindowControl : WindowControl
   public void openWindowChat()
   {
     this.openWindow();
-    ((Component) this.windowChat).gameObject.SetActive(true);
-    iTween.ScaleFrom(((Component) this.windowChat).gameObject, iTween.Hash((object) "scale", (object) (Vector3.one / 10f), (object) "time", (object) 0.3f, (object) "easetype", (object) iTween.EaseType.easeOutBack));
+    this.windowChat.gameObject.SetActive(true);
+    iTween.ScaleFrom(this.windowChat.gameObject, iTween.Hash("scale", Vector3.one / 10f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
   }
 
   public void openWindowLuckyDraw()
   {
     this.openWindow();
-    ((Component) this.windowLuckyDraw).gameObject.SetActive(true);
-    iTween.ScaleFrom(((Component) this.windowLuckyDraw).gameObject, iTween.Hash((object) "scale", (object) (Vector3.one / 10f), (object) "time", (object) 0.3f, (object) "easetype", (object) iTween.EaseType.easeOutBack));
+    this.windowLuckyDraw.gameObject.SetActive(true);
+    iTween.ScaleFrom(this.windowLuckyDraw.gameObject, iTween.Hash("scale", Vector3.one / 10f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
     // Called after activation so the window's content is filled while it is visible.
     this.windowLuckyDraw.ShowLuckDraw();
   }
@@ -64,13 +64,13 @@ public class GameWindowControl : WindowControl
   public void closeWindowChat()
   {
     this.closeWindow();
-    ((Component) this.windowChat).gameObject.SetActive(false);
+    this.windowChat.gameObject.SetActive(false);
   }
 
   public void closeWindowLuckyDraw()
   {
     this.closeWindow();
-    ((Component) this.windowLuckyDraw).gameObject.SetActive(false);
+    this.windowLuckyDraw.gameObject.SetActive(false);
   }
 
   /// <summary>

@@ -19,7 +19,7 @@ public class LobbyWindowControl : WindowControl
 
   private void Start()
   {
-    GameCenter.RegistUIWindow((WindowControl) this);
+    GameCenter.RegistUIWindow(this);
     this.copyRight.SetActive(GameCenter.IsNowBranch(BranchIdentifier.EvroTix));
   }
 
@@ -34,7 +34,7 @@ public class LobbyWindowControl : WindowControl
   {
     this.windowPVP.ClosePVPFast();
     this.windowPVP.ClosePVPGrand();
-    ((Component) this.windowPVP).gameObject.SetActive(false);
+    this.windowPVP.gameObject.SetActive(false);
   }
 
   /// <summary>
@@ -46,30 +46,30 @@ public class LobbyWindowControl : WindowControl
     switch (type)
     {
       case WindowType.MailBox:
-        if (!((Component) this.windowMail).gameObject.activeSelf)
+        if (!this.windowMail.gameObject.activeSelf)
           break;
         // list[0] is a bool passed as the second UpdateMail argument.
         this.windowMail.UpdateMail(true, (bool) list[0]);
         break;
       case WindowType.RecordBox:
-        if (!((Component) this.windowMail).gameObject.activeSelf)
+        if (!this.windowMail.gameObject.activeSelf)
           break;
         this.windowMail.UpdateRecord((GiveRecorderInfo[]) list[0]);
         break;
       case WindowType.BagWindow:
-        if (!((Component) this.windowBag).gameObject.activeSelf)
+        if (!this.windowBag.gameObject.activeSelf)
           break;
         this.windowBag.UpdateItems();
         this.windowBag.UpdateUserInfo();
         break;
       case WindowType.TopBoardDayBox:
-        if (!((Component) this.windowRank).gameObject.activeSelf)
+        if (!this.windowRank.gameObject.activeSelf)
           break;
         // Expects the day type, the ranking array and one extra TopBoardInfo, in that order.
         this.windowRank.UpdateItems((TopBoardDayType) list[0], (TopBoardInfo[]) list[1], (TopBoardInfo) list[2]);
         break;
       case WindowType.FriendWindow:
-        if (!((Component) this.windowFriend).gameObject.activeSelf)
+        if (!this.windowFriend.gameObject.activeSelf)
           break;
         // list[0] is a tab code and must match the friend window's current type. 0 updates
         // friends, 2 requests, 1 messages and 4 items. The type of list[1] depends on the code.
@@ -85,33 +85,33 @@ public class LobbyWindowControl : WindowControl
         this.windowFriend.UpdateItems();
         break;
       case WindowType.PVPFastWindow:
-        if (!((Component) this.windowPVP).gameObject.activeSelf)
+        if (!this.windowPVP.gameObject.activeSelf)
           break;
         this.windowPVP.pvpfast.CloseWaitJoinPVP();
         break;
       case WindowType.PVPGrandWindow:
         break;
       case WindowType.MartWindow:
-        if (!((Component) this.windowMart).gameObject.activeSelf)
+        if (!this.windowMart.gameObject.activeSelf)
           break;
         this.windowMart.UpdateItems();
         break;
       case WindowType.BindPhoneWindow:
-        if (!((Component) this.windowBag).gameObject.activeSelf)
+        if (!this.windowBag.gameObject.activeSelf)
           break;
         // Bind-phone results go to the bag window, which holds the bind-phone view; list[0] is the
         // outcome and list[1] a string.
         this.windowBag.CheckBindingPhoneResult((bool) list[0], (string) list[1]);
         break;
       case WindowType.ShopWindow:
-        if (!((Component) this.windowShop).gameObject.activeSelf)
+        if (!this.windowShop.gameObject.activeSelf)
           break;
         this.windowShop.UpdateItems();
         // The loading indicator is ended only when the shop is open.
         GameCenter.WINDOW.LoadingEnd();
         break;
       case WindowType.EventsWindow:
-        if (!((Component) this.windowEvent).gameObject.activeSelf)
+        if (!this.windowEvent.gameObject.activeSelf)
           break;
         // Passes false to RefreshEventStatus, unlike the first open, which passes isNotic.
         this.windowEvent.RefreshEventStatus(false);
@@ -130,7 +130,7 @@ public class LobbyWindowControl : WindowControl
   public override void UpdatePvpSignUpUserCount(int count)
   {
     // Sign-up counts are ignored while the PVP window is hidden.
-    if (!((Component) this.windowPVP).gameObject.activeSelf)
+    if (!this.windowPVP.gameObject.activeSelf)
       return;
     this.windowPVP.pvpfast.UpdatePvpSignUpUserCount(count);
   }
@@ -152,12 +152,12 @@ public class LobbyWindowControl : WindowControl
   public void openWindowBag()
   {
     this.openWindow();
-    ((Component) this.windowBag).gameObject.SetActive(true);
+    this.windowBag.gameObject.SetActive(true);
     // Notifies task tracking on every bag open.
     GameCenter.onUserNotifyAction(UserTaskAction.OpenBag);
-    iTween.ScaleFrom(((Component) this.windowBag).gameObject, iTween.Hash((object) "scale", (object) (Vector3.one / 10f), (object) "time", (object) 0.3f, (object) "easetype", (object) iTween.EaseType.easeOutBack));
+    iTween.ScaleFrom(this.windowBag.gameObject, iTween.Hash("scale", Vector3.one / 10f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
     // The fill runs only if the window is still active after activation.
-    if (!((Component) this.windowBag).gameObject.activeSelf)
+    if (!this.windowBag.gameObject.activeSelf)
       return;
     this.windowBag.UpdateUserInfo();
     this.UpdateItems();
@@ -166,20 +166,20 @@ public class LobbyWindowControl : WindowControl
   public void closeWindowBag()
   {
     this.closeWindow();
-    ((Component) this.windowBag).gameObject.SetActive(false);
+    this.windowBag.gameObject.SetActive(false);
   }
 
   public void openWindowPVP()
   {
     this.openWindow();
-    ((Component) this.windowPVP).gameObject.SetActive(true);
-    iTween.ScaleFrom(((Component) this.windowPVP).gameObject, iTween.Hash((object) "scale", (object) (Vector3.one / 10f), (object) "time", (object) 0.3f, (object) "easetype", (object) iTween.EaseType.easeOutBack));
+    this.windowPVP.gameObject.SetActive(true);
+    iTween.ScaleFrom(this.windowPVP.gameObject, iTween.Hash("scale", Vector3.one / 10f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
   }
 
   public void closeWindowPVP()
   {
     this.closeWindow();
-    ((Component) this.windowPVP).gameObject.SetActive(false);
+    this.windowPVP.gameObject.SetActive(false);
   }
 
   /// <summary>
@@ -188,8 +188,8 @@ public class LobbyWindowControl : WindowControl
   public void openPVPFast()
   {
     this.openWindow();
-    ((Component) this.windowPVP).gameObject.SetActive(true);
-    if (!((Component) this.windowPVP).gameObject.activeSelf)
+    this.windowPVP.gameObject.SetActive(true);
+    if (!this.windowPVP.gameObject.activeSelf)
       return;
     this.windowPVP.OpenPVPFastWithoutEffect();
   }
@@ -200,8 +200,8 @@ public class LobbyWindowControl : WindowControl
   public void openPVPGrand()
   {
     this.openWindow();
-    ((Component) this.windowPVP).gameObject.SetActive(true);
-    if (!((Component) this.windowPVP).gameObject.activeSelf)
+    this.windowPVP.gameObject.SetActive(true);
+    if (!this.windowPVP.gameObject.activeSelf)
       return;
     this.windowPVP.OpenPVPGrandWithoutEffect();
   }
@@ -209,9 +209,9 @@ public class LobbyWindowControl : WindowControl
   public void openWindowMail()
   {
     this.openWindow();
-    ((Component) this.windowMail).gameObject.SetActive(true);
-    iTween.ScaleFrom(((Component) this.windowMail).gameObject, iTween.Hash((object) "scale", (object) (Vector3.one / 10f), (object) "time", (object) 0.3f, (object) "easetype", (object) iTween.EaseType.easeOutBack));
-    if (!((Component) this.windowMail).gameObject.activeSelf)
+    this.windowMail.gameObject.SetActive(true);
+    iTween.ScaleFrom(this.windowMail.gameObject, iTween.Hash("scale", Vector3.one / 10f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
+    if (!this.windowMail.gameObject.activeSelf)
       return;
     // The mail tab is filled from local state, while the record tab sends a request. Record data
     // is applied under RecordBox only while this window is active.
@@ -225,15 +225,15 @@ public class LobbyWindowControl : WindowControl
   public void closeWindowMail()
   {
     this.closeWindow();
-    ((Component) this.windowMail).gameObject.SetActive(false);
+    this.windowMail.gameObject.SetActive(false);
   }
 
   public void openWindowRank()
   {
     this.openWindow();
-    ((Component) this.windowRank).gameObject.SetActive(true);
-    iTween.ScaleFrom(((Component) this.windowRank).gameObject, iTween.Hash((object) "scale", (object) (Vector3.one / 10f), (object) "time", (object) 0.3f, (object) "easetype", (object) iTween.EaseType.easeOutBack));
-    if (!((Component) this.windowRank).gameObject.activeSelf)
+    this.windowRank.gameObject.SetActive(true);
+    iTween.ScaleFrom(this.windowRank.gameObject, iTween.Hash("scale", Vector3.one / 10f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
+    if (!this.windowRank.gameObject.activeSelf)
       return;
     // Requests rankings for the view type the window already has selected.
     GameCenter.onUserGetTopDayList(this.windowRank.viewType);
@@ -242,15 +242,15 @@ public class LobbyWindowControl : WindowControl
   public void closeWindowRank()
   {
     this.closeWindow();
-    ((Component) this.windowRank).gameObject.SetActive(false);
+    this.windowRank.gameObject.SetActive(false);
   }
 
   public void openWindowFriend()
   {
     this.openWindow();
-    ((Component) this.windowFriend).gameObject.SetActive(true);
-    iTween.ScaleFrom(((Component) this.windowFriend).gameObject, iTween.Hash((object) "scale", (object) (Vector3.one / 10f), (object) "time", (object) 0.3f, (object) "easetype", (object) iTween.EaseType.easeOutBack));
-    if (!((Component) this.windowFriend).gameObject.activeSelf)
+    this.windowFriend.gameObject.SetActive(true);
+    iTween.ScaleFrom(this.windowFriend.gameObject, iTween.Hash("scale", Vector3.one / 10f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
+    if (!this.windowFriend.gameObject.activeSelf)
       return;
     // Requests the friend list on every open.
     GameCenter.onUserGetFriendList(false);
@@ -259,14 +259,14 @@ public class LobbyWindowControl : WindowControl
   public void closeWindowFriend()
   {
     this.closeWindow();
-    ((Component) this.windowFriend).gameObject.SetActive(false);
+    this.windowFriend.gameObject.SetActive(false);
   }
 
   public void openWindowService()
   {
     this.openWindow();
     this.service.SetActive(true);
-    iTween.ScaleFrom(this.service, iTween.Hash((object) "scale", (object) (Vector3.one / 10f), (object) "time", (object) 0.3f, (object) "easetype", (object) iTween.EaseType.easeOutBack));
+    iTween.ScaleFrom(this.service, iTween.Hash("scale", Vector3.one / 10f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
   }
 
   public void closeWindowService()
@@ -278,25 +278,25 @@ public class LobbyWindowControl : WindowControl
   public void openWindowMart()
   {
     this.openWindow();
-    ((Component) this.windowMart).gameObject.SetActive(true);
-    iTween.ScaleFrom(((Component) this.windowMart).gameObject, iTween.Hash((object) "scale", (object) (Vector3.one / 10f), (object) "time", (object) 0.3f, (object) "easetype", (object) iTween.EaseType.easeOutBack));
+    this.windowMart.gameObject.SetActive(true);
+    iTween.ScaleFrom(this.windowMart.gameObject, iTween.Hash("scale", Vector3.one / 10f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
   }
 
   public void closeWindowMart()
   {
     this.closeWindow();
-    ((Component) this.windowMart).gameObject.SetActive(false);
+    this.windowMart.gameObject.SetActive(false);
   }
 
   public void openWindowEvent(bool isNotic = false)
   {
     // Returns early if the window is already open, so openWindow and the animation do not run
     // twice.
-    if (((Component) this.windowEvent).gameObject.activeSelf)
+    if (this.windowEvent.gameObject.activeSelf)
       return;
     this.openWindow();
-    ((Component) this.windowEvent).gameObject.SetActive(true);
-    iTween.ScaleFrom(((Component) this.windowEvent).gameObject, iTween.Hash((object) "scale", (object) (Vector3.one / 10f), (object) "time", (object) 0.3f, (object) "easetype", (object) iTween.EaseType.easeOutBack));
+    this.windowEvent.gameObject.SetActive(true);
+    iTween.ScaleFrom(this.windowEvent.gameObject, iTween.Hash("scale", Vector3.one / 10f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
     // isNotic is passed through to RefreshEventStatus.
     this.windowEvent.RefreshEventStatus(isNotic);
   }
@@ -306,7 +306,7 @@ public class LobbyWindowControl : WindowControl
     // View type and buttons are reset before hiding, so the next open starts from the defaults.
     this.windowEvent.ResetViewType();
     this.windowEvent.ResetButtons();
-    ((Component) this.windowEvent).gameObject.SetActive(false);
+    this.windowEvent.gameObject.SetActive(false);
     this.closeWindow();
   }
 
@@ -317,6 +317,6 @@ public class LobbyWindowControl : WindowControl
   {
     this.windowEvent.ResetViewType();
     this.windowEvent.ResetButtons();
-    ((Component) this.windowEvent).gameObject.SetActive(false);
+    this.windowEvent.gameObject.SetActive(false);
   }
 }

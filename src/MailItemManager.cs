@@ -15,7 +15,7 @@ public class MailItemManager : UIWrapContent
     this.onInitializeItem = new UIWrapContent.OnInitializeItem(this.InitItem);
     this.SortBasedOnScrollMovement();
     this.WrapContent();
-    if ((UnityEngine.Object) this.mScroll != (UnityEngine.Object) null)
+    if (this.mScroll != null)
       this.mScroll.GetComponent<UIPanel>().onClipMove = new UIPanel.OnClippingMoved(this.OnMove);
     this.mFirstTime = false;
   }
@@ -37,7 +37,7 @@ public class MailItemManager : UIWrapContent
     if (this.onInitializeItem == null)
       return;
     int realIndex = this.mScroll.movement == UIScrollView.Movement.Vertical ? Mathf.RoundToInt(item.localPosition.y / (float) this.itemSize) : Mathf.RoundToInt(item.localPosition.x / (float) this.itemSize);
-    this.onInitializeItem(((Component) item).gameObject, index, realIndex);
+    this.onInitializeItem(item.gameObject, index, realIndex);
   }
 
   public void InitItem(GameObject go, int index, int realIndex)
@@ -58,11 +58,11 @@ public class MailItemManager : UIWrapContent
     if (!delInEnd)
       return;
     SpringPanel spring = this.mScroll.GetComponent<SpringPanel>();
-    if ((UnityEngine.Object) spring == (UnityEngine.Object) null)
+    if (spring == null)
       spring = this.mScroll.gameObject.AddComponent<SpringPanel>();
     // Five mails (minIndex -4) target 48. Otherwise the target is 160 plus itemSize per mail past
     // the fourth step. For example, 8 mails with itemSize 100 give 160 + 3·100 = 460.
-    spring.target = new Vector3(0.0f, (float) (this.minIndex == -4 ? 48 : 160 + (Mathf.Abs(this.minIndex) - 4) * this.itemSize), 0.0f);
+    spring.target = new Vector3(0.0f, this.minIndex == -4 ? 48 : 160 + (Mathf.Abs(this.minIndex) - 4) * this.itemSize, 0.0f);
     spring.enabled = true;
   }
 }

@@ -30,7 +30,7 @@ public class OnlineRewards : MonoBehaviour
     while (true)
     {
       this.timesUpdate();
-      yield return (object) new WaitForSeconds(1f);
+      yield return new WaitForSeconds(1f);
     }
   }
 
@@ -66,7 +66,7 @@ public class OnlineRewards : MonoBehaviour
       onReady();
     this.status = OnlinePrizeStatus.Idle;
     // The amount shown is the coin value from the last SetData.
-    GameCenter.ALERT.CreatWarningBox("获得" + this.nowCoin.ToString() + "金币！", (OnActionDelegate) null, "提示", "确定");
+    GameCenter.ALERT.CreatWarningBox("获得" + this.nowCoin.ToString() + "金币！", null, "提示", "确定");
   }
 
   public void SetData(

@@ -17,7 +17,7 @@ public class PVPRankItemManager : UIWrapContent
     this.onInitializeItem = new UIWrapContent.OnInitializeItem(this.initItem);
     this.SortBasedOnScrollMovement();
     this.WrapContent();
-    if ((UnityEngine.Object) this.mScroll != (UnityEngine.Object) null)
+    if (this.mScroll != null)
       this.mScroll.GetComponent<UIPanel>().onClipMove = new UIPanel.OnClippingMoved(this.OnMove);
     this.mFirstTime = false;
   }
@@ -31,7 +31,7 @@ public class PVPRankItemManager : UIWrapContent
     if (this.onInitializeItem == null)
       return;
     int realIndex = this.mScroll.movement == UIScrollView.Movement.Vertical ? Mathf.RoundToInt(item.localPosition.y / (float) this.itemSize) : Mathf.RoundToInt(item.localPosition.x / (float) this.itemSize);
-    this.onInitializeItem(((Component) item).gameObject, index, realIndex);
+    this.onInitializeItem(item.gameObject, index, realIndex);
   }
 
   public void initItem(GameObject go, int index, int realIndex)

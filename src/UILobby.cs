@@ -136,8 +136,8 @@ public class UILobby : MonoBehaviour {
 		userNameLabel.text = user.userNickname ;
 		userLvLabel.text = user.level.ToString();
 		//计算经验条
-		float exp = (float)user.exp;
-		float maxExp = (float)GameCenter.GetLevelMaxExp(user.level);	
+		float exp = user.exp;
+		float maxExp = GameCenter.GetLevelMaxExp(user.level);	
 		userExpProgress.value = exp / maxExp;
 		//VIP等级
 		vipTag.spriteName = "VIP" + user.vipLevel.ToString() ;
