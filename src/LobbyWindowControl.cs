@@ -73,14 +73,14 @@ public class LobbyWindowControl : WindowControl
           break;
         // list[0] is a tab code and must match the friend window's current type. 0 updates
         // friends, 2 requests, 1 messages and 4 items. The type of list[1] depends on the code.
-        if ((int) list[0] == 0 && (int) list[0] == (int) this.windowFriend.type)
+        if ((int) list[0] == (int) FriendViewType.Friend && (int) list[0] == (int) this.windowFriend.type)
           this.windowFriend.UpdateFriend((FriendInfo[]) list[1]);
-        if ((int) list[0] == 2 && (int) list[0] == (int) this.windowFriend.type)
+        if ((int) list[0] == (int) FriendViewType.Request && (int) list[0] == (int) this.windowFriend.type)
           this.windowFriend.UpdateRequest((RequestInfo[]) list[1]);
-        if ((int) list[0] == 1 && (int) list[0] == (int) this.windowFriend.type)
+        if ((int) list[0] == (int) FriendViewType.Message && (int) list[0] == (int) this.windowFriend.type)
           this.windowFriend.UpdateMessage(true, (bool) list[1]);
         // Only code 4 on tab 4 reaches UpdateItems.
-        if ((int) list[0] != 4 || (int) list[0] != (int) this.windowFriend.type)
+        if ((int) list[0] != (int) FriendViewType.ItemBox || (int) list[0] != (int) this.windowFriend.type)
           break;
         this.windowFriend.UpdateItems();
         break;
