@@ -15,7 +15,7 @@ public class MailItemManager : UIWrapContent
     this.onInitializeItem = new UIWrapContent.OnInitializeItem(this.InitItem);
     this.SortBasedOnScrollMovement();
     this.WrapContent();
-    if ((UnityEngine.Object) this.mScroll != (UnityEngine.Object) null)
+    if (this.mScroll != null)
       this.mScroll.GetComponent<UIPanel>().onClipMove = new UIPanel.OnClippingMoved(this.OnMove);
     this.mFirstTime = false;
   }
@@ -37,17 +37,15 @@ public class MailItemManager : UIWrapContent
     if (this.onInitializeItem == null)
       return;
     int realIndex = this.mScroll.movement == UIScrollView.Movement.Vertical ? Mathf.RoundToInt(item.localPosition.y / (float) this.itemSize) : Mathf.RoundToInt(item.localPosition.x / (float) this.itemSize);
-    this.onInitializeItem(((Component) item).gameObject, index, realIndex);
+    this.onInitializeItem(item.gameObject, index, realIndex);
   }
 
   public void InitItem(GameObject go, int index, int realIndex)
   {
-    UIMailItem componentInChildren = go.GetComponentInChildren<UIMailItem>();
+    UIMailItem item = go.GetComponentInChildren<UIMailItem>();
+    MailInfo info = this.mainInfos[Mathf.Abs(realIndex)];
     // selectIndex is passed to every row unchanged.
-    int selectIndex = this.selectIndex;
-    MailInfo mainInfo = this.mainInfos[Mathf.Abs(realIndex)];
-    int num = selectIndex;
-    componentInChildren.UpdateItem(go, index, realIndex, mainInfo, num);
+    item.UpdateItem(go, index, realIndex, info, this.selectIndex);
   }
 
   public void RefreshAllChildren(bool delInEnd = false)
@@ -59,12 +57,12 @@ public class MailItemManager : UIWrapContent
     // are just refilled.
     if (!delInEnd)
       return;
-    SpringPanel component = this.mScroll.GetComponent<SpringPanel>();
-    if ((UnityEngine.Object) component == (UnityEngine.Object) null)
-      component = this.mScroll.gameObject.AddComponent<SpringPanel>();
+    SpringPanel spring = this.mScroll.GetComponent<SpringPanel>();
+    if (spring == null)
+      spring = this.mScroll.gameObject.AddComponent<SpringPanel>();
     // Five mails (minIndex -4) target 48. Otherwise the target is 160 plus itemSize per mail past
     // the fourth step. For example, 8 mails with itemSize 100 give 160 + 3·100 = 460.
-    component.target = new Vector3(0.0f, (float) (this.minIndex == -4 ? 48 : 160 + (Mathf.Abs(this.minIndex) - 4) * this.itemSize), 0.0f);
-    component.enabled = true;
+    spring.target = new Vector3(0.0f, this.minIndex == -4 ? 48 : 160 + (Mathf.Abs(this.minIndex) - 4) * this.itemSize, 0.0f);
+    spring.enabled = true;
   }
 }

@@ -29,18 +29,18 @@ public class OnlineRewards : MonoBehaviour
   {
     while (true)
     {
-      this.timesUpte();
-      yield return (object) new WaitForSeconds(1f);
+      this.timesUpdate();
+      yield return new WaitForSeconds(1f);
     }
   }
 
-  private void timesUpte()
+  private void timesUpdate()
   {
     if (this.status != OnlinePrizeStatus.Cooldown)
       return;
-    int num1 = 0;
-    int num2 = 0;
-    int num3 = 0;
+    int hours = 0;
+    int minutes = 0;
+    int seconds = 0;
     DateTime now = DateTime.Now;
     TimeSpan timeSpan = this.targetETA.Subtract(now);
     // Once the target has passed, the label shows 00:00:00 until SetData changes the status.
@@ -48,11 +48,11 @@ public class OnlineRewards : MonoBehaviour
     {
       // Hours is the 0–23 component, so whole days are not shown. For example, 1 h 2 min 3 s left
       // shows 01:02:03.
-      num1 = timeSpan.Hours;
-      num2 = timeSpan.Minutes;
-      num3 = timeSpan.Seconds;
+      hours = timeSpan.Hours;
+      minutes = timeSpan.Minutes;
+      seconds = timeSpan.Seconds;
     }
-    this.TimeLabel.text = num1.ToString("d2") + ":" + num2.ToString("d2") + ":" + num3.ToString("d2");
+    this.TimeLabel.text = hours.ToString("d2") + ":" + minutes.ToString("d2") + ":" + seconds.ToString("d2");
   }
 
   public void GetRewards()
@@ -66,7 +66,7 @@ public class OnlineRewards : MonoBehaviour
       onReady();
     this.status = OnlinePrizeStatus.Idle;
     // The amount shown is the coin value from the last SetData.
-    GameCenter.ALERT.CreatWarningBox("获得" + this.nowCoin.ToString() + "金币！", (OnActionDelegate) null, "提示", "确定");
+    GameCenter.ALERT.CreatWarningBox("获得" + this.nowCoin.ToString() + "金币！", null, "提示", "确定");
   }
 
   public void SetData(

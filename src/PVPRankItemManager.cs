@@ -17,7 +17,7 @@ public class PVPRankItemManager : UIWrapContent
     this.onInitializeItem = new UIWrapContent.OnInitializeItem(this.initItem);
     this.SortBasedOnScrollMovement();
     this.WrapContent();
-    if ((UnityEngine.Object) this.mScroll != (UnityEngine.Object) null)
+    if (this.mScroll != null)
       this.mScroll.GetComponent<UIPanel>().onClipMove = new UIPanel.OnClippingMoved(this.OnMove);
     this.mFirstTime = false;
   }
@@ -31,17 +31,17 @@ public class PVPRankItemManager : UIWrapContent
     if (this.onInitializeItem == null)
       return;
     int realIndex = this.mScroll.movement == UIScrollView.Movement.Vertical ? Mathf.RoundToInt(item.localPosition.y / (float) this.itemSize) : Mathf.RoundToInt(item.localPosition.x / (float) this.itemSize);
-    this.onInitializeItem(((Component) item).gameObject, index, realIndex);
+    this.onInitializeItem(item.gameObject, index, realIndex);
   }
 
   public void initItem(GameObject go, int index, int realIndex)
   {
-    UIGrandRankItem componentInChildren = go.GetComponentInChildren<UIGrandRankItem>();
+    UIGrandRankItem item = go.GetComponentInChildren<UIGrandRankItem>();
     // Reward ids and, from rank 3 on, names are read one slot ahead of realIndex. The first three
     // names come from nameList, and scores use realIndex directly.
-    IdWithCount rewardId = this.info.rewardList[realIndex + 1];
+    IdWithCount reward = this.info.rewardList[realIndex + 1];
     string name = realIndex >= 3 ? this.info.rewardIndexList[realIndex + 1] : this.nameList[realIndex];
     int score = this.scoreList[realIndex];
-    componentInChildren.UpdateItem(go, index, realIndex, rewardId, name, score);
+    item.UpdateItem(go, index, realIndex, reward, name, score);
   }
 }

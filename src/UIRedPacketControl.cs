@@ -20,7 +20,7 @@ public class UIRedPacketControl : MonoBehaviour
     public GameObject blackBgr;
 
         //红包是否可领取
-    private bool hasGot;
+    private bool canClaim;
 
     private OnlinePrizeStatus status;
 
@@ -44,12 +44,12 @@ public class UIRedPacketControl : MonoBehaviour
         // Ticks once a second for the object's lifetime.
         while (true)
         {
-            timesUpte();
+            timesUpdate();
             yield return new WaitForSeconds(1f);
         }
     }
 
-    void timesUpte()
+    void timesUpdate()
     {
         if (status != OnlinePrizeStatus.Idle)
         {
@@ -96,8 +96,8 @@ public class UIRedPacketControl : MonoBehaviour
                 statusHolder.SetActive(true);
                 StatusLabel.text = "可领取";
                 SetBriberyPrizeProgress(1, 1);
-                // Only Ready sets hasGot, and no branch here clears it.
-                hasGot = true;
+                // Only Ready sets canClaim, and no branch here clears it.
+                canClaim = true;
                 break;
             case OnlinePrizeStatus.Finish://已领取
                 statusHolder.SetActive(true);
@@ -115,8 +115,7 @@ public class UIRedPacketControl : MonoBehaviour
     public void SetBriberyPrizeProgress(int bullet, int target)
     {
         // Guards against division by zero: target 0 gives empty progress; 30 of 120 gives 0.25.
-        float prog = target > 0 ? (float)bullet / (float)target : 0f;
-        Progress.value = prog;
+        Progress.value = target > 0 ? (float)bullet / (float)target : 0f;
     }
 
     #region public
@@ -126,7 +125,7 @@ public class UIRedPacketControl : MonoBehaviour
         Debug.Log("REDPACKET IS REDEAY");
         // Claims only once the status has been Ready; otherwise a tip explains it is not yet
         // available.
-        if (hasGot)
+        if (canClaim)
         {
             GameCenter.onUserGetBriberyPrize();
         }

@@ -20,7 +20,7 @@ public class WindowTurntable : MonoBehaviour
  
      int turnTableResult;
     public string[] prizeIdList = new string[10];
-     bool isRolling = true;
+     bool canRoll = true;
     public GameObject tipGo;
 
 	OnActionDelegate _roll;
@@ -75,11 +75,11 @@ public class WindowTurntable : MonoBehaviour
         // stops.
         yield return new WaitForSeconds(6f);
         var dialItemInfo = dialInfo.prizeList[turnTableResult];
-        IdWithCount riwc;
-        riwc = default(IdWithCount);
-        riwc.id = dialItemInfo.itemId;
-        riwc.count = dialItemInfo.count;
-        rewardItem.UpdateItem(riwc);
+        IdWithCount reward;
+        reward = default(IdWithCount);
+        reward.id = dialItemInfo.itemId;
+        reward.count = dialItemInfo.count;
+        rewardItem.UpdateItem(reward);
         rewardHolder.SetActive(true);
     }
     #endregion
@@ -89,7 +89,7 @@ public class WindowTurntable : MonoBehaviour
         // prizeList must not be longer than dialItems or the 10-entry prizeIdList.
         for(int i = 0; i < dialInfo.prizeList.Length; i++)
         {
-            dialItems[i].UpDataItemInfo(dialInfo.prizeList[i]);
+            dialItems[i].UpdateItemInfo(dialInfo.prizeList[i]);
             prizeIdList[i] = dialInfo.prizeList[i].id ;
         }
     }
@@ -116,12 +116,12 @@ public class WindowTurntable : MonoBehaviour
 		switch (GameCenter.DailyDialStatus.status)
 		{
 			case 0:
-				if (isRolling)
+				if (canRoll)
 				{
 					_roll();
-					// isRolling is never set back to true here, so the wheel can be spun only once
+					// canRoll is never set back to true here, so the wheel can be spun only once
 					// per window instance.
-					isRolling = false;
+					canRoll = false;
 					pointerSp.isEnabled = false;
 				}
 				break;
@@ -140,10 +140,10 @@ public class WindowTurntable : MonoBehaviour
 		switch (GameCenter.DailyDialStatus.status)
 		{
 			case 0:
-				if (isRolling)
+				if (canRoll)
 				{
 					_roll();
-					isRolling = false;
+					canRoll = false;
 					pointerSp.isEnabled = false;
 				}
 				break;

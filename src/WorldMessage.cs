@@ -42,7 +42,7 @@ public class WorldMessage : MonoBehaviour {
 		SystemHolder.SetActive(false);
 		PlayerHolder.SetActive(false);
 		// Drains at most one prize line per second, so bursts are spread out rather than stacked.
-		InvokeRepeating("checkScrrenBarrage",0,1f);
+		InvokeRepeating("checkScreenBarrage",0,1f);
 	}
 
 	public void SystemMessage(string text){
@@ -135,13 +135,12 @@ public class WorldMessage : MonoBehaviour {
 	public void addGetInfo(string userName,int type,IdWithCount item,string desc){
 		switch(type){
 		case 1:
-			string screenBarrageStr = "恭喜[00fcff]"+userName+"[-]获得[ff0000]"+GameCenter.GD.GetItemInfo(item.id).name+"[-]";
-			ScreenBarrageArray.Add(screenBarrageStr);
+			ScreenBarrageArray.Add("恭喜[00fcff]"+userName+"[-]获得[ff0000]"+GameCenter.GD.GetItemInfo(item.id).name+"[-]");
 			break;
 		}
 	}
 
-	private void checkScrrenBarrage(){
+	private void checkScreenBarrage(){
 		if(ScreenBarrageArray.Count>0){
 			dealScreenBarrage(ScreenBarrageArray[0]);
 			ScreenBarrageArray.RemoveAt(0);
@@ -149,8 +148,8 @@ public class WorldMessage : MonoBehaviour {
 	}
 
 	private void dealScreenBarrage(string content){
-		danmakuObject obj = GameCenter.GetFromtoPool(SystemPoolType.UIPool,danmakuPrefab).GetComponent<danmakuObject>();
-		obj.transform.parent = danmakuPanel;
-		obj.init(content);
+		danmakuObject danmaku = GameCenter.GetFromtoPool(SystemPoolType.UIPool,danmakuPrefab).GetComponent<danmakuObject>();
+		danmaku.transform.parent = danmakuPanel;
+		danmaku.init(content);
 	}
 }
