@@ -66,7 +66,7 @@ public class BatteryControl : MonoBehaviour {
 	private bool isLockFish;
 	private bool nowRageState;
 	private bool gameReadyToPlay;
-	private UserData userDate;
+	private UserData userData;
 	private float maxAngle = 90;
 	private bool isSelfMainUser;
 
@@ -89,7 +89,7 @@ public class BatteryControl : MonoBehaviour {
 				if (isLockFish) {
 					Vector3 realBoxPos = lockFish.gameObject.GetComponent<BoxCollider>().bounds.center;
 					Vector3 targetPos = Camera.main.WorldToScreenPoint(realBoxPos);
-					muzzle.transform.localEulerAngles = new Vector3(0, 0, caculateBatteryDirection(targetPos));
+					muzzle.transform.localEulerAngles = new Vector3(0, 0, calculateBatteryDirection(targetPos));
 
 					lockBarControl.setLockFish(lockFish);
 				} else {
@@ -122,7 +122,7 @@ public class BatteryControl : MonoBehaviour {
 	public void OnUserJoin(UserData user, int index)
 	{
 		shipIndex = index;
-		userDate = user;
+		userData = user;
 		waitJoin.SetActive(false);
 		userHolder.SetActive(true);
 		// The panel was parked 280 units off screen by OnUserLeft; this slides it back to the
@@ -252,7 +252,7 @@ public class BatteryControl : MonoBehaviour {
 	/// </summary>
 	public void OnSetGunValue(int value)
 	{
-		WeaponInfo info = GameCenter.GD.GetWeaponInfo(nowBatteryInfo.GetWeaponInfoId(userDate.nowGunValue));
+		WeaponInfo info = GameCenter.GD.GetWeaponInfo(nowBatteryInfo.GetWeaponInfoId(userData.nowGunValue));
 		ChangeBattery(info);
 		gunValueLabel.text = value.ToString();
 	}
@@ -270,13 +270,13 @@ public class BatteryControl : MonoBehaviour {
 
 		if (_lockFish == null)
 		{
-			angle = caculateBatteryDirection(pos);
+			angle = calculateBatteryDirection(pos);
 		}
 		else
 		{
 			Vector3 realBoxPos = _lockFish.gameObject.GetComponent<BoxCollider>().bounds.center;
 			Vector3 targetPos = Camera.main.WorldToScreenPoint(realBoxPos);
-			angle = caculateBatteryDirection(targetPos);
+			angle = calculateBatteryDirection(targetPos);
 		}
 		muzzle.transform.localEulerAngles = new Vector3(0, 0, angle);
 
@@ -342,7 +342,7 @@ public class BatteryControl : MonoBehaviour {
 	{
 		if (lockFish == null)
 		{
-			muzzle.transform.localEulerAngles = new Vector3(0, 0, caculateBatteryDirection(pos));
+			muzzle.transform.localEulerAngles = new Vector3(0, 0, calculateBatteryDirection(pos));
 		}
 	}
 
@@ -371,7 +371,7 @@ public class BatteryControl : MonoBehaviour {
 	public void OnSetBattery(BatteryInfo battery)
 	{
 		nowBatteryInfo = battery;
-		WeaponInfo info = GameCenter.GD.GetWeaponInfo(battery.GetWeaponInfoId(userDate.nowGunValue));
+		WeaponInfo info = GameCenter.GD.GetWeaponInfo(battery.GetWeaponInfoId(userData.nowGunValue));
 		nowWeaponInfo = info;
 
 		Transform parent = gunAnimator.transform.parent;
@@ -463,24 +463,24 @@ public class BatteryControl : MonoBehaviour {
 	/// Bullets fired from top seats start pointing down, so their sprite is turned an extra 180
 	/// degrees and the travel vector reversed before the aim angle is applied.
 	/// </summary>
-	private void createBullet(float angel, bool isLock, FishControl _lockFish, string bulletId, int bulletIndex = 0)
+	private void createBullet(float angle, bool isLock, FishControl _lockFish, string bulletId, int bulletIndex = 0)
 	{
 		// Rage state chooses the rage bullet prefab at firing time; bullets already in flight keep
 		// their look.
 		Transform tempBullet = GameCenter.GetFromtoPool(SystemPoolType.BulletPool, nowRageState ? bulletRage : bullet);
 		Quaternion q = new Quaternion();
 		Vector3 direction = Vector3.up;
-		tempBullet.localEulerAngles = new Vector3(0, 0, angel);
+		tempBullet.localEulerAngles = new Vector3(0, 0, angle);
 		if (registIndex > 1)
 		{
 			direction = -direction;
-			tempBullet.localEulerAngles = new Vector3(0 ,0 , angel + 180);
+			tempBullet.localEulerAngles = new Vector3(0 ,0 , angle + 180);
 		}
-		q.eulerAngles = new Vector3(0,0,angel);
+		q.eulerAngles = new Vector3(0,0,angle);
 		direction = q * direction;
-		tempBullet.position = caculateBulletStartPos(bulletIndex);
+		tempBullet.position = calculateBulletStartPos(bulletIndex);
 		
-		tempBullet.GetComponent<BulletControl>().init(direction.normalized, userDate.nowWeapon.speed, isLock, _lockFish, bulletId,userDate.nowWeapon.netSize, nowBatteryInfo.index,
+		tempBullet.GetComponent<BulletControl>().init(direction.normalized, userData.nowWeapon.speed, isLock, _lockFish, bulletId,userData.nowWeapon.netSize, nowBatteryInfo.index,
 		                                              onchecknetfish:GameCenter.FM.GetFishInNet , onreporthit:bulletHitFish);
 	}
 
@@ -494,7 +494,7 @@ public class BatteryControl : MonoBehaviour {
 	/// to the side and 20 lower. The point is mapped from the UI camera to the game camera, 20
 	/// units into the scene.
 	/// </summary>
-	private Vector3 caculateBulletStartPos(int bulletIndex)
+	private Vector3 calculateBulletStartPos(int bulletIndex)
 	{
 		Vector3 localFirePos;
 		if (bulletIndex == 0)
@@ -519,7 +519,7 @@ public class BatteryControl : MonoBehaviour {
 	/// -90..90, so points behind the seat are shifted by 180 depending on which side the local
 	/// player sits, then the result is clamped to ±maxAngle (90).
 	/// </summary>
-	private float caculateBatteryDirection(Vector3 touchPos)
+	private float calculateBatteryDirection(Vector3 touchPos)
 	{
 		Vector3 viewPos = UICamera.mainCamera.WorldToScreenPoint(muzzle.transform.position);
 		// A touch level with the muzzle divides by zero; atan of the resulting infinity gives ±90,
@@ -653,7 +653,7 @@ public class BatteryControl : MonoBehaviour {
 	public void OnUserLevelUp(int level, long exp, IdWithCount[] iwc)
 	{
 		levelControl.OnLevelUp(level, exp);
-		userCard.SetUserInfo(userDate);
+		userCard.SetUserInfo(userData);
 		if (isSelfMainUser)
 		{
 			levelEffect.ShowEffect(level, iwc);
@@ -670,7 +670,7 @@ public class BatteryControl : MonoBehaviour {
 	{
 		if (!userCard.holder.activeSelf)
 		{
-			userCard.SetUserInfo(userDate);
+			userCard.SetUserInfo(userData);
 			userCard.ShowCard();
 		}
 		else

@@ -209,14 +209,14 @@ public class BulletControl : MonoBehaviour {
 	{
 		// Converts direction to a z rotation with 0 pointing up; for x 1, y -1 atan gives -45,
 		// plus 180 is 135, stored as -135. A zero vector gives NaN, and the bullet is then pooled.
-		float angel = Mathf.Atan(direction.x/direction.y) * 180 / 3.14159f;
+		float angle = Mathf.Atan(direction.x/direction.y) * 180 / 3.14159f;
 		if (direction.y < 0)
 		{
-			angel += 180;
+			angle += 180;
 		}
-		if (!float.IsNaN(angel))
+		if (!float.IsNaN(angle))
 		{
-			transform.localEulerAngles = new Vector3(0, 0, -angel);
+			transform.localEulerAngles = new Vector3(0, 0, -angle);
 		}
 		else
 		{
