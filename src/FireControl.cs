@@ -102,7 +102,7 @@ public class FireControl : MonoBehaviour
 		if(GameCenter.NowFireStatus.nextShoot == FireAmmoType.Torpedo){
 			FireTorpedo(nowPos);
 		}else{
-			OnTiggerFireBullet();
+			OnTriggerFireBullet();
 		}
 
 	}
@@ -111,7 +111,7 @@ public class FireControl : MonoBehaviour
 		nowPos = pos;
 	}
 
-	public void OnTiggerFireBullet(Vector3 pos){
+	public void OnTriggerFireBullet(Vector3 pos){
 		nowPos = pos;
 		FireBullet(nowPos);
 	}
@@ -120,7 +120,7 @@ public class FireControl : MonoBehaviour
 	/// In lock mode, tapping a different lockable fish switches the lock target instead of
 	/// shooting; tapping the locked fish or open water fires.
 	/// </summary>
-	private void OnTiggerFireBullet(){
+	private void OnTriggerFireBullet(){
 		if(GameCenter.NowFireStatus.isLockFish){
 			FishControl lockFish;
 			if(detectOnLockFish(nowPos, out lockFish)){

@@ -103,7 +103,7 @@ public class FishFormaitionManager : MonoBehaviour{
 
 	Transform getFishTransform(string fishType, int itemSign, out string fishId, FishOnRemoveDelegate onRemove = null){
 		fishId = getFishId (fishType);
-		return GameCenter.FM.CreatFish(fishId,fishType, itemSign, onRemove);
+		return GameCenter.FM.CreateFish(fishId,fishType, itemSign, onRemove);
 	}
 
 	Transform getFishTransformTest(string fishType, int itemSign, out string fishId, FishOnRemoveDelegate onRemove = null){

@@ -305,7 +305,7 @@ public class FishManager : MonoBehaviour
 	/// <param name="fishType">Fish type. the fish type will refer to FishInfo data</param>
 	/// <param name="pathId">Path identifier. this will decide the fish path id.</param>
 	/// <param name="pathIndex">Path index. this will decide which path in id should be use</param>
-	private void CreatFish(string fishId, string fishType, string pathId, int pathIndex, int sign){
+	private void CreateFish(string fishId, string fishType, string pathId, int pathIndex, int sign){
 		Transform fish = GameCenter.GetFromtoPool (SystemPoolType.FishPool, fishType);
 
 		float time = 0f;
@@ -320,15 +320,15 @@ public class FishManager : MonoBehaviour
 		addFish (fishId, fishControl);
 	}
 
-	public void CreatFish(string fishType, string pathId, string[] ids, string[] signList){
+	public void CreateFish(string fishType, string pathId, string[] ids, string[] signList){
 		for(int i=0;i<ids.Length;i++){
 			// Fish i takes path index i. signList needs at least ids.Length entries, and int.Parse
 			// throws on text that is not numeric.
-			CreatFish(ids[i], fishType, pathId, i, int.Parse(signList[i]));
+			CreateFish(ids[i], fishType, pathId, i, int.Parse(signList[i]));
 		}
 	}
 
-	public Transform CreatFish(string fishId, string fishType, int itemSign, FishOnRemoveDelegate _remove){
+	public Transform CreateFish(string fishId, string fishType, int itemSign, FishOnRemoveDelegate _remove){
 		Transform fish = GameCenter.GetFromtoPool (SystemPoolType.FishPool, fishType);
 		
 		FishControl fishControl = fish.gameObject.GetComponent<FishControl>() as FishControl;

@@ -1706,7 +1706,7 @@ public class GameCenter : MonoBehaviour {
     public static void ReleaseStoreFish(){
 		if (SceneFishStore != null && SceneFishStore.Count > 0) {
 			foreach(Hashtable info in SceneFishStore){
-				FM.CreatFish(info["fishId"] as string, info["pathId"] as string, info["idList"] as string[], info["signList"] as string[]);
+				FM.CreateFish(info["fishId"] as string, info["pathId"] as string, info["idList"] as string[], info["signList"] as string[]);
 			}
 		}
 		SceneFishStore = new List<Hashtable>();

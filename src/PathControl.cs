@@ -25,17 +25,17 @@ public class PathControl : MonoBehaviour {
 	private void getAllPath(){
 		allPath = new Dictionary<string, PathRegisteInfo>();
 		// Each direct child is a path group keyed by its object name. Duplicate names throw.
-		Transform[] childrenTransfrom = UnityIssue.GetFirstChildren(this.transform, true);
-		for(int i = 0 ; i < childrenTransfrom.Length; i++){
+		Transform[] childTransforms = UnityIssue.GetFirstChildren(this.transform, true);
+		for(int i = 0 ; i < childTransforms.Length; i++){
 			PathRegisteInfo pathInfo = new PathRegisteInfo();
-			pathInfo.systemPathId = childrenTransfrom[i].gameObject.name;
-			pathInfo.pathList = childrenTransfrom[i].GetComponentsInChildren<PathManager>(true);
+			pathInfo.systemPathId = childTransforms[i].gameObject.name;
+			pathInfo.pathList = childTransforms[i].GetComponentsInChildren<PathManager>(true);
 			allPath.Add(pathInfo.systemPathId, pathInfo);
 		}
 		Debug.Log("[PATHCONTROL] Get Path Count : " + allPath.Count);
 	}
 
-	private bool hasPathRegisted(string id){
+	private bool hasPathRegistered(string id){
 		return allPath.ContainsKey(id);
 	}
 
@@ -46,7 +46,7 @@ public class PathControl : MonoBehaviour {
 	public PathManager GetPath(string id, out float delayTime, int i = 0){
 		PathManager ret = null;
 		delayTime = 0f;
-		if(hasPathRegisted(id)){
+		if(hasPathRegistered(id)){
 			PathInfo info = GD.GetPathInfo(id);
 			PathRegisteInfo regInfo = getRegInfo(id);
 			// The index picks an entry in the database assignment list, which then maps to a path
@@ -67,7 +67,7 @@ public class PathControl : MonoBehaviour {
 	public float[] GetPathLengthList(string id){
 		// An unknown id or an empty group gives an empty array, never null.
 		float[] lengthList = new float[0];
-		if(hasPathRegisted(id)){
+		if(hasPathRegistered(id)){
 			PathRegisteInfo regInfo = getRegInfo(id);
 			if(regInfo.pathList.Length > 0){
 				lengthList = new float[regInfo.pathList.Length];

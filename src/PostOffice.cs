@@ -798,7 +798,7 @@ public class PostOffice : MonoBehaviour
         string[] signs = PostOfficeConnection.ToStrings(message["signs"]);
         if (GameCenter.IsState(SystemStatus.Game) && GameCenter.gameSceneReady)
         {
-            GameCenter.FM.CreatFish((string)message["fishType"], (string)message["pathId"], ids, signs);
+            GameCenter.FM.CreateFish((string)message["fishType"], (string)message["pathId"], ids, signs);
         }
         else if (isInRoom())
         {

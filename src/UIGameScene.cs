@@ -18,7 +18,7 @@ public class UIGameScene : MonoBehaviour {
     
     public UISprite fishTideTag;
     public UILabel fishTideTimeLabel;
-    private bool waitFishTede = false;
+    private bool waitFishTide = false;
 
     public GameObject menuLottery;
     public GameObject notifyBatteryUpgrade;
@@ -123,7 +123,7 @@ public class UIGameScene : MonoBehaviour {
     #endregion
 	// Update is called once per frame
 	void Update () {
-        if (waitFishTede) {
+        if (waitFishTide) {
             DateTime now = DateTime.Now;
             // Only the Minutes and Seconds parts are used, so hours are dropped: 1h02m05s shows
             // 125 seconds. The f0 format rounds the milliseconds, so 4.6s displays as 5.
@@ -199,7 +199,7 @@ public class UIGameScene : MonoBehaviour {
     }
 
     public void InFishTide() {
-        waitFishTede = true;
+        waitFishTide = true;
         fishTideTag.spriteName = "fishtide-02";
         fishTideTag.MakePixelPerfect();
         fishTideTag.gameObject.SetActive(true);
@@ -207,7 +207,7 @@ public class UIGameScene : MonoBehaviour {
     }
 
     public void OutFishTide() {
-        waitFishTede = false;
+        waitFishTide = false;
         fishTideTag.gameObject.SetActive(false);
         fishTideTimeLabel.gameObject.SetActive(false);
     }
