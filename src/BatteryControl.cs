@@ -430,7 +430,7 @@ public class BatteryControl : MonoBehaviour {
 
 	private void changeGunValue(bool isPlus)
 	{
-		int value = (int)GameCenter.NowUser.nowGunValue;
+		int value = GameCenter.NowUser.nowGunValue;
 		// With no handler the current value is kept and applied; with one, its false return
 		// cancels the change.
 		if (_ChangeGunValue == null || (_ChangeGunValue != null && _ChangeGunValue(isPlus, out value)))
@@ -529,7 +529,7 @@ public class BatteryControl : MonoBehaviour {
 		float angle = arcTanA * 180 / Mathf.PI;
 		angle = -angle;
 
-		if ((int)GameCenter.ShipNowUserIndex <= 1)
+		if (GameCenter.ShipNowUserIndex <= 1)
 		{
 			if (shipIndex <= 1 && touchPos.y < viewPos.y)
 			{

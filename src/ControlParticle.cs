@@ -17,7 +17,7 @@ public class ControlParticle : MonoBehaviour
   private void Update()
   {
     // Writes to sharedMaterial, so every renderer using this material gets the queue.
-    if ((UnityEngine.Object) this.GetComponent<Renderer>() != (UnityEngine.Object) null && (UnityEngine.Object) this.GetComponent<Renderer>().sharedMaterial != (UnityEngine.Object) null)
+    if (this.GetComponent<Renderer>() != null && this.GetComponent<Renderer>().sharedMaterial != null)
       this.GetComponent<Renderer>().sharedMaterial.renderQueue = this.renderQueue;
     // Only in play mode does runOnlyOnce stop further updates.
     if (!this.runOnlyOnce || !Application.isPlaying)

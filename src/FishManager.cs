@@ -195,7 +195,7 @@ public class FishManager : MonoBehaviour
 			}
 		}
 		
-		return fish as FishControl;
+		return fish;
 	}
 
 	FishControl getNextLockFish(string fishId){
@@ -210,7 +210,7 @@ public class FishManager : MonoBehaviour
 			}
 		}
 
-		return fish as FishControl;
+		return fish;
 	}
 
 	public FishControl GetUserLockFish(string userId, bool isMainUser = false){
@@ -311,7 +311,7 @@ public class FishManager : MonoBehaviour
 		float time = 0f;
 		SWS.PathManager pm = GameCenter.PATH.GetPath(pathId, out time, pathIndex);
 		
-		FishControl fishControl = fish.gameObject.GetComponent<FishControl>() as FishControl;
+		FishControl fishControl = fish.gameObject.GetComponent<FishControl>();
 
 		FishInfo nfi = GameCenter.GD.GetFishInfo (fishType);
 
@@ -331,7 +331,7 @@ public class FishManager : MonoBehaviour
 	public Transform CreateFish(string fishId, string fishType, int itemSign, FishOnRemoveDelegate _remove){
 		Transform fish = GameCenter.GetFromtoPool (SystemPoolType.FishPool, fishType);
 		
-		FishControl fishControl = fish.gameObject.GetComponent<FishControl>() as FishControl;
+		FishControl fishControl = fish.gameObject.GetComponent<FishControl>();
 
 		FishInfo nfi = GameCenter.GD.GetFishInfo (fishType);
 

@@ -13,10 +13,10 @@ public class LockBarControl : MonoBehaviour
   {
     // Proceeds only when no fish is held or the new one differs, so repeating the same fish does
     // nothing. A null fish hides the bar.
-    if (!((UnityEngine.Object) this.fc != (UnityEngine.Object) null && !((UnityEngine.Object) this.fc).Equals((object) _fc) || (UnityEngine.Object) this.fc == (UnityEngine.Object) null))
+    if (!(this.fc != null && !this.fc.Equals(_fc) || this.fc == null))
       return;
     this.fc = _fc;
-    if ((UnityEngine.Object) _fc != (UnityEngine.Object) null)
+    if (_fc != null)
       this.gameObject.SetActive(true);
     else
       this.gameObject.SetActive(false);
@@ -30,7 +30,7 @@ public class LockBarControl : MonoBehaviour
 
   private void LateUpdate()
   {
-    Vector3 center = ((Collider) ((Component) this.fc).gameObject.GetComponent<BoxCollider>()).bounds.center;
+    Vector3 center = this.fc.gameObject.GetComponent<BoxCollider>().bounds.center;
     Vector3 screenPoint = Camera.main.WorldToScreenPoint(center);
     Vector3 localPosition = this.transform.InverseTransformPoint(UICamera.mainCamera.ScreenToWorldPoint(screenPoint));
     // Height is rounded down to a multiple of 79, then one 79 step is removed. For example, y =
@@ -38,7 +38,7 @@ public class LockBarControl : MonoBehaviour
     float num = Mathf.Abs(localPosition.y) % 79f;
     num = Mathf.Abs(localPosition.y) - num - 79f;
     // Heights below 79 would go negative, so they are clamped to an empty bar.
-    if ((double) num < 0.0)
+    if (num < 0.0f)
       num = 0.0f;
     this.sp.fillAmount = num / 1500f;
   }
