@@ -60,9 +60,9 @@ public class BulletControl : MonoBehaviour {
 				if (mStartTurn)
 				{					
 					Vector3 realBoxPos = lockFish.gameObject.GetComponent<BoxCollider>().bounds.center;
-					Vector3 temp = new Vector3(realBoxPos.x, realBoxPos.y, 0);
-					Vector3 dic = temp - transform.position;
-					direction = new Vector3(dic.x, dic.y, 0).normalized;
+					Vector3 target = new Vector3(realBoxPos.x, realBoxPos.y, 0);
+					Vector3 toTarget = target - transform.position;
+					direction = new Vector3(toTarget.x, toTarget.y, 0).normalized;
 					setRotation(direction);
 				}
 			}

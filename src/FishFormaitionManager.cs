@@ -91,14 +91,14 @@ public class FishFormaitionManager : MonoBehaviour{
 
 
 	FormationControlInfo getFormationInfo(string formationId){
-		FormationControlInfo f01;
-		f01 = new FormationControlInfo ();
+		FormationControlInfo found;
+		found = new FormationControlInfo ();
 		foreach (FormationControlInfo fci in formationList) {
 			if (fci.id == formationId) {
-				f01 = fci;
+				found = fci;
 			}
 		}
-		return f01;
+		return found;
 	}
 
 	Transform getFishTransform(string fishType, int itemSign, out string fishId, FishOnRemoveDelegate onRemove = null){

@@ -52,16 +52,16 @@ public class FishGroupFormationWithPath : MonoBehaviour
 		// Each pass mirrors a pair at -i and +i times the spacing, so 1 + 2*count fish are made in
 		// all, for example 9 when count is 4.
 		for (int i=1; i<=count; i++) {
-			GameObject fish2 = (GameObject)Instantiate (fishPrefab);
-			fish2.SetActive (true); 
-			fish2.transform.parent = groupHolder;
-			fish2.transform.localPosition = new Vector3 (-i*valueList [0], 0);
-			fish2.transform.localEulerAngles = valueList [1] == 1 ? new Vector3 (90, 0, 0) : new Vector3 (-90, 90, -90);
-			GameObject fish3 = (GameObject)Instantiate (fishPrefab);
-			fish3.SetActive (true);
-			fish3.transform.parent = groupHolder;
-			fish3.transform.localPosition = new Vector3 (i*valueList [0], 0);
-			fish3.transform.localEulerAngles = valueList [1] == 1 ? new Vector3 (90, 0, 0) : new Vector3 (-90, 90, -90);
+			GameObject leftFish = (GameObject)Instantiate (fishPrefab);
+			leftFish.SetActive (true); 
+			leftFish.transform.parent = groupHolder;
+			leftFish.transform.localPosition = new Vector3 (-i*valueList [0], 0);
+			leftFish.transform.localEulerAngles = valueList [1] == 1 ? new Vector3 (90, 0, 0) : new Vector3 (-90, 90, -90);
+			GameObject rightFish = (GameObject)Instantiate (fishPrefab);
+			rightFish.SetActive (true);
+			rightFish.transform.parent = groupHolder;
+			rightFish.transform.localPosition = new Vector3 (i*valueList [0], 0);
+			rightFish.transform.localEulerAngles = valueList [1] == 1 ? new Vector3 (90, 0, 0) : new Vector3 (-90, 90, -90);
 		}
 
 		// There is one splineMove, on the holder, so spList holds exactly one entry and pausing it

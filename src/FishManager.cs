@@ -279,10 +279,10 @@ public class FishManager : MonoBehaviour
 				ani.ShowDiamond(registIndex, fish.transform.position, diamond);
 			if(items != null && items.Length>0)
 			{
-				foreach(IdWithCount itemid in items){
+				foreach(IdWithCount item in items){
 					// The second position passed is the fish's dropItem, or the fish itself when it
 					// has none.
-					ani.ShowItem(registIndex, fish.transform.position, itemid.id,fish.dropItem != null ? fish.dropItem.transform.position : fish.transform.position);
+					ani.ShowItem(registIndex, fish.transform.position, item.id,fish.dropItem != null ? fish.dropItem.transform.position : fish.transform.position);
 				}
 			}
 			if(fish.fishInfo.size == FishSizeType.Large)
@@ -313,9 +313,9 @@ public class FishManager : MonoBehaviour
 		
 		FishControl fishControl = fish.gameObject.GetComponent<FishControl>();
 
-		FishInfo nfi = GameCenter.GD.GetFishInfo (fishType);
+		FishInfo fishInfo = GameCenter.GD.GetFishInfo (fishType);
 
-		fishControl.OnInit (fishId, pm, time, nfi.speed, nfi, sign, removeFish, onFishLostLock, GameCenter.IsInScreen, isFishLocked);
+		fishControl.OnInit (fishId, pm, time, fishInfo.speed, fishInfo, sign, removeFish, onFishLostLock, GameCenter.IsInScreen, isFishLocked);
 
 		addFish (fishId, fishControl);
 	}
@@ -333,9 +333,9 @@ public class FishManager : MonoBehaviour
 		
 		FishControl fishControl = fish.gameObject.GetComponent<FishControl>();
 
-		FishInfo nfi = GameCenter.GD.GetFishInfo (fishType);
+		FishInfo fishInfo = GameCenter.GD.GetFishInfo (fishType);
 
-		fishControl.OnInit (fishId, nfi, itemSign, removeFish, onFishLostLock, GameCenter.IsInScreen, isFishLocked, _remove);
+		fishControl.OnInit (fishId, fishInfo, itemSign, removeFish, onFishLostLock, GameCenter.IsInScreen, isFishLocked, _remove);
 		
 		addFish (fishId, fishControl);
 

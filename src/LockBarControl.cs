@@ -35,11 +35,11 @@ public class LockBarControl : MonoBehaviour
     Vector3 localPosition = this.transform.InverseTransformPoint(UICamera.mainCamera.ScreenToWorldPoint(screenPoint));
     // Height is rounded down to a multiple of 79, then one 79 step is removed. For example, y =
     // -400 gives 400 - 5 - 79 = 316, which becomes a fill of 316/1500 ≈ 0.21.
-    float num = Mathf.Abs(localPosition.y) % 79f;
-    num = Mathf.Abs(localPosition.y) - num - 79f;
+    float height = Mathf.Abs(localPosition.y) % 79f;
+    height = Mathf.Abs(localPosition.y) - height - 79f;
     // Heights below 79 would go negative, so they are clamped to an empty bar.
-    if (num < 0.0f)
-      num = 0.0f;
-    this.sp.fillAmount = num / 1500f;
+    if (height < 0.0f)
+      height = 0.0f;
+    this.sp.fillAmount = height / 1500f;
   }
 }

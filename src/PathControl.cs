@@ -73,8 +73,8 @@ public class PathControl : MonoBehaviour {
 				lengthList = new float[regInfo.pathList.Length];
 				int i = 0;
 				foreach (var item in regInfo.pathList) {
-					Vector3[] temp = item.GetPathPoints(false);
-					lengthList[i] = WaypointManager.GetPathLength(temp);
+					Vector3[] points = item.GetPathPoints(false);
+					lengthList[i] = WaypointManager.GetPathLength(points);
 					i++;
 				}
 			}

@@ -130,10 +130,10 @@ public class RobotControl : MonoBehaviour
 
         user.rage = false;
 
-        GameObject roDate = new GameObject(userId);
-        roDate.transform.parent = this.transform;
+        GameObject robotObject = new GameObject(userId);
+        robotObject.transform.parent = this.transform;
 
-        RobotDateControl robotDateControl = roDate.AddComponent<RobotDateControl>();
+        RobotDateControl robotDateControl = robotObject.AddComponent<RobotDateControl>();
         robotDateControl.Init(user, onRobotReportQuit);
 
         // Dictionary.Add throws on a duplicate id, but only after the GameObject was created,

@@ -132,11 +132,11 @@ public class UIGameScene : MonoBehaviour {
         }
 
         if (inFastPVP) {
-            DateTime now1 = DateTime.Now;
-            TimeSpan ts1 = GameCenter.PvpSceneETA.Subtract(now1);
+            DateTime now = DateTime.Now;
+            TimeSpan ts = GameCenter.PvpSceneETA.Subtract(now);
             // Shown as mm:ss from the TimeSpan parts. A negative span after the deadline prints
             // minus signs.
-            pvpTimeLabel.text = ts1.Minutes.ToString("d2") + ":" + ts1.Seconds.ToString("d2");
+            pvpTimeLabel.text = ts.Minutes.ToString("d2") + ":" + ts.Seconds.ToString("d2");
         }
 
         checkNotifySign();

@@ -70,20 +70,20 @@ public class UILevelControl : MonoBehaviour
 
     public void OnLevelUp(int level, long exp)
     {
-        LevelUpgradeInfo _info = new LevelUpgradeInfo();
-        _info.exp = exp;
-        _info.index = level;
+        LevelUpgradeInfo info = new LevelUpgradeInfo();
+        info.exp = exp;
+        info.index = level;
         if (level == _maxDefine.maxLevel)
         {
             changeToMaxLvSp();
             //满级的时候会为-1
             if (exp == -1)
             {
-                _info.exp = 0;
-                _info.index = _maxDefine.maxLevel;
+                info.exp = 0;
+                info.index = _maxDefine.maxLevel;
             }
         }
-        msgInfoList.Add(_info);
+        msgInfoList.Add(info);
     }
 
     void Start()
@@ -194,11 +194,11 @@ public class UILevelControl : MonoBehaviour
         return exp;
     }
 
-    private void SetLevelProgress(long exp1, long exp2, int level)
+    private void SetLevelProgress(long exp, long maxExp, int level)
     {
         LevelNumLabel.text = "" + level + "";
         // Cast to float to avoid long division, which would give 0 until the level is full.
-        LevelProgress.value = exp1 / (float)exp2;
+        LevelProgress.value = exp / (float)maxExp;
     }
 
     private void changeToMaxLvSp()

@@ -212,15 +212,15 @@ public class UISkill : MonoBehaviour {
     {
 
         float time = duration;
-        float tempTime = time;
-        while (tempTime > 0)
+        float timeLeft = time;
+        while (timeLeft > 0)
         {
             // Fill goes from 1 down toward 0 over duration seconds; a duration of 2 at its
             // midpoint gives 0.5.
-            coolDown.fillAmount = tempTime / time;
+            coolDown.fillAmount = timeLeft / time;
             yield return null;
 
-            tempTime -= Time.deltaTime;
+            timeLeft -= Time.deltaTime;
         }
         coolDown.gameObject.SetActive(false);
     }

@@ -149,10 +149,10 @@ public class UISkillManager : MonoBehaviour {
   /// <summary>
   /// Must run before any click, because the click handler calls these delegates with no null check.
   /// </summary>
-  public void OnInit(SkillControlOnTriggerTorpedoDelegate t, SkillControlOnTriggerSkill r, SkillControlOnTriggerSkill c) {
-    _triggerTorpedo = t;
-    _triggerSkill = r;
-    _cancelSkill = c;
+  public void OnInit(SkillControlOnTriggerTorpedoDelegate triggerTorpedo, SkillControlOnTriggerSkill triggerSkill, SkillControlOnTriggerSkill cancelSkill) {
+    _triggerTorpedo = triggerTorpedo;
+    _triggerSkill = triggerSkill;
+    _cancelSkill = cancelSkill;
   }
 
   /// <summary>
@@ -248,26 +248,26 @@ public class UISkillManager : MonoBehaviour {
   /// together.
   /// </summary>
   private void skillUpdate() {
-    TorpedoWithCount[] temp;
-    SkillWithCount[] tempSwcs = GameCenter.NowUser.GetAllSkillCount(out temp);
+    TorpedoWithCount[] torpedoCounts;
+    SkillWithCount[] skillCounts = GameCenter.NowUser.GetAllSkillCount(out torpedoCounts);
 
 
-    for (int i = 0; i < temp.Length; i++) {
-      switch (temp[i].type) {
+    for (int i = 0; i < torpedoCounts.Length; i++) {
+      switch (torpedoCounts[i].type) {
         case TorpedoType.Level1:
-          skillTorpedoList[0].OnSetCount(temp[i].count);
+          skillTorpedoList[0].OnSetCount(torpedoCounts[i].count);
           break;
         case TorpedoType.Level2:
-          skillTorpedoList[1].OnSetCount(temp[i].count);
+          skillTorpedoList[1].OnSetCount(torpedoCounts[i].count);
           break;
         case TorpedoType.Level3:
-          skillTorpedoList[2].OnSetCount(temp[i].count);
+          skillTorpedoList[2].OnSetCount(torpedoCounts[i].count);
           break;
         case TorpedoType.Level4:
-          skillTorpedoList[3].OnSetCount(temp[i].count);
+          skillTorpedoList[3].OnSetCount(torpedoCounts[i].count);
           break;
         case TorpedoType.Level5:
-          skillTorpedoList[4].OnSetCount(temp[i].count);
+          skillTorpedoList[4].OnSetCount(torpedoCounts[i].count);
           break;
         default:
           break;
@@ -275,16 +275,16 @@ public class UISkillManager : MonoBehaviour {
     }
 
     // Counts for other skill types, including the torpedo menu, are ignored.
-    for (int i = 0; i < tempSwcs.Length; i++) {
-      switch (tempSwcs[i].type) {
+    for (int i = 0; i < skillCounts.Length; i++) {
+      switch (skillCounts[i].type) {
         case SkillType.Lock:
-          skillLock.OnSetCount(tempSwcs[i].count);
+          skillLock.OnSetCount(skillCounts[i].count);
           break;
         case SkillType.Auto:
-          skillAuto.OnSetCount(tempSwcs[i].count);
+          skillAuto.OnSetCount(skillCounts[i].count);
           break;
         case SkillType.Rage:
-          skillRage.OnSetCount(tempSwcs[i].count);
+          skillRage.OnSetCount(skillCounts[i].count);
           break;
       }
     }

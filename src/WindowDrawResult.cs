@@ -35,15 +35,15 @@ public class WindowDrawResult : MonoBehaviour
 
     private void selectLottery(GameObject go)
     {
-        UILuckyDrawResultItem temp = go.GetComponent<UILuckyDrawResultItem>();
+        UILuckyDrawResultItem clickedItem = go.GetComponent<UILuckyDrawResultItem>();
         // After the first valid pick every card is locked, so only one open request is sent.
-        if (temp.canClick)
+        if (clickedItem.canClick)
         {
             for (int i = 0; i < items.Length; i++)
             {
                 items[i].canClick = false;
             }
-            selectItem = temp;
+            selectItem = clickedItem;
             GameCenter.onUserOpenLottery(lotteryIndex);
         }
     }

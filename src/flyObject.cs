@@ -19,7 +19,7 @@ public class flyObject : MonoBehaviour {
 	public void showCoinTween(Vector3 destPos,float popHeight,float flySpeed,int deskIndex,int type){
 		float propTime = popHeight/30;
 
-		float dis = Vector3.Distance(destPos, transform.position);
+		float distance = Vector3.Distance(destPos, transform.position);
 		Vector3 vUp = Vector3.up;
 		// The scale-in covers both pop legs, 2 × propTime.
 		iTween.ScaleFrom(gameObject,iTween.Hash("scale",Vector3.one/10,"time",2*propTime,"easetype",iTween.EaseType.easeInOutSine));
@@ -28,29 +28,29 @@ public class flyObject : MonoBehaviour {
 		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",propTime,"delay",propTime,"easetype",iTween.EaseType.easeInSine));
 		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position+2.5f*vUp,"time",0.15f,"delay",2*propTime,"easetype",iTween.EaseType.easeOutSine));
 
-		Vector3 v2 = (transform.position+destPos)/2;
+		Vector3 midPoint = (transform.position+destPos)/2;
 		if(type == 0)
 		{
 			iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",0.15f,"delay",2*propTime+0.15f,"easetype",iTween.EaseType.easeInSine,"oncomplete","popTweenEnd"));
 
 			// Pulls the curve's middle point 70% of the way toward the destination's x.
-			v2+=0.7f*Vector3.right*(destPos.x-v2.x);
+			midPoint+=0.7f*Vector3.right*(destPos.x-midPoint.x);
 		}
 		else{
 			iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",0.15f,"delay",2*propTime+0.15f,"easetype",iTween.EaseType.easeInSine));
 
-			v2+=0.7f*Vector3.right*(destPos.x-v2.x);
+			midPoint+=0.7f*Vector3.right*(destPos.x-midPoint.x);
 		}
 
-		float abs = Mathf.Abs(destPos.y-v2.y);
+		float heightGap = Mathf.Abs(destPos.y-midPoint.y);
 		// Desks with index above 1 bend the curve downward, the others upward.
-		v2+=0.7f*Vector3.up*(deskIndex>1?-abs:abs);
+		midPoint+=0.7f*Vector3.up*(deskIndex>1?-heightGap:heightGap);
 
 
 		// The flight time is the straight-line distance divided by flySpeed, although the path is
 		// curved.
-		iTween.MoveTo(gameObject, iTween.Hash("position",destPos,"time",dis/flySpeed,"delay",2*propTime+0.35f,
-		                                                                  "path",new Vector3[]{transform.position,v2,destPos,},
+		iTween.MoveTo(gameObject, iTween.Hash("position",destPos,"time",distance/flySpeed,"delay",2*propTime+0.35f,
+		                                                                  "path",new Vector3[]{transform.position,midPoint,destPos,},
 		                              										"easetype",iTween.EaseType.easeInSine,
 		                              										"oncomplete",type==0?"coinTweenEnd":"diamondTweenEnd",
 		                              										"oncompleteparams",deskIndex));
