@@ -25,7 +25,7 @@ public class BackgroundControl : MonoBehaviour
 
 	private MovingBackground[] movingList;
 	private MovingBackground[] formationList;
-	private MovingBackground waveList;
+	private MovingBackground wave;
 
 	private GameObject normalHolder;
 	private GameObject formationHolder;
@@ -71,7 +71,7 @@ public class BackgroundControl : MonoBehaviour
 
 		if( onChangingBackground)
 		{
-			// formationList and waveList exist only in the Game scene, so a change outside it
+			// formationList and wave exist only in the Game scene, so a change outside it
 			// throws here.
 			foreach( MovingBackground mb in formationList ){
 				mb.move();
@@ -79,7 +79,7 @@ public class BackgroundControl : MonoBehaviour
 			foreach( MovingBackground mb in movingList ){
 				mb.move();
 			}
-			waveList.move();
+			wave.move();
 			return;
 		}
 		else
@@ -180,9 +180,9 @@ public class BackgroundControl : MonoBehaviour
 				mb.setParent(formationHolder.transform);
 			}
 
-			waveList = new MovingBackground( GD.GetBackgroundInfo( waveBgId ) );
-			waveList.init( transform );
-			waveList.setParent(waveHolder.transform);
+			wave = new MovingBackground( GD.GetBackgroundInfo( waveBgId ) );
+			wave.init( transform );
+			wave.setParent(waveHolder.transform);
 
 		}
 	}

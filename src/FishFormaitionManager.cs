@@ -40,11 +40,11 @@ public class FishFormaitionManager : MonoBehaviour{
 	/// Hands out ids from each fish type's block and moves the block on by one. A type not in the
 	/// pool gets "0".
 	/// </summary>
-	string getFishId(string fishId){
+	string getFishId(string fishType){
 		int id = 0;
-		if (selfFishIdPool.ContainsKey(fishId)) {
-			id = (int)selfFishIdPool[fishId];
-			selfFishIdPool[fishId] = (int)selfFishIdPool[fishId]+1;
+		if (selfFishIdPool.ContainsKey(fishType)) {
+			id = (int)selfFishIdPool[fishType];
+			selfFishIdPool[fishType] = (int)selfFishIdPool[fishType]+1;
 		}
 		return id.ToString();
 	}

@@ -34,8 +34,8 @@ public class FishManager : MonoBehaviour
 	
 	}
 
-	public void OnInit(FishManagerOnLockFishRemoved removelockfish){
-		_newLockFish = removelockfish;
+	public void OnInit(FishManagerOnLockFishRemoved newLockFish){
+		_newLockFish = newLockFish;
 
 		nowLockFishIdList = new string[]{};
 	}

@@ -17,27 +17,27 @@ public class flyObject : MonoBehaviour {
 	/// each pop leg lasts 1 second, the hop starts at 2 seconds and the flight at 2.35.
 	/// </summary>
 	public void showCoinTween(Vector3 destPos,float popHeight,float flySpeed,int deskIndex,int type){
-		float propTime = popHeight/30;
+		float popTime = popHeight/30;
 
 		float distance = Vector3.Distance(destPos, transform.position);
 		Vector3 vUp = Vector3.up;
-		// The scale-in covers both pop legs, 2 × propTime.
-		iTween.ScaleFrom(gameObject,iTween.Hash("scale",Vector3.one/10,"time",2*propTime,"easetype",iTween.EaseType.easeInOutSine));
+		// The scale-in covers both pop legs, 2 × popTime.
+		iTween.ScaleFrom(gameObject,iTween.Hash("scale",Vector3.one/10,"time",2*popTime,"easetype",iTween.EaseType.easeInOutSine));
 
-		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position+vUp*popHeight,"time",propTime,"easetype",iTween.EaseType.easeOutSine));
-		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",propTime,"delay",propTime,"easetype",iTween.EaseType.easeInSine));
-		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position+2.5f*vUp,"time",0.15f,"delay",2*propTime,"easetype",iTween.EaseType.easeOutSine));
+		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position+vUp*popHeight,"time",popTime,"easetype",iTween.EaseType.easeOutSine));
+		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",popTime,"delay",popTime,"easetype",iTween.EaseType.easeInSine));
+		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position+2.5f*vUp,"time",0.15f,"delay",2*popTime,"easetype",iTween.EaseType.easeOutSine));
 
 		Vector3 midPoint = (transform.position+destPos)/2;
 		if(type == 0)
 		{
-			iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",0.15f,"delay",2*propTime+0.15f,"easetype",iTween.EaseType.easeInSine,"oncomplete","popTweenEnd"));
+			iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",0.15f,"delay",2*popTime+0.15f,"easetype",iTween.EaseType.easeInSine,"oncomplete","popTweenEnd"));
 
 			// Pulls the curve's middle point 70% of the way toward the destination's x.
 			midPoint+=0.7f*Vector3.right*(destPos.x-midPoint.x);
 		}
 		else{
-			iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",0.15f,"delay",2*propTime+0.15f,"easetype",iTween.EaseType.easeInSine));
+			iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",0.15f,"delay",2*popTime+0.15f,"easetype",iTween.EaseType.easeInSine));
 
 			midPoint+=0.7f*Vector3.right*(destPos.x-midPoint.x);
 		}
@@ -49,7 +49,7 @@ public class flyObject : MonoBehaviour {
 
 		// The flight time is the straight-line distance divided by flySpeed, although the path is
 		// curved.
-		iTween.MoveTo(gameObject, iTween.Hash("position",destPos,"time",distance/flySpeed,"delay",2*propTime+0.35f,
+		iTween.MoveTo(gameObject, iTween.Hash("position",destPos,"time",distance/flySpeed,"delay",2*popTime+0.35f,
 		                                                                  "path",new Vector3[]{transform.position,midPoint,destPos,},
 		                              										"easetype",iTween.EaseType.easeInSine,
 		                              										"oncomplete",type==0?"coinTweenEnd":"diamondTweenEnd",
