@@ -590,8 +590,7 @@ public class BatteryControl : MonoBehaviour {
 	/// </summary>
 	IEnumerator fireAnimation_0()
 	{
-		int index = 0;
-		resetFireAnimationToBegin(index);
+		resetFireAnimationToBegin(0);
 		while (gunAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1)
 		{
 			yield return null;
@@ -601,8 +600,7 @@ public class BatteryControl : MonoBehaviour {
 
 	IEnumerator fireAnimation_1()
 	{
-		int index = 1;
-		resetFireAnimationToBegin(index);
+		resetFireAnimationToBegin(1);
 		while (gunAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1)
 		{
 			yield return null;
@@ -612,8 +610,7 @@ public class BatteryControl : MonoBehaviour {
 
 	IEnumerator fireAnimation_2()
 	{
-		int index = 2;
-		resetFireAnimationToBegin(index);
+		resetFireAnimationToBegin(2);
 		while (gunAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1)
 		{
 			yield return null;
@@ -623,8 +620,7 @@ public class BatteryControl : MonoBehaviour {
 
 	IEnumerator fireAnimation_3()
 	{
-		int index = 3;
-		resetFireAnimationToBegin(index);
+		resetFireAnimationToBegin(3);
 		while (gunAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1)
 		{
 			yield return null;

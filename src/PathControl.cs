@@ -73,8 +73,7 @@ public class PathControl : MonoBehaviour {
 				lengthList = new float[regInfo.pathList.Length];
 				int i = 0;
 				foreach (var item in regInfo.pathList) {
-					Vector3[] points = item.GetPathPoints(false);
-					lengthList[i] = WaypointManager.GetPathLength(points);
+					lengthList[i] = WaypointManager.GetPathLength(item.GetPathPoints(false));
 					i++;
 				}
 			}

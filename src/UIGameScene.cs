@@ -124,16 +124,14 @@ public class UIGameScene : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         if (waitFishTide) {
-            DateTime now = DateTime.Now;
             // Only the Minutes and Seconds parts are used, so hours are dropped: 1h02m05s shows
             // 125 seconds. The f0 format rounds the milliseconds, so 4.6s displays as 5.
-            TimeSpan ts = GameCenter.FormationETA.Subtract(now);
+            TimeSpan ts = GameCenter.FormationETA.Subtract(DateTime.Now);
             fishTideTimeLabel.text = (ts.Minutes * 60 + ts.Seconds + ts.Milliseconds / 1000f).ToString("f0") + "秒后结束";
         }
 
         if (inFastPVP) {
-            DateTime now = DateTime.Now;
-            TimeSpan ts = GameCenter.PvpSceneETA.Subtract(now);
+            TimeSpan ts = GameCenter.PvpSceneETA.Subtract(DateTime.Now);
             // Shown as mm:ss from the TimeSpan parts. A negative span after the deadline prints
             // minus signs.
             pvpTimeLabel.text = ts.Minutes.ToString("d2") + ":" + ts.Seconds.ToString("d2");
