@@ -151,10 +151,10 @@ public class FireControl : MonoBehaviour
 		bool ret = false;
 		Camera gameCamera = Camera.main;
 		Ray ray = gameCamera.ScreenPointToRay (pos);
-		RaycastHit[] hit = Physics.RaycastAll(ray, GameCenter.GS.RaycastDistance, fishMask.value);
-		if(hit.Length > 0){
-			for(int i = 0; i < hit.Length; i++){
-				FishControl fc = hit[i].collider.GetComponent<FishControl>();
+		RaycastHit[] hits = Physics.RaycastAll(ray, GameCenter.GS.RaycastDistance, fishMask.value);
+		if(hits.Length > 0){
+			for(int i = 0; i < hits.Length; i++){
+				FishControl fc = hits[i].collider.GetComponent<FishControl>();
 				if(fc != null && fc.canLock && fc.id != GameCenter.NowFireStatus.lockFishId){
 					lockFish = fc;
 					ret = true;

@@ -43,7 +43,7 @@ public class PathControl : MonoBehaviour {
 		return allPath[id];
 	}
 
-	public PathManager GetPath(string id, out float delayTime, int i = 0){
+	public PathManager GetPath(string id, out float delayTime, int pathIndex = 0){
 		PathManager ret = null;
 		delayTime = 0f;
 		if(hasPathRegistered(id)){
@@ -51,11 +51,11 @@ public class PathControl : MonoBehaviour {
 			PathRegisteInfo regInfo = getRegInfo(id);
 			// The index picks an entry in the database assignment list, which then maps to a path
 			// in the group. An out-of-range index returns null with a delay of 0.
-			if(i >= info.assignList.Length){
-				Debug.LogWarning("[Path Control] Path ingroup index over range!  Path Id:" + id +" Path Index:" + i);
+			if(pathIndex >= info.assignList.Length){
+				Debug.LogWarning("[Path Control] Path ingroup index over range!  Path Id:" + id +" Path Index:" + pathIndex);
 			}else{
-				ret = regInfo.pathList[info.assignList[i].index];
-				delayTime = info.assignList[i].delay;
+				ret = regInfo.pathList[info.assignList[pathIndex].index];
+				delayTime = info.assignList[pathIndex].delay;
 			}
 		}else{
 			Debug.LogWarning("[Path Control] Path has wrong id!  Path Id:" + id);

@@ -16,13 +16,13 @@ public class SkillSettingInfo
     public bool needSendToServer;
     public bool useAsSwitch;
 
-    public void SetCost(int c)
+    public void SetCost(int newCost)
     {
-        cost = c;
+        cost = newCost;
     }
 
-    public void SetDuration(int d)
+    public void SetDuration(int newDuration)
     {
-        duration = d;
+        duration = newDuration;
     }
 }

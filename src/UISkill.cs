@@ -71,9 +71,9 @@ public class UISkill : MonoBehaviour {
         _SkillOnClick = skillonclick;
     }
 
-    public void SetState(SkillStatus s,bool needReset = true, params  object[] list)
+    public void SetState(SkillStatus newStatus,bool needReset = true, params  object[] list)
     {
-        switch(s)
+        switch(newStatus)
         {
             case SkillStatus.Locked:
                 lockHolder.SetActive(true);
@@ -151,7 +151,7 @@ public class UISkill : MonoBehaviour {
         }
 
 
-        status = s;
+        status = newStatus;
     }
 
     private void onSkillClick(GameObject go)

@@ -94,14 +94,14 @@ public class flyObject : MonoBehaviour {
 
 
 	private void fadeEnd(){
-		tk2dTextMesh t = GetComponent<tk2dTextMesh> ();
+		tk2dTextMesh textMesh = GetComponent<tk2dTextMesh> ();
 		// Alpha is restored to 1 so the pooled text is visible when reused.
-		GetComponent<tk2dTextMesh>().color = new Color (t.color.r, t.color.g, t.color.b, 1);
+		GetComponent<tk2dTextMesh>().color = new Color (textMesh.color.r, textMesh.color.g, textMesh.color.b, 1);
 		putIntoPool();
 	}
 	private void fadeUpdate(float value){
-		tk2dTextMesh t = GetComponent<tk2dTextMesh> ();
-		GetComponent<tk2dTextMesh>().color = new Color (t.color.r, t.color.g, t.color.b, value);
+		tk2dTextMesh textMesh = GetComponent<tk2dTextMesh> ();
+		GetComponent<tk2dTextMesh>().color = new Color (textMesh.color.r, textMesh.color.g, textMesh.color.b, value);
 		
 	}
 	
