@@ -60,9 +60,9 @@ public class BulletControl : MonoBehaviour {
 				if (mStartTurn)
 				{					
 					Vector3 realBoxPos = lockFish.gameObject.GetComponent<BoxCollider>().bounds.center;
-					Vector3 temp = new Vector3(realBoxPos.x, realBoxPos.y, 0);
-					Vector3 dic = temp - transform.position;
-					direction = new Vector3(dic.x, dic.y, 0).normalized;
+					Vector3 target = new Vector3(realBoxPos.x, realBoxPos.y, 0);
+					Vector3 toTarget = target - transform.position;
+					direction = new Vector3(toTarget.x, toTarget.y, 0).normalized;
 					setRotation(direction);
 				}
 			}
@@ -209,14 +209,14 @@ public class BulletControl : MonoBehaviour {
 	{
 		// Converts direction to a z rotation with 0 pointing up; for x 1, y -1 atan gives -45,
 		// plus 180 is 135, stored as -135. A zero vector gives NaN, and the bullet is then pooled.
-		float angel = Mathf.Atan(direction.x/direction.y) * 180 / 3.14159f;
+		float angle = Mathf.Atan(direction.x/direction.y) * 180 / 3.14159f;
 		if (direction.y < 0)
 		{
-			angel += 180;
+			angle += 180;
 		}
-		if (!float.IsNaN(angel))
+		if (!float.IsNaN(angle))
 		{
-			transform.localEulerAngles = new Vector3(0, 0, -angel);
+			transform.localEulerAngles = new Vector3(0, 0, -angle);
 		}
 		else
 		{

@@ -40,11 +40,11 @@ public class FishFormaitionManager : MonoBehaviour{
 	/// Hands out ids from each fish type's block and moves the block on by one. A type not in the
 	/// pool gets "0".
 	/// </summary>
-	string getFishId(string fishId){
+	string getFishId(string fishType){
 		int id = 0;
-		if (selfFishIdPool.ContainsKey(fishId)) {
-			id = (int)selfFishIdPool[fishId];
-			selfFishIdPool[fishId] = (int)selfFishIdPool[fishId]+1;
+		if (selfFishIdPool.ContainsKey(fishType)) {
+			id = (int)selfFishIdPool[fishType];
+			selfFishIdPool[fishType] = (int)selfFishIdPool[fishType]+1;
 		}
 		return id.ToString();
 	}
@@ -91,19 +91,19 @@ public class FishFormaitionManager : MonoBehaviour{
 
 
 	FormationControlInfo getFormationInfo(string formationId){
-		FormationControlInfo f01;
-		f01 = new FormationControlInfo ();
+		FormationControlInfo found;
+		found = new FormationControlInfo ();
 		foreach (FormationControlInfo fci in formationList) {
 			if (fci.id == formationId) {
-				f01 = fci;
+				found = fci;
 			}
 		}
-		return f01;
+		return found;
 	}
 
 	Transform getFishTransform(string fishType, int itemSign, out string fishId, FishOnRemoveDelegate onRemove = null){
 		fishId = getFishId (fishType);
-		return GameCenter.FM.CreatFish(fishId,fishType, itemSign, onRemove);
+		return GameCenter.FM.CreateFish(fishId,fishType, itemSign, onRemove);
 	}
 
 	Transform getFishTransformTest(string fishType, int itemSign, out string fishId, FishOnRemoveDelegate onRemove = null){

@@ -34,8 +34,8 @@ public class FishManager : MonoBehaviour
 	
 	}
 
-	public void OnInit(FishManagerOnLockFishRemoved removelockfish){
-		_newLockFish = removelockfish;
+	public void OnInit(FishManagerOnLockFishRemoved newLockFish){
+		_newLockFish = newLockFish;
 
 		nowLockFishIdList = new string[]{};
 	}
@@ -195,7 +195,7 @@ public class FishManager : MonoBehaviour
 			}
 		}
 		
-		return fish as FishControl;
+		return fish;
 	}
 
 	FishControl getNextLockFish(string fishId){
@@ -210,7 +210,7 @@ public class FishManager : MonoBehaviour
 			}
 		}
 
-		return fish as FishControl;
+		return fish;
 	}
 
 	public FishControl GetUserLockFish(string userId, bool isMainUser = false){
@@ -279,10 +279,10 @@ public class FishManager : MonoBehaviour
 				ani.ShowDiamond(registIndex, fish.transform.position, diamond);
 			if(items != null && items.Length>0)
 			{
-				foreach(IdWithCount itemid in items){
+				foreach(IdWithCount item in items){
 					// The second position passed is the fish's dropItem, or the fish itself when it
 					// has none.
-					ani.ShowItem(registIndex, fish.transform.position, itemid.id,fish.dropItem != null ? fish.dropItem.transform.position : fish.transform.position);
+					ani.ShowItem(registIndex, fish.transform.position, item.id,fish.dropItem != null ? fish.dropItem.transform.position : fish.transform.position);
 				}
 			}
 			if(fish.fishInfo.size == FishSizeType.Large)
@@ -305,37 +305,37 @@ public class FishManager : MonoBehaviour
 	/// <param name="fishType">Fish type. the fish type will refer to FishInfo data</param>
 	/// <param name="pathId">Path identifier. this will decide the fish path id.</param>
 	/// <param name="pathIndex">Path index. this will decide which path in id should be use</param>
-	private void CreatFish(string fishId, string fishType, string pathId, int pathIndex, int sign){
+	private void CreateFish(string fishId, string fishType, string pathId, int pathIndex, int sign){
 		Transform fish = GameCenter.GetFromtoPool (SystemPoolType.FishPool, fishType);
 
 		float time = 0f;
 		SWS.PathManager pm = GameCenter.PATH.GetPath(pathId, out time, pathIndex);
 		
-		FishControl fishControl = fish.gameObject.GetComponent<FishControl>() as FishControl;
+		FishControl fishControl = fish.gameObject.GetComponent<FishControl>();
 
-		FishInfo nfi = GameCenter.GD.GetFishInfo (fishType);
+		FishInfo fishInfo = GameCenter.GD.GetFishInfo (fishType);
 
-		fishControl.OnInit (fishId, pm, time, nfi.speed, nfi, sign, removeFish, onFishLostLock, GameCenter.IsInScreen, isFishLocked);
+		fishControl.OnInit (fishId, pm, time, fishInfo.speed, fishInfo, sign, removeFish, onFishLostLock, GameCenter.IsInScreen, isFishLocked);
 
 		addFish (fishId, fishControl);
 	}
 
-	public void CreatFish(string fishType, string pathId, string[] ids, string[] signList){
+	public void CreateFish(string fishType, string pathId, string[] ids, string[] signList){
 		for(int i=0;i<ids.Length;i++){
 			// Fish i takes path index i. signList needs at least ids.Length entries, and int.Parse
 			// throws on text that is not numeric.
-			CreatFish(ids[i], fishType, pathId, i, int.Parse(signList[i]));
+			CreateFish(ids[i], fishType, pathId, i, int.Parse(signList[i]));
 		}
 	}
 
-	public Transform CreatFish(string fishId, string fishType, int itemSign, FishOnRemoveDelegate _remove){
+	public Transform CreateFish(string fishId, string fishType, int itemSign, FishOnRemoveDelegate _remove){
 		Transform fish = GameCenter.GetFromtoPool (SystemPoolType.FishPool, fishType);
 		
-		FishControl fishControl = fish.gameObject.GetComponent<FishControl>() as FishControl;
+		FishControl fishControl = fish.gameObject.GetComponent<FishControl>();
 
-		FishInfo nfi = GameCenter.GD.GetFishInfo (fishType);
+		FishInfo fishInfo = GameCenter.GD.GetFishInfo (fishType);
 
-		fishControl.OnInit (fishId, nfi, itemSign, removeFish, onFishLostLock, GameCenter.IsInScreen, isFishLocked, _remove);
+		fishControl.OnInit (fishId, fishInfo, itemSign, removeFish, onFishLostLock, GameCenter.IsInScreen, isFishLocked, _remove);
 		
 		addFish (fishId, fishControl);
 

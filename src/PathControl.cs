@@ -25,17 +25,17 @@ public class PathControl : MonoBehaviour {
 	private void getAllPath(){
 		allPath = new Dictionary<string, PathRegisteInfo>();
 		// Each direct child is a path group keyed by its object name. Duplicate names throw.
-		Transform[] childrenTransfrom = UnityIssue.GetFirstChildren(this.transform, true);
-		for(int i = 0 ; i < childrenTransfrom.Length; i++){
+		Transform[] childTransforms = UnityIssue.GetFirstChildren(this.transform, true);
+		for(int i = 0 ; i < childTransforms.Length; i++){
 			PathRegisteInfo pathInfo = new PathRegisteInfo();
-			pathInfo.systemPathId = childrenTransfrom[i].gameObject.name;
-			pathInfo.pathList = childrenTransfrom[i].GetComponentsInChildren<PathManager>(true);
+			pathInfo.systemPathId = childTransforms[i].gameObject.name;
+			pathInfo.pathList = childTransforms[i].GetComponentsInChildren<PathManager>(true);
 			allPath.Add(pathInfo.systemPathId, pathInfo);
 		}
 		Debug.Log("[PATHCONTROL] Get Path Count : " + allPath.Count);
 	}
 
-	private bool hasPathRegisted(string id){
+	private bool hasPathRegistered(string id){
 		return allPath.ContainsKey(id);
 	}
 
@@ -43,19 +43,19 @@ public class PathControl : MonoBehaviour {
 		return allPath[id];
 	}
 
-	public PathManager GetPath(string id, out float delayTime, int i = 0){
+	public PathManager GetPath(string id, out float delayTime, int pathIndex = 0){
 		PathManager ret = null;
 		delayTime = 0f;
-		if(hasPathRegisted(id)){
+		if(hasPathRegistered(id)){
 			PathInfo info = GD.GetPathInfo(id);
 			PathRegisteInfo regInfo = getRegInfo(id);
 			// The index picks an entry in the database assignment list, which then maps to a path
 			// in the group. An out-of-range index returns null with a delay of 0.
-			if(i >= info.assignList.Length){
-				Debug.LogWarning("[Path Control] Path ingroup index over range!  Path Id:" + id +" Path Index:" + i);
+			if(pathIndex >= info.assignList.Length){
+				Debug.LogWarning("[Path Control] Path ingroup index over range!  Path Id:" + id +" Path Index:" + pathIndex);
 			}else{
-				ret = regInfo.pathList[info.assignList[i].index];
-				delayTime = info.assignList[i].delay;
+				ret = regInfo.pathList[info.assignList[pathIndex].index];
+				delayTime = info.assignList[pathIndex].delay;
 			}
 		}else{
 			Debug.LogWarning("[Path Control] Path has wrong id!  Path Id:" + id);
@@ -67,14 +67,13 @@ public class PathControl : MonoBehaviour {
 	public float[] GetPathLengthList(string id){
 		// An unknown id or an empty group gives an empty array, never null.
 		float[] lengthList = new float[0];
-		if(hasPathRegisted(id)){
+		if(hasPathRegistered(id)){
 			PathRegisteInfo regInfo = getRegInfo(id);
 			if(regInfo.pathList.Length > 0){
 				lengthList = new float[regInfo.pathList.Length];
 				int i = 0;
 				foreach (var item in regInfo.pathList) {
-					Vector3[] temp = item.GetPathPoints(false);
-					lengthList[i] = WaypointManager.GetPathLength(temp);
+					lengthList[i] = WaypointManager.GetPathLength(item.GetPathPoints(false));
 					i++;
 				}
 			}

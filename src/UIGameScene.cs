@@ -18,7 +18,7 @@ public class UIGameScene : MonoBehaviour {
     
     public UISprite fishTideTag;
     public UILabel fishTideTimeLabel;
-    private bool waitFishTede = false;
+    private bool waitFishTide = false;
 
     public GameObject menuLottery;
     public GameObject notifyBatteryUpgrade;
@@ -123,20 +123,18 @@ public class UIGameScene : MonoBehaviour {
     #endregion
 	// Update is called once per frame
 	void Update () {
-        if (waitFishTede) {
-            DateTime now = DateTime.Now;
+        if (waitFishTide) {
             // Only the Minutes and Seconds parts are used, so hours are dropped: 1h02m05s shows
             // 125 seconds. The f0 format rounds the milliseconds, so 4.6s displays as 5.
-            TimeSpan ts = GameCenter.FormationETA.Subtract(now);
+            TimeSpan ts = GameCenter.FormationETA.Subtract(DateTime.Now);
             fishTideTimeLabel.text = (ts.Minutes * 60 + ts.Seconds + ts.Milliseconds / 1000f).ToString("f0") + "秒后结束";
         }
 
         if (inFastPVP) {
-            DateTime now1 = DateTime.Now;
-            TimeSpan ts1 = GameCenter.PvpSceneETA.Subtract(now1);
+            TimeSpan ts = GameCenter.PvpSceneETA.Subtract(DateTime.Now);
             // Shown as mm:ss from the TimeSpan parts. A negative span after the deadline prints
             // minus signs.
-            pvpTimeLabel.text = ts1.Minutes.ToString("d2") + ":" + ts1.Seconds.ToString("d2");
+            pvpTimeLabel.text = ts.Minutes.ToString("d2") + ":" + ts.Seconds.ToString("d2");
         }
 
         checkNotifySign();
@@ -199,7 +197,7 @@ public class UIGameScene : MonoBehaviour {
     }
 
     public void InFishTide() {
-        waitFishTede = true;
+        waitFishTide = true;
         fishTideTag.spriteName = "fishtide-02";
         fishTideTag.MakePixelPerfect();
         fishTideTag.gameObject.SetActive(true);
@@ -207,7 +205,7 @@ public class UIGameScene : MonoBehaviour {
     }
 
     public void OutFishTide() {
-        waitFishTede = false;
+        waitFishTide = false;
         fishTideTag.gameObject.SetActive(false);
         fishTideTimeLabel.gameObject.SetActive(false);
     }

@@ -17,40 +17,40 @@ public class flyObject : MonoBehaviour {
 	/// each pop leg lasts 1 second, the hop starts at 2 seconds and the flight at 2.35.
 	/// </summary>
 	public void showCoinTween(Vector3 destPos,float popHeight,float flySpeed,int deskIndex,int type){
-		float propTime = popHeight/30;
+		float popTime = popHeight/30;
 
-		float dis = Vector3.Distance(destPos, transform.position);
+		float distance = Vector3.Distance(destPos, transform.position);
 		Vector3 vUp = Vector3.up;
-		// The scale-in covers both pop legs, 2 × propTime.
-		iTween.ScaleFrom(gameObject,iTween.Hash("scale",Vector3.one/10,"time",2*propTime,"easetype",iTween.EaseType.easeInOutSine));
+		// The scale-in covers both pop legs, 2 × popTime.
+		iTween.ScaleFrom(gameObject,iTween.Hash("scale",Vector3.one/10,"time",2*popTime,"easetype",iTween.EaseType.easeInOutSine));
 
-		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position+vUp*popHeight,"time",propTime,"easetype",iTween.EaseType.easeOutSine));
-		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",propTime,"delay",propTime,"easetype",iTween.EaseType.easeInSine));
-		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position+2.5f*vUp,"time",0.15f,"delay",2*propTime,"easetype",iTween.EaseType.easeOutSine));
+		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position+vUp*popHeight,"time",popTime,"easetype",iTween.EaseType.easeOutSine));
+		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",popTime,"delay",popTime,"easetype",iTween.EaseType.easeInSine));
+		iTween.MoveTo(gameObject, iTween.Hash("position",transform.position+2.5f*vUp,"time",0.15f,"delay",2*popTime,"easetype",iTween.EaseType.easeOutSine));
 
-		Vector3 v2 = (transform.position+destPos)/2;
+		Vector3 midPoint = (transform.position+destPos)/2;
 		if(type == 0)
 		{
-			iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",0.15f,"delay",2*propTime+0.15f,"easetype",iTween.EaseType.easeInSine,"oncomplete","popTweenEnd"));
+			iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",0.15f,"delay",2*popTime+0.15f,"easetype",iTween.EaseType.easeInSine,"oncomplete","popTweenEnd"));
 
 			// Pulls the curve's middle point 70% of the way toward the destination's x.
-			v2+=0.7f*Vector3.right*(destPos.x-v2.x);
+			midPoint+=0.7f*Vector3.right*(destPos.x-midPoint.x);
 		}
 		else{
-			iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",0.15f,"delay",2*propTime+0.15f,"easetype",iTween.EaseType.easeInSine));
+			iTween.MoveTo(gameObject, iTween.Hash("position",transform.position,"time",0.15f,"delay",2*popTime+0.15f,"easetype",iTween.EaseType.easeInSine));
 
-			v2+=0.7f*Vector3.right*(destPos.x-v2.x);
+			midPoint+=0.7f*Vector3.right*(destPos.x-midPoint.x);
 		}
 
-		float abs = Mathf.Abs(destPos.y-v2.y);
+		float heightGap = Mathf.Abs(destPos.y-midPoint.y);
 		// Desks with index above 1 bend the curve downward, the others upward.
-		v2+=0.7f*Vector3.up*(deskIndex>1?-abs:abs);
+		midPoint+=0.7f*Vector3.up*(deskIndex>1?-heightGap:heightGap);
 
 
 		// The flight time is the straight-line distance divided by flySpeed, although the path is
 		// curved.
-		iTween.MoveTo(gameObject, iTween.Hash("position",destPos,"time",dis/flySpeed,"delay",2*propTime+0.35f,
-		                                                                  "path",new Vector3[]{transform.position,v2,destPos,},
+		iTween.MoveTo(gameObject, iTween.Hash("position",destPos,"time",distance/flySpeed,"delay",2*popTime+0.35f,
+		                                                                  "path",new Vector3[]{transform.position,midPoint,destPos,},
 		                              										"easetype",iTween.EaseType.easeInSine,
 		                              										"oncomplete",type==0?"coinTweenEnd":"diamondTweenEnd",
 		                              										"oncompleteparams",deskIndex));
@@ -94,14 +94,14 @@ public class flyObject : MonoBehaviour {
 
 
 	private void fadeEnd(){
-		tk2dTextMesh t = GetComponent<tk2dTextMesh> ();
+		tk2dTextMesh textMesh = GetComponent<tk2dTextMesh> ();
 		// Alpha is restored to 1 so the pooled text is visible when reused.
-		GetComponent<tk2dTextMesh>().color = new Color (t.color.r, t.color.g, t.color.b, 1);
+		GetComponent<tk2dTextMesh>().color = new Color (textMesh.color.r, textMesh.color.g, textMesh.color.b, 1);
 		putIntoPool();
 	}
 	private void fadeUpdate(float value){
-		tk2dTextMesh t = GetComponent<tk2dTextMesh> ();
-		GetComponent<tk2dTextMesh>().color = new Color (t.color.r, t.color.g, t.color.b, value);
+		tk2dTextMesh textMesh = GetComponent<tk2dTextMesh> ();
+		GetComponent<tk2dTextMesh>().color = new Color (textMesh.color.r, textMesh.color.g, textMesh.color.b, value);
 		
 	}
 	
