@@ -32,14 +32,14 @@ public class DroidCenter : MonoBehaviour {
 	private Vector4 allUserData;
 	private Vector4 twoUserData;
 	private Vector4 oneUserData;
-	private Vector4 helfUserData;
+	private Vector4 halfUserData;
 	private Vector4 quarterUserData;
 
-	private Vector4 topedoAll;
-	private Vector4 topedoOne;
-	private Vector4 topedoTwo;
-	private Vector4 topedoHalf;
-	private Vector4 topedoQuarter;
+	private Vector4 torpedoAll;
+	private Vector4 torpedoOne;
+	private Vector4 torpedoTwo;
+	private Vector4 torpedoHalf;
+	private Vector4 torpedoQuarter;
 
 	private DateTime startTime;
 	private long passedSecond;
@@ -71,14 +71,14 @@ public class DroidCenter : MonoBehaviour {
 		allUserData = Vector4.zero;
 		twoUserData = Vector4.zero;
 		oneUserData = Vector4.zero;
-		helfUserData = Vector4.zero;
+		halfUserData = Vector4.zero;
 		quarterUserData = Vector4.zero;
 
-		topedoAll = Vector4.zero;
-		topedoOne = Vector4.zero;
-		topedoTwo = Vector4.zero;
-		topedoHalf = Vector4.zero;
-		topedoQuarter = Vector4.zero;
+		torpedoAll = Vector4.zero;
+		torpedoOne = Vector4.zero;
+		torpedoTwo = Vector4.zero;
+		torpedoHalf = Vector4.zero;
+		torpedoQuarter = Vector4.zero;
 
 		if (droidList != null && droidList.Count > 0) {
 			System.Text.StringBuilder allSB = new System.Text.StringBuilder ();
@@ -89,26 +89,26 @@ public class DroidCenter : MonoBehaviour {
 				if (droid.myState == DroidStatus.InGame) {
 					allUserData.y += droid.myUserInfo.coin;
 					allUserData.x += 1;
-					topedoAll += droid.myUserInfo.torpedoCount;
+					torpedoAll += droid.myUserInfo.torpedoCount;
 					// The exact float comparisons only hold because 1, 2, 0.5 and 0.25 are exact
 					// in binary. Any other interval is counted under "all" but falls into none of
 					// the groups.
 					if (droid.shootDuration == 1) {
 						oneUserData.x += 1;
 						oneUserData.y += droid.myUserInfo.coin;
-						topedoOne += droid.myUserInfo.torpedoCount;
+						torpedoOne += droid.myUserInfo.torpedoCount;
 					} else if (droid.shootDuration == 2) {
 						twoUserData.x += 1;
 						twoUserData.y += droid.myUserInfo.coin;
-						topedoTwo += droid.myUserInfo.torpedoCount;
+						torpedoTwo += droid.myUserInfo.torpedoCount;
 					} else if (droid.shootDuration == 0.5) {
-						helfUserData.x += 1;
-						helfUserData.y += droid.myUserInfo.coin;
-						topedoHalf += droid.myUserInfo.torpedoCount;
+						halfUserData.x += 1;
+						halfUserData.y += droid.myUserInfo.coin;
+						torpedoHalf += droid.myUserInfo.torpedoCount;
 					} else if (droid.shootDuration == 0.25) {
 						quarterUserData.x += 1;
 						quarterUserData.y += droid.myUserInfo.coin;
-						topedoQuarter += droid.myUserInfo.torpedoCount;
+						torpedoQuarter += droid.myUserInfo.torpedoCount;
 					}
 
 					allSB.Append("(").Append(droid.shootDuration).Append(")=[").Append((droid.myUserInfo.coin / 100000f).ToString("F2"))
@@ -135,16 +135,16 @@ public class DroidCenter : MonoBehaviour {
 		allUserData.z = allUserData.x == 0 ? 100 : allUserData.y / allUserData.x / 100000;
 		twoUserData.z = twoUserData.x == 0 ? 100 : twoUserData.y / twoUserData.x / 100000;
 		oneUserData.z = oneUserData.x == 0 ? 100 : oneUserData.y / oneUserData.x / 100000;
-		helfUserData.z = helfUserData.x == 0 ? 100 : helfUserData.y / helfUserData.x / 100000;
+		halfUserData.z = halfUserData.x == 0 ? 100 : halfUserData.y / halfUserData.x / 100000;
 		quarterUserData.z = quarterUserData.x == 0 ? 100 : quarterUserData.y / quarterUserData.x / 100000;
 
 		// Torpedo kinds are weighted 40, 20 and 10 for x, y and z. For example, one player with
 		// (1, 2, 3) scores 40 + 40 + 30 = 110.
-		allUserData.w = allUserData.x == 0 ? 0 : (topedoAll.x * 40 + topedoAll.y * 20 + topedoAll.z * 10) / allUserData.x;
-		twoUserData.w = twoUserData.x == 0 ? 0 : (topedoTwo.x * 40 + topedoTwo.y * 20 + topedoTwo.z * 10) / twoUserData.x;
-		oneUserData.w = oneUserData.x == 0 ? 0 : (topedoOne.x * 40 + topedoOne.y * 20 + topedoOne.z * 10) / oneUserData.x;
-		helfUserData.w = helfUserData.x == 0 ? 0 : (topedoHalf.x * 40 + topedoHalf.y * 20 + topedoHalf.z * 10) / helfUserData.x;
-		quarterUserData.w = quarterUserData.x == 0 ? 0 : (topedoQuarter.x * 40 + topedoQuarter.y * 20 + topedoQuarter.z * 10) / quarterUserData.x;
+		allUserData.w = allUserData.x == 0 ? 0 : (torpedoAll.x * 40 + torpedoAll.y * 20 + torpedoAll.z * 10) / allUserData.x;
+		twoUserData.w = twoUserData.x == 0 ? 0 : (torpedoTwo.x * 40 + torpedoTwo.y * 20 + torpedoTwo.z * 10) / twoUserData.x;
+		oneUserData.w = oneUserData.x == 0 ? 0 : (torpedoOne.x * 40 + torpedoOne.y * 20 + torpedoOne.z * 10) / oneUserData.x;
+		halfUserData.w = halfUserData.x == 0 ? 0 : (torpedoHalf.x * 40 + torpedoHalf.y * 20 + torpedoHalf.z * 10) / halfUserData.x;
+		quarterUserData.w = quarterUserData.x == 0 ? 0 : (torpedoQuarter.x * 40 + torpedoQuarter.y * 20 + torpedoQuarter.z * 10) / quarterUserData.x;
 	}
 
 	/// <summary>
@@ -188,19 +188,19 @@ public class DroidCenter : MonoBehaviour {
 		} else {
 			GUILayout.Label ("运行时间：" + passedSecond + "秒");
 			GUILayout.Label ("所有用户：" + allUserData.y + "  === " + allUserData.x + " === " + allUserData.z.ToString ("F2") + "%"
-				+ "======鱼雷： 核子:" + topedoAll.x + "   白金:" + topedoAll.y + "   黄金:" + topedoAll.z
+				+ "======鱼雷： 核子:" + torpedoAll.x + "   白金:" + torpedoAll.y + "   黄金:" + torpedoAll.z
 				+ "  ^^" + allUserData.w.ToString ("F2") + "%");
 			GUILayout.Label ("2秒用户：" + twoUserData.y + "  === " + twoUserData.x + " === " + twoUserData.z.ToString ("F2") + "%"
-				+ "======鱼雷： 核子:" + topedoTwo.x+ "   白金:" + topedoTwo.y + "   黄金:" + topedoTwo.z
+				+ "======鱼雷： 核子:" + torpedoTwo.x+ "   白金:" + torpedoTwo.y + "   黄金:" + torpedoTwo.z
 				+ "  ^^" + twoUserData.w.ToString ("F2") + "%");
 			GUILayout.Label ("1秒用户：" + oneUserData.y + "  === " + oneUserData.x + " === " + oneUserData.z.ToString ("F2") + "%"
-				+ "======鱼雷： 核子:" + topedoOne.x + "   白金:" + topedoOne.y + "   黄金:" + topedoOne.z
+				+ "======鱼雷： 核子:" + torpedoOne.x + "   白金:" + torpedoOne.y + "   黄金:" + torpedoOne.z
 				+ "  ^^" + oneUserData.w.ToString ("F2") + "%");
-			GUILayout.Label ("半秒用户：" + helfUserData.y + "  === " + helfUserData.x + " === " + helfUserData.z.ToString ("F2") + "%"
-				+ "======鱼雷： 核子:" + topedoHalf.x + "   白金:" + topedoHalf.y + "   黄金:" + topedoHalf.z
-				+ "  ^^" + helfUserData.w.ToString ("F2") + "%");
+			GUILayout.Label ("半秒用户：" + halfUserData.y + "  === " + halfUserData.x + " === " + halfUserData.z.ToString ("F2") + "%"
+				+ "======鱼雷： 核子:" + torpedoHalf.x + "   白金:" + torpedoHalf.y + "   黄金:" + torpedoHalf.z
+				+ "  ^^" + halfUserData.w.ToString ("F2") + "%");
 			GUILayout.Label ("正常用户：" + quarterUserData.y + "  === " + quarterUserData.x + " === " + quarterUserData.z.ToString ("F2") + "%"
-				+ "======鱼雷： 核子:" + topedoQuarter.x + "   白金:" + topedoQuarter.y + "   黄金:" + topedoQuarter.z
+				+ "======鱼雷： 核子:" + torpedoQuarter.x + "   白金:" + torpedoQuarter.y + "   黄金:" + torpedoQuarter.z
 				+ "  ^^" + quarterUserData.w.ToString ("F2") + "%");
 
 			if (showAllUser) {
