@@ -22,7 +22,7 @@ public class SceneContainer
 	/// </summary>
 	public SceneContainer(FishWithPath[] fishList)
 	{
-		List<XMLSceneInfo> list = new List<XMLSceneInfo>();
+		List<XMLSceneInfo> sceneInfoList = new List<XMLSceneInfo>();
 
 		// Iterating the values as int relies on SceneDetailType having an int underlying type.
 		foreach (int item in Enum.GetValues(typeof(SceneDetailType)))
@@ -36,10 +36,10 @@ public class SceneContainer
 					sceneFishList.Add(fwp);
 				}
 			}
-			list.Add(new XMLSceneInfo(item,sceneFishList.ToArray()));
+			sceneInfoList.Add(new XMLSceneInfo(item,sceneFishList.ToArray()));
 		}
 		
-		sceneList = list.ToArray();
+		sceneList = sceneInfoList.ToArray();
 	}
 	
 	public void Save(string path)
@@ -67,8 +67,8 @@ public class SceneContainer
 	{
 		XmlSerializer serializer = new XmlSerializer(typeof( SceneContainer ));
 		// The reader is left undisposed; the text is fully consumed during deserialisation.
-		StringReader stream = new StringReader(text);
-		return serializer.Deserialize(stream) as SceneContainer;
+		StringReader reader = new StringReader(text);
+		return serializer.Deserialize(reader) as SceneContainer;
 	}
 
 	private bool fishAssignedSceneType(FishWithPath fwp,SceneDetailType type)

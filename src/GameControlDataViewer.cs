@@ -50,12 +50,12 @@ public class GameControlDataViewer : MonoBehaviour
             {
                 // The dictionary values are copied into a fresh array every frame, so the
                 // inspector sees a snapshot, not the live collection.
-                List<MailInfo> templist = new List<MailInfo>();
+                List<MailInfo> mailList = new List<MailInfo>();
                 foreach (KeyValuePair<string, MailInfo> m in GameCenter.NowUserMailList)
                 {
-                    templist.Add(m.Value);
+                    mailList.Add(m.Value);
                 }
-                NowUserMailList = templist.ToArray();
+                NowUserMailList = mailList.ToArray();
             }
             else
             {
@@ -67,12 +67,12 @@ public class GameControlDataViewer : MonoBehaviour
             // stale events stay visible.
             if (GameCenter.NowPromoEvents != null && GameCenter.NowPromoEvents.Count>0)
             {
-                List<PromoEventStatus> templist = new List<PromoEventStatus>();
+                List<PromoEventStatus> eventList = new List<PromoEventStatus>();
                 foreach (PromoEventStatus p in GameCenter.NowPromoEvents.Values)
                 {
-                    templist.Add(p);
+                    eventList.Add(p);
                 }
-                myEventStatus = templist.ToArray();
+                myEventStatus = eventList.ToArray();
             }
 			
 			

@@ -57,10 +57,10 @@ public class GameControlDebuger : MonoBehaviour
 				break;
             case NetMessageType.GetUserInfo:
                 // testStringHolder must be an existing event key, or the dictionary lookup throws.
-                IdWithCount[] curWards = GameCenter.NowPromoEvents[testStringHolder].GetNowReward();
-                foreach (IdWithCount curWard in curWards)
+                IdWithCount[] rewards = GameCenter.NowPromoEvents[testStringHolder].GetNowReward();
+                foreach (IdWithCount reward in rewards)
                 {
-                    Debug.Log(curWard.GetDesc());
+                    Debug.Log(reward.GetDesc());
                 }
                 break;
             case NetMessageType.Shoot:

@@ -11,8 +11,8 @@ public class GetPathLength : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Debug.Log("pm.size" + pm.size);
-		Vector3[] v = pm.GetPathPoints (false);
-		Debug.Log("pm.Length"+SWS.WaypointManager.GetPathLength(v));
+		Vector3[] points = pm.GetPathPoints (false);
+		Debug.Log("pm.Length"+SWS.WaypointManager.GetPathLength(points));
 	
 	}
 	

@@ -37,9 +37,9 @@ public class LogControl {
 	}
 
 	private string getLogTypeString(LogType type){
-		DateTime t = DateTime.Now;
+		DateTime now = DateTime.Now;
 		// The timestamp holds only minute:second:ms, so entries an hour apart cannot be told
 		// apart.
-		return "[ " + type.ToString() + " ] == " + t.Minute.ToString() + ":" + t.Second.ToString() + ":" + t.Millisecond.ToString() + " == ";
+		return "[ " + type.ToString() + " ] == " + now.Minute.ToString() + ":" + now.Second.ToString() + ":" + now.Millisecond.ToString() + " == ";
 	}
 }
