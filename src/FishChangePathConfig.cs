@@ -99,15 +99,6 @@ public class XMLSceneInfo
 		/// A parameterless constructor is required by XmlSerializer.
 		/// </summary>
 		public XMLSceneInfo(){}
-		public XMLSceneInfo(SceneDetailType sceneType,FishWithPath[] fishList)
-		{
-			type = (int)sceneType;
-			fishes = new XMLFishInfo[fishList.Length];
-			for (int i=0; i<fishes.Length; i++)
-			{
-				fishes[i] = new XMLFishInfo(fishList[i]);
-			}
-		}
 	
 		/// <summary>
 		/// Takes the raw int, letting the enum loop in SceneContainer pass values through
