@@ -83,7 +83,8 @@ public class LobbyTests
         run.Ok("Payment cancelled.");
         Assert.Matches("Ali Pay Order : .*\"url\":\"http://127.0.0.1:" + GameRun.HttpPort + "/union_charge\"", run.Log);
         var order = run.Server.State.ChargeOrders.Values.Single();
-        Assert.Equal(("2", false), (order.PayType, order.Paid));
+        run.Until(() => order.PayType == "2", 10, "Alipay chosen for the order");
+        Assert.False(order.Paid);
         run.Until(() => run.Received("EvroTixBuy") >= 2, 10, "pending order checked");
         Assert.Contains(order.Id, PlayerPrefs.GetString("OrderCheckList"));
         Assert.Equal(4000, alice.Coin);
